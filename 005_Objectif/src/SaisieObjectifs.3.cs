@@ -1,0 +1,284 @@
+using System;
+using System.Windows.Forms;
+using System.Collections.Generic;
+
+using Connexion;
+using AIBrowse;
+using AvForm;
+using LibSpecif;
+using LibSpecif.Tables;
+using InfosReaders;
+using FilterDatas;
+using LienSGBDM;
+using LienSGBDM.UIs;
+using VUtils;
+using VegaControl;
+using Listes;
+using PlugIns;
+using VReport;
+using GraphStat;
+using VReport.Graphs;
+using VReport.Graphs.TypeDonnees;
+using DesignProgress;
+using LoadResources;
+using PlugIns.PlugIn_Refresh;
+using IOLicence;
+using RepGestionBase;
+
+namespace Objectif
+{
+    public partial class SaisieObjectifs : VForm
+    {
+        //Calcul des graphes mensuel et annuel
+        private void CalculGraph(DateTime DateRef, bool Tous, string NoRef)
+        {
+            //Graph des mois avec la date de référence
+            if (vTabControlObjectif.SelectedTab == vTabGrapheMois || vTabControlObjectif.SelectedTab == vTabGrapheAnnee)
+            {
+                Serie Serie1 = new Serie(LoadPack.Translate("Objectif"), "#0.##", TypeGraphSerie.Line);
+                Serie Serie2 = new Serie(LoadPack.Translate("Réalisé"), "#0.##", TypeGraphSerie.Char);
+                Serie Serie3 = new Serie(LoadPack.Translate("Objectif N-1"), "#0.##", TypeGraphSerie.Line);
+                Serie Serie4 = new Serie(LoadPack.Translate("Réalisé N-1"), "#0.##", TypeGraphSerie.Char);
+                Serie Serie5 = new Serie(LoadPack.Translate("Variation"), "p", TypeGraphSerie.Char, 0);
+                Serie Serie11 = new Serie(LoadPack.Translate("Variation N-1"), "p", TypeGraphSerie.Char, 0);
+                Serie Serie12 = new Serie(LoadPack.Translate("Variation A/AN-1"), "p", TypeGraphSerie.Char, 0);
+                Serie Serie6 = new Serie(LoadPack.Translate("Objectif cumulé"), "#0.##", TypeGraphSerie.Line);
+                Serie Serie7 = new Serie(LoadPack.Translate("Réalisé cumulé"), "#0.##", TypeGraphSerie.Char);
+                Serie Serie8 = new Serie(LoadPack.Translate("Objectif cumulé N-1"), "#0.##", TypeGraphSerie.Line);
+                Serie Serie9 = new Serie(LoadPack.Translate("Réalisé cumulé N-1"), "#0.##", TypeGraphSerie.Char);
+                Serie Serie10 = new Serie(LoadPack.Translate("Variation cumulé"), "p", TypeGraphSerie.Char, 0);
+                Serie Serie13 = new Serie(LoadPack.Translate("Variation cumulé N-1"), "p", TypeGraphSerie.Char, 0);
+                Serie Serie14 = new Serie(LoadPack.Translate("Variation cumulé A/AN-1"), "p", TypeGraphSerie.Char, 0);
+
+
+                //Calcul mensuel
+                if (vTabControlObjectif.SelectedTab == vTabGrapheMois)
+                {
+                    for (int i = 0; i < listeObjectif1.Items.Count; i++)
+                    {
+                        if ((listeObjectif1.Items[i].data[bJour.Index].Donnees[0] as DateTime?).HasValue)
+                        {
+                            DateTime donneJour = (DateTime)listeObjectif1.Items[i].data[bJour.Index].Donnees[0];
+                            string Label = "";
+                            if (!vCheckMJ.Checked)
+                            {
+                                Label = donneJour.Day.ToString();
+                            }
+                            else
+                            {
+                                Label = _Transform(Parametre.CurrentUser.Params, null, listeObjectif1.Items[i].data[bJour.Index].Donnees);
+                            }
+
+                            Serie1.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bObjectif.Index].Donnees[0]));
+                            Serie2.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bRealiser.Index].Donnees[0]));
+                            Serie3.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bOjectifAnn_1.Index].Donnees[0]));
+                            Serie4.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bRaliserAnn_1.Index].Donnees[0]));
+                            Serie5.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bVariation.Index].donnee));
+                            Serie11.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bVariationAnn_1.Index].donnee));
+                            Serie12.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bVariationAAnn_1.Index].donnee));
+
+                            Serie6.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bObjectifC.Index].Donnees[0]));
+                            Serie7.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bRealiserC.Index].Donnees[0]));
+                            Serie8.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bOjectifAnn_1C.Index].Donnees[0]));
+                            Serie9.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bRaliserAnn_1C.Index].Donnees[0]));
+                            Serie10.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bVariationC.Index].donnee));
+                            Serie13.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bVariationAnn_1C.Index].donnee));
+                            Serie14.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bVariationAAnn_1C.Index].donnee));
+                        }
+                    }
+                    //Affichage des graphes
+                    statistiqueMois.BeginGraph();
+                    try
+                    {
+                        statistiqueMois.Stat.Clear();
+                        statistiqueMois.Stat.Add("Objectif", Serie1);
+                        statistiqueMois.Stat.Add("Objectif", Serie2);
+                        statistiqueMois.Stat.Add("Objectif", Serie3);
+                        statistiqueMois.Stat.Add("Objectif", Serie4);
+                        statistiqueMois.Stat.Add("Cumule", Serie6);
+                        statistiqueMois.Stat.Add("Cumule", Serie7);
+                        statistiqueMois.Stat.Add("Cumule", Serie8);
+                        statistiqueMois.Stat.Add("Cumule", Serie9);
+                        statistiqueMois.Stat.Add("Variation\n(En pourcentage)", Serie5);
+                        statistiqueMois.Stat.Add("Variation\n(En pourcentage)", Serie10);
+                        statistiqueMois.Stat.Add("Variation\n(En pourcentage)", Serie11);
+                        statistiqueMois.Stat.Add("Variation\n(En pourcentage)", Serie12);
+                        statistiqueMois.Stat.Add("Variation\n(En pourcentage)", Serie13);
+                        statistiqueMois.Stat.Add("Variation\n(En pourcentage)", Serie14);
+                    }
+                    finally
+                    {
+                        statistiqueMois.EndGraph();
+                    }
+                }
+                //Calcul annuel
+                else if (vTabControlObjectif.SelectedTab == vTabGrapheAnnee)
+                {
+                    Traitment t = new Traitment();
+                    t.TraitmentProc += (traitmentF, status) =>
+                    {
+                        System.Collections.Generic.List<long> no_magasins = new System.Collections.Generic.List<long>();
+                        if (Tous)
+                        {
+                            no_magasins = status.ctx.SqlQueryListInt64("SELECT no_magasin FROM magasin WHERE quarantaine = 0");
+                        }
+                        else
+                        {
+                            no_magasins.Add(Convert.ToInt64(NoRef));
+                        }
+                        for (int i = 0; i < 12; i++)
+                        {
+                            DateTime typeDate = new DateTime(DateRef.Year, i + 1, 1);
+                            string Label = _Transform(Parametre.CurrentUser.Params, null, new[] { typeDate });
+                            decimal S1 = 0;
+                            decimal S2 = 0;
+                            decimal S3 = 0;
+                            decimal S4 = 0;
+                            decimal S5 = 0;
+                            decimal S6 = 0;
+
+                            foreach (long no_magasin in no_magasins)
+                            {
+                                _CurrentObjectifs.CalculMois(status.ctx, no_magasin, typeDate, ref S1, ref S2, ref S3, ref S4, ref S5, ref S6);
+                                Serie1.Add(Label, S1);
+                                Serie2.Add(Label, S2);
+                                Serie3.Add(Label, S3);
+                                Serie4.Add(Label, S4);
+                                Serie5.Add(Label, S5);
+                                Serie6.Add(Label, S6);
+                            }
+                        }
+                    };
+                    t.TraitmentComplete += f =>
+                    {
+                        //Affichage des graphes
+                    statistiqueMois.BeginGraph();
+                    try
+                    {
+                        statistiqueMois.Stat.Clear();
+                        statistiqueMois.Stat.Add("Objectif", Serie1);
+                        statistiqueMois.Stat.Add("Objectif", Serie2);
+                        statistiqueMois.Stat.Add("Objectif", Serie3);
+                        statistiqueMois.Stat.Add("Objectif", Serie4);
+                        statistiqueMois.Stat.Add("Variation\n(En pourcentage)", Serie5);
+                    }
+                    finally
+                    {
+                        statistiqueMois.EndGraph();
+                    }
+                    };
+                    t.BeginExecute(this);
+                }
+            }
+        }
+
+        //Evenements
+        //Affichage des objectifs
+        private void vCheckTout_CheckedChanged(object sender, System.EventArgs e)
+        {
+            listeObjectif1.AnnuleSaisie();
+            if (vCheckTout.Checked)
+            {
+                bObjectif.ColonneEdit = false;
+                avMagasin.Enabled = false;
+                avVendeur.Enabled = false;
+                if (!SGBDM.Replicateur.CurrentRights[IOLicence.CSTRights.droit_Objectif_Modif_Vendeur])
+                {
+                    vTabControl1.Enabled = false;
+                    bObjectif.ColonneEdit = false;
+                }
+                else
+                {
+                    foreach (TabPage page in vTabControl1.TabPages)
+                    {
+                        page.Enabled = false;
+                    }
+                    vEnJour.Enabled = true;
+                }
+            }
+            else
+            {
+                bObjectif.ColonneEdit = true;
+                avMagasin.Enabled = avMagasin.Visible;
+                avVendeur.Enabled = avVendeur.Visible;
+                vTabControl1.Enabled = true;
+                if (!SGBDM.Replicateur.CurrentRights[IOLicence.CSTRights.droit_Objectif_Modif_Vendeur])
+                {
+                    vTabControl1.Enabled = false;
+                    bObjectif.ColonneEdit = false;
+                }
+                foreach (TabPage page in vTabControl1.TabPages)
+                {
+                    page.Enabled = true;
+                }
+            }
+            LoadObjectifs(avDate.Date);
+        }
+
+        //Affichage des objectifs par semaine ou par jour
+        private void vTSemaine_CheckedChanged(object sender, System.EventArgs e)
+        {
+            UpdateBrowseName();
+            Sauvegarde(false);
+        }
+
+        
+        //Affichage des graphes
+        private void SaisieObjectifs_Load(object sender, System.EventArgs e)
+        {
+            ChangeEntite(Choix());
+        }
+
+        private void listeObjectif1_CanEditLine(object sender, Listes.EventArgsEdit e)
+        {
+            if (listeObjectif1.Items[e.Ligne].Tag != null)
+                e.Valide = false;
+        }
+
+        //Remplir les objectifs par combinaison de touche
+        private void vButtonTemplate1_Click(object sender, System.EventArgs e)
+        {
+            listeObjectif1.AnnuleSaisie();
+            decimal? Montant = null;
+            if (vEnFJMontant.Checked)
+                Montant = vMontantEnJour.Value;
+
+            decimal[] pourcentage = { vDimanche.Value, vLundi.Value, vMardi.Value, vMercredi.Value, vJeudi.Value, vVendredi.Value, vSamedi.Value };
+            var no_magasins = new List<long>();
+
+            bool tous = vCheckTout.Checked;
+            if (!tous)
+                no_magasins.Add(Convert.ToInt64(avMagasin.Choix));
+
+            SGBDM.Action(FindForm(), (ctx =>
+            {
+                if (tous)
+                    no_magasins = ctx.SqlQueryListInt64("SELECT no_magasin FROM magasin WHERE quarantaine = 0");
+                foreach (long no_magasin in no_magasins)
+                    _CurrentObjectifs.CalCulJour(ctx, no_magasin, listeObjectif1.Liste, pourcentage, Montant);
+            }), t => LoadObjectifs(avDate.Date));
+        }
+
+        private void vEnFJMontant_CheckedChanged(object sender, System.EventArgs e)
+        {
+            vMontantEnJour.Enabled = vEnFJMontant.Checked;
+        }
+
+        private void vJour_DataChanged(object sender, System.EventArgs e)
+        {
+            vTotalp100.Text = $"Total des % : {vLundi.Value + vMardi.Value + vMercredi.Value + vJeudi.Value + vVendredi.Value + vSamedi.Value + vDimanche.Value}";
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                if (components != null)
+                {
+                    components.Dispose();
+                }
+            }
+            base.Dispose(disposing);
+        }
+    }
+}
