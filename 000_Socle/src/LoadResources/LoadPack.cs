@@ -1,0 +1,22 @@
+using System.Globalization;
+
+namespace LoadResources
+{
+    /// <summary>
+    /// Language pack of the program: the texts are written in French, the pack's language, so a text translates to itself.
+    /// </summary>
+    public static class LoadPack
+    {
+        private static readonly CultureInfo _CurrentCulture = new CultureInfo("fr-FR");
+
+        public static CultureInfo CurrentCulture
+        {
+            get { return _CurrentCulture; }
+        }
+
+        public static string Translate(string Texte)
+        {
+            return Texte;
+        }
+    }
+}

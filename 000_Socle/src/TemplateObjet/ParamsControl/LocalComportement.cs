@@ -1,0 +1,21 @@
+using TemplateObjet.ParamsControl.TypeParametre;
+
+namespace TemplateObjet.ParamsControl
+{
+    /// <summary>
+    /// The local behaviour settings of a parameter set (decimals, rounding, ...).
+    /// </summary>
+    public class LocalComportement
+    {
+        private readonly IParamsValues _Owner;
+
+        public LocalComportement(IParamsValues Owner)
+        {
+            _Owner = Owner;
+        }
+
+        public int TailleDecimal = 2;
+
+        public Arrondi Arrondi = new Arrondi();
+    }
+}
