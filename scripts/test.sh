@@ -4,9 +4,11 @@
 set -e
 cd "$(dirname "$0")/.."
 export MONO_IOMAP=all
-scripts/setup-db.sh enterprise_test --fresh
+DB=${TEST_DB:-enterprise_test}
+scripts/setup-db.sh "$DB" --fresh
 mkdir -p out
 dotnet build tests/Enterprise.Tests/Enterprise.Tests.csproj -nologo -v q >out/build.log 2>&1 || { grep -E " error " out/build.log | sort -u; exit 1; }
+sed -i "s/Database=[A-Za-z0-9_]*/Database=$DB/" tests/Enterprise.Tests/bin/Debug/net48/Enterprise.Tests.dll.config
 RUNNER=$(ls -d ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472)/xunit.console.exe
 set +e
 xvfb-run -a mono "$RUNNER" tests/Enterprise.Tests/bin/Debug/net48/Enterprise.Tests.dll -noshadow -parallel none -xml out/tests.xml "$@" | tee out/tests.log
