@@ -9,6 +9,7 @@ using RepCommon;
 using RepCommon.API;
 using RepGestionSQL;
 using RepGestionBase;
+using Replication = RepGestionBase.Replication;
 
 namespace Objectif
 {

@@ -1,5 +1,6 @@
 using RepCommon;
 using RepGestionBase;
+using Replication = RepGestionBase.Replication;
 using RepGestionSQL;
 using System;
 using System.Collections.Generic;

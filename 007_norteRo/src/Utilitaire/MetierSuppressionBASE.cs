@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using LoadResources;
 using RepCommon;
 using RepGestionBase;
+using Replication = RepGestionBase.Replication;
 using RepGestionSQL;
 using RepMetier.SQLTranslation;
 

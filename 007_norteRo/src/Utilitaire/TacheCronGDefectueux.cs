@@ -4,7 +4,7 @@ using LoadResources;
 using norteRo.Metier.ChaineUtil;
 using norteRo.Metier.Mouvement;
 using ralrifen_Systeme.Utilitaire;
-using RepCommon.Constantes;
+using static RepCommon.Constantes;
 using RepGestionBase;
 using TemplateObjet;
 

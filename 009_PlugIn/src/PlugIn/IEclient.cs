@@ -2,7 +2,7 @@ using System.Data;
 using TemplateObjet;
 using DesignProgress;
 using RepCommon;
-using RepCommon.Constantes;
+using static RepCommon.Constantes;
 using RepGestionBase;
 using RepGestionBase.Replication;
 using RepClient;

@@ -13,7 +13,7 @@ using RepCommon;
 using RepCommon.API;
 using RepGestionSQL;
 using TemplateObjet;
-using RepCommon.Constantes;
+using static RepCommon.Constantes;
 using RepGestionBase.Services;
 using CustomReports.API;
 using RepGestionBase.Replication;

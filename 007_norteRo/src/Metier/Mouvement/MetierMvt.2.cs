@@ -8,7 +8,7 @@ using TemplateObjet.Objet;
 using RepGestionBase;
 using ralrifen_Systeme.Metier.GuidConfig;
 using TemplateObjet;
-using RepCommon.Constantes;
+using static RepCommon.Constantes;
 using logger;
 using RepGestionBase.Replication;
 using ralrifen_Systeme.Metier.Utilisateur;

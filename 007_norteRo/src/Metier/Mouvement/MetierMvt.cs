@@ -5,7 +5,7 @@ using System.Linq;
 using System.Threading;
 using RepCommon;
 using RepCommon.Config;
-using RepCommon.Constantes;
+using static RepCommon.Constantes;
 using RepCommon.Updates;
 using RepGestionBase;
 using RepGestionBase.DocumentElectronique.Dossier;

@@ -1,0 +1,122 @@
+using System;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using logger;
+using TemplateObjet;
+
+namespace DesignProgress
+{
+    /// <summary>
+    /// A task run away from the window that starts it: its work (TraitmentProc), then its end (TraitmentComplete,
+    /// ExceptionHandling) back on the window's thread, with the error if the work failed.
+    /// </summary>
+    public class Traitment : ProgressTraitment
+    {
+        public delegate void TraitmentEventHandler(Traitment Source, ProgressStats Stats);
+        public delegate void TraitmentCompleteEventHandler(Traitment Source, Exception Error, ref bool ExceptionHandled);
+
+        public event TraitmentEventHandler TraitmentProc;
+        public event TraitmentCompleteEventHandler TraitmentComplete;
+        public event TraitmentCompleteEventHandler ExceptionHandling;
+
+        public string Titre { get; set; }
+
+        /// <summary>
+        /// What the work hands on to its end.
+        /// </summary>
+        public object ContextReturnData { get; set; }
+
+        public Traitment()
+            : this("")
+        {
+        }
+
+        public Traitment(string Titre)
+        {
+            this.Titre = Titre;
+        }
+
+        public Traitment(TraitmentEventHandler Proc)
+            : this("")
+        {
+            TraitmentProc += Proc;
+        }
+
+        public Traitment OnDo(TraitmentEventHandler Proc)
+        {
+            TraitmentProc += Proc;
+            return this;
+        }
+
+        public Traitment OnEnd(TraitmentCompleteEventHandler Fin)
+        {
+            TraitmentComplete += Fin;
+            return this;
+        }
+
+        /// <summary>
+        /// Runs the work here, then its end; an error that no end handled is thrown again.
+        /// </summary>
+        public void Execute()
+        {
+            Exception erreur = _Travail();
+            _Fin(erreur, true);
+        }
+
+        /// <summary>
+        /// Runs the work on another thread, then its end on the thread of Owner (shown to the user if no end handled it).
+        /// </summary>
+        public void BeginExecute(Control Owner)
+        {
+            Thread t = new Thread(() =>
+            {
+                Exception erreur = _Travail();
+                if (Owner != null && Owner.IsHandleCreated && !Owner.IsDisposed)
+                {
+                    try
+                    {
+                        Owner.BeginInvoke(new MethodInvoker(() => _Fin(erreur, false)));
+                        return;
+                    }
+                    catch (InvalidOperationException)
+                    {
+                    }
+                }
+                _Fin(erreur, false);
+            });
+            t.IsBackground = true;
+            t.SetApartmentState(ApartmentState.STA);
+            t.Start();
+        }
+
+        private Exception _Travail()
+        {
+            try
+            {
+                if (TraitmentProc != null)
+                    TraitmentProc(this, Stats);
+                return null;
+            }
+            catch (Exception ex)
+            {
+                return ex;
+            }
+        }
+
+        private void _Fin(Exception Erreur, bool Relancer)
+        {
+            bool traite = false;
+            if (TraitmentComplete != null)
+                TraitmentComplete(this, Erreur, ref traite);
+            if (ExceptionHandling != null)
+                ExceptionHandling(this, Erreur, ref traite);
+            if (Erreur == null || traite || Erreur is CancelException)
+                return;
+            if (Relancer)
+                throw new TargetInvocationException(Erreur);
+            ULog.AppLog.Error(Erreur);
+            MessageBox.Show(Erreur.Message, Titre, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+    }
+}

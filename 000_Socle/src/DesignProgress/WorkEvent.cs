@@ -1,0 +1,7 @@
+namespace DesignProgress
+{
+    /// <summary>
+    /// A piece of work given a Traitment.
+    /// </summary>
+    public delegate void WorkEvent(Traitment t);
+}

@@ -1,0 +1,17 @@
+using Npgsql;
+
+namespace RepGestionSQL
+{
+    /// <summary>
+    /// The pool of connections to the program's database.
+    /// </summary>
+    public interface ISqlConnectionsPool
+    {
+        string ConnectionString { get; }
+
+        /// <summary>
+        /// An open connection; the caller disposes of it.
+        /// </summary>
+        NpgsqlConnection Ouvrir();
+    }
+}
