@@ -238,8 +238,8 @@ namespace AvTextBox
         {
             if (this.fenetreWindow)
             {
-                this.colorDialog1.ShowDialog(((System.Windows.Forms.Control)sender).FindForm());
-                this.Color = this.colorDialog1.Color;
+                if (this.colorDialog1.ShowDialog(((System.Windows.Forms.Control)sender).FindForm()) == System.Windows.Forms.DialogResult.OK)
+                    this.Color = this.colorDialog1.Color;
                 vPanel.Focus();
             }
             else
@@ -248,7 +248,7 @@ namespace AvTextBox
                 fcouleur.Owner = this.FindForm();
                 fcouleur.Closed += new System.EventHandler(Fcouleur_Closed);
                 fcouleur.ColorSelect = this.Color;
-                fcouleur.ShowOwned();
+                fcouleur.ShowOwned(fcouleur.Owner);
             }
 
         }

@@ -183,6 +183,7 @@ namespace AvTextBox
             if (this._Modele != null && index < this._Modele.GetCritMods().Count && index >= 0)
             {
                 norteRo.Metier.Mouvement.MetierModele.CritMod crit = _Modele.GetCritMods()[index];
+                this._Index = index;
                 vTextBoxCrit.Text = _FormatCritere(new string[] { crit.Niveau1, crit.Niveau2, crit.Niveau3, crit.Niveau4 });
                 this._CritModSelected = crit;
                 if (DataChanged != null)
@@ -292,6 +293,7 @@ namespace AvTextBox
                 {
                     this._DefaultValue = value;
                 }
+                this.vCheckBox1.Text = this._DefaultValue;
                 if (this.vCheckBox1.Checked)
                 {
                     this.vTextBoxCrit.Text = FormatString.FiltreEtCommercial(this._DefaultValue);

@@ -1,0 +1,56 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace AvForm
+{
+    /// <summary>
+    /// An error marker: a note shown under a control of a window until it is closed. Messages given by number show
+    /// "Erreur number" (their catalogue is not in the program).
+    /// </summary>
+    public class VCtrlHotSpot : Label
+    {
+        private readonly Control _Cible;
+
+        public VCtrlHotSpot(Control Cible, int IdErreur)
+            : this(Cible, "Erreur " + IdErreur)
+        {
+        }
+
+        private VCtrlHotSpot(Control Cible, string Message)
+        {
+            _Cible = Cible;
+            Text = Message;
+            AutoSize = true;
+            BorderStyle = BorderStyle.FixedSingle;
+            BackColor = Color.LightYellow;
+            ForeColor = Color.DarkRed;
+            Click += delegate { Close(); };
+            Form f = Cible.FindForm();
+            if (f != null)
+            {
+                Point p = f.PointToClient(Cible.PointToScreen(new Point(0, Cible.Height)));
+                Location = p;
+                f.Controls.Add(this);
+                BringToFront();
+            }
+            Cible.Disposed += Cible_Disposed;
+        }
+
+        private void Cible_Disposed(object sender, EventArgs e)
+        {
+            Close();
+        }
+
+        /// <summary>
+        /// Takes the marker away.
+        /// </summary>
+        public void Close()
+        {
+            _Cible.Disposed -= Cible_Disposed;
+            if (Parent != null)
+                Parent.Controls.Remove(this);
+            Dispose();
+        }
+    }
+}

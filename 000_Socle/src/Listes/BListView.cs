@@ -1,0 +1,294 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Listes
+{
+    /// <summary>
+    /// A list drawn in columns: a line is selected by click or arrow keys, a cell's check box is ticked by click or
+    /// space, a cell of an editable column is edited by double-click (Enter validates, Escape cancels).
+    /// </summary>
+    public class BListView : Control
+    {
+        public delegate void PEdit(object sender, EventArgsEdit e);
+
+        public event PEdit ValideChampSaisie;
+        public event EventHandler<EventArgsCheckBox> EvCheckBoxChange;
+
+        private readonly VScrollBar _Defil = new VScrollBar();
+        private int _SelectedIndex = -1;
+        private int _LigneEdit, _ColonneEdit;
+        private ControlSaisie _Editeur;
+
+        public BListView()
+        {
+            Columns = new BColumnHeaderCollection(this);
+            Items = new BListViewItemCollection();
+            StyleCase = new List<BStyle>();
+            ControlSaisies = new List<ControlSaisie> { new ControlSaisie() };
+            SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.UserPaint | ControlStyles.Selectable, true);
+            BackColor = SystemColors.Window;
+            BackColor_ligne1 = BackColor_ligne2 = SystemColors.Window;
+            ForeColor_ligne1 = ForeColor_ligne2 = SystemColors.WindowText;
+            ColorGrille = Color.LightGray;
+            ColorSelectFond = SystemColors.Highlight;
+            ColorSelectContour = SystemColors.Highlight;
+            TailleHeader = 20;
+            Tailleligne = 18;
+            _Defil.Dock = DockStyle.Right;
+            _Defil.ValueChanged += delegate { Invalidate(); };
+            Controls.Add(_Defil);
+        }
+
+        public BColumnHeaderCollection Columns { get; private set; }
+        public BListViewItemCollection Items { get; private set; }
+        public List<BStyle> StyleCase { get; private set; }
+
+        /// <summary>
+        /// The cell editors; a column uses the one of its TypeSaisie (0: text).
+        /// </summary>
+        public List<ControlSaisie> ControlSaisies { get; private set; }
+
+        public Color BackColor_ligne1 { get; set; }
+        public Color BackColor_ligne2 { get; set; }
+        public Color ForeColor_ligne1 { get; set; }
+        public Color ForeColor_ligne2 { get; set; }
+        public Color ColorDisable { get; set; }
+        public Color ColorFondTotal { get; set; }
+        public Color ColorGrille { get; set; }
+        public Color ColorPreSelectFond { get; set; }
+        public Color ColorSelectContour { get; set; }
+        public Color ColorSelectFond { get; set; }
+        public Color ColorTotal { get; set; }
+        public Button BClone { get; set; }
+        public Button BCreer { get; set; }
+        public Button BModifier { get; set; }
+        public Button BSelect { get; set; }
+        public Button BSupprimer { get; set; }
+        public bool FenetrePop { get; set; }
+        public bool Metro { get; set; }
+        public int SelectNiveauTree { get; set; }
+        public int TailleHeader { get; set; }
+        public int Tailleligne { get; set; }
+        public int TailleSupHeader { get; set; }
+        public BColumnHeader TreeColumn { get; set; }
+        public string TypeFormSaisie { get; set; }
+
+        /// <summary>
+        /// The selected line, -1 when none is.
+        /// </summary>
+        public int SelectedIndex
+        {
+            get { return _SelectedIndex; }
+            set
+            {
+                _SelectedIndex = value;
+                if (value >= 0 && value < _Defil.Value)
+                    _Defil.Value = value;
+                else if (value >= _Defil.Value + LignesVisibles)
+                    _Defil.Value = Math.Min(_Defil.Maximum, value - LignesVisibles + 1);
+                Invalidate();
+            }
+        }
+
+        public bool SelectValide()
+        {
+            return _SelectedIndex >= 0 && _SelectedIndex < Items.Count;
+        }
+
+        /// <summary>
+        /// The reference object of the selected line (its cell after the columns' cells).
+        /// </summary>
+        public object ChampDeReference
+        {
+            get { return SelectValide() ? Items[_SelectedIndex].data[Columns.Count].donnee : null; }
+        }
+
+        /// <summary>
+        /// Shows the lines again after Items changed.
+        /// </summary>
+        public void Rafraichir()
+        {
+            _Defil.Maximum = Math.Max(0, Items.Count - 1);
+            _Defil.LargeChange = Math.Max(1, LignesVisibles);
+            if (_SelectedIndex >= Items.Count)
+                _SelectedIndex = Items.Count - 1;
+            Invalidate();
+        }
+
+        private int LignesVisibles
+        {
+            get { return Math.Max(1, (ClientSize.Height - TailleHeader) / Math.Max(1, Tailleligne)); }
+        }
+
+        private Rectangle Cellule(int Ligne, int Colonne)
+        {
+            int x = 0;
+            for (int i = 0; i < Colonne; i++)
+                x += Columns[i].Width;
+            return new Rectangle(x, TailleHeader + (Ligne - _Defil.Value) * Tailleligne, Columns[Colonne].Width, Tailleligne);
+        }
+
+        private bool Touche(Point p, out int Ligne, out int Colonne)
+        {
+            Ligne = p.Y < TailleHeader ? -1 : _Defil.Value + (p.Y - TailleHeader) / Tailleligne;
+            Colonne = -1;
+            for (int i = 0, x = 0; i < Columns.Count; x += Columns[i].Width, i++)
+                if (p.X >= x && p.X < x + Columns[i].Width)
+                    Colonne = i;
+            return Ligne >= 0 && Ligne < Items.Count && Colonne >= 0;
+        }
+
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+            Rafraichir();
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            Graphics g = e.Graphics;
+            g.Clear(BackColor);
+            using (Pen grille = new Pen(ColorGrille))
+            {
+                for (int c = 0; c < Columns.Count; c++)
+                {
+                    Rectangle r = Cellule(_Defil.Value, c);
+                    r = new Rectangle(r.X, 0, r.Width, TailleHeader);
+                    g.FillRectangle(SystemBrushes.Control, r);
+                    g.DrawRectangle(grille, r.X, r.Y, r.Width - 1, r.Height - 1);
+                    TextRenderer.DrawText(g, Columns[c].Text, Columns[c].Font ?? Font, r, Columns[c].ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+                }
+                for (int l = _Defil.Value; l < Items.Count && l < _Defil.Value + LignesVisibles + 1; l++)
+                {
+                    bool choisie = l == _SelectedIndex;
+                    for (int c = 0; c < Columns.Count; c++)
+                    {
+                        Rectangle r = Cellule(l, c);
+                        BListViewCell cel = Items[l].data[c];
+                        Color fond = choisie ? ColorSelectFond : (l % 2 == 0 ? BackColor_ligne1 : BackColor_ligne2);
+                        Color texte = l % 2 == 0 ? ForeColor_ligne1 : ForeColor_ligne2;
+                        if (cel.Apparence >= 2 && cel.Apparence - 2 < StyleCase.Count && !StyleCase[cel.Apparence - 2].ForeColor.IsEmpty)
+                            texte = StyleCase[cel.Apparence - 2].ForeColor;
+                        using (SolidBrush b = new SolidBrush(fond))
+                            g.FillRectangle(b, r);
+                        g.DrawRectangle(grille, r.X, r.Y, r.Width - 1, r.Height - 1);
+                        Rectangle rt = r;
+                        if (cel.AvecCheck)
+                        {
+                            ControlPaint.DrawCheckBox(g, r.X + 2, r.Y + 2, r.Height - 4, r.Height - 4,
+                                cel.Check == CheckState.Checked ? ButtonState.Checked : ButtonState.Normal);
+                            rt = new Rectangle(r.X + r.Height, r.Y, r.Width - r.Height, r.Height);
+                        }
+                        TextRenderer.DrawText(g, Columns[c].Formate(cel.donnee), Columns[c].ColFont ?? Font, rt, texte,
+                            TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+                    }
+                }
+            }
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            Focus();
+            int l, c;
+            if (!Touche(e.Location, out l, out c))
+                return;
+            SelectedIndex = l;
+            if (Items[l].data[c].AvecCheck && e.X < Cellule(l, c).X + Tailleligne)
+                Coche(l, c);
+        }
+
+        protected override void OnMouseWheel(MouseEventArgs e)
+        {
+            base.OnMouseWheel(e);
+            _Defil.Value = Math.Max(0, Math.Min(_Defil.Maximum, _Defil.Value - Math.Sign(e.Delta) * 3));
+        }
+
+        protected override void OnDoubleClick(EventArgs e)
+        {
+            int l, c;
+            if (Touche(PointToClient(MousePosition), out l, out c) && Columns[c].ColonneEdit)
+                Edite(l, c);
+            else
+                base.OnDoubleClick(e);
+        }
+
+        protected override bool IsInputKey(Keys keyData)
+        {
+            return keyData == Keys.Up || keyData == Keys.Down || base.IsInputKey(keyData);
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            if (e.KeyCode == Keys.Down && _SelectedIndex < Items.Count - 1)
+                SelectedIndex = _SelectedIndex + 1;
+            else if (e.KeyCode == Keys.Up && _SelectedIndex > 0)
+                SelectedIndex = _SelectedIndex - 1;
+            else if (e.KeyCode == Keys.Space && SelectValide() && Columns.Count > 0 && Items[_SelectedIndex].data[0].AvecCheck)
+                Coche(_SelectedIndex, 0);
+        }
+
+        private void Coche(int Ligne, int Colonne)
+        {
+            BListViewCell cel = Items[Ligne].data[Colonne];
+            cel.Check = cel.Check == CheckState.Checked ? CheckState.Unchecked : CheckState.Checked;
+            Invalidate();
+            if (EvCheckBoxChange != null)
+                EvCheckBoxChange(this, new EventArgsCheckBox(new[] { Items[Ligne] }));
+        }
+
+        /// <summary>
+        /// Opens the editor of a cell of an editable column.
+        /// </summary>
+        public void Edite(int Ligne, int Colonne)
+        {
+            _LigneEdit = Ligne;
+            _ColonneEdit = Colonne;
+            _Editeur = ControlSaisies[Columns[Colonne].TypeSaisie];
+            _Editeur.Donnee = Items[Ligne].data[Colonne].donnee;
+            _Editeur.Bounds = Cellule(Ligne, Colonne);
+            _Editeur.KeyDown -= Editeur_KeyDown;
+            _Editeur.KeyDown += Editeur_KeyDown;
+            Controls.Add(_Editeur);
+            _Editeur.Focus();
+        }
+
+        private void Editeur_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+                ValideSaisie();
+            else if (e.KeyCode == Keys.Escape)
+                AnnuleSaisie();
+            else
+                return;
+            e.Handled = e.SuppressKeyPress = true;
+        }
+
+        /// <summary>
+        /// Puts the edited value in its cell and tells ValideChampSaisie.
+        /// </summary>
+        public void ValideSaisie()
+        {
+            if (_Editeur == null)
+                return;
+            Items[_LigneEdit].data[_ColonneEdit].donnee = _Editeur.Donnee;
+            ControlSaisie editeur = _Editeur;
+            AnnuleSaisie();
+            if (ValideChampSaisie != null)
+                ValideChampSaisie(this, new EventArgsEdit(_LigneEdit, _ColonneEdit, editeur));
+        }
+
+        public void AnnuleSaisie()
+        {
+            if (_Editeur == null)
+                return;
+            Controls.Remove(_Editeur);
+            _Editeur = null;
+            Focus();
+            Invalidate();
+        }
+    }
+}
