@@ -18,5 +18,13 @@ namespace LoadResources
         {
             return Texte;
         }
+
+        /// <summary>
+        /// The translated text, formatted with the arguments.
+        /// </summary>
+        public static string StringFormat(string Texte, params object[] Args)
+        {
+            return string.Format(CurrentCulture, Translate(Texte), Args);
+        }
     }
 }

@@ -16,6 +16,11 @@ namespace TemplateObjet.ParamsControl
 
         public int TailleDecimal = 2;
 
+        /// <summary>
+        /// The number of sizes of a size grid.
+        /// </summary>
+        public int NombreMaxTaille = 20;
+
         public Arrondi Arrondi = new Arrondi();
     }
 }

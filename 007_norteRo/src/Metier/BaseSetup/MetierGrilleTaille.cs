@@ -6,20 +6,15 @@ using System.Text.RegularExpressions;
 using System.Linq;
 using ralrifen_Systeme;
 using RepCommon;
-using RepCommon.Champs;
 using static RepCommon.StringSQL;
 using RepGestionBase;
-using RepGestionBase.Fenetres;
 using RepGestionBase.Manager;
-using RepGestionBase.SQLSharing;
 using RepGestionBase.Replication;
-using RepGestionBase.Transaction;
 using RepGestionSQL;
 using TemplateObjet.ParamsControl;
 using RepMetier;
 using logger;
 using LoadResources;
-using PropertyGrid = RepMetier.PropertyGrid;
 using ReplicationTCP;
 
 namespace norteRo.Metier.BaseSetup
@@ -229,9 +224,9 @@ namespace norteRo.Metier.BaseSetup
             Dictionary<int, TClassTable> dico = new Dictionary<int, TClassTable>();
             foreach (TClassTable LibTaille in (TClassTable)_GrilleTaille.GetTables("libtaille"))
             {
-                if (!dico.ContainsKey((int)LibTaille["ordre"]))
+                if (!dico.ContainsKey((int)(LibTaille["ordre"] ?? 0)))
                 {
-                    dico.Add((int)LibTaille["ordre"], LibTaille);
+                    dico.Add((int)(LibTaille["ordre"] ?? 0), LibTaille);
                 }
                 else
                 {

@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Linq;
+using logger;
+using norteRo.Metier.BaseSetup;
+using Npgsql;
+using RepGestionBase;
+using RepGestionBase.Manager;
+using RepGestionSQL;
+using Xunit;
+
+namespace Enterprise.Tests
+{
+    public class Part007Tests
+    {
+        internal static string Cs { get { return ConfigurationManager.ConnectionStrings["Enterprise"].ConnectionString; } }
+
+        internal static ContexteReplicateur Ctx() { return new ContexteReplicateur(new SqlConnectionsPool(Cs), null); }
+
+        internal static object Sql(string sql, params object[] args)
+        {
+            using (var c = new NpgsqlConnection(Cs))
+            {
+                c.Open();
+                using (var cmd = new NpgsqlCommand(sql, c))
+                {
+                    for (int i = 0; i < args.Length; i++)
+                        cmd.Parameters.AddWithValue("p" + i, args[i]);
+                    return cmd.ExecuteScalar();
+                }
+            }
+        }
+
+        [Fact]
+        public void GrilleTaille_CompletedSavedAndReloadedInNaturalOrder_OverflowRefused()
+        {
+            using (var ctx = Ctx())
+            {
+                var g = new MetierGrilleTaille(ctx.UserParams);
+                g.SetGrilleTailleLibelle("Essai");
+                g.CompleteGrille(ctx, new List<string> { "XL", "2", "s", "12 mois", "m" });
+                g.Sauvegarde(ctx);
+                var relue = MetierGrilleTaille.LoadFromGrilleTaille(ctx, g.GetGrilleTailleNoGrilleTaille().ToString());
+                Assert.Equal(new[] { "s", "m", "xl", "12 mois", "2" }, relue.GetLibTailles().Take(5).Select(t => t.Libelle));
+                Assert.Equal(5L, Sql("SELECT count(*) FROM libtaille WHERE no_grille_taille = @p0", g.GetGrilleTailleNoGrilleTaille()));
+
+                var trop = Enumerable.Range(1, 17).Select(i => "t" + i).ToList();
+                var ex = Assert.Throws<UEG_Exception>(() => relue.CompleteGrille(ctx, trop));
+                Assert.Equal("Erreur 16777378 : Débordement de taille", ex.Message);
+            }
+        }
+
+        [Fact]
+        public void GrilleTaille_ImportedTwiceByTagMeta_ReordersInPlaceAndIsLoadedSinceDate()
+        {
+            var etat = new MetaCentral.EtatServeur { ServeurLicenceID = "l1" };
+            etat.MetaComportement.Prefix = "mc ";
+            Func<string, string, MetierGrilleTaille.GrilleTaille> grille = (a, b) => new MetierGrilleTaille.GrilleTaille
+            {
+                NoGrilleTaille = 7, Libelle = "Chaussures",
+                Tailles = { new MetierGrilleTaille.GrilleTaille.Taille { NoLibTaille = 70, Libelle = a, Ordre = 1 },
+                            new MetierGrilleTaille.GrilleTaille.Taille { NoLibTaille = 71, Libelle = b, Ordre = 2 } }
+            };
+            DateTime depuis = DateTime.UtcNow.AddMinutes(-1);
+            using (var ctx = Ctx())
+            {
+                Assert.False(MetierGrilleTaille.GrilleTaille.Importation(ctx, new List<MetierGrilleTaille.GrilleTaille> { grille("38", "39") }, etat));
+                long no = (long)Sql("SELECT no_libtaille FROM libtaille WHERE tagmeta = 'mc-l1-70'");
+                Assert.False(MetierGrilleTaille.GrilleTaille.Importation(ctx, new List<MetierGrilleTaille.GrilleTaille> { grille("39", "38") }, etat));
+
+                var g = MetierGrilleTaille.LoadFromTagMeta(ctx, "mc-l1-7");
+                Assert.True(g.GettGrilleTailleProtected());
+                Assert.Equal("39", Sql("SELECT libelle FROM libtaille WHERE no_libtaille = @p0 AND ordre = 1", no));
+                var charge = MetierGrilleTaille.GrilleTaille.Load(ctx, depuis).Single(x => x.NoGrilleTaille == g.GetGrilleTailleNoGrilleTaille());
+                Assert.Equal("mc chaussures", charge.Libelle);
+                Assert.Equal(new[] { "39", "38" }, charge.Tailles.Select(t => t.Libelle));
+            }
+        }
+    }
+}
