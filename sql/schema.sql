@@ -18,3 +18,78 @@ CREATE TABLE libtaille (no_libtaille bigserial PRIMARY KEY, no_grille_taille big
     ordre integer, quarantaine integer NOT NULL DEFAULT 0, t_lastmodif timestamp DEFAULT (now() AT TIME ZONE 'utc'), UNIQUE (no_grille_taille, ordre));
 CREATE TRIGGER t_lastmodif BEFORE UPDATE ON grille_taille FOR EACH ROW EXECUTE FUNCTION t_lastmodif();
 CREATE TRIGGER t_lastmodif BEFORE UPDATE ON libtaille FOR EACH ROW EXECUTE FUNCTION t_lastmodif();
+
+-- Purge of the head server (MetierSuppressionBASE) and time-ordered purchase price (MetierPATemporel).
+-- Tables shared with other parts are created if missing, then given the columns these jobs use.
+CREATE TABLE operations (no_operations bigserial PRIMARY KEY, flag integer);
+CREATE TABLE IF NOT EXISTS entech (no_entech bigserial PRIMARY KEY);
+CREATE TABLE IF NOT EXISTS entcde (no_entcde bigserial PRIMARY KEY);
+CREATE TABLE IF NOT EXISTS facture (no_facture bigserial PRIMARY KEY);
+CREATE TABLE IF NOT EXISTS mvtent (no_mvtent bigserial PRIMARY KEY);
+CREATE TABLE IF NOT EXISTS entmvtbar (no_entmvtbar bigserial PRIMARY KEY);
+CREATE TABLE IF NOT EXISTS entprixbar (no_entprixbar bigserial PRIMARY KEY);
+CREATE TABLE IF NOT EXISTS entrecbar (no_entrecbar bigserial PRIMARY KEY);
+CREATE TABLE IF NOT EXISTS enttrabar (no_enttrabar bigserial PRIMARY KEY);
+CREATE TABLE IF NOT EXISTS soldeentete (no_soldeentete bigserial PRIMARY KEY);
+CREATE TABLE IF NOT EXISTS invent (no_invent bigserial PRIMARY KEY);
+CREATE TABLE IF NOT EXISTS mailing (no_mailing bigserial PRIMARY KEY);
+CREATE TABLE IF NOT EXISTS entmvt (no_entmvt bigserial PRIMARY KEY);
+DO $$ DECLARE t text; BEGIN
+    FOREACH t IN ARRAY ARRAY['entech','entcde','facture','mvtent','entmvtbar','entprixbar','entrecbar','enttrabar','soldeentete','invent','mailing','entmvt'] LOOP
+        EXECUTE format('ALTER TABLE %I ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0', t);
+        EXECUTE format('ALTER TABLE %I ADD COLUMN IF NOT EXISTS t_lastmodif timestamp DEFAULT (now() AT TIME ZONE ''utc'')', t);
+    END LOOP; END $$;
+CREATE TABLE IF NOT EXISTS soldemagasin (no_soldemagasin bigserial PRIMARY KEY);
+ALTER TABLE soldemagasin ADD COLUMN IF NOT EXISTS no_soldeentete bigint, ADD COLUMN IF NOT EXISTS no_magasin bigint,
+    ADD COLUMN IF NOT EXISTS no_article bigint, ADD COLUMN IF NOT EXISTS flag integer;
+CREATE TABLE IF NOT EXISTS bon (no_bon bigserial PRIMARY KEY);
+ALTER TABLE bon ADD COLUMN IF NOT EXISTS date_emis date, ADD COLUMN IF NOT EXISTS date_retour date, ADD COLUMN IF NOT EXISTS type_bon integer;
+ALTER TABLE entmvt ADD COLUMN IF NOT EXISTS no_magasin bigint, ADD COLUMN IF NOT EXISTS date_ent date, ADD COLUMN IF NOT EXISTS keytlr bigint,
+    ADD COLUMN IF NOT EXISTS code_ent bigint, ADD COLUMN IF NOT EXISTS flag_type integer, ADD COLUMN IF NOT EXISTS no_collection bigint;
+CREATE TABLE IF NOT EXISTS ligmvt (no_ligmvt bigserial PRIMARY KEY);
+ALTER TABLE ligmvt ADD COLUMN IF NOT EXISTS no_entmvt bigint;
+CREATE TABLE IF NOT EXISTS detmvt (no_detmvt bigserial PRIMARY KEY);
+ALTER TABLE detmvt ADD COLUMN IF NOT EXISTS no_ligmvt bigint, ADD COLUMN IF NOT EXISTS no_article bigint, ADD COLUMN IF NOT EXISTS pa numeric,
+    ADD COLUMN IF NOT EXISTS qt_liv integer, ADD COLUMN IF NOT EXISTS t_flag_type integer, ADD COLUMN IF NOT EXISTS t_maj integer,
+    ADD COLUMN IF NOT EXISTS t_lastmodif timestamp DEFAULT (now() AT TIME ZONE 'utc');
+CREATE TABLE IF NOT EXISTS mvtmagasin (no_mvtmagasin bigserial PRIMARY KEY);
+ALTER TABLE mvtmagasin ADD COLUMN IF NOT EXISTS no_mvtent bigint, ADD COLUMN IF NOT EXISTS no_magasin bigint, ADD COLUMN IF NOT EXISTS keytlr bigint,
+    ADD COLUMN IF NOT EXISTS code_ent bigint, ADD COLUMN IF NOT EXISTS no_collection bigint, ADD COLUMN IF NOT EXISTS soustype integer,
+    ADD COLUMN IF NOT EXISTS datevaleur date;
+CREATE TABLE IF NOT EXISTS mvtmagasinlien (no_mvtmagasinlien bigserial PRIMARY KEY);
+ALTER TABLE mvtmagasinlien ADD COLUMN IF NOT EXISTS no_mvtmagasinvers bigint, ADD COLUMN IF NOT EXISTS no_mvtmagasinref bigint;
+CREATE TABLE IF NOT EXISTS mvtlig (no_mvtlig bigserial PRIMARY KEY);
+ALTER TABLE mvtlig ADD COLUMN IF NOT EXISTS no_mvtmagasin bigint, ADD COLUMN IF NOT EXISTS no_critmod bigint;
+CREATE TABLE IF NOT EXISTS mvtdet (no_mvtdet bigserial PRIMARY KEY);
+ALTER TABLE mvtdet ADD COLUMN IF NOT EXISTS no_mvtlig bigint, ADD COLUMN IF NOT EXISTS no_article bigint, ADD COLUMN IF NOT EXISTS paht numeric,
+    ADD COLUMN IF NOT EXISTS qt_mvt integer, ADD COLUMN IF NOT EXISTS t_sens integer, ADD COLUMN IF NOT EXISTS t_datevaleur date,
+    ADD COLUMN IF NOT EXISTS t_maj integer, ADD COLUMN IF NOT EXISTS t_typeent integer,
+    ADD COLUMN IF NOT EXISTS t_lastmodif timestamp DEFAULT (now() AT TIME ZONE 'utc');
+CREATE TABLE IF NOT EXISTS entvte (no_entvte bigserial PRIMARY KEY);
+ALTER TABLE entvte ADD COLUMN IF NOT EXISTS no_magasin bigint, ADD COLUMN IF NOT EXISTS date_vte date, ADD COLUMN IF NOT EXISTS caisse integer;
+CREATE TABLE IF NOT EXISTS ligvte (no_ligvte bigserial PRIMARY KEY);
+ALTER TABLE ligvte ADD COLUMN IF NOT EXISTS no_entvte bigint, ADD COLUMN IF NOT EXISTS keytlr bigint;
+CREATE TABLE IF NOT EXISTS detvte (no_detvte bigserial PRIMARY KEY);
+ALTER TABLE detvte ADD COLUMN IF NOT EXISTS no_ligvte bigint, ADD COLUMN IF NOT EXISTS no_article bigint, ADD COLUMN IF NOT EXISTS pamp numeric,
+    ADD COLUMN IF NOT EXISTS qt_vte integer, ADD COLUMN IF NOT EXISTS date_vte date, ADD COLUMN IF NOT EXISTS maj integer,
+    ADD COLUMN IF NOT EXISTS t_lastmodif timestamp DEFAULT (now() AT TIME ZONE 'utc');
+CREATE TABLE IF NOT EXISTS article (no_article bigserial PRIMARY KEY);
+ALTER TABLE article ADD COLUMN IF NOT EXISTS no_magasin bigint, ADD COLUMN IF NOT EXISTS no_critmod bigint, ADD COLUMN IF NOT EXISTS no_libtaille bigint,
+    ADD COLUMN IF NOT EXISTS pa numeric, ADD COLUMN IF NOT EXISTS pamp numeric, ADD COLUMN IF NOT EXISTS stock integer;
+CREATE TABLE IF NOT EXISTS magasin (no_magasin bigserial PRIMARY KEY);
+ALTER TABLE magasin ADD COLUMN IF NOT EXISTS code_magasin integer;
+CREATE TABLE IF NOT EXISTS collection (no_collection bigserial PRIMARY KEY);
+ALTER TABLE collection ADD COLUMN IF NOT EXISTS libelle text;
+CREATE TABLE IF NOT EXISTS modele (no_modele bigserial PRIMARY KEY);
+ALTER TABLE modele ADD COLUMN IF NOT EXISTS code_modele text;
+CREATE TABLE IF NOT EXISTS critmod (no_critmod bigserial PRIMARY KEY);
+ALTER TABLE critmod ADD COLUMN IF NOT EXISTS no_modele bigint, ADD COLUMN IF NOT EXISTS no_niveau1 bigint, ADD COLUMN IF NOT EXISTS no_niveau2 bigint,
+    ADD COLUMN IF NOT EXISTS no_niveau3 bigint, ADD COLUMN IF NOT EXISTS no_niveau4 bigint;
+CREATE TABLE IF NOT EXISTS niveau1 (no_niveau1 bigserial PRIMARY KEY, libelle text);
+CREATE TABLE IF NOT EXISTS niveau2 (no_niveau2 bigserial PRIMARY KEY, libelle text);
+CREATE TABLE IF NOT EXISTS niveau3 (no_niveau3 bigserial PRIMARY KEY, libelle text);
+CREATE TABLE IF NOT EXISTS niveau4 (no_niveau4 bigserial PRIMARY KEY, libelle text);
+DO $$ DECLARE t text; BEGIN
+    FOREACH t IN ARRAY ARRAY['entech','entcde','facture','mvtent','entmvtbar','entprixbar','entrecbar','enttrabar','soldeentete','invent','mailing','entmvt','detmvt','mvtdet','detvte'] LOOP
+        EXECUTE format('CREATE TRIGGER t_lastmodif BEFORE UPDATE ON %I FOR EACH ROW EXECUTE FUNCTION t_lastmodif()', t);
+    END LOOP; END $$;

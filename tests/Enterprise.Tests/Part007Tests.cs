@@ -4,6 +4,7 @@ using System.Configuration;
 using System.Linq;
 using logger;
 using norteRo.Metier.BaseSetup;
+using norteRo.Utilitaire;
 using Npgsql;
 using RepGestionBase;
 using RepGestionBase.Manager;
@@ -76,6 +77,32 @@ namespace Enterprise.Tests
                 Assert.Equal("mc chaussures", charge.Libelle);
                 Assert.Equal(new[] { "39", "38" }, charge.Tailles.Select(t => t.Libelle));
             }
+        }
+    
+
+        [Fact]
+        public void SuppressionBASE_PurgesOnlyOldQuarantinedRowsAndOldUnreturnedVouchers_AfterDeferredOperations()
+        {
+            string vieux = "now() - interval '2 months'";
+            long purge = (long)Sql("INSERT INTO entech (quarantaine, t_lastmodif) VALUES (1, " + vieux + ") RETURNING no_entech");
+            long recent = (long)Sql("INSERT INTO entech (quarantaine) VALUES (1) RETURNING no_entech");
+            long actif = (long)Sql("INSERT INTO entech (quarantaine, t_lastmodif) VALUES (0, " + vieux + ") RETURNING no_entech");
+            long mvtent = (long)Sql("INSERT INTO mvtent (quarantaine, t_lastmodif) VALUES (1, " + vieux + ") RETURNING no_mvtent");
+            long mvtdet = (long)Sql("WITH m AS (INSERT INTO mvtmagasin (no_mvtent) VALUES (@p0) RETURNING no_mvtmagasin), l AS (INSERT INTO mvtlig (no_mvtmagasin) SELECT no_mvtmagasin FROM m RETURNING no_mvtlig) " +
+                "INSERT INTO mvtdet (no_mvtlig) SELECT no_mvtlig FROM l RETURNING no_mvtdet", mvtent);
+            long bon = (long)Sql("INSERT INTO bon (type_bon, date_emis) VALUES (1, now() - interval '13 months') RETURNING no_bon");
+            long rendu = (long)Sql("INSERT INTO bon (type_bon, date_emis, date_retour) VALUES (1, now() - interval '13 months', now()) RETURNING no_bon");
+            long operation = (long)Sql("INSERT INTO operations (flag) VALUES (2) RETURNING no_operations");
+            Func<string, long, long> existe = (table, no) => (long)Sql("SELECT count(*) FROM " + table + " WHERE no_" + table + " = @p0", no);
+            using (var ctx = Ctx())
+            {
+                MetierSuppressionBASE.Delete(ctx);
+                Assert.Equal(1L, existe("entech", purge));
+                Sql("DELETE FROM operations WHERE no_operations = @p0", operation);
+                MetierSuppressionBASE.Delete(ctx);
+            }
+            Assert.Equal(new long[] { 0, 1, 1, 0, 0, 0, 1 }, new[] { existe("entech", purge), existe("entech", recent), existe("entech", actif),
+                existe("mvtent", mvtent), existe("mvtdet", mvtdet), existe("bon", bon), existe("bon", rendu) });
         }
     }
 }

@@ -65,11 +65,15 @@ namespace RepGestionBase
         }
 
         #region SQL
-        private NpgsqlCommand _Commande(string Sql)
+        private NpgsqlCommand _Commande(string Sql, object[] Valeurs = null)
         {
             if (_Connexion == null)
                 _Connexion = Pool.Ouvrir();
-            return new NpgsqlCommand(Sql, _Connexion);
+            NpgsqlCommand cmd = new NpgsqlCommand(Sql, _Connexion);
+            if (Valeurs != null)
+                for (int i = 0; i < Valeurs.Length; i++)
+                    cmd.Parameters.AddWithValue("p" + i, Valeurs[i] ?? DBNull.Value);
+            return cmd;
         }
 
         /// <summary>
@@ -122,8 +126,19 @@ namespace RepGestionBase
 
         public List<long> SqlQueryListInt64(string Sql)
         {
+            return SqlQueryListInt64(Sql, null);
+        }
+
+        /// <summary>
+        /// The first column of the rows, the values given as the parameters @p0, @p1...
+        /// </summary>
+        public List<long> SqlQueryListInt64(string Sql, params object[] Valeurs)
+        {
             List<long> l = new List<long>();
-            SQLReader(Sql, d => l.Add(d.DataReader.GetInt64(0)));
+            using (NpgsqlCommand cmd = _Commande(Sql, Valeurs))
+            using (NpgsqlDataReader r = cmd.ExecuteReader())
+                while (r.Read())
+                    l.Add(Convert.ToInt64(r.GetValue(0)));
             return l;
         }
 

@@ -5,7 +5,6 @@ using RepCommon;
 using RepGestionBase;
 using Replication = RepGestionBase.Replication;
 using RepGestionSQL;
-using RepMetier.SQLTranslation;
 
 namespace norteRo.Utilitaire
 {
@@ -185,7 +184,7 @@ namespace norteRo.Utilitaire
                 List.Add(data.DataReader.GetInt64(0));
             });
 
-            ContexteMetier.Logs.Info("Suppression de {0} de bons de remise émis depuis le {1:d}", List.Count, StringSQL.FormatSQLDate(DateTime.Now.AddMonths(-12)));
+            ContexteMetier.Logs.Info("Suppression de {0} de bons de remise émis avant le {1:d}", List.Count, DateTime.Now.AddMonths(-12));
 
             Replication.Instructions instructions = new Replication.Instructions();
             foreach (long id in List)
