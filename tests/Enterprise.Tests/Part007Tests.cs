@@ -104,5 +104,26 @@ namespace Enterprise.Tests
             Assert.Equal(new long[] { 0, 1, 1, 0, 0, 0, 1 }, new[] { existe("entech", purge), existe("entech", recent), existe("entech", actif),
                 existe("mvtent", mvtent), existe("mvtdet", mvtdet), existe("bon", bon), existe("bon", rendu) });
         }
+    
+
+        [Fact]
+        public void PATemporel_RecomputesTheWeightedAveragePriceInTimeOrder()
+        {
+            long mag = (long)Sql("INSERT INTO magasin (code_magasin) VALUES (12) RETURNING no_magasin");
+            long article = (long)Sql("WITH m AS (INSERT INTO modele (code_modele) VALUES ('m1') RETURNING no_modele), c AS (INSERT INTO critmod (no_modele) SELECT no_modele FROM m RETURNING no_critmod), " +
+                "t AS (INSERT INTO libtaille (libelle) VALUES ('xl') RETURNING no_libtaille) INSERT INTO article (no_magasin, no_critmod, no_libtaille, pa, pamp) " +
+                "SELECT @p0, no_critmod, no_libtaille, 10, 10 FROM c, t RETURNING no_article", mag);
+            foreach (var r in new[] { new object[] { -20, 10m }, new object[] { -10, 20m } })
+                Sql("WITH e AS (INSERT INTO entmvt (no_magasin, date_ent, keytlr) VALUES (@p0, current_date + @p1, 1) RETURNING no_entmvt), l AS (INSERT INTO ligmvt (no_entmvt) SELECT no_entmvt FROM e RETURNING no_ligmvt) " +
+                    "INSERT INTO detmvt (no_ligmvt, no_article, pa, qt_liv, t_flag_type, t_maj) SELECT no_ligmvt, @p2, @p3, 10, 1, 2 FROM l", mag, r[0], article, r[1]);
+            long detvte = (long)Sql("WITH e AS (INSERT INTO entvte (no_magasin, date_vte, caisse) VALUES (@p0, current_date - 5, 1) RETURNING no_entvte), l AS (INSERT INTO ligvte (no_entvte, keytlr) SELECT no_entvte, 1 FROM e RETURNING no_ligvte) " +
+                "INSERT INTO detvte (no_ligvte, no_article, pamp, qt_vte, date_vte, maj) SELECT no_ligvte, @p1, 0, 5, current_date - 5, 2 FROM l RETURNING no_detvte", mag, article);
+
+            using (var ctx = Ctx())
+                new MetierPATemporel().ReCalCul(ctx);
+
+            Assert.Equal(15m, Sql("SELECT pamp FROM article WHERE no_article = @p0", article));
+            Assert.Equal(15m, Sql("SELECT pamp FROM detvte WHERE no_detvte = @p0", detvte));
+        }
     }
 }

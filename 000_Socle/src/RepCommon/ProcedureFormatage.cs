@@ -19,6 +19,14 @@ namespace RepCommon
         }
 
         /// <summary>
+        /// The code of a document (its number).
+        /// </summary>
+        public static string PCode(IParamsValues UserParams, IDonneeTransform IDonneeTransform, params object[] Reader)
+        {
+            return Convert.ToString(Reader[0], System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
         /// The number of a sale's ticket.
         /// </summary>
         public static string PFormatNF525DocumentTicket(IParamsValues UserParams, IDonneeTransform IDonneeTransform, params object[] Reader)

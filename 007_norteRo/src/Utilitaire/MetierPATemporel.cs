@@ -264,7 +264,7 @@ namespace norteRo.Utilitaire
                                 colnb = 6;
                                 chaine += string.Format("[{3}] {0} {1} (mag : {2}), ", ProcedureFormatage.PCode(null, null, data.DataReader.GetInt64(colnb++)), data.DataReader.GetString(colnb++).ToUpper(), data.DataReader.GetInt32(colnb++), ((TypeMvt)data.DataReader.GetInt32(colnb++)).ToString());
                             });
-                        ContexteMetier.Logs.Info(chaine.Substring(0, chaine.Length - 2));
+                        ContexteMetier.Logs.Info(chaine.TrimEnd(',', ' '));
                     }
 
                     if (listmvtdet.Count > 0)
@@ -295,7 +295,7 @@ namespace norteRo.Utilitaire
                                 colnb = 6;
                                 chaine += string.Format("{3} {0} {1} (mag : {2}), ", ProcedureFormatage.PCode(null, null, data.DataReader.GetInt64(colnb++)), data.DataReader.GetString(colnb++).ToUpper(), data.DataReader.GetInt32(colnb++), ((Metier.Mouvement.MetierMvt.TypeUniversalMvt)data.DataReader.GetInt32(colnb++)).ToString());
                             });
-                        ContexteMetier.Logs.Info(chaine.Substring(0, chaine.Length - 2));
+                        ContexteMetier.Logs.Info(chaine.TrimEnd(',', ' '));
                     }
 
                     if (listdetvte.Count > 0)
@@ -325,7 +325,7 @@ namespace norteRo.Utilitaire
                                 colnb = 6;
                                 chaine += $"[Vente] {ProcedureFormatage.PFormatNF525DocumentTicket(null, null, data.DataReader.GetInt64(colnb++))} {data.DataReader.GetDateTime(colnb++):d} (mag : {data.DataReader.GetInt32(colnb++)} caisse {data.DataReader.GetInt32(colnb++)}), ";
                             });
-                        ContexteMetier.Logs.Info(chaine.Substring(0, chaine.Length - 2));
+                        ContexteMetier.Logs.Info(chaine.TrimEnd(',', ' '));
                     }
                 }
 

@@ -28,7 +28,7 @@ namespace norteRo.Utilitaire
             {
                 OutArgs.IsError = true;
                 OutArgs.Message = LoadPack.StringFormat("Traitement des calculs du PA avec des erreurs ! : " + ctx.Logs.GetUlogInfo().GetLien());
-                throw ex;
+                throw;
             }
         }
 
