@@ -1,0 +1,11 @@
+namespace norteRo.Metier.Mouvement
+{
+    /// <summary>
+    /// Un article d'un magasin, pour savoir s'il relève d'un magasin central.
+    /// </summary>
+    public class tlDefCentrale
+    {
+        public long? Magasin;
+        public long? Article;
+    }
+}
