@@ -108,6 +108,16 @@ namespace ReplicationTCP
                         cmd.ExecuteNonQuery();
                     }
                 }
+                else if (i is InstMajDetvteMagic)
+                {
+                    // The sale line moves the stock of its article, counts in its sales day, and is marked applied (once).
+                    cmd.CommandText = "UPDATE article SET stock = stock - d.qt_vte FROM detvte AS d WHERE d.no_detvte = @no AND d.maj <> @maj AND article.no_article = d.no_article; "
+                        + "UPDATE entvte SET n_maj = n_maj + 1 WHERE no_entvte = (SELECT l.no_entvte FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) WHERE d.no_detvte = @no AND d.maj <> @maj); "
+                        + "UPDATE detvte SET maj = @maj WHERE no_detvte = @no";
+                    cmd.Parameters.AddWithValue("no", ((InstMajDetvteMagic)i).No_Detvte);
+                    cmd.Parameters.AddWithValue("maj", (int)RepGestionBase.TypesMaj.Automatic);
+                    cmd.ExecuteNonQuery();
+                }
                 else
                     throw new NotSupportedException("Instruction inconnue du serveur de réplication : " + i.GetType().Name);
             }

@@ -1,4 +1,4 @@
-namespace evroBex
+namespace RepGestionBase
 {
     /// <summary>
     /// État de la mise à jour du stock d'une ligne de vente (detvte.maj).

@@ -1,0 +1,84 @@
+using System;
+using LoadResources;
+using RepGestionBase;
+using RepGestionBase.Replication;
+
+namespace evroBex
+{
+    /// <summary>
+    /// Une journée de ventes d'une caisse d'un magasin (entvte) : sa date, sa caisse, son magasin, son ouverture et sa clôture.
+    /// </summary>
+    public class MetierJourneeVente
+    {
+        public const int ClotureLignesNonMisesAJour = 1;
+        public const int ClotureDebitsEnAttente = 2;
+
+        private long _No_EntVte;
+        private long _No_Magasin;
+        private DateTime _DateVte;
+        private int _Caisse;
+        private DateTime? _Ouverture;
+        private bool _Cloture;
+        private int _CodeMagasin;
+
+        /// <summary>
+        /// Charge la journée ; ChargeMagasin lit aussi son magasin, ChargeLignes vérifie aussi qu'elle existe (exception sinon).
+        /// </summary>
+        public static MetierJourneeVente LoadEntVte(ContexteMetier ContexteMetier, long No_EntVte, bool ChargeMagasin, bool ChargeLignes)
+        {
+            MetierJourneeVente j = null;
+            ContexteMetier.SQLReader(string.Format("SELECT e.no_entvte, e.no_magasin, e.date_vte, e.caisse, e.ouverture, e.cloture, m.code_magasin FROM entvte AS e LEFT JOIN magasin AS m ON(m.no_magasin = e.no_magasin) WHERE e.no_entvte = {0}", No_EntVte), data =>
+            {
+                j = new MetierJourneeVente();
+                j._No_EntVte = data.DataReader.GetInt64(0);
+                j._No_Magasin = data.DataReader.GetInt64(1);
+                j._DateVte = data.DataReader.GetDateTime(2);
+                j._Caisse = data.DataReader.GetInt32(3);
+                j._Ouverture = data.DataReader.IsDBNull(4) ? (DateTime?)null : data.DataReader.GetDateTime(4);
+                j._Cloture = data.DataReader.GetBoolean(5);
+                if (ChargeMagasin && !data.DataReader.IsDBNull(6))
+                    j._CodeMagasin = data.DataReader.GetInt32(6);
+            });
+            if (j == null && ChargeLignes)
+                throw new ArgumentException(LoadPack.StringFormat("Journée de ventes {0} inconnue", No_EntVte));
+            return j;
+        }
+
+        public DateTime? GetEntVteOuverture() { return _Ouverture; }
+        public DateTime GetEntVteDateVte() { return _DateVte; }
+        public int GetEntVteCaisse() { return _Caisse; }
+        public long GetEntVteNoMagasin() { return _No_Magasin; }
+        public int GetCodeMagasin() { return _CodeMagasin; }
+
+        /// <summary>
+        /// Clôture la journée quand toutes ses lignes sont mises à jour et qu'aucun débit n'est en attente.
+        /// Retourne 0, ou le code de ce qui l'empêche (voir DescriptionErreurCloture).
+        /// </summary>
+        public int Cloture(ContexteMetier ContexteMetier)
+        {
+            if (_Cloture)
+                return 0;
+            if (Convert.ToInt32(ContexteMetier.SQLReader(string.Format("SELECT n_detail - n_maj FROM entvte WHERE no_entvte = {0}", _No_EntVte))) != 0)
+                return ClotureLignesNonMisesAJour;
+            if (Convert.ToInt64(ContexteMetier.SQLReader(string.Format("SELECT count(*) FROM ligvte WHERE no_entvte = {0} AND (flag & {1}) <> 0", _No_EntVte, (int)TypesLigne.IsRefoundDeferred))) != 0)
+                return ClotureDebitsEnAttente;
+
+            ContexteMetier.SendToReplicateur(new InsUpdateMagic("entvte", new Field[] { new Field("cloture", true), new Field("findejournee", true) }, _No_EntVte));
+            _Cloture = true;
+            return 0;
+        }
+
+        public static string DescriptionErreurCloture(int Erreur)
+        {
+            switch (Erreur)
+            {
+                case ClotureLignesNonMisesAJour:
+                    return LoadPack.Translate("Clôture impossible : des lignes de ventes ne sont pas mises à jour");
+                case ClotureDebitsEnAttente:
+                    return LoadPack.Translate("Clôture impossible : des débits sont en attente");
+                default:
+                    return LoadPack.StringFormat("Clôture impossible : erreur {0}", Erreur);
+            }
+        }
+    }
+}
