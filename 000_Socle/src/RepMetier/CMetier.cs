@@ -151,12 +151,30 @@ namespace RepMetier
             {
                 ContexteMetier.Transaction(true).EvCloture += (sender, e) => { if (e.Commit) _Valider(); };
                 ContexteMetier.SendToReplicateur(Bloc, instructions, RepPriorities, JobTypes, Magasins, false);
+                foreach (TClassTable t in _Tables)
+                    t.Envoye();
             }
             else
             {
                 ContexteMetier.SendToReplicateur(Bloc, instructions, RepPriorities, JobTypes, Magasins, false);
                 _Valider();
             }
+        }
+
+        /// <summary>
+        /// Saves the changes into the transaction opened by BeginTransation; the next block sends only what changed since.
+        /// </summary>
+        public void BlockSauvegarde()
+        {
+            SauvegardeParBlock(0, null, null);
+        }
+
+        /// <summary>
+        /// Saves the changes, and Plus after them, into the transaction opened by BeginTransation.
+        /// </summary>
+        public void SauvegardeParBlock(int Bloc, Instructions Plus, string[] Magasins, bool bInsertSql = false)
+        {
+            SauvegardeParBlock(_ContexteTransaction, Bloc, Plus, Magasins, bInsertSql);
         }
 
         private void _Valider()

@@ -22,6 +22,9 @@ namespace RepMetier
         private readonly Dictionary<string, object> _Valeurs = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         private readonly HashSet<string> _Modifs = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         private readonly List<TClassTables> _Tables = new List<TClassTables>();
+        private readonly Dictionary<string, TClassTable> _Pointeurs = new Dictionary<string, TClassTable>(StringComparer.OrdinalIgnoreCase);
+        private readonly List<AutoCalCul> _AutoCalCuls = new List<AutoCalCul>();
+        private bool _Envoye;
 
         internal CMetier.ContexteCMetier ContexteCMetierInterne { get { return _ContexteCMetier; } }
 
@@ -69,14 +72,45 @@ namespace RepMetier
         {
             get
             {
+                TClassTable p;
+                if (_Pointeurs.TryGetValue(Colonne, out p))
+                    return p[p.ColonneId];
                 object v;
                 return _Valeurs.TryGetValue(Colonne, out v) ? v : null;
             }
             set
             {
+                _Pointeurs.Remove(Colonne);
                 _Valeurs[Colonne] = value;
                 _Modifs.Add(Colonne);
             }
+        }
+
+        /// <summary>
+        /// The column holds the id of the given row, even before that row is in the database.
+        /// </summary>
+        public void SetPointeurMemoire(TClassTable Ligne, string Colonne)
+        {
+            _Pointeurs[Colonne] = Ligne;
+            _Modifs.Add(Colonne);
+        }
+
+        /// <summary>
+        /// A field naming this row, for the instructions of the same batch.
+        /// </summary>
+        public MagicField GetMagicField(string Colonne)
+        {
+            return new MagicField(Colonne, Table, MagicNumber);
+        }
+
+        /// <summary>
+        /// The columns computed when the row is written.
+        /// </summary>
+        public IEnumerable<AutoCalCul> AutoCalCuls { get { return _AutoCalCuls; } }
+
+        public void AddAutoCalcul(AutoCalCul AutoCalCul)
+        {
+            _AutoCalCuls.Add(AutoCalCul);
         }
 
         public virtual TClassTable this[MagicNumber MagicNumber]
@@ -228,10 +262,18 @@ namespace RepMetier
 
         private void _EcrireLigne(List<Instruction> EnCours, int Pos, bool ErreurStop)
         {
+            foreach (AutoCalCul a in _AutoCalCuls)
+                a.Calcul(this);
             Fields fields = new Fields();
             foreach (string c in _Modifs)
                 if (!string.Equals(c, ColonneId, StringComparison.OrdinalIgnoreCase) && Comportement.Get(c) != TypeRW.Read && !c.Contains("."))
-                    fields.Add(new Field(c, this[c] ?? Field.Nil));
+                {
+                    TClassTable p;
+                    if (_Pointeurs.TryGetValue(c, out p) && p.IsCreation)
+                        fields.Add(new MagicField(c, p.Table, p.MagicNumber));
+                    else
+                        fields.Add(new Field(c, this[c] ?? Field.Nil));
+                }
             ConstructionWrite(fields, EnCours, Pos, ErreurStop);
         }
 
@@ -242,6 +284,11 @@ namespace RepMetier
                 if (!IsCreation)
                     EnCours.Add(new InstructionDelete(Table, Convert.ToString(this[ColonneId])) { Erreur = ErreurStop });
             }
+            else if (IsCreation && _Envoye)
+            {
+                if (Fields.Count > 0)
+                    EnCours.Add(new InsUpdateMagic(Table, Fields.ToArray(), MagicNumber) { Erreur = ErreurStop });
+            }
             else if (IsCreation)
             {
                 if (_Parent != null && !Fields.Any(f => string.Equals(f.Colonne, _Parent.ColonneId, StringComparison.OrdinalIgnoreCase)))
@@ -250,6 +297,17 @@ namespace RepMetier
             }
             else if (Fields.Count > 0)
                 EnCours.Add(new InsUpdateMagic(Table, Fields.ToArray(), Convert.ToString(this[ColonneId])) { Erreur = ErreurStop });
+        }
+
+        /// <summary>
+        /// Written into an open transaction: the next write sends only what changed since (a new row is then updated).
+        /// </summary>
+        internal virtual void Envoye()
+        {
+            _Envoye = true;
+            _Modifs.Clear();
+            foreach (TClassTables t in _Tables)
+                t.Envoye();
         }
 
         /// <summary>

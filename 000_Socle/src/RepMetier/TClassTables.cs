@@ -105,6 +105,12 @@ namespace RepMetier
                 _Lignes[i].Ecrire(EnCours, i, ErreurStop);
         }
 
+        internal override void Envoye()
+        {
+            foreach (TClassTable l in _Lignes)
+                l.Envoye();
+        }
+
         internal override void Valider()
         {
             _Lignes.RemoveAll(l => l.IsDeleted);
