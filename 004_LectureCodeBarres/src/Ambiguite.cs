@@ -15,7 +15,6 @@ using TemplateObjet.API;
 using TemplateObjet.ParamsControl;
 using VegaControl;
 using norteRo;
-using norteRo.QueVeuxTu;
 
 #endregion
 
@@ -241,7 +240,7 @@ namespace LectureCodeBarres
                     ligneVente += string.Format("[{0}] {1:d} {2} caisse {3}",
                         ProcedureFormatage.PFormatNF525DocumentTicket(null, null, new object[] { retourVente.No_LigVte }),
                         retourVente.DateVte,
-                        ProcedureFormatage.PMagasin(Parametre.CurrentUser.Params, null, new object[] { retourVente.Code_Magasin, retourVente.NomMagasin, retourVente.NomSociete, retourVente.Ville }),
+                        ProcedureFormatage.PMagasin(Parametre.CurrentUser.Params, null, new object[] { retourVente.Code_Magasin, retourVente.NomMagasin, retourVente.Ville, retourVente.NomSociete }),
                         retourVente.Caisse);
 
                     Ligne.data[1].donnee = ligneVente;
@@ -396,7 +395,7 @@ namespace LectureCodeBarres
         /// <summary>
         /// Mettre à false lorsque l'on souhaite l'initialisation du champs à blanc à la sortie du contrôle. Par défaut le code est conservé.
         /// </summary>
-        private bool _KeepDisplay;
+        private bool _KeepDisplay = true;
         #endregion
 
         #region Public Variable

@@ -17,6 +17,11 @@ namespace AvForm
         {
         }
 
+        public VCtrlHotSpot(Control Cible, logger.UEG_Error Erreur)
+            : this(Cible, Erreur.Message)
+        {
+        }
+
         private VCtrlHotSpot(Control Cible, string Message)
         {
             _Cible = Cible;

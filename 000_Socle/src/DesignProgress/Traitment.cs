@@ -90,6 +90,13 @@ namespace DesignProgress
             t.Start();
         }
 
+        /// <summary>
+        /// The task shows no progress window: there is none to close.
+        /// </summary>
+        public void CloseProgressWindow()
+        {
+        }
+
         private Exception _Travail()
         {
             try

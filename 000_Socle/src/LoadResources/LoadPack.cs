@@ -14,7 +14,7 @@ namespace LoadResources
             get { return _CurrentCulture; }
         }
 
-        public static string Translate(string Texte)
+        public static string Translate(this string Texte)
         {
             return Texte;
         }

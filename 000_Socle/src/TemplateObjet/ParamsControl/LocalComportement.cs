@@ -17,5 +17,12 @@ namespace TemplateObjet.ParamsControl
         public int TailleDecimal = 2;
 
         public Arrondi Arrondi = new Arrondi();
+
+        /// <summary>
+        /// The product levels used (-1: level not used).
+        /// </summary>
+        public int UNiveau1, UNiveau2, UNiveau3, UNiveau4;
+
+        public ParamCodeBarres ParamCodeBarres = new ParamCodeBarres();
     }
 }

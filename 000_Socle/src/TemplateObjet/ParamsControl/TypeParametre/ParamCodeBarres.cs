@@ -1,0 +1,10 @@
+namespace TemplateObjet.ParamsControl.TypeParametre
+{
+    /// <summary>
+    /// The barcode settings: VerifeCle checks the EAN-13 key of the numeric codes not found.
+    /// </summary>
+    public class ParamCodeBarres
+    {
+        public bool VerifeCle;
+    }
+}

@@ -1,0 +1,108 @@
+using System;
+using System.Configuration;
+using System.Linq;
+using System.Windows.Forms;
+using LectureCodeBarres;
+using LienSGBDM;
+using norteRo;
+using Npgsql;
+using Xunit;
+
+namespace Enterprise.Tests
+{
+    public class Part004Tests
+    {
+        static Part004Tests()
+        {
+            SGBDM.Connecter(ConfigurationManager.ConnectionStrings["Enterprise"].ConnectionString);
+        }
+
+        internal static object Sql(string Requete, params object[] Valeurs)
+        {
+            using (var c = new NpgsqlConnection(SGBDM.ConnectionString))
+            {
+                c.Open();
+                using (var cmd = new NpgsqlCommand(Requete, c))
+                {
+                    for (int i = 0; i < Valeurs.Length; i++)
+                        cmd.Parameters.AddWithValue("p" + i, Valeurs[i]);
+                    return cmd.ExecuteScalar();
+                }
+            }
+        }
+
+        // Shows a window holding the field, runs the search, pumps the messages until it is over.
+        private static EventArgsSelect Cherche(ControlCode Champ, string Code, Action<Form> PendantLaRecherche = null)
+        {
+            EventArgsSelect fin = null;
+            var f = new AvForm.VForm();
+            f.Controls.Add(Champ);
+            f.Controls.Add(new TextBox { Top = 40 });
+            f.Show();
+            Champ.Focus();
+            Champ.EvRechercheTerminee += (s, e) => fin = e;
+            Champ.RechercheParCode(Code);
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += delegate
+            {
+                var a = Application.OpenForms.OfType<Ambiguite>().FirstOrDefault();
+                if (a != null) { timer.Stop(); a.AcceptButton.PerformClick(); }
+            };
+            timer.Start();
+            for (var t = DateTime.Now; fin == null && DateTime.Now - t < TimeSpan.FromSeconds(3); )
+                Application.DoEvents();
+            timer.Stop();
+            if (PendantLaRecherche != null)
+                PendantLaRecherche(f);
+            f.Close();
+            return fin;
+        }
+
+        [Fact]
+        public void ControlCode_ABarcodeFoundOnceEndsTheSearchWithItsArticle()
+        {
+            long mod = Convert.ToInt64(Sql("INSERT INTO modele (code_modele, libelle) VALUES ('M004', 'Chemise') RETURNING no_modele"));
+            long crit = Convert.ToInt64(Sql("INSERT INTO critmod (no_modele, libelle) VALUES (@p0, 'Rouge') RETURNING no_critmod", mod));
+            long code = Convert.ToInt64(Sql("INSERT INTO code (code, type) VALUES ('3000000000017', 0) RETURNING no_code"));
+            Sql("INSERT INTO critcode (no_code, no_critmod) VALUES (@p0, @p1)", code, crit);
+
+            var r = Cherche(new ControlCode(), "3000000000017");
+
+            var article = Assert.IsType<RetourArticle>(r.Parametre);
+            Assert.Equal("M004", article.Code_Modele);
+            Assert.Equal(crit, article.No_CritMod);
+        }
+
+        [Fact]
+        public void ControlCode_ANameOfSeveralClientsOpensAmbiguiteAndThePickEndsTheSearch()
+        {
+            Sql("INSERT INTO membre (nom, prenom) VALUES ('Ambigu', 'Anne'), ('Ambigu', 'Paul')");
+            var champ = new ControlCode { TypeRecherche = TypeRecherche.Client };
+
+            var r = Cherche(champ, "ambigu");
+
+            var client = Assert.IsType<RetourClient>(r.Parametre);
+            Assert.Equal("Ambigu", client.Nom);
+        }
+
+        [Fact]
+        public void ControlCode_AnUnknownCodeWithAWrongEanKeyShowsTheKeyAndKeepsTheFocus()
+        {
+            Parametre.CurrentUser.Params.LocalComportement.ParamCodeBarres.VerifeCle = true;
+            var champ = new ControlCode();
+            string erreur = null;
+            bool garde = false;
+
+            var r = Cherche(champ, "4000000000010", f =>
+            {
+                erreur = f.Controls.OfType<AvForm.VCtrlHotSpot>().Single().Text;
+                garde = champ.Focused;
+            });
+
+            Parametre.CurrentUser.Params.LocalComportement.ParamCodeBarres.VerifeCle = false;
+            Assert.Null(r);
+            Assert.Equal("Erreur 150994960 : 3", erreur);
+            Assert.True(garde);
+        }
+    }
+}
