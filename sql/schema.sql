@@ -19,7 +19,6 @@ CREATE TABLE libtaille (no_libtaille bigserial PRIMARY KEY, no_grille_taille big
 CREATE TRIGGER t_lastmodif BEFORE UPDATE ON grille_taille FOR EACH ROW EXECUTE FUNCTION t_lastmodif();
 CREATE TRIGGER t_lastmodif BEFORE UPDATE ON libtaille FOR EACH ROW EXECUTE FUNCTION t_lastmodif();
 
-<<<<<<< HEAD
 -- Stores, products (models, their criteria and sizes, barcodes), clients, vouchers, sales, payments, sub-families, sellers.
 CREATE TABLE magasin (no_magasin bigserial PRIMARY KEY, code_magasin int, nom text, ville text, t_nomsociete text, quarantaine int DEFAULT 0);
 CREATE TABLE marque (no_marque bigserial PRIMARY KEY, nom text, no_fournisseur bigint);
@@ -42,7 +41,6 @@ CREATE TABLE ligvte (no_ligvte bigserial PRIMARY KEY, no_entvte bigint);
 CREATE TABLE reglement (no_reglement bigserial PRIMARY KEY, code text, libelle text);
 CREATE TABLE rfs (no_rfs bigserial PRIMARY KEY, code_rfs text, libelle text);
 CREATE TABLE vendeur (no_vendeur bigserial PRIMARY KEY, code_vendeur text, nom text, prenom text);
-=======
 -- Purge of the head server (MetierSuppressionBASE) and time-ordered purchase price (MetierPATemporel).
 -- Tables shared with other parts are created if missing, then given the columns these jobs use.
 CREATE TABLE operations (no_operations bigserial PRIMARY KEY, flag integer);
@@ -117,4 +115,3 @@ DO $$ DECLARE t text; BEGIN
     FOREACH t IN ARRAY ARRAY['entech','entcde','facture','mvtent','entmvtbar','entprixbar','entrecbar','enttrabar','soldeentete','invent','mailing','entmvt','detmvt','mvtdet','detvte'] LOOP
         EXECUTE format('CREATE TRIGGER t_lastmodif BEFORE UPDATE ON %I FOR EACH ROW EXECUTE FUNCTION t_lastmodif()', t);
     END LOOP; END $$;
->>>>>>> main
