@@ -2,6 +2,7 @@
 // instructions; the real server applies them on the head base and on the stores' bases. This stand-in applies each
 // batch to the program's own PostgreSQL database, in one transaction, new ids coming from the table's sequence
 // (no_<table> bigserial), and answers with the success code and the ids given, or with the error code and its text.
+// Other commands sent to the server are not carried out: it answers them with the error code.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -57,6 +58,14 @@ namespace ReplicationTCP
             foreach (KeyValuePair<MagicNumber, long> n in nouveaux)
                 n.Key.Id = n.Value;
             return new RepMessage { AnswerCode = Constantes.AnswerCode.CodeOk, StrErr = retours.ToXml() };
+        }
+
+        /// <summary>
+        /// A command other than a batch of instructions: the stand-in carries out none.
+        /// </summary>
+        public static RepMessage Commande(string Commande, string Donnees)
+        {
+            return new RepMessage { AnswerCode = Constantes.AnswerCode.CodeErreur, StrErr = "Commande inconnue du serveur de réplication : " + Commande };
         }
 
         private static void _Appliquer(NpgsqlConnection c, Instruction i, Dictionary<MagicNumber, long> Nouveaux, NoReturns Retours)

@@ -26,11 +26,21 @@ namespace LienSGBDM
         public class Utilisateur
         {
             public string No_Profil { get { return Parametre.CurrentUser.Params.No_Profil; } }
+            public IOLicence.TokenKind? ProfilToken { get { return Parametre.CurrentUser.Params.ProfilToken; } }
         }
 
         public readonly IOLicence.Rights CurrentRights = new IOLicence.Rights();
         public readonly Service CurrentService = new Service();
         public readonly Utilisateur CurrentUser = new Utilisateur();
+
+        /// <summary>
+        /// Sends a command to the replication server. The stand-in of the server carries out no command: it answers
+        /// with the error code and the command's name.
+        /// </summary>
+        public RepMessage Send(TemplateObjet.ProgressTraitment Source, NetworkLayer.Comm.VNWPacket Paquet)
+        {
+            return ReplicationTCP.ServeurReplication.Commande(Paquet.Commande, Paquet.Donnees);
+        }
 
         /// <summary>
         /// Sends one batch to the replication server, which applies it all or nothing.
