@@ -4,3 +4,29 @@
 CREATE OR REPLACE FUNCTION upper(date) RETURNS text AS $$ SELECT to_char($1, 'YYYY-MM-DD') $$ LANGUAGE sql IMMUTABLE;
 
 CREATE AGGREGATE array_accum (anycompatible) (sfunc = array_append, stype = anycompatiblearray, initcond = '{}');
+
+-- Sales: a sales day (entvte), its sales or debits (ligvte), their lines (detvte).
+CREATE TABLE entvte (no_entvte bigserial PRIMARY KEY, no_magasin int8, date_vte date, caisse int, cloture boolean DEFAULT false);
+CREATE TABLE ligvte (no_ligvte bigserial PRIMARY KEY, no_entvte int8, n_debit int8, flag int DEFAULT 0, exterieur boolean DEFAULT false,
+    post_email boolean DEFAULT false, no_carteclient int8);
+CREATE TABLE detvte (no_detvte bigserial PRIMARY KEY, no_ligvte int8, code varchar, qt_vte int, pvt_saisie numeric, pvtttc_reel numeric,
+    taxe1 numeric, maj int DEFAULT 0);
+
+-- Customers: members, their cards, families and addresses.
+CREATE TABLE pays (no_pays bigserial PRIMARY KEY, pays varchar);
+CREATE TABLE adresses (no_adresses bigserial PRIMARY KEY, no_membre int8, no_pays int8, libelle varchar, adresse1 varchar, adresse2 varchar,
+    adresse3 varchar, code_postal varchar, ville varchar);
+CREATE TABLE familleclient (no_familleclient bigserial PRIMARY KEY, no_adresses int8);
+CREATE TABLE membre (no_membre bigserial PRIMARY KEY, no_familleclient int8, ident varchar, nom varchar, prenom varchar, raisonsocial varchar,
+    naf varchar, siret varchar, tvaintra varchar);
+CREATE TABLE carteclient (no_carteclient bigserial PRIMARY KEY, no_membre int8);
+
+-- Invoices of sales, with their addressee.
+CREATE TABLE facture (no_facture bigserial PRIMARY KEY, no_ligvte int8, no_membre int8, date_facture timestamp DEFAULT now(),
+    annulee boolean DEFAULT false, ac_nom varchar, ac_addr1 varchar, ac_addr2 varchar, ac_addr3 varchar, ac_ville varchar,
+    ac_codeposte varchar, ac_pays varchar, ac_raisonsociale varchar, ac_codenaf varchar, ac_siret varchar, ac_tvaintra varchar);
+
+-- Report definitions: the query of a report gets the keys it is printed for as a text array (@p0).
+CREATE TABLE customreport (code varchar PRIMARY KEY, titre varchar, requete text);
+INSERT INTO customreport VALUES ('BON_RECEPTION_CLIENT', 'Bon de réception client',
+    'SELECT d.code, d.qt_vte FROM detvte AS d WHERE d.no_ligvte::text = ANY(@p0) ORDER BY d.no_detvte');

@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+using LienSGBDM;
+using RepGestionBase;
+
+namespace evroBex
+{
+    /// <summary>
+    /// La carte client d'un membre
+    /// </summary>
+    public class MetierCarteClient
+    {
+        private Dictionary<string, object> _CarteClient;
+
+        public static MetierCarteClient LoadFromCarteClient(ContexteMetier ContexteMetier, long No_CarteClient)
+        {
+            List<Dictionary<string, object>> l = RequeteSQL.Lire("SELECT c.no_membre, m.nom, m.prenom, m.raisonsocial FROM carteclient AS c " +
+                "LEFT JOIN membre AS m USING(no_membre) WHERE c.no_carteclient = @p0", No_CarteClient);
+            return l.Count == 0 ? null : new MetierCarteClient { _CarteClient = l[0] };
+        }
+
+        public long? GetCarteClientNoMembre()
+        {
+            return (long?)_CarteClient["no_membre"];
+        }
+
+        public string GetMembreNom()
+        {
+            return (string)_CarteClient["nom"] ?? "";
+        }
+
+        public string GetMembrePrenom()
+        {
+            return (string)_CarteClient["prenom"] ?? "";
+        }
+
+        public string GetMembreRaisonSocial()
+        {
+            return (string)_CarteClient["raisonsocial"] ?? "";
+        }
+    }
+}
