@@ -5,6 +5,7 @@ using LienSGBDM;
 using logger;
 using ManagedReports.Elements;
 using RepGestionBase;
+using RepGestionBase.Replication;
 
 namespace evroBex
 {
@@ -132,23 +133,18 @@ namespace evroBex
         {
             if (Verification && !IsAdresseComplete())
                 throw new UEG_Exception(16777378);
-            List<object> p = new List<object> { GetFactureNoMembre(), IsAnnulee() };
+            List<Field> champs = new List<Field> { new Field("no_membre", GetFactureNoMembre()), new Field("annulee", IsAnnulee()) };
             foreach (string c in ColonnesAc)
-                p.Add(Get(c));
+                champs.Add(new Field(c, Get(c)));
             if (IsCreation())
             {
-                p.Add(_Facture["no_ligvte"]);
-                _Facture["no_facture"] = (long)RequeteSQL.Valeur("INSERT INTO facture (no_membre, annulee, " + string.Join(", ", ColonnesAc) +
-                    ", no_ligvte) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13) RETURNING no_facture", p.ToArray());
+                MagicNumber no = new MagicNumber();
+                champs.Add(new Field("no_ligvte", _Facture["no_ligvte"]));
+                ContexteMetier.SendToReplicateur(new InstructionInsert("facture", no, champs.ToArray()));
+                _Facture["no_facture"] = no.Id;
             }
             else
-            {
-                p.Add(GetFactureNoFacture());
-                List<string> set = new List<string>();
-                for (int i = 0; i < ColonnesAc.Length; i++)
-                    set.Add(ColonnesAc[i] + " = @p" + (i + 2));
-                RequeteSQL.Valeur("UPDATE facture SET no_membre = @p0, annulee = @p1, " + string.Join(", ", set) + " WHERE no_facture = @p13", p.ToArray());
-            }
+                ContexteMetier.SendToReplicateur(new InstructionUpdate("facture", champs.ToArray(), GetFactureNoFacture().ToString()));
         }
 
         /// <summary>

@@ -43,6 +43,14 @@ namespace AvForm
         }
 
         /// <summary>
+        /// A marker with a title and a text.
+        /// </summary>
+        public VCtrlHotSpot(Control Cible, string Titre, string Texte, HotSpot.VCtrlHotSpotMode Mode)
+            : this(Cible, Titre + " : " + Texte)
+        {
+        }
+
+        /// <summary>
         /// Takes the marker away.
         /// </summary>
         public void Close()

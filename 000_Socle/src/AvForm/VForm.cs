@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 
 namespace AvForm
@@ -18,6 +19,18 @@ namespace AvForm
         public DialogResult ShowOwned(Form Owner)
         {
             return ShowDialog(Owner);
+        }
+
+        /// <summary>
+        /// Raised when the window is closed, its owner being given back the hand.
+        /// </summary>
+        public event EventHandler ApresParentReactive;
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            base.OnFormClosed(e);
+            if (ApresParentReactive != null)
+                ApresParentReactive(this, EventArgs.Empty);
         }
 
         /// <summary>

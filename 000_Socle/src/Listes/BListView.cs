@@ -12,9 +12,11 @@ namespace Listes
     public class BListView : Control
     {
         public delegate void PEdit(object sender, EventArgsEdit e);
+        public delegate void PSelectedIndexChanged(object sender, EventArgs e);
 
         public event PEdit ValideChampSaisie;
         public event EventHandler<EventArgsCheckBox> EvCheckBoxChange;
+        public event PSelectedIndexChanged SelectedIndexChanged;
 
         private readonly VScrollBar _Defil = new VScrollBar();
         private int _SelectedIndex = -1;
@@ -83,12 +85,15 @@ namespace Listes
             get { return _SelectedIndex; }
             set
             {
+                bool change = _SelectedIndex != value;
                 _SelectedIndex = value;
                 if (value >= 0 && value < _Defil.Value)
                     _Defil.Value = value;
                 else if (value >= _Defil.Value + LignesVisibles)
                     _Defil.Value = Math.Min(_Defil.Maximum, value - LignesVisibles + 1);
                 Invalidate();
+                if (change && SelectedIndexChanged != null)
+                    SelectedIndexChanged(this, EventArgs.Empty);
             }
         }
 

@@ -53,6 +53,16 @@ namespace RepGestionBase
 
         public global::IOLicence.IOLicence IOLicence { get; private set; }
 
+        /// <summary>
+        /// The till works cut off from the central server: its documents are printed as specimens.
+        /// </summary>
+        public bool IsolatedMode { get; set; }
+
+        /// <summary>
+        /// The till is in training mode: its documents are printed as specimens.
+        /// </summary>
+        public bool ModeEcoleCaisse { get; set; }
+
         public ContexteMetier(ISqlConnectionsPool Pool, ProgressTraitment ProgressTraitment)
         {
             this.Pool = Pool;

@@ -1,3 +1,5 @@
+using System.ComponentModel;
+
 namespace Ventes.GestionVente
 {
     /// <summary>
@@ -5,11 +7,17 @@ namespace Ventes.GestionVente
     /// </summary>
     public enum ActionF8
     {
+        [Description("Réimpression du ticket")]
         Ticket,
+        [Description("Réimpression du ticket sans prix")]
         SansPVTicket,
+        [Description("Facturette")]
         Facturette,
+        [Description("Facture")]
         Facture,
+        [Description("Bon de réception client")]
         BonReception,
+        [Description("Ouverture du tiroir")]
         Tiroir,
     }
 }

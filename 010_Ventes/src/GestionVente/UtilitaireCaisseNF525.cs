@@ -150,6 +150,7 @@ namespace Ventes.GestionVente
             {
                 case ActionF8.Ticket:
                 case ActionF8.SansPVTicket:
+                case ActionF8.Facturette:
                     //si facture annulée ou autre on charge le MetierDebit
                     if (_MetierDebit == null || !_MetierDebit.GetLigVteNoLigVte().HasValue)
                     {
@@ -217,7 +218,7 @@ namespace Ventes.GestionVente
                                             }
                                             else
                                             {
-                                                this._MetierFacture = MetierFacture.CreateOrFacture(c, _MetierDebit.GetLigVteNoLigVte()?.ToString(), true, choixNoMembre, nomMembre, addr1, addr2, addr3, ville, codePostal, pays, raisonsociale, NAF, siret, tva_intra);
+                                                this._MetierFacture = MetierFacture.CreateOrFacture(c, metierdebit.GetLigVteNoLigVte()?.ToString(), true, choixNoMembre, nomMembre, addr1, addr2, addr3, ville, codePostal, pays, raisonsociale, NAF, siret, tva_intra);
                                             }
                                         }
                                         else
@@ -240,7 +241,7 @@ namespace Ventes.GestionVente
                                             }
                                             else
                                             {
-                                                this._MetierFacture = MetierFacture.CreateOrFacture(c, _MetierDebit.GetLigVteNoLigVte()?.ToString(), nomMembre, addr1, addr2, addr3, ville, codePostal, pays, raisonsociale, NAF, siret, tva_intra, true);
+                                                this._MetierFacture = MetierFacture.CreateOrFacture(c, metierdebit.GetLigVteNoLigVte()?.ToString(), nomMembre, addr1, addr2, addr3, ville, codePostal, pays, raisonsociale, NAF, siret, tva_intra, true);
                                             }
                                         }
 
@@ -588,7 +589,7 @@ namespace Ventes.GestionVente
             {
                 return true;
             }
-            if (avRechFilePays.Choix != _MetierFacture.GetFactureAcPays())
+            if (avRechFilePays.Text != _MetierFacture.GetFactureAcPays())
             {
                 return true;
             }
@@ -766,10 +767,10 @@ namespace Ventes.GestionVente
                 {
                     _MembreOk = true;
                     avRechMembre.NextGenChoix = _MetierDebit.MetierCarteClient.GetCarteClientNoMembre();
-                    vTextBoxNomClient.Text = _MetierDebit.MetierCarteClient.GetMembreNom().ToUpper() + " " + TemplateObjet.API.FormatString.UcFirst(_MetierDebit.MetierCarteClient.GetMembrePrenom());
+                    vTextBoxNomClient.Text = _NomClient = _MetierDebit.MetierCarteClient.GetMembreNom().ToUpper() + " " + TemplateObjet.API.FormatString.UcFirst(_MetierDebit.MetierCarteClient.GetMembrePrenom());
 
                     //soit on a membre avec raison sociale : on prend la raison sociale du membre
-                    vRaisonSociale.Text = _MetierDebit.MetierCarteClient.GetMembreRaisonSocial();
+                    vRaisonSociale.Text = _NomRaison = _MetierDebit.MetierCarteClient.GetMembreRaisonSocial();
 
                     //on fixe la recherche adresse
                     FixedAdresse((long)_MetierDebit.MetierCarteClient.GetCarteClientNoMembre());

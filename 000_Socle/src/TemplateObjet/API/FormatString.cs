@@ -8,6 +8,14 @@ namespace TemplateObjet.API
     public static class FormatString
     {
         /// <summary>
+        /// The text with its first letter in upper case.
+        /// </summary>
+        public static string UcFirst(string Texte)
+        {
+            return string.IsNullOrEmpty(Texte) ? "" : char.ToUpper(Texte[0]) + Texte.Substring(1);
+        }
+
+        /// <summary>
         /// A label without its "&amp;" accelerator marks ("&amp;&amp;" stays one "&amp;").
         /// </summary>
         public static string FiltreEtCommercial(string Texte)

@@ -14,6 +14,11 @@ namespace TemplateObjet.ParamsControl
             _Owner = Owner;
         }
 
+        /// <summary>
+        /// The key (no_pays) of the country proposed for a new address.
+        /// </summary>
+        public string PaysDefaut = "";
+
         public int TailleDecimal = 2;
 
         public Arrondi Arrondi = new Arrondi();
