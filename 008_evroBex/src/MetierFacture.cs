@@ -160,7 +160,7 @@ namespace evroBex
 
         #region Impression
         /// <summary>
-        /// Les états des factures ; Options devient vrai si l'une d'elles est annulée (imprimée en filigrane)
+        /// Les états des factures (une facture annulée a pour titre son annulation)
         /// </summary>
         public static CustomReport[] GetFacturesReports(ContexteMetier ContexteMetier, string[] No_Factures, ref bool Options,
             EMElementLibrary Library = null)
@@ -182,7 +182,6 @@ namespace evroBex
                     total += dv.PVTTTC_Reel;
                 }
                 r.Lignes.Add(string.Format("TOTAL TTC\t{0:0.00}", total));
-                Options |= mf.IsAnnulee();
                 l.Add(r);
             }
             return l.ToArray();

@@ -34,21 +34,13 @@ namespace evroBex
         }
 
         /// <summary>
-        /// Le NUR du poste sur lequel la journée est ouverte
-        /// </summary>
-        private long NUR
-        {
-            get { return GetEntVteNoEntVte() & 16383L; }
-        }
-
-        /// <summary>
         /// Le code du prochain débit de la journée sur ce poste ((numéro &lt;&lt; 14) | NUR)
         /// </summary>
         public long CalculMaxDebit(ContexteFrontEnd ContexteFrontEnd)
         {
             object max = RequeteSQL.Valeur("SELECT max(n_debit >> 14) FROM ligvte WHERE no_entvte = @p0 AND (n_debit & 16383) = @p1",
-                GetEntVteNoEntVte(), NUR);
-            return ((max == null ? 0L : Convert.ToInt64(max)) + 1) << 14 | NUR;
+                GetEntVteNoEntVte(), (long)ContexteFrontEnd.NUR);
+            return ((max == null ? 0L : Convert.ToInt64(max)) + 1) << 14 | (long)ContexteFrontEnd.NUR;
         }
 
         /// <summary>
