@@ -13,7 +13,7 @@ namespace evroBex
 
         public static MetierCarteClient LoadFromCarteClient(ContexteMetier ContexteMetier, long No_CarteClient)
         {
-            List<Dictionary<string, object>> l = RequeteSQL.Lire("SELECT c.no_membre, m.nom, m.prenom, m.raisonsocial FROM carteclient AS c " +
+            List<Dictionary<string, object>> l = RequeteSQL.Lire("SELECT c.no_membre, m.nom, m.prenom, m.raison_sociale FROM carteclient AS c " +
                 "LEFT JOIN membre AS m USING(no_membre) WHERE c.no_carteclient = @p0", No_CarteClient);
             return l.Count == 0 ? null : new MetierCarteClient { _CarteClient = l[0] };
         }
@@ -35,7 +35,7 @@ namespace evroBex
 
         public string GetMembreRaisonSocial()
         {
-            return (string)_CarteClient["raisonsocial"] ?? "";
+            return (string)_CarteClient["raison_sociale"] ?? "";
         }
     }
 }

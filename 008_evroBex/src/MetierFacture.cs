@@ -57,14 +57,14 @@ namespace evroBex
             string Siret, string TvaIntra)
         {
             long no_membre = Convert.ToInt64(No_Membre);
-            List<Dictionary<string, object>> l = RequeteSQL.Lire("SELECT trim(upper(m.nom) || ' ' || initcap(coalesce(m.prenom, ''))) AS nom, m.raisonsocial, m.naf, " +
+            List<Dictionary<string, object>> l = RequeteSQL.Lire("SELECT trim(upper(m.nom) || ' ' || initcap(coalesce(m.prenom, ''))) AS nom, m.raison_sociale, m.naf, " +
                 "m.siret, m.tvaintra, a.adresse1, a.adresse2, a.adresse3, a.ville, a.code_postal, p.pays FROM membre AS m " +
                 "LEFT JOIN familleclient AS f USING(no_familleclient) LEFT JOIN adresses AS a ON (a.no_adresses = f.no_adresses) " +
                 "LEFT JOIN pays AS p ON (p.no_pays = a.no_pays) WHERE m.no_membre = @p0", no_membre);
             Dictionary<string, object> m = l.Count > 0 ? l[0] : new Dictionary<string, object>();
             Func<string, string, string> v = (donne, col) => donne ?? (m.TryGetValue(col, out object o) ? (string)o : null);
             MetierFacture mf = CreateOrFacture(ContexteMetier, No_LigVte, v(Nom, "nom"), v(Addr1, "adresse1"), v(Addr2, "adresse2"),
-                v(Addr3, "adresse3"), v(Ville, "ville"), v(CodePostal, "code_postal"), v(Pays, "pays"), v(RaisonSociale, "raisonsocial"),
+                v(Addr3, "adresse3"), v(Ville, "ville"), v(CodePostal, "code_postal"), v(Pays, "pays"), v(RaisonSociale, "raison_sociale"),
                 v(NAF, "naf"), v(Siret, "siret"), v(TvaIntra, "tvaintra"), false);
             if (mf != null && mf.IsCreation())
             {

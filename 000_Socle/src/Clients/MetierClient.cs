@@ -25,6 +25,6 @@ namespace Clients
         public string GetMembreNAF() { return Get("naf"); }
         public string GetMembreSIRET() { return Get("siret"); }
         public string GetMembreTVAIntra() { return Get("tvaintra"); }
-        public string GetMembreRaisonSocial() { return Get("raisonsocial"); }
+        public string GetMembreRaisonSocial() { return Get("raison_sociale"); }
     }
 }
