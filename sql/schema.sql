@@ -116,7 +116,7 @@ DO $$ DECLARE t text; BEGIN
         EXECUTE format('CREATE TRIGGER t_lastmodif BEFORE UPDATE ON %I FOR EACH ROW EXECUTE FUNCTION t_lastmodif()', t);
     END LOOP; END $$;
 
--- Cash register: sales days, sales (debits) and their lines, customers' cards, families, addresses and countries,
+-- Cash register: sales days, sales (debits) and their lines, families, addresses and countries,
 -- invoices of sales. Tables shared with other parts are created if missing, then given the columns these jobs use.
 CREATE TABLE IF NOT EXISTS entvte (no_entvte bigserial PRIMARY KEY);
 ALTER TABLE entvte ADD COLUMN IF NOT EXISTS no_magasin bigint, ADD COLUMN IF NOT EXISTS date_vte date, ADD COLUMN IF NOT EXISTS caisse int,
@@ -124,7 +124,7 @@ ALTER TABLE entvte ADD COLUMN IF NOT EXISTS no_magasin bigint, ADD COLUMN IF NOT
 CREATE TABLE IF NOT EXISTS ligvte (no_ligvte bigserial PRIMARY KEY);
 ALTER TABLE ligvte ADD COLUMN IF NOT EXISTS no_entvte bigint, ADD COLUMN IF NOT EXISTS n_debit bigint, ADD COLUMN IF NOT EXISTS flag int DEFAULT 0,
     ADD COLUMN IF NOT EXISTS exterieur boolean DEFAULT false, ADD COLUMN IF NOT EXISTS post_email boolean DEFAULT false,
-    ADD COLUMN IF NOT EXISTS no_carteclient bigint;
+    ADD COLUMN IF NOT EXISTS no_carte bigint;
 CREATE TABLE IF NOT EXISTS detvte (no_detvte bigserial PRIMARY KEY);
 ALTER TABLE detvte ADD COLUMN IF NOT EXISTS no_ligvte bigint, ADD COLUMN IF NOT EXISTS code text, ADD COLUMN IF NOT EXISTS qt_vte int,
     ADD COLUMN IF NOT EXISTS pvt_saisie numeric, ADD COLUMN IF NOT EXISTS pvtttc_reel numeric, ADD COLUMN IF NOT EXISTS taxe1 numeric,
@@ -139,7 +139,6 @@ CREATE TABLE IF NOT EXISTS membre (no_membre bigserial PRIMARY KEY);
 ALTER TABLE membre ADD COLUMN IF NOT EXISTS no_familleclient bigint, ADD COLUMN IF NOT EXISTS ident text, ADD COLUMN IF NOT EXISTS nom text,
     ADD COLUMN IF NOT EXISTS prenom text, ADD COLUMN IF NOT EXISTS raison_sociale text, ADD COLUMN IF NOT EXISTS naf text,
     ADD COLUMN IF NOT EXISTS siret text, ADD COLUMN IF NOT EXISTS tvaintra text;
-CREATE TABLE IF NOT EXISTS carteclient (no_carteclient bigserial PRIMARY KEY, no_membre bigint);
 CREATE TABLE IF NOT EXISTS facture (no_facture bigserial PRIMARY KEY);
 ALTER TABLE facture ADD COLUMN IF NOT EXISTS no_ligvte bigint, ADD COLUMN IF NOT EXISTS no_membre bigint,
     ADD COLUMN IF NOT EXISTS date_facture timestamp DEFAULT now(), ADD COLUMN IF NOT EXISTS annulee boolean DEFAULT false,

@@ -53,8 +53,8 @@ namespace evroBex
                     PVTTTC_Reel = Convert.ToDecimal(d["pvtttc_reel"] ?? 0m),
                     Taxe1 = Convert.ToDecimal(d["taxe1"] ?? 0m),
                 });
-            if (md._LigVte["no_carteclient"] != null)
-                md.MetierCarteClient = MetierCarteClient.LoadFromCarteClient(ContexteMetier, (long)md._LigVte["no_carteclient"]);
+            if (md._LigVte["no_carte"] != null)
+                md.MetierCarteClient = MetierCarteClient.LoadFromCarteClient(ContexteMetier, (long)md._LigVte["no_carte"]);
             return md;
         }
 

@@ -23,8 +23,8 @@ namespace Enterprise.Tests
         private static long Vente(out long noEntVte, long? noMembre = null)
         {
             noEntVte = (long)Sql("INSERT INTO entvte (no_magasin, date_vte, caisse) VALUES (1, current_date, 1) RETURNING no_entvte");
-            object carte = noMembre == null ? (object)DBNull.Value : Sql("INSERT INTO carteclient (no_membre) VALUES (@p0) RETURNING no_carteclient", noMembre);
-            long noLigVte = (long)Sql("INSERT INTO ligvte (no_entvte, n_debit, no_carteclient) VALUES (@p0, 16384, @p1) RETURNING no_ligvte", noEntVte, carte);
+            object carte = noMembre == null ? (object)DBNull.Value : Sql("INSERT INTO carte (no_membre) VALUES (@p0) RETURNING no_carte", noMembre);
+            long noLigVte = (long)Sql("INSERT INTO ligvte (no_entvte, n_debit, no_carte) VALUES (@p0, 16384, @p1) RETURNING no_ligvte", noEntVte, carte);
             Sql("INSERT INTO detvte (no_ligvte, code, qt_vte, pvtttc_reel) VALUES (@p0, 'ART1', 1, 10.5), (@p0, 'ART2', 2, 20)", noLigVte);
             return noLigVte;
         }
