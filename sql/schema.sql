@@ -116,11 +116,18 @@ DO $$ DECLARE t text; BEGIN
         EXECUTE format('CREATE TRIGGER t_lastmodif BEFORE UPDATE ON %I FOR EACH ROW EXECUTE FUNCTION t_lastmodif()', t);
     END LOOP; END $$;
 
+-- Models, criteria, articles and stores as the movements (007) and the sales update (008) use them.
+ALTER TABLE modele ADD COLUMN IF NOT EXISTS no_marque bigint;
+ALTER TABLE critmod ADD COLUMN IF NOT EXISTS pm boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS no_fournisseur bigint;
+ALTER TABLE article ADD COLUMN IF NOT EXISTS pa_hc numeric, ADD COLUMN IF NOT EXISTS pva numeric, ADD COLUMN IF NOT EXISTS pvaht numeric;
+ALTER TABLE magasin ADD COLUMN IF NOT EXISTS nom text, ADD COLUMN IF NOT EXISTS ville text, ADD COLUMN IF NOT EXISTS t_nomsociete text,
+    ADD COLUMN IF NOT EXISTS enpvht boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS no_pays bigint, ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
+
 -- Cash register: sales days, sales (debits) and their lines, families, addresses and countries,
 -- invoices of sales. Tables shared with other parts are created if missing, then given the columns these jobs use.
 CREATE TABLE IF NOT EXISTS entvte (no_entvte bigserial PRIMARY KEY);
 ALTER TABLE entvte ADD COLUMN IF NOT EXISTS no_magasin bigint, ADD COLUMN IF NOT EXISTS date_vte date, ADD COLUMN IF NOT EXISTS caisse int,
-    ADD COLUMN IF NOT EXISTS cloture boolean DEFAULT false;
+    ADD COLUMN IF NOT EXISTS ouverture timestamp, ADD COLUMN IF NOT EXISTS cloture boolean DEFAULT false;
 CREATE TABLE IF NOT EXISTS ligvte (no_ligvte bigserial PRIMARY KEY);
 ALTER TABLE ligvte ADD COLUMN IF NOT EXISTS no_entvte bigint, ADD COLUMN IF NOT EXISTS n_debit bigint, ADD COLUMN IF NOT EXISTS flag int DEFAULT 0,
     ADD COLUMN IF NOT EXISTS exterieur boolean DEFAULT false, ADD COLUMN IF NOT EXISTS post_email boolean DEFAULT false,
