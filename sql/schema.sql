@@ -122,3 +122,39 @@ ALTER TABLE critmod ADD COLUMN IF NOT EXISTS pm boolean NOT NULL DEFAULT false, 
 ALTER TABLE article ADD COLUMN IF NOT EXISTS pa_hc numeric, ADD COLUMN IF NOT EXISTS pva numeric, ADD COLUMN IF NOT EXISTS pvaht numeric;
 ALTER TABLE magasin ADD COLUMN IF NOT EXISTS nom text, ADD COLUMN IF NOT EXISTS ville text, ADD COLUMN IF NOT EXISTS t_nomsociete text,
     ADD COLUMN IF NOT EXISTS enpvht boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS no_pays bigint, ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
+
+-- Cash register: sales days, sales (debits) and their lines, families, addresses and countries,
+-- invoices of sales. Tables shared with other parts are created if missing, then given the columns these jobs use.
+CREATE TABLE IF NOT EXISTS entvte (no_entvte bigserial PRIMARY KEY);
+ALTER TABLE entvte ADD COLUMN IF NOT EXISTS no_magasin bigint, ADD COLUMN IF NOT EXISTS date_vte date, ADD COLUMN IF NOT EXISTS caisse int,
+    ADD COLUMN IF NOT EXISTS ouverture timestamp, ADD COLUMN IF NOT EXISTS cloture boolean DEFAULT false;
+CREATE TABLE IF NOT EXISTS ligvte (no_ligvte bigserial PRIMARY KEY);
+ALTER TABLE ligvte ADD COLUMN IF NOT EXISTS no_entvte bigint, ADD COLUMN IF NOT EXISTS n_debit bigint, ADD COLUMN IF NOT EXISTS flag int DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS exterieur boolean DEFAULT false, ADD COLUMN IF NOT EXISTS post_email boolean DEFAULT false,
+    ADD COLUMN IF NOT EXISTS no_carte bigint;
+CREATE TABLE IF NOT EXISTS detvte (no_detvte bigserial PRIMARY KEY);
+ALTER TABLE detvte ADD COLUMN IF NOT EXISTS no_ligvte bigint, ADD COLUMN IF NOT EXISTS code text, ADD COLUMN IF NOT EXISTS qt_vte int,
+    ADD COLUMN IF NOT EXISTS pvt_saisie numeric, ADD COLUMN IF NOT EXISTS pvtttc_reel numeric, ADD COLUMN IF NOT EXISTS taxe1 numeric,
+    ADD COLUMN IF NOT EXISTS maj int DEFAULT 0;
+CREATE TABLE IF NOT EXISTS pays (no_pays bigserial PRIMARY KEY, pays text);
+CREATE TABLE IF NOT EXISTS adresses (no_adresses bigserial PRIMARY KEY);
+ALTER TABLE adresses ADD COLUMN IF NOT EXISTS no_membre bigint, ADD COLUMN IF NOT EXISTS no_pays bigint, ADD COLUMN IF NOT EXISTS libelle text,
+    ADD COLUMN IF NOT EXISTS adresse1 text, ADD COLUMN IF NOT EXISTS adresse2 text, ADD COLUMN IF NOT EXISTS adresse3 text,
+    ADD COLUMN IF NOT EXISTS code_postal text, ADD COLUMN IF NOT EXISTS ville text;
+CREATE TABLE IF NOT EXISTS familleclient (no_familleclient bigserial PRIMARY KEY, no_adresses bigint);
+CREATE TABLE IF NOT EXISTS membre (no_membre bigserial PRIMARY KEY);
+ALTER TABLE membre ADD COLUMN IF NOT EXISTS no_familleclient bigint, ADD COLUMN IF NOT EXISTS ident text, ADD COLUMN IF NOT EXISTS nom text,
+    ADD COLUMN IF NOT EXISTS prenom text, ADD COLUMN IF NOT EXISTS raison_sociale text, ADD COLUMN IF NOT EXISTS naf text,
+    ADD COLUMN IF NOT EXISTS siret text, ADD COLUMN IF NOT EXISTS tvaintra text;
+CREATE TABLE IF NOT EXISTS facture (no_facture bigserial PRIMARY KEY);
+ALTER TABLE facture ADD COLUMN IF NOT EXISTS no_ligvte bigint, ADD COLUMN IF NOT EXISTS no_membre bigint,
+    ADD COLUMN IF NOT EXISTS date_facture timestamp DEFAULT now(), ADD COLUMN IF NOT EXISTS annulee boolean DEFAULT false,
+    ADD COLUMN IF NOT EXISTS ac_nom text, ADD COLUMN IF NOT EXISTS ac_addr1 text, ADD COLUMN IF NOT EXISTS ac_addr2 text,
+    ADD COLUMN IF NOT EXISTS ac_addr3 text, ADD COLUMN IF NOT EXISTS ac_ville text, ADD COLUMN IF NOT EXISTS ac_codeposte text,
+    ADD COLUMN IF NOT EXISTS ac_pays text, ADD COLUMN IF NOT EXISTS ac_raisonsociale text, ADD COLUMN IF NOT EXISTS ac_codenaf text,
+    ADD COLUMN IF NOT EXISTS ac_siret text, ADD COLUMN IF NOT EXISTS ac_tvaintra text;
+
+-- Report definitions: the query of a report gets the keys it is printed for as a text array (@p0).
+CREATE TABLE customreport (code text PRIMARY KEY, titre text, requete text);
+INSERT INTO customreport VALUES ('BON_RECEPTION_CLIENT', 'Bon de réception client',
+    'SELECT d.code, d.qt_vte FROM detvte AS d WHERE d.no_ligvte::text = ANY(@p0) ORDER BY d.no_detvte');

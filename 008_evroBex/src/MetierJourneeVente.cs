@@ -1,4 +1,5 @@
 using System;
+using LienSGBDM;
 using LoadResources;
 using RepGestionBase;
 using RepGestionBase.Replication;
@@ -49,6 +50,40 @@ namespace evroBex
         public int GetEntVteCaisse() { return _Caisse; }
         public long GetEntVteNoMagasin() { return _No_Magasin; }
         public int GetCodeMagasin() { return _CodeMagasin; }
+
+        public long GetEntVteNoEntVte() { return _No_EntVte; }
+
+        /// <summary>
+        /// Le code du prochain débit de la journée sur ce poste ((numéro &lt;&lt; 14) | NUR)
+        /// </summary>
+        public long CalculMaxDebit(ContexteFrontEnd ContexteFrontEnd)
+        {
+            object max = RequeteSQL.Valeur("SELECT max(n_debit >> 14) FROM ligvte WHERE no_entvte = @p0 AND (n_debit & 16383) = @p1",
+                _No_EntVte, (long)ContexteFrontEnd.NUR);
+            return ((max == null ? 0L : Convert.ToInt64(max)) + 1) << 14 | (long)ContexteFrontEnd.NUR;
+        }
+
+        /// <summary>
+        /// Charge le débit de ce code dans la journée (null s'il n'existe pas)
+        /// </summary>
+        public MetierDebit LoadNDebit(ContexteFrontEnd ContexteFrontEnd, long Code)
+        {
+            object no = RequeteSQL.Valeur("SELECT no_ligvte FROM ligvte WHERE no_entvte = @p0 AND n_debit = @p1", _No_EntVte, Code);
+            return no == null ? null : LoadDebit(ContexteFrontEnd, (long)no);
+        }
+
+        public MetierDebit LoadDebit(ContexteFrontEnd ContexteFrontEnd, long No_LigVte)
+        {
+            return MetierDebit.LoadFromLigVte(ContexteFrontEnd, No_LigVte);
+        }
+
+        /// <summary>
+        /// Le libellé de la journée pour le journal des autorisations
+        /// </summary>
+        public string GetUMsgLogEntVte()
+        {
+            return string.Format("Journée du {0:d} caisse {1}", _DateVte, _Caisse);
+        }
 
         /// <summary>
         /// Clôture la journée quand toutes ses lignes sont mises à jour et qu'aucun débit n'est en attente.
