@@ -158,3 +158,10 @@ ALTER TABLE facture ADD COLUMN IF NOT EXISTS no_ligvte bigint, ADD COLUMN IF NOT
 CREATE TABLE customreport (code text PRIMARY KEY, titre text, requete text);
 INSERT INTO customreport VALUES ('BON_RECEPTION_CLIENT', 'Bon de réception client',
     'SELECT d.code, d.qt_vte FROM detvte AS d WHERE d.no_ligvte::text = ANY(@p0) ORDER BY d.no_detvte');
+
+-- Payments of sales; customer orders (quotes, orders, reservations: entcdecli.type) and their lines.
+CREATE TABLE IF NOT EXISTS modreg (no_modreg bigserial PRIMARY KEY, no_ligvte bigint, code text, rg numeric, no_si_entcdecli bigint);
+CREATE TABLE IF NOT EXISTS entcdecli (no_entcdecli bigserial PRIMARY KEY, no_membre bigint, type int);
+CREATE TABLE IF NOT EXISTS detcdecli (no_detcdecli bigserial PRIMARY KEY, no_entcdecli bigint, no_critmod bigint, no_libtaille bigint,
+    qte int, qte_livree int DEFAULT 0, pvuttc numeric);
+ALTER TABLE detvte ADD COLUMN IF NOT EXISTS no_entcdecli bigint;

@@ -1,7 +1,14 @@
 // Namespaces that the parts import and that hold nothing the program uses (or nothing yet in the build).
 namespace AvForm.Extender { }
-namespace AvSaisie { }
+namespace AvForm.VForms.GestionFiche { }
+namespace AvSaisie.Design { }
 namespace piu_Clients { }
 namespace VReport.Formaters { }
 namespace RepMetier { }
 namespace norteRo.Metier.Mouvement { }
+namespace norteRo.Metier.Journees { }
+namespace norteRo.Metier.Vente { }
+namespace LienSGBDM.ManagedElements { }
+namespace eAuto { }
+namespace VentesPiu { }
+namespace CommonPiu { }

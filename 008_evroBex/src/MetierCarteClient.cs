@@ -11,11 +11,13 @@ namespace evroBex
     {
         private Dictionary<string, object> _CarteClient;
 
+        public long No_Carte;
+
         public static MetierCarteClient LoadFromCarteClient(ContexteMetier ContexteMetier, long No_Carte)
         {
             List<Dictionary<string, object>> l = RequeteSQL.Lire("SELECT c.no_membre, m.nom, m.prenom, m.raison_sociale FROM carte AS c " +
                 "LEFT JOIN membre AS m USING(no_membre) WHERE c.no_carte = @p0", No_Carte);
-            return l.Count == 0 ? null : new MetierCarteClient { _CarteClient = l[0] };
+            return l.Count == 0 ? null : new MetierCarteClient { _CarteClient = l[0], No_Carte = No_Carte };
         }
 
         public long? GetCarteClientNoMembre()

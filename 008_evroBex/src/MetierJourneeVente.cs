@@ -53,6 +53,28 @@ namespace evroBex
 
         public long GetEntVteNoEntVte() { return _No_EntVte; }
 
+        public System.Globalization.NumberFormatInfo GetNumberFormatInfo()
+        {
+            return System.Globalization.CultureInfo.CurrentCulture.NumberFormat;
+        }
+
+        public string GetSymboleMonnaire()
+        {
+            return GetNumberFormatInfo().CurrencySymbol;
+        }
+
+        private string GetMagasin(string Colonne)
+        {
+            return Convert.ToString(RequeteSQL.Valeur("SELECT " + Colonne + " FROM magasin WHERE no_magasin = @p0", _No_Magasin));
+        }
+
+        /// <summary>
+        /// L'ordre des chèques : la société du magasin
+        /// </summary>
+        public string GetOrdreCheque() { return GetMagasin("t_nomsociete"); }
+
+        public string GetVilleMagasin() { return GetMagasin("ville"); }
+
         /// <summary>
         /// Le code du prochain débit de la journée sur ce poste ((numéro &lt;&lt; 14) | NUR)
         /// </summary>

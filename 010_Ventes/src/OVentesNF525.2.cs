@@ -18,7 +18,7 @@ using RepCommon;
 using System.Linq;
 using piu_iCatalog.GestionCdes;
 using norteRo;
-using evroBex.MetierDebit;
+using static evroBex.MetierDebit;
 using VReport.Formaters;
 using LienSGBDM.Impressions;
 using ImpressionDirect;
@@ -71,7 +71,7 @@ namespace Ventes
 
 				}
 			};
-			gar.Show();
+			gar.ShowDialog(_FenetreVente.GetForm());
 
 			return gar.P100 < 100;
 		}
@@ -133,7 +133,7 @@ namespace Ventes
 								dic.Add(key, SqlDataResult.DataReader.GetString(0).Trim());
 						}
 					};
-					reader.Execute(source);
+					reader.Execute(Source);
 					#endregion requete code
 				});
 			progress.ExceptionHandling += (Traitment Source, Exception Error, ref bool ExceptionHandled) =>

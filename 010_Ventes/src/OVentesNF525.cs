@@ -29,14 +29,11 @@ using ImpressionDirect;
 using GestionVteBis.Reservation;
 using Ventes.GestionVente;
 using Port;
+using piu_iCatalog.GestionCdes;
 
 namespace Ventes {
 	public partial class OVentesNF525 : IOVentesNF525 {
 		public void _Imprimer(System.Windows.Forms.Form Form, Listes.ListeAvecBouton Liste) {
-			if (this._MetierDebit != null && this._MetierDebit.GetLigVteNoLigVte() != null) {
-				this.InitNewDebit(null, null, false, "", null);
-				this.AfficheDebit();
-			}
 			string url = "";
 			if (Parametre.CurrentUser.Params.GetBool("ParamsSolPayOpen")) {
 				url = this._FenetreVente.GetUrlSolPay(this._MetierDebit).ToString();
@@ -359,7 +356,7 @@ namespace Ventes {
 			lr.ApresParentReactive += new EventHandler(delegate(object sender, EventArgs e) {
 				if (lr.DialogResult == DialogResult.OK) {
 					if (lr.TypeCommande == TypeCdeClient.OrderCustomer || lr.TypeCommande == TypeCdeClient.DeliveryNote) {
-						string no_entcdecli = lr.No_Si_EntCdeCli;
+						no_entcdecli = lr.No_Si_EntCdeCli;
 						string m = lr.No_MembreRet;
 						decimal total = lr.MontantTotal;
 						if (total != 0) // si montant à régler par le client
@@ -413,11 +410,11 @@ namespace Ventes {
 
 														GestionVte.LigneVente.LigneVente ligvte = (GestionVte.LigneVente.LigneVente)this._FenetreVente.Vente.CurrentRecord.Metier;
 
-														ligvte.SetLignVtePrixUnitaire(c, this._MetierDebit.GetMetierArticles()[0].GetArtPrix());
+														ligvte.SetLignVtePrixUnitaire(c, ligvte.DetVte.Article.GetArtPrix());
 														ligvte.SetQuantiteVente(c, 1, gar.Ctx.GetPrecision(3), UnitValue.Console.GetQuantiteWithUnit, new System.Action<UnitValue.ValeurAvecUnit>(delegate(UnitValue.ValeurAvecUnit v)
 														{
 															int qte = (int)v.Value;
-															this._MetierDebit.SetArtQte(null, this._MetierDebit.GetMetierArticles()[0], qte);
+															this._MetierDebit.SetArtQte(null, ligvte.DetVte.Article, qte);
 															this.RecaculLesLignes();
 															this.AfficheCde(c);
 															this.ResteAPayer();

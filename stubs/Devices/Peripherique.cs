@@ -26,7 +26,7 @@ namespace Port
         /// <summary>
         /// Writes one document of the device into a new file named after the device and the document.
         /// </summary>
-        protected string Ecrire(string Document, string Texte)
+        internal string Ecrire(string Document, string Texte)
         {
             Directory.CreateDirectory(Dossier);
             string f = Path.Combine(Dossier, string.Format("{0}-{1}-{2:yyyyMMddHHmmssfff}-{3}.txt",

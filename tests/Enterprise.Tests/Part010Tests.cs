@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using evroBex;
 using LienSGBDM;
+using Ventes;
 using Ventes.GestionVente;
 using Xunit;
 
@@ -36,7 +37,8 @@ namespace Enterprise.Tests
 
         private static void Appelle(object o, string methode)
         {
-            o.GetType().GetMethod(methode, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, new object[] { o, EventArgs.Empty });
+            var m = o.GetType().GetMethod(methode, BindingFlags.NonPublic | BindingFlags.Instance);
+            m.Invoke(o, m.GetParameters().Length == 0 ? null : new object[] { o, EventArgs.Empty });
         }
 
         private static void Attendre(Func<bool> condition)
@@ -71,18 +73,21 @@ namespace Enterprise.Tests
             Appelle(uc, "vOk_Click");
         }
 
-        /// <summary>Answers the next message box with its first button (OK / Yes) as soon as it shows.</summary>
-        private static Timer Repondre()
+        /// <summary>Answers the next message box with this result (OK by default) as soon as it shows.</summary>
+        private static Timer Repondre(DialogResult r = DialogResult.OK)
+        {
+            return Piloter(f => { if (!f.GetType().Name.Contains("MessageBox")) return false; f.DialogResult = r; return true; });
+        }
+
+        /// <summary>Runs Action on each open window, every 50 ms, until it answers that it did its work.</summary>
+        private static Timer Piloter(Func<Form, bool> action)
         {
             var t = new Timer { Interval = 50 };
             t.Tick += delegate
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                    if (f.GetType().Name.Contains("MessageBox"))
-                    {
+                    if (t.Enabled && action(f))
                         t.Stop();
-                        f.DialogResult = DialogResult.OK;
-                    }
             };
             t.Start();
             return t;
@@ -234,6 +239,144 @@ namespace Enterprise.Tests
                     Valider(uc, ActionF8.Tiroir);
                 Assert.Equal(n, Fichiers("PortTiroir").Length);
                 Assert.False(uc.IsDisposed);
+            }
+        }
+
+        /// <summary>An article sold under this barcode at this price (its criteria and size).</summary>
+        private static long[] Article(string code, decimal prix)
+        {
+            long critmod = (long)Sql("INSERT INTO critmod (libelle) VALUES (@p0) RETURNING no_critmod", code);
+            long taille = (long)Sql("INSERT INTO libtaille (libelle) VALUES ('M') RETURNING no_libtaille");
+            long noCode = (long)Sql("INSERT INTO code (code) VALUES (@p0) RETURNING no_code", code);
+            Sql("INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (@p0, @p1, @p2)", noCode, critmod, taille);
+            Sql("INSERT INTO article (no_magasin, no_critmod, no_libtaille, pva) VALUES (1, @p0, @p1, @p2)", critmod, taille, prix);
+            return new[] { critmod, taille };
+        }
+
+        /// <summary>A customer order of this type with lines (article, quantity, quantity delivered, unit price).</summary>
+        private static long Commande(piu_iCatalog.GestionCdes.TypeCdeClient type, params object[][] lignes)
+        {
+            long no = (long)Sql("INSERT INTO entcdecli (type) VALUES (@p0) RETURNING no_entcdecli", (int)type);
+            foreach (object[] l in lignes)
+                Sql("INSERT INTO detcdecli (no_entcdecli, no_critmod, no_libtaille, qte, qte_livree, pvuttc) VALUES (@p0, @p1, @p2, @p3, @p4, @p5)",
+                    no, ((long[])l[0])[0], ((long[])l[0])[1], l[1], l[2], l[3]);
+            return no;
+        }
+
+        private static FenetreVenteNF525 Fenetre()
+        {
+            long noEntVte = (long)Sql("INSERT INTO entvte (no_magasin, date_vte, caisse) VALUES (1, current_date, 1) RETURNING no_entvte");
+            using (var c = new ContexteFrontEnd(null))
+            {
+                var f = new FenetreVenteNF525(MetierJourneeVente.LoadEntVte(c, noEntVte, true, true));
+                f.Show();
+                return f;
+            }
+        }
+
+        [Fact]
+        public void Vente_TwoArticlesPaidAndClosedOut_IsSavedPrintedAndLeavesAnEmptySale()
+        {
+            Article("V1", 12m);
+            Article("V2", 8.5m);
+            using (var f = Fenetre())
+            {
+                Assert.True(f.Lieur.Scan("V1", false, false, null, null));
+                Assert.True(f.Lieur.Scan("V2", false, false, null, null));
+                Assert.False(f.Lieur.Scan("INCONNU", false, false, null, null));
+                Appelle(f, "Espece");
+                MetierDebit vendu = f.Lieur._MetierDebit;
+                int n = Fichiers("PortTicket-ticket").Length;
+                using (Repondre(DialogResult.Yes))
+                {
+                    Appelle(f, "Encaisser");
+                    Attendre(() => f.Lieur._MetierDebit != vendu);
+                }
+                long noLigVte = vendu.GetLigVteNoLigVte().Value;
+                Assert.Equal(2L, Sql("SELECT count(*) FROM detvte WHERE no_ligvte = @p0", noLigVte));
+                Assert.Equal(20.5m, Sql("SELECT rg FROM modreg WHERE no_ligvte = @p0 AND code = 'ESP'", noLigVte));
+                string t = Nouveau("PortTicket-ticket-" + noLigVte, 0);
+                Assert.Contains("V2\t1\t8.50", t);
+                Assert.Contains("TOTAL\t20.50", t);
+                Assert.Empty(f.Lieur._MetierDebit.GetDetVtes());
+                Assert.True(f.Lieur._MetierDebit.IsCreation());
+            }
+        }
+
+        [Fact]
+        public void Commandes_TwoCustomerOrders_LoadTheirRemainingLines()
+        {
+            long[] a = Article("C1", 30m), b = Article("C2", 40m), c = Article("C3", 50m);
+            long devis = Commande(piu_iCatalog.GestionCdes.TypeCdeClient.DEVIS, new object[] { a, 2, 0, 25m }, new object[] { b, 1, 1, 40m });
+            long cde = Commande(piu_iCatalog.GestionCdes.TypeCdeClient.COMMANDE, new object[] { c, 3, 1, 45m });
+            using (var f = Fenetre())
+            {
+                f.Lieur.RechercheCodeScan(f, new Listes.BrowseEventDataArgs(new object[] { devis, cde }));
+                Attendre(() => f.Lieur._MetierDebit.GetDetVtes().Count() == 2);
+                var l = f.Lieur._MetierDebit.GetDetVtes().ToList();
+                Assert.Equal(new[] { "C1", "C3" }, l.Select(d => d.Code));
+                Assert.Equal(new[] { 2, 2 }, l.Select(d => d.QT_Vte));
+                Assert.Equal(140m, f.Lieur._MetierDebit.GetTotalTTC());
+                Assert.Equal(cde.ToString(), f.Lieur.no_entcdecli);
+            }
+        }
+
+        [Fact]
+        public void Acompte_OnTheLoadedOrder_AddsItsPaymentLinkedToTheOrder()
+        {
+            long[] a = Article("A1", 30m);
+            long cde = Commande(piu_iCatalog.GestionCdes.TypeCdeClient.COMMANDE, new object[] { a, 2, 0, 50m });
+            using (var f = Fenetre())
+            {
+                f.Lieur.RechercheCodeScan(f, new Listes.BrowseEventDataArgs(new object[] { cde }));
+                Attendre(() => f.Lieur._MetierDebit.GetDetVtes().Any());
+                int n = Fichiers("PortRapport-etat").Length;
+                bool partiel;
+                using (Piloter(w =>
+                {
+                    if (!(w is GenerationAcompteReservation g)) return false;
+                    g.P100 = 30;
+                    g.DialogResult = DialogResult.OK;
+                    return true;
+                }))
+                    partiel = f.Lieur.AcompteReserve();
+                Assert.True(partiel);
+                var r = f.Lieur._MetierDebit.LesRegs.Single();
+                Assert.Equal("epa", r.Code);
+                Assert.Equal(-30m, r.Rg);
+                Attendre(() => r.No_Si_EntCdeCli == cde);
+                Assert.Contains("COMMANDE n° " + cde, Nouveau("PortRapport-etat", n));
+            }
+        }
+
+        [Fact]
+        public void Reservation_PickedUpWithItsDeposit_FillsTheSale()
+        {
+            long[] a = Article("R1", 30m);
+            long cde = Commande(piu_iCatalog.GestionCdes.TypeCdeClient.OrderCustomer, new object[] { a, 1, 0, 30m });
+            bool choisi = false;
+            using (var f = Fenetre())
+            using (Piloter(w =>
+            {
+                if (w is GestionVteBis.Reservation.ListeReservation lr && lr.Visible && !choisi)
+                {
+                    choisi = true;
+                    var liste = Champ<Listes.BListView>(lr, "_Liste");
+                    liste.SelectedIndex = liste.Items.FindIndex(i => i.data[0].donnee.Equals(cde));
+                    lr.BeginInvoke(new MethodInvoker(() => lr.GetType().GetMethod("Choisir", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lr, null)));
+                }
+                if (!(w is GenerationAcompteReservation g && g.Visible)) return false;
+                Champ<AvControl.ControlCode>(g, "_NoCde").Value = cde;
+                g.DialogResult = DialogResult.OK;
+                return true;
+            }))
+            {
+                f.Lieur._ImpressionReservation(f, f, null, false);
+                Attendre(() => f.Lieur._MetierDebit.GetDetVtes().Any());
+                var d = f.Lieur._MetierDebit.GetDetVtes().Single();
+                Assert.Equal("R1", d.Code);
+                Assert.Equal(30m, d.PVTTTC_Reel);
+                Assert.Equal(cde.ToString(), f.Lieur.no_entcdecli);
             }
         }
     }

@@ -57,6 +57,23 @@ namespace LienSGBDM
             return SendToReplicateur(Source, Priorite, l);
         }
 
+        /// <summary>
+        /// Runs Travail here, on the window's thread (it may show dialogs and wait for other actions); an error is shown.
+        /// </summary>
+        public static void Action(Form Owner, WorkEvent Travail)
+        {
+            Traitment t = new Traitment("");
+            try
+            {
+                Travail(t);
+            }
+            catch (Exception e)
+            {
+                logger.ULog.AppLog.Error(e);
+                MessageBox.Show(Owner, e.Message, LoadResources.LoadPack.Translate("Erreur"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+
         public static void Action(Form Owner, Action<ContexteFrontEnd> Travail)
         {
             Action(Owner, Travail, null, null, "");

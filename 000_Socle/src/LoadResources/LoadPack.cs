@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 
 namespace LoadResources
@@ -25,6 +26,11 @@ namespace LoadResources
         public static string StringFormat(string Texte, params object[] Args)
         {
             return string.Format(CurrentCulture, Translate(Texte), Args);
+        }
+
+        public static string StringFormat(IFormatProvider Format, string Texte, params object[] Args)
+        {
+            return string.Format(Format, Translate(Texte), Args);
         }
     }
 }

@@ -7,6 +7,7 @@ namespace RepCommon
     {
         Aucune = 0,
         normal = 0,
+        _NC = 0,
         replication = 1,
         Neutralisation = 2
     }

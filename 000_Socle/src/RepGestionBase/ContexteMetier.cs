@@ -63,6 +63,14 @@ namespace RepGestionBase
         /// </summary>
         public bool ModeEcoleCaisse { get; set; }
 
+        /// <summary>
+        /// The number of decimals of a kind of value (3: quantities, else amounts) of the user's local behaviour.
+        /// </summary>
+        public int GetPrecision(int Type)
+        {
+            return Type == 3 ? 0 : UserParams.LocalComportement.TailleDecimal;
+        }
+
         public ContexteMetier(ISqlConnectionsPool Pool, ProgressTraitment ProgressTraitment)
         {
             this.Pool = Pool;

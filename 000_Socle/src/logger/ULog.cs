@@ -57,6 +57,32 @@ namespace logger
         public void Error(Exception Ex) { _Ecrire("ERROR", Ex.ToString()); }
 
         /// <summary>
+        /// The NF525 audit events of this log.
+        /// </summary>
+        public AuditNF525 NF525 { get { return new AuditNF525(this); } }
+
+        /// <summary>
+        /// Writes the NF525 audit events (event number and message) into their log.
+        /// </summary>
+        public class AuditNF525
+        {
+            private readonly ULog _Log;
+
+            public AuditNF525(ULog Log)
+            {
+                _Log = Log;
+            }
+
+            /// <summary>
+            /// Event 150: the printer is unavailable (a document is not printed).
+            /// </summary>
+            public void Audit150_ImprimanteIndisponible(string Message)
+            {
+                _Log._Ecrire("NF525", "150 " + Message);
+            }
+        }
+
+        /// <summary>
         /// The lines written so far.
         /// </summary>
         public string Lire()

@@ -1,0 +1,72 @@
+using System.Collections.Generic;
+using LienSGBDM;
+
+namespace Gestion
+{
+    /// <summary>
+    /// Un article vendu : son code, son modèle/critère et taille, son prix de vente dans le magasin
+    /// </summary>
+    public class MetierArticle
+    {
+        /// <summary>
+        /// L'article de base : son code et s'il est suivi par numéros de série
+        /// </summary>
+        public class BaseArticle
+        {
+            public string ArtCode;
+            public bool Enumere;
+        }
+
+        public long? No_Article;
+        public long No_CritMod;
+        public long No_LibTaille;
+        private readonly BaseArticle _Base = new BaseArticle();
+        private decimal _Prix;
+        private List<string> _Serieux = new List<string>();
+
+        /// <summary>
+        /// L'article de ce code barres dans le magasin (null si le code est inconnu)
+        /// </summary>
+        public static MetierArticle LoadFromCode(string Code, long No_Magasin)
+        {
+            List<Dictionary<string, object>> l = RequeteSQL.Lire("SELECT cc.no_critmod, cc.no_libtaille FROM code AS c JOIN critcode AS cc USING(no_code) WHERE c.code = @p0", Code);
+            return l.Count == 0 ? null : Load((long)l[0]["no_critmod"], (long)l[0]["no_libtaille"], Code, No_Magasin);
+        }
+
+        /// <summary>
+        /// L'article du critère et de la taille dans le magasin, vendu sous ce code
+        /// </summary>
+        public static MetierArticle Load(long No_CritMod, long No_LibTaille, string Code, long No_Magasin)
+        {
+            MetierArticle a = new MetierArticle { No_CritMod = No_CritMod, No_LibTaille = No_LibTaille };
+            a._Base.ArtCode = Code;
+            foreach (Dictionary<string, object> d in RequeteSQL.Lire("SELECT no_article, pva FROM article WHERE no_critmod = @p0 AND no_libtaille = @p1 " +
+                "ORDER BY no_magasin = @p2 DESC LIMIT 1", No_CritMod, No_LibTaille, No_Magasin))
+            {
+                a.No_Article = (long)d["no_article"];
+                a._Prix = d["pva"] == null ? 0 : (decimal)d["pva"];
+            }
+            return a;
+        }
+
+        public BaseArticle GetBaseArticle()
+        {
+            return _Base;
+        }
+
+        public decimal GetArtPrix()
+        {
+            return _Prix;
+        }
+
+        public void SetArtPrix(decimal Prix)
+        {
+            _Prix = Prix;
+        }
+
+        public void SetArtListeSerieux(List<string> Serieux)
+        {
+            _Serieux = Serieux;
+        }
+    }
+}
