@@ -122,3 +122,20 @@ ALTER TABLE critmod ADD COLUMN IF NOT EXISTS pm boolean NOT NULL DEFAULT false, 
 ALTER TABLE article ADD COLUMN IF NOT EXISTS pa_hc numeric, ADD COLUMN IF NOT EXISTS pva numeric, ADD COLUMN IF NOT EXISTS pvaht numeric;
 ALTER TABLE magasin ADD COLUMN IF NOT EXISTS nom text, ADD COLUMN IF NOT EXISTS ville text, ADD COLUMN IF NOT EXISTS t_nomsociete text,
     ADD COLUMN IF NOT EXISTS enpvht boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS no_pays bigint, ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
+
+-- Stock movements (MetierMvt): the document, its store headers (emission and reception of a transfer), lines and details.
+ALTER TABLE modele ADD COLUMN IF NOT EXISTS no_grille_taille bigint;
+CREATE TABLE IF NOT EXISTS profil (no_profil bigserial PRIMARY KEY);
+ALTER TABLE profil ADD COLUMN IF NOT EXISTS no_rev_user bigint;
+ALTER TABLE mvtent ADD COLUMN IF NOT EXISTS no_collection bigint, ADD COLUMN IF NOT EXISTS libelle text, ADD COLUMN IF NOT EXISTS soustype integer,
+    ADD COLUMN IF NOT EXISTS coef_pa numeric, ADD COLUMN IF NOT EXISTS datevaleur date, ADD COLUMN IF NOT EXISTS politiquedesaisie integer,
+    ADD COLUMN IF NOT EXISTS politiqueprixcession integer, ADD COLUMN IF NOT EXISTS politiqueprixboutique integer;
+ALTER TABLE mvtmagasin ADD COLUMN IF NOT EXISTS no_magasinlien bigint, ADD COLUMN IF NOT EXISTS sens integer NOT NULL DEFAULT 1,
+    ADD COLUMN IF NOT EXISTS typeent integer, ADD COLUMN IF NOT EXISTS maj integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS annulation boolean NOT NULL DEFAULT false,
+    ADD COLUMN IF NOT EXISTS modifsens boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS tag text DEFAULT '', ADD COLUMN IF NOT EXISTS tagmeta text DEFAULT '',
+    ADD COLUMN IF NOT EXISTS heureutc timestamp, ADD COLUMN IF NOT EXISTS no_rev_profil bigint, ADD COLUMN IF NOT EXISTS soustypeclone integer,
+    ADD COLUMN IF NOT EXISTS datevalidation timestamp;
+ALTER TABLE mvtlig ADD COLUMN IF NOT EXISTS code_ligne integer, ADD COLUMN IF NOT EXISTS heureutc timestamp, ADD COLUMN IF NOT EXISTS no_rev_profil bigint;
+ALTER TABLE mvtdet ADD COLUMN IF NOT EXISTS pvht numeric, ADD COLUMN IF NOT EXISTS pvttc numeric, ADD COLUMN IF NOT EXISTS qt_mvtcde integer NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS qt_a integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS qt_cde integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS manuel integer NOT NULL DEFAULT 0;
+CREATE TABLE IF NOT EXISTS mvtentcde (no_mvtentcde bigserial PRIMARY KEY, no_mvtent bigint, no_entcde bigint);

@@ -66,6 +66,9 @@ namespace ReplicationTCP
                 if (i is InstructionSQL)
                 {
                     cmd.CommandText = ((InstructionSQL)i).Sql;
+                    object[] valeurs = ((InstructionSQL)i).Valeurs ?? new object[0];
+                    for (int n = 0; n < valeurs.Length; n++)
+                        cmd.Parameters.AddWithValue("p" + n, valeurs[n] ?? DBNull.Value);
                     cmd.ExecuteNonQuery();
                 }
                 else if (i is InstructionInsert)

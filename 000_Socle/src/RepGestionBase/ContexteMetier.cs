@@ -93,7 +93,15 @@ namespace RepGestionBase
         /// </summary>
         public void SQLReader(string Sql, Action<SQLReaderResult> Ligne)
         {
-            using (NpgsqlCommand cmd = _Commande(Sql))
+            SQLReader(Sql, Ligne, null);
+        }
+
+        /// <summary>
+        /// Calls Ligne for each row, the row being current; the values are given as the parameters @p0, @p1...
+        /// </summary>
+        public void SQLReader(string Sql, Action<SQLReaderResult> Ligne, params object[] Valeurs)
+        {
+            using (NpgsqlCommand cmd = _Commande(Sql, Valeurs))
             using (NpgsqlDataReader r = cmd.ExecuteReader())
             {
                 SQLReaderResult res = new SQLReaderResult(r);
@@ -122,6 +130,18 @@ namespace RepGestionBase
         public object SqlQueryValue(string Sql)
         {
             return SQLReader(Sql);
+        }
+
+        /// <summary>
+        /// The first column of the first row (null when there is none or it is NULL), the values given as the parameters @p0, @p1...
+        /// </summary>
+        public object SqlQueryValue(string Sql, params object[] Valeurs)
+        {
+            using (NpgsqlCommand cmd = _Commande(Sql, Valeurs))
+            {
+                object v = cmd.ExecuteScalar();
+                return v is DBNull ? null : v;
+            }
         }
 
         public List<long> SqlQueryListInt64(string Sql)

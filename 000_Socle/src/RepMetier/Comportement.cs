@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace RepMetier
 {
@@ -8,6 +9,27 @@ namespace RepMetier
     public class Comportement
     {
         private readonly Dictionary<string, TypeRW> _Colonnes = new Dictionary<string, TypeRW>();
+        private readonly IEnumerable<string> _ColonnesLigne = new string[0];
+
+        public Comportement()
+        {
+        }
+
+        /// <summary>
+        /// The behaviour of a row whose columns are given.
+        /// </summary>
+        public Comportement(IEnumerable<string> ColonnesLigne)
+        {
+            _ColonnesLigne = ColonnesLigne;
+        }
+
+        /// <summary>
+        /// The columns of the row that are written back.
+        /// </summary>
+        public IEnumerable<string> GetListChampRW()
+        {
+            return _ColonnesLigne.Where(c => Get(c) != TypeRW.Read && !c.Contains(".")).ToList();
+        }
 
         public void Force(TypeRW TypeRW, string Colonne)
         {

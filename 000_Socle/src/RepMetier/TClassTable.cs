@@ -62,7 +62,7 @@ namespace RepMetier
             _RefTable = RefTable;
             _ContexteCMetier = ContexteCMetier;
             MagicNumber = new MagicNumber();
-            Comportement = new Comportement();
+            Comportement = new Comportement(_Valeurs.Keys);
             if (!Liste)
                 RefTable.Construction(this);
         }
@@ -297,6 +297,23 @@ namespace RepMetier
             }
             else if (Fields.Count > 0)
                 EnCours.Add(new InsUpdateMagic(Table, Fields.ToArray(), Convert.ToString(this[ColonneId])) { Erreur = ErreurStop });
+        }
+
+        /// <summary>
+        /// Makes this row and its children new rows holding the same values, to be inserted as a copy.
+        /// </summary>
+        public void SetNouveau()
+        {
+            _Valeurs.Remove(ColonneId);
+            if (_Parent != null)
+                _Valeurs.Remove(_Parent.ColonneId);
+            foreach (string c in _Valeurs.Keys)
+                _Modifs.Add(c);
+            MagicNumber = new MagicNumber();
+            _Envoye = false;
+            foreach (TClassTables t in _Tables)
+                foreach (TClassTable l in t)
+                    l.SetNouveau();
         }
 
         /// <summary>

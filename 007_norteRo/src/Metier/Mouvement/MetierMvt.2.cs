@@ -2,21 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using ralrifen_GestionBase.Metier.Mouvement;
-using ralrifen_GestionBase;
-using TemplateObjet.Objet;
 using RepGestionBase;
-using ralrifen_Systeme.Metier.GuidConfig;
 using TemplateObjet;
 using static RepCommon.Constantes;
 using logger;
 using RepGestionBase.Replication;
-using ralrifen_Systeme.Metier.Utilisateur;
-using RepClient.Templates;
 using static RepGestionBase.ContexteMetier;
 using LoadResources;
-using ralrifen_GestionBase.Metier.Article;
-using InfosReaders;
 using RepMetier;
 using static norteRo.Metier.Mouvement.MetierMvt;
 
@@ -43,7 +35,7 @@ Aucune donnée ne sera réellement enregistrée avant la fin de cette opération
 
             try
             {
-                string PreviousCleUnique = null;
+                string PreviousCleUnique = List.Count > 0 ? CalculCleUniciteCritereImport(List[0]) : null;
                 MetierMvt Mvt = null;
                 bool ModificationNonValide = false;
                 foreach (LigneTra Ligne in List)
@@ -63,7 +55,7 @@ Aucune donnée ne sera réellement enregistrée avant la fin de cette opération
                     }
 
 
-                    if (Ligne.TagCde != "" && !hTagCde.ContainsKey(Ligne.TagCde))
+                    if (!string.IsNullOrEmpty(Ligne.TagCde) && !hTagCde.ContainsKey(Ligne.TagCde))
                     {
                         hTagCde.Add(Ligne.TagCde, new List<long>());
 
@@ -138,13 +130,14 @@ Aucune donnée ne sera réellement enregistrée avant la fin de cette opération
                         Mvt.SetAutoCoefficient(AutoCoef);
                         DicMetierMvt.Add(Cle, Mvt);
 
+                        MetierMvt MvtCree = Mvt;
                         Mvt.BeginTransation(ContexteMetier, true, true).InterContexteTransaction.EvCloture += delegate (object sender, ContextEventCommitArgs e)
                         {
                             if (ClotureAuto)
                             {
-                                Mvt.SetValideMvt(ContexteMetier, false);
+                                MvtCree.SetValideMvt(ContexteMetier, false);
                                 Dictionary<string, MetierMvt> ListHMvt = new Dictionary<string, Metier.Mouvement.MetierMvt>();
-                                ListHMvt.Add("", Mvt);
+                                ListHMvt.Add("", MvtCree);
                                 EcritureJournalNegatif(ContexteMetier, true, ListHMvt, ULog);
                             }
                         };

@@ -4,21 +4,11 @@ using System.Data;
 using System.Linq;
 using System.Threading;
 using RepCommon;
-using RepCommon.Config;
 using static RepCommon.Constantes;
-using RepCommon.Updates;
 using RepGestionBase;
-using RepGestionBase.DocumentElectronique.Dossier;
-using RepGestionBase.Objects;
-using RepGestionBase.Objets.Outils.ImportExport;
-using RepGestionBase.Objets.Stock;
-using RepGestionBase.Outils;
-using RepGestionBase.Profil;
 using RepGestionBase.Replication;
-using RepGestionBase.Successifs;
 using RepGestionSQL;
 using RepMetier;
-using RepMetier.Relations;
 
 namespace norteRo.Metier.Mouvement
 {
