@@ -83,7 +83,7 @@ namespace ReplicationTCP
                     cmd.CommandText = ins.Fields.Length == 0
                         ? string.Format("INSERT INTO {0} DEFAULT VALUES RETURNING no_{0}", i.Table)
                         : string.Format("INSERT INTO {0} ({1}) VALUES ({2}) RETURNING no_{0}", i.Table,
-                            string.Join(", ", ins.Fields.Select(f => f.Colonne)), _Valeurs(cmd, ins.Fields, Nouveaux, ", ", false));
+                            string.Join(", ", ins.Fields.Select(f => f.Colonne)), _Valeurs(cmd, ins.Fields, Nouveaux, false));
                     long id = Convert.ToInt64(cmd.ExecuteScalar());
                     Retours.Ids.Add(id);
                     if (ins.MagicNumber != null)
@@ -93,7 +93,7 @@ namespace ReplicationTCP
                 {
                     InstructionUpdate up = (InstructionUpdate)i;
                     cmd.CommandText = string.Format("UPDATE {0} SET {1} WHERE no_{0} = {2}", i.Table,
-                        _Valeurs(cmd, up.Fields, Nouveaux, ", ", true),
+                        _Valeurs(cmd, up.Fields, Nouveaux, true),
                         _Parametre(cmd, up.MagicNumber != null ? (object)up.MagicNumber : up.Id, Nouveaux));
                     cmd.ExecuteNonQuery();
                 }
@@ -105,7 +105,7 @@ namespace ReplicationTCP
                 else if (i is InsertOrUpdateWhere)
                 {
                     InsertOrUpdateWhere iu = (InsertOrUpdateWhere)i;
-                    cmd.CommandText = string.Format("UPDATE {0} SET {1} WHERE {2}", i.Table, _Valeurs(cmd, iu.Fields, Nouveaux, ", ", true), iu.Where);
+                    cmd.CommandText = string.Format("UPDATE {0} SET {1} WHERE {2}", i.Table, _Valeurs(cmd, iu.Fields, Nouveaux, true), iu.Where);
                     if (cmd.ExecuteNonQuery() == 0)
                     {
                         List<Field> champs = new List<Field>(iu.Fields);
@@ -113,7 +113,7 @@ namespace ReplicationTCP
                             champs.Add(new Field(m.Groups[1].Value, m.Groups[2].Value));
                         cmd.Parameters.Clear();
                         cmd.CommandText = string.Format("INSERT INTO {0} ({1}) VALUES ({2})", i.Table,
-                            string.Join(", ", champs.Select(f => f.Colonne)), _Valeurs(cmd, champs, Nouveaux, ", ", false));
+                            string.Join(", ", champs.Select(f => f.Colonne)), _Valeurs(cmd, champs, Nouveaux, false));
                         cmd.ExecuteNonQuery();
                     }
                 }
@@ -132,9 +132,9 @@ namespace ReplicationTCP
             }
         }
 
-        private static string _Valeurs(NpgsqlCommand Cmd, IEnumerable<Field> Fields, Dictionary<MagicNumber, long> Nouveaux, string Separateur, bool Affectation)
+        private static string _Valeurs(NpgsqlCommand Cmd, IEnumerable<Field> Fields, Dictionary<MagicNumber, long> Nouveaux, bool Affectation)
         {
-            return string.Join(Separateur, Fields.Select(f => (Affectation ? f.Colonne + " = " : "") + _Parametre(Cmd, f.Valeur, Nouveaux)));
+            return string.Join(", ", Fields.Select(f => (Affectation ? f.Colonne + " = " : "") + _Parametre(Cmd, f.Valeur, Nouveaux)));
         }
 
         /// <summary>

@@ -183,32 +183,18 @@ namespace RepGestionBase
         public IDisposable UseLog(string Code)
         {
             Logs = new ULog(Code);
-            return new LogEnCours(Logs);
+            return new LogEnCours();
         }
 
         public IDisposable UseLog(string Code, bool Debut, bool Fin)
         {
-            IDisposable l = UseLog(Code);
-            if (Debut)
-                Logs.Info("Début");
-            return Fin ? new LogEnCours(Logs, "Fin") : l;
+            return UseLog(Code);
         }
 
         private class LogEnCours : IDisposable
         {
-            private readonly ULog _Log;
-            private readonly string _Fin;
-
-            public LogEnCours(ULog Log, string Fin = null)
-            {
-                _Log = Log;
-                _Fin = Fin;
-            }
-
             public void Dispose()
             {
-                if (_Fin != null)
-                    _Log.Info(_Fin);
             }
         }
 

@@ -219,12 +219,12 @@ namespace RepMetier
         public virtual void Read(ContexteMetier ContexteMetier, ChampWhere ChampWhere)
         {
             bool lu = false;
-            ContexteMetier.SQLReader(string.Format("SELECT * FROM {0} WHERE {1} LIMIT 1", Table, ChampWhere.Where), d => { Remplir(ContexteMetier, d); lu = true; });
+            ContexteMetier.SQLReader(string.Format("SELECT * FROM {0} WHERE {1} LIMIT 1", Table, ChampWhere.Where), d => { Remplir(d); lu = true; });
             if (lu)
                 LireEnfants(ContexteMetier);
         }
 
-        internal void Remplir(ContexteMetier ContexteMetier, SQLReaderResult Data)
+        internal void Remplir(SQLReaderResult Data)
         {
             _Valeurs.Clear();
             _Modifs.Clear();

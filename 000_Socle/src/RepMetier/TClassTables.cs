@@ -90,7 +90,7 @@ namespace RepMetier
             ContexteMetier.SQLReader(string.Format("SELECT * FROM {0} WHERE {1} ORDER BY {2}", Table, ChampWhere.Where, ColonneId), d =>
             {
                 TClassTable l = NewClassTable();
-                l.Remplir(ContexteMetier, d);
+                l.Remplir(d);
                 _Lignes.Add(l);
             });
             foreach (TClassTable l in _Lignes)
