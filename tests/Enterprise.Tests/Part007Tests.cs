@@ -120,7 +120,11 @@ namespace Enterprise.Tests
                 "INSERT INTO detvte (no_ligvte, no_article, pamp, qt_vte, date_vte, maj) SELECT no_ligvte, @p1, 0, 5, current_date - 5, 2 FROM l RETURNING no_detvte", mag, article);
 
             using (var ctx = Ctx())
+            {
+                new MetierPATemporel().ReCalCul(ctx, DateTime.Now.AddDays(1));
+                Assert.Equal(10m, Sql("SELECT pamp FROM article WHERE no_article = @p0", article));
                 new MetierPATemporel().ReCalCul(ctx);
+            }
 
             Assert.Equal(15m, Sql("SELECT pamp FROM article WHERE no_article = @p0", article));
             Assert.Equal(15m, Sql("SELECT pamp FROM detvte WHERE no_detvte = @p0", detvte));

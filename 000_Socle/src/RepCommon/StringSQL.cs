@@ -37,19 +37,25 @@ namespace RepCommon
         }
 
         /// <summary>
-        /// The unquoted comma list of the values, for SQL IN(...).
+        /// The unquoted comma list of the values, for SQL IN(...); NULL (matching nothing) when there is none.
         /// </summary>
         public static string GenerationIN<T>(IEnumerable<T> Valeurs)
         {
-            return string.Join(",", Valeurs.Select(v => Convert.ToString(v, CultureInfo.InvariantCulture)));
+            return _Liste(Valeurs.Select(v => Convert.ToString(v, CultureInfo.InvariantCulture)));
         }
 
         /// <summary>
-        /// The quoted comma list of the values, for SQL IN(...).
+        /// The quoted comma list of the values, for SQL IN(...); NULL (matching nothing) when there is none.
         /// </summary>
         public static string GenerationINCote(IEnumerable<string> Valeurs)
         {
-            return string.Join(",", Valeurs.Select(v => "'" + v.Replace("'", "''") + "'"));
+            return _Liste(Valeurs.Select(v => "'" + v.Replace("'", "''") + "'"));
+        }
+
+        private static string _Liste(IEnumerable<string> Valeurs)
+        {
+            string l = string.Join(",", Valeurs);
+            return l == "" ? "NULL" : l;
         }
     }
 }

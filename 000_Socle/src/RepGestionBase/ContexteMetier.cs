@@ -140,7 +140,7 @@ namespace RepGestionBase
         }
 
         /// <summary>
-        /// The first column of the rows, the values given as the parameters @p0, @p1...
+        /// The first column of the rows (NULLs left out), the values given as the parameters @p0, @p1...
         /// </summary>
         public List<long> SqlQueryListInt64(string Sql, params object[] Valeurs)
         {
@@ -148,7 +148,8 @@ namespace RepGestionBase
             using (NpgsqlCommand cmd = _Commande(Sql, Valeurs))
             using (NpgsqlDataReader r = cmd.ExecuteReader())
                 while (r.Read())
-                    l.Add(Convert.ToInt64(r.GetValue(0)));
+                    if (!r.IsDBNull(0))
+                        l.Add(Convert.ToInt64(r.GetValue(0)));
             return l;
         }
 
