@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using logger;
@@ -56,15 +55,6 @@ namespace DesignProgress
         }
 
         /// <summary>
-        /// Runs the work here, then its end; an error that no end handled is thrown again.
-        /// </summary>
-        public void Execute()
-        {
-            Exception erreur = _Travail();
-            _Fin(erreur, true);
-        }
-
-        /// <summary>
         /// Runs the work on another thread, then its end on the thread of Owner (shown to the user if no end handled it).
         /// </summary>
         public void BeginExecute(Control Owner)
@@ -76,14 +66,14 @@ namespace DesignProgress
                 {
                     try
                     {
-                        Owner.BeginInvoke(new MethodInvoker(() => _Fin(erreur, false)));
+                        Owner.BeginInvoke(new MethodInvoker(() => _Fin(erreur)));
                         return;
                     }
                     catch (InvalidOperationException)
                     {
                     }
                 }
-                _Fin(erreur, false);
+                _Fin(erreur);
             });
             t.IsBackground = true;
             t.SetApartmentState(ApartmentState.STA);
@@ -111,7 +101,7 @@ namespace DesignProgress
             }
         }
 
-        private void _Fin(Exception Erreur, bool Relancer)
+        private void _Fin(Exception Erreur)
         {
             bool traite = false;
             if (TraitmentComplete != null)
@@ -120,8 +110,6 @@ namespace DesignProgress
                 ExceptionHandling(this, Erreur, ref traite);
             if (Erreur == null || traite || Erreur is CancelException)
                 return;
-            if (Relancer)
-                throw new TargetInvocationException(Erreur);
             ULog.AppLog.Error(Erreur);
             MessageBox.Show(Erreur.Message, Titre, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }

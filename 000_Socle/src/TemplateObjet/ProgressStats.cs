@@ -12,7 +12,6 @@ namespace TemplateObjet
         public string Doing { get; set; }
         public int Step { get; private set; }
         public int Count { get; private set; }
-        public IList<ProgressStep> Steps { get { return _Steps; } }
 
         public void ClearSteps()
         {

@@ -55,14 +55,5 @@ namespace logger
         public void Warning(Exception Ex) { _Ecrire("WARNING", Ex.ToString()); }
         public void Error(string Texte) { _Ecrire("ERROR", Texte); }
         public void Error(Exception Ex) { _Ecrire("ERROR", Ex.ToString()); }
-
-        /// <summary>
-        /// The lines written so far.
-        /// </summary>
-        public string Lire()
-        {
-            lock (this)
-                return File.Exists(Fichier) ? File.ReadAllText(Fichier) : "";
-        }
     }
 }

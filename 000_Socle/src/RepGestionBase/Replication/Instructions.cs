@@ -12,8 +12,6 @@ namespace RepGestionBase.Replication
 
         public int Count { get { return _Liste.Count; } }
 
-        public Instruction this[int Index] { get { return _Liste[Index]; } }
-
         public void Add(Instruction Instruction)
         {
             _Liste.Add(Instruction);
