@@ -11,7 +11,8 @@ namespace Enterprise
 {
     /// <summary>
     /// The start of the program: connects to the database, loads the plugins and opens the main window.
-    /// With "--cron Task [args.xml]", runs the scheduled task once instead.
+    /// With "--cron Task [args.xml]", runs the scheduled task once instead; with "--exemple Type", opens the example
+    /// window of that name (the library pieces that no window of the program places).
     /// </summary>
     public static class Program
     {
@@ -22,6 +23,11 @@ namespace Enterprise
             if (args.Length >= 2 && args[0] == "--cron")
                 return Cron(args[1], args.Length > 2 ? args[2] : null);
             Application.EnableVisualStyles();
+            if (args.Length >= 2 && args[0] == "--exemple")
+            {
+                Application.Run((Form)Activator.CreateInstance(typeof(Program).Assembly.GetType(args[1], true)));
+                return 0;
+            }
             Application.Run(new FenetrePrincipale(PlugIns.Plugin.LoadAll(typeof(Program).Assembly)));
             return 0;
         }
