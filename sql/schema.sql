@@ -115,3 +115,10 @@ DO $$ DECLARE t text; BEGIN
     FOREACH t IN ARRAY ARRAY['entech','entcde','facture','mvtent','entmvtbar','entprixbar','entrecbar','enttrabar','soldeentete','invent','mailing','entmvt','detmvt','mvtdet','detvte'] LOOP
         EXECUTE format('CREATE TRIGGER t_lastmodif BEFORE UPDATE ON %I FOR EACH ROW EXECUTE FUNCTION t_lastmodif()', t);
     END LOOP; END $$;
+
+-- Models, criteria, articles and stores as the movements (007) and the sales update (008) use them.
+ALTER TABLE modele ADD COLUMN IF NOT EXISTS no_marque bigint;
+ALTER TABLE critmod ADD COLUMN IF NOT EXISTS pm boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS no_fournisseur bigint;
+ALTER TABLE article ADD COLUMN IF NOT EXISTS pa_hc numeric, ADD COLUMN IF NOT EXISTS pva numeric, ADD COLUMN IF NOT EXISTS pvaht numeric;
+ALTER TABLE magasin ADD COLUMN IF NOT EXISTS nom text, ADD COLUMN IF NOT EXISTS ville text, ADD COLUMN IF NOT EXISTS t_nomsociete text,
+    ADD COLUMN IF NOT EXISTS enpvht boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS no_pays bigint, ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
