@@ -2,6 +2,7 @@
 // instructions; the real server applies them on the head base and on the stores' bases. This stand-in applies each
 // batch to the program's own PostgreSQL database, in one transaction, new ids coming from the table's sequence
 // (no_<table> bigserial), and answers with the success code and the ids given, or with the error code and its text.
+// Other commands sent to the server are not carried out: it answers them with the error code.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -59,6 +60,14 @@ namespace ReplicationTCP
             return new RepMessage { AnswerCode = Constantes.AnswerCode.CodeOk, StrErr = retours.ToXml() };
         }
 
+        /// <summary>
+        /// A command other than a batch of instructions: the stand-in carries out none.
+        /// </summary>
+        public static RepMessage Commande(string Commande, string Donnees)
+        {
+            return new RepMessage { AnswerCode = Constantes.AnswerCode.CodeErreur, StrErr = "Commande inconnue du serveur de réplication : " + Commande };
+        }
+
         private static void _Appliquer(NpgsqlConnection c, Instruction i, Dictionary<MagicNumber, long> Nouveaux, NoReturns Retours)
         {
             using (NpgsqlCommand cmd = new NpgsqlCommand("", c))
@@ -77,7 +86,7 @@ namespace ReplicationTCP
                     cmd.CommandText = ins.Fields.Length == 0
                         ? string.Format("INSERT INTO {0} DEFAULT VALUES RETURNING no_{0}", i.Table)
                         : string.Format("INSERT INTO {0} ({1}) VALUES ({2}) RETURNING no_{0}", i.Table,
-                            string.Join(", ", ins.Fields.Select(f => f.Colonne)), _Valeurs(cmd, ins.Fields, Nouveaux, ", ", false));
+                            string.Join(", ", ins.Fields.Select(f => f.Colonne)), _Valeurs(cmd, ins.Fields, Nouveaux, false));
                     long id = Convert.ToInt64(cmd.ExecuteScalar());
                     Retours.Ids.Add(id);
                     if (ins.MagicNumber != null)
@@ -87,7 +96,7 @@ namespace ReplicationTCP
                 {
                     InstructionUpdate up = (InstructionUpdate)i;
                     cmd.CommandText = string.Format("UPDATE {0} SET {1} WHERE no_{0} = {2}", i.Table,
-                        _Valeurs(cmd, up.Fields, Nouveaux, ", ", true),
+                        _Valeurs(cmd, up.Fields, Nouveaux, true),
                         _Parametre(cmd, up.MagicNumber != null ? (object)up.MagicNumber : up.Id, Nouveaux));
                     cmd.ExecuteNonQuery();
                 }
@@ -99,7 +108,7 @@ namespace ReplicationTCP
                 else if (i is InsertOrUpdateWhere)
                 {
                     InsertOrUpdateWhere iu = (InsertOrUpdateWhere)i;
-                    cmd.CommandText = string.Format("UPDATE {0} SET {1} WHERE {2}", i.Table, _Valeurs(cmd, iu.Fields, Nouveaux, ", ", true), iu.Where);
+                    cmd.CommandText = string.Format("UPDATE {0} SET {1} WHERE {2}", i.Table, _Valeurs(cmd, iu.Fields, Nouveaux, true), iu.Where);
                     if (cmd.ExecuteNonQuery() == 0)
                     {
                         List<Field> champs = new List<Field>(iu.Fields);
@@ -107,7 +116,7 @@ namespace ReplicationTCP
                             champs.Add(new Field(m.Groups[1].Value, m.Groups[2].Value));
                         cmd.Parameters.Clear();
                         cmd.CommandText = string.Format("INSERT INTO {0} ({1}) VALUES ({2})", i.Table,
-                            string.Join(", ", champs.Select(f => f.Colonne)), _Valeurs(cmd, champs, Nouveaux, ", ", false));
+                            string.Join(", ", champs.Select(f => f.Colonne)), _Valeurs(cmd, champs, Nouveaux, false));
                         cmd.ExecuteNonQuery();
                     }
                 }
@@ -126,9 +135,9 @@ namespace ReplicationTCP
             }
         }
 
-        private static string _Valeurs(NpgsqlCommand Cmd, IEnumerable<Field> Fields, Dictionary<MagicNumber, long> Nouveaux, string Separateur, bool Affectation)
+        private static string _Valeurs(NpgsqlCommand Cmd, IEnumerable<Field> Fields, Dictionary<MagicNumber, long> Nouveaux, bool Affectation)
         {
-            return string.Join(Separateur, Fields.Select(f => (Affectation ? f.Colonne + " = " : "") + _Parametre(Cmd, f.Valeur, Nouveaux)));
+            return string.Join(", ", Fields.Select(f => (Affectation ? f.Colonne + " = " : "") + _Parametre(Cmd, f.Valeur, Nouveaux)));
         }
 
         /// <summary>

@@ -53,6 +53,16 @@ namespace RepGestionBase
 
         public global::IOLicence.IOLicence IOLicence { get; private set; }
 
+        /// <summary>
+        /// The till works cut off from the central server: its documents are printed as specimens.
+        /// </summary>
+        public bool IsolatedMode { get; set; }
+
+        /// <summary>
+        /// The till is in training mode: its documents are printed as specimens.
+        /// </summary>
+        public bool ModeEcoleCaisse { get; set; }
+
         public ContexteMetier(ISqlConnectionsPool Pool, ProgressTraitment ProgressTraitment)
         {
             this.Pool = Pool;
@@ -150,7 +160,7 @@ namespace RepGestionBase
         }
 
         /// <summary>
-        /// The first column of the rows, the values given as the parameters @p0, @p1...
+        /// The first column of the rows (NULLs left out), the values given as the parameters @p0, @p1...
         /// </summary>
         public List<long> SqlQueryListInt64(string Sql, params object[] Valeurs)
         {
@@ -158,7 +168,8 @@ namespace RepGestionBase
             using (NpgsqlCommand cmd = _Commande(Sql, Valeurs))
             using (NpgsqlDataReader r = cmd.ExecuteReader())
                 while (r.Read())
-                    l.Add(Convert.ToInt64(r.GetValue(0)));
+                    if (!r.IsDBNull(0))
+                        l.Add(Convert.ToInt64(r.GetValue(0)));
             return l;
         }
 
@@ -193,32 +204,18 @@ namespace RepGestionBase
         public IDisposable UseLog(string Code)
         {
             Logs = new ULog(Code);
-            return new LogEnCours(Logs);
+            return new LogEnCours();
         }
 
         public IDisposable UseLog(string Code, bool Debut, bool Fin)
         {
-            IDisposable l = UseLog(Code);
-            if (Debut)
-                Logs.Info("Début");
-            return Fin ? new LogEnCours(Logs, "Fin") : l;
+            return UseLog(Code);
         }
 
         private class LogEnCours : IDisposable
         {
-            private readonly ULog _Log;
-            private readonly string _Fin;
-
-            public LogEnCours(ULog Log, string Fin = null)
-            {
-                _Log = Log;
-                _Fin = Fin;
-            }
-
             public void Dispose()
             {
-                if (_Fin != null)
-                    _Log.Info(_Fin);
             }
         }
 
