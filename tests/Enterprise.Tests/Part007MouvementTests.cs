@@ -38,8 +38,8 @@ namespace Enterprise.Tests
             long m = (long)Sql("INSERT INTO libtaille (no_grille_taille, libelle, ordre) VALUES (@p0, 'M', 2) RETURNING no_libtaille", g);
             long mod = (long)Sql("INSERT INTO modele (code_modele, no_grille_taille) VALUES ('T', @p0) RETURNING no_modele", g);
             long cm = (long)Sql("INSERT INTO critmod (no_modele) VALUES (@p0) RETURNING no_critmod", mod);
-            long art = (long)Sql("INSERT INTO article (no_critmod, no_libtaille, no_magasin, stock, pa, pva) VALUES (@p0, @p1, @p2, 5, 10, 25) RETURNING no_article", cm, s, a);
-            Sql("INSERT INTO article (no_critmod, no_libtaille, no_magasin, stock, pa, pva) VALUES (@p0, @p1, @p2, 5, 10, 25)", cm, m, a);
+            long art = (long)Sql("INSERT INTO article (no_critmod, no_libtaille, no_magasin, stock, pa, pamp, pva) VALUES (@p0, @p1, @p2, 5, 10, 10, 25) RETURNING no_article", cm, s, a);
+            Sql("INSERT INTO article (no_critmod, no_libtaille, no_magasin, stock, pa, pamp, pva) VALUES (@p0, @p1, @p2, 5, 10, 10, 25)", cm, m, a);
             return new[] { a, b, cm, art };
         }
 

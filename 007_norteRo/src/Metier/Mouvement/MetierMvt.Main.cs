@@ -600,7 +600,7 @@ namespace norteRo.Metier.Mouvement
                     {
                         mvtdet["t_sens"] = sens;
                         mvtdet["t_datevaleur"] = mvtmagasin["datevaleur"];
-                        mvtdet["t_typeent"] = mvtmagasin["typeent"];
+                        mvtdet["t_typeent"] = _TypeEntDetail((TypeRealMvt)Convert.ToInt32(mvtmagasin["typeent"]));
                     }
                     if (!mvtdet.GetIsModifDonnee("qt_mvt"))
                         continue;
@@ -626,6 +626,24 @@ namespace norteRo.Metier.Mouvement
         }
 
         /// <summary>
+        /// Le type d'un détail (mvtdet.t_typeent) : 192 les transferts, 128 les commandes, 64 les entrées et sorties.
+        /// </summary>
+        private static int _TypeEntDetail(TypeRealMvt TypeEnt)
+        {
+            switch (TypeEnt)
+            {
+                case TypeRealMvt.EmissionStock:
+                case TypeRealMvt.ReceptionStock:
+                    return 192;
+                case TypeRealMvt.CommandeFournisseur:
+                case TypeRealMvt.CommmandeClient:
+                    return 128;
+                default:
+                    return 64;
+            }
+        }
+
+        /// <summary>
         /// Valide le bon : ses entêtes passent à l'état validé, les détails sans quantité mouvementée prennent la
         /// quantité demandée (Force valide aussi les entêtes en annulation).
         /// </summary>
@@ -638,8 +656,11 @@ namespace norteRo.Metier.Mouvement
                 mvtmagasin["maj"] = OpMaj.Valide;
                 mvtmagasin["datevalidation"] = DateTime.Now;
                 foreach (TClassTable mvtdet in mvtmagasin.GetTables("mvtlig").A_Afficher.SelectMany(l => l.GetTables("mvtdet").A_Afficher))
+                {
                     if (Convert.ToInt32(mvtdet["qt_mvt"]) == 0 && Convert.ToInt32(mvtdet["qt_cde"] ?? 0) != 0)
                         mvtdet["qt_mvt"] = mvtdet["qt_cde"];
+                    mvtdet["t_maj"] = (int)OpMaj.Valide;
+                }
             }
             Sauvegarde(ContexteMetier);
         }
