@@ -60,9 +60,9 @@ namespace ralrifen_Systeme.Utilitaire
         }
 
         /// <summary>
-        /// The date of reference kept under the key (null when none).
+        /// The date of reference kept under the key (null when none); this scheduler has no use for Option.
         /// </summary>
-        public DateTime? GetDateRef(ContexteReplicateur ctx, string Cle, bool Utc)
+        public DateTime? GetDateRef(ContexteReplicateur ctx, string Cle, bool Option)
         {
             using (NpgsqlConnection c = ctx.Pool.Ouvrir())
             using (NpgsqlCommand cmd = new NpgsqlCommand("SELECT date_ref FROM cron_dateref WHERE cle = @cle", c))
