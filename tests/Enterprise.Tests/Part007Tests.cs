@@ -46,6 +46,10 @@ namespace Enterprise.Tests
                 Assert.Equal(new[] { "s", "m", "xl", "12 mois", "2" }, relue.GetLibTailles().Take(5).Select(t => t.Libelle));
                 Assert.Equal(5L, Sql("SELECT count(*) FROM libtaille WHERE no_grille_taille = @p0", g.GetGrilleTailleNoGrilleTaille()));
 
+                var sansNom = new MetierGrilleTaille(ctx.UserParams);
+                sansNom.AddLibTaille("s", 1);
+                Assert.Equal("Nom de la grille non défini", Assert.Throws<RepMetier.CMetier.ErreurDataException>(() => sansNom.Sauvegarde(ctx)).Message);
+
                 var trop = Enumerable.Range(1, 17).Select(i => "t" + i).ToList();
                 var ex = Assert.Throws<UEG_Exception>(() => relue.CompleteGrille(ctx, trop));
                 Assert.Equal("Erreur 16777378 : Débordement de taille", ex.Message);
