@@ -163,6 +163,7 @@ namespace evroBex
                 r.Append("FROM entvte AS e ");
                 r.Append("LEFT JOIN magasin AS m USING(no_magasin) ");
                 r.AppendFormat("WHERE no_entvte IN({0})", StringSQL.GenerationIN(vte));
+                if (vte.Count > 0)
                 ctx.SQLReader(r.ToString(), (data) =>
                 {
                     DateTime date = data.DataReader.GetDateTime(0);
@@ -177,11 +178,10 @@ namespace evroBex
                                                     data.DataReader.GetString(3),
                                                     data.DataReader.GetString(4)),
                         data.DataReader.GetInt32(5), msgerr);
-
-                    if (uloginfo != null)
-                        msg.Append(uloginfo.GetLien());
                 }
                 );
+                if (uloginfo != null)
+                    msg.Append(uloginfo.GetLien());
 
 
                 msg.AppendLine("<p>");
@@ -425,8 +425,8 @@ namespace evroBex
             {
                 _Ulog.Warning(LoadPack.StringFormat("{0:d} {1} caisse {2} débit {3} : Débit en attente",
                         data.DataReader.GetDateTime(1),
-                        data.DataReader.GetInt32(2),
                         _Magasin[data.DataReader.GetString(3)],
+                        data.DataReader.GetInt32(2),
                         ProcedureFormatage.PCode(contextereplicateur.UserParams, null, data.DataReader.GetInt64(4))));
             });
         }
@@ -534,6 +534,8 @@ namespace evroBex
                                     dicLignes.Add(key3, lignetra);
                                 }
 
+                                Qte -= qtetmp;
+                                artmag.Stock -= qtetmp;
                                 var cTaille = new norteRo.Metier.Mouvement.MetierMvt.LigneTra.CTailles(Ordre);
                                 cTaille.Qte = qtetmp;
                                 cTaille.No_LibTaille = Convert.ToInt64(key2);

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using LoadResources;
-using norteRo.Metier.ChaineUtil;
 using norteRo.Metier.Mouvement;
 using ralrifen_Systeme.Utilitaire;
 using static RepCommon.Constantes;
