@@ -14,9 +14,17 @@ namespace LoadResources
             get { return _CurrentCulture; }
         }
 
-        public static string Translate(string Texte)
+        public static string Translate(this string Texte)
         {
             return Texte;
+        }
+
+        /// <summary>
+        /// The translated text, formatted with the arguments.
+        /// </summary>
+        public static string StringFormat(string Texte, params object[] Args)
+        {
+            return string.Format(CurrentCulture, Translate(Texte), Args);
         }
     }
 }

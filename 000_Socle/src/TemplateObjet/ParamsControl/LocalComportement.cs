@@ -16,6 +16,18 @@ namespace TemplateObjet.ParamsControl
 
         public int TailleDecimal = 2;
 
+        /// <summary>
+        /// The number of sizes of a size grid.
+        /// </summary>
+        public int NombreMaxTaille = 20;
+
         public Arrondi Arrondi = new Arrondi();
+
+        /// <summary>
+        /// The product levels used (-1: level not used).
+        /// </summary>
+        public int UNiveau1, UNiveau2, UNiveau3, UNiveau4;
+
+        public ParamCodeBarres ParamCodeBarres = new ParamCodeBarres();
     }
 }
