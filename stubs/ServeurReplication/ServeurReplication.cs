@@ -2,6 +2,7 @@
 // instructions; the real server applies them on the head base and on the stores' bases. This stand-in applies each
 // batch to the program's own PostgreSQL database, in one transaction, new ids coming from the table's sequence
 // (no_<table> bigserial), and answers with the success code and the ids given, or with the error code and its text.
+// Other commands sent to the server are not carried out: it answers them with the error code.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -59,6 +60,14 @@ namespace ReplicationTCP
             return new RepMessage { AnswerCode = Constantes.AnswerCode.CodeOk, StrErr = retours.ToXml() };
         }
 
+        /// <summary>
+        /// A command other than a batch of instructions: the stand-in carries out none.
+        /// </summary>
+        public static RepMessage Commande(string Commande, string Donnees)
+        {
+            return new RepMessage { AnswerCode = Constantes.AnswerCode.CodeErreur, StrErr = "Commande inconnue du serveur de réplication : " + Commande };
+        }
+
         private static void _Appliquer(NpgsqlConnection c, Instruction i, Dictionary<MagicNumber, long> Nouveaux, NoReturns Retours)
         {
             using (NpgsqlCommand cmd = new NpgsqlCommand("", c))
@@ -107,6 +116,16 @@ namespace ReplicationTCP
                             string.Join(", ", champs.Select(f => f.Colonne)), _Valeurs(cmd, champs, Nouveaux, ", ", false));
                         cmd.ExecuteNonQuery();
                     }
+                }
+                else if (i is InstMajDetvteMagic)
+                {
+                    // The sale line moves the stock of its article, counts in its sales day, and is marked applied (once).
+                    cmd.CommandText = "UPDATE article SET stock = stock - d.qt_vte FROM detvte AS d WHERE d.no_detvte = @no AND d.maj <> @maj AND article.no_article = d.no_article; "
+                        + "UPDATE entvte SET n_maj = n_maj + 1 WHERE no_entvte = (SELECT l.no_entvte FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) WHERE d.no_detvte = @no AND d.maj <> @maj); "
+                        + "UPDATE detvte SET maj = @maj WHERE no_detvte = @no";
+                    cmd.Parameters.AddWithValue("no", ((InstMajDetvteMagic)i).No_Detvte);
+                    cmd.Parameters.AddWithValue("maj", (int)RepGestionBase.TypesMaj.Automatic);
+                    cmd.ExecuteNonQuery();
                 }
                 else
                     throw new NotSupportedException("Instruction inconnue du serveur de réplication : " + i.GetType().Name);
