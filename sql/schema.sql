@@ -158,3 +158,12 @@ ALTER TABLE facture ADD COLUMN IF NOT EXISTS no_ligvte bigint, ADD COLUMN IF NOT
 CREATE TABLE customreport (code text PRIMARY KEY, titre text, requete text);
 INSERT INTO customreport VALUES ('BON_RECEPTION_CLIENT', 'Bon de réception client',
     'SELECT d.code, d.qt_vte FROM detvte AS d WHERE d.no_ligvte::text = ANY(@p0) ORDER BY d.no_detvte');
+
+-- Payments of the sales (the detax token of SolPay kept in transacid).
+CREATE TABLE IF NOT EXISTS modreg (no_modreg bigserial PRIMARY KEY);
+ALTER TABLE modreg ADD COLUMN IF NOT EXISTS no_ligvte bigint, ADD COLUMN IF NOT EXISTS code text, ADD COLUMN IF NOT EXISTS rg numeric,
+    ADD COLUMN IF NOT EXISTS transacid text;
+
+-- The users' parameters: one row per user and key, the value as text.
+CREATE TABLE parametre (no_parametre bigserial PRIMARY KEY, utilisateur text NOT NULL, cle text NOT NULL, valeur text,
+    UNIQUE (utilisateur, cle));

@@ -10,7 +10,7 @@ using RepGestionBase;
 namespace Enterprise
 {
     /// <summary>
-    /// The start of the program: connects to the database, loads the plugins and opens the main window.
+    /// The start of the program: connects to the database, loads the user's parameters, loads the plugins and opens the main window.
     /// With "--cron Task [args.xml]", runs the scheduled task once instead.
     /// </summary>
     public static class Program
@@ -19,6 +19,7 @@ namespace Enterprise
         public static int Main(string[] args)
         {
             SGBDM.Connecter(ConfigurationManager.ConnectionStrings["Enterprise"].ConnectionString);
+            Parametre.CurrentUser.Params = new Parametre.ParamsValues(Parametre.Params.UserLocal);
             if (args.Length >= 2 && args[0] == "--cron")
                 return Cron(args[1], args.Length > 2 ? args[2] : null);
             Application.EnableVisualStyles();

@@ -6,7 +6,7 @@ using RepGestionBase;
 namespace evroBex
 {
     /// <summary>
-    /// Un débit (une vente) : la ligne de vente, ses lignes de détail et le client
+    /// Un débit (une vente) : la ligne de vente, ses lignes de détail, ses règlements et le client
     /// </summary>
     public class MetierDebit
     {
@@ -28,8 +28,27 @@ namespace evroBex
             }
         }
 
+        /// <summary>
+        /// Un règlement de la vente
+        /// </summary>
+        public class ModReg
+        {
+            public long? No_ModReg;
+            public string Code;
+            public decimal Rg;
+            /// <summary>
+            /// L'identifiant de la transaction chez le prestataire (le jeton de détaxe SolPay)
+            /// </summary>
+            public string TransacId;
+        }
+
         private Dictionary<string, object> _LigVte = new Dictionary<string, object>();
         private readonly List<DetVte> _DetVtes = new List<DetVte>();
+
+        /// <summary>
+        /// Les règlements de la vente
+        /// </summary>
+        public readonly List<ModReg> LesRegs = new List<ModReg>();
 
         public MetierCarteClient MetierCarteClient;
 
@@ -52,6 +71,14 @@ namespace evroBex
                     PVTSaisie = Convert.ToDecimal(d["pvt_saisie"] ?? 0m),
                     PVTTTC_Reel = Convert.ToDecimal(d["pvtttc_reel"] ?? 0m),
                     Taxe1 = Convert.ToDecimal(d["taxe1"] ?? 0m),
+                });
+            foreach (Dictionary<string, object> d in RequeteSQL.Lire("SELECT * FROM modreg WHERE no_ligvte = @p0 ORDER BY no_modreg", No_LigVte))
+                md.LesRegs.Add(new ModReg
+                {
+                    No_ModReg = (long)d["no_modreg"],
+                    Code = (string)d["code"],
+                    Rg = Convert.ToDecimal(d["rg"] ?? 0m),
+                    TransacId = (string)d["transacid"],
                 });
             if (md._LigVte["no_carte"] != null)
                 md.MetierCarteClient = MetierCarteClient.LoadFromCarteClient(ContexteMetier, (long)md._LigVte["no_carte"]);

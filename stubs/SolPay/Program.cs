@@ -302,10 +302,10 @@ namespace SolPayStandIn
 			StringBuilder sb = new StringBuilder();
 			sb.Append("<html><body><h1>Détaxe " + detaxtoken + "</h1><table>");
 			foreach (VenteTaxe t in d.Amounts)
-				sb.AppendFormat(CultureInfo.InvariantCulture, "<tr><td>TVA {0}%</td><td>{1}</td></tr>", t.VATRate, t.IVAT);
+				sb.AppendFormat(CultureInfo.InvariantCulture, "<tr><td>TVA {0:0.##}%</td><td>{1:0.00}</td></tr>", t.VATRate, t.IVAT);
 			sb.Append("</table><p>Condition : " + HttpUtility.HtmlEncode(d.Condition.Label) + " (" + d.Condition.Id + ")</p>");
 			sb.Append("<p>Mode : " + HttpUtility.HtmlEncode(d.Mode.Label) + " (" + d.Mode.Id + ")</p>");
-			sb.AppendFormat(CultureInfo.InvariantCulture, "<p>Remboursement : {0}</p></body></html>", d.Mode.RefundAmount);
+			sb.AppendFormat(CultureInfo.InvariantCulture, "<p>Remboursement : {0:0.00}</p></body></html>", d.Mode.RefundAmount);
 			return sb.ToString();
 		}
 	}
