@@ -46,6 +46,10 @@ namespace Enterprise.Tests
                 Assert.Equal(new[] { "s", "m", "xl", "12 mois", "2" }, relue.GetLibTailles().Take(5).Select(t => t.Libelle));
                 Assert.Equal(5L, Sql("SELECT count(*) FROM libtaille WHERE no_grille_taille = @p0", g.GetGrilleTailleNoGrilleTaille()));
 
+                var sansNom = new MetierGrilleTaille(ctx.UserParams);
+                sansNom.AddLibTaille("s", 1);
+                Assert.Equal("Nom de la grille non défini", Assert.Throws<RepMetier.CMetier.ErreurDataException>(() => sansNom.Sauvegarde(ctx)).Message);
+
                 var trop = Enumerable.Range(1, 17).Select(i => "t" + i).ToList();
                 var ex = Assert.Throws<UEG_Exception>(() => relue.CompleteGrille(ctx, trop));
                 Assert.Equal("Erreur 16777378 : Débordement de taille", ex.Message);
@@ -120,7 +124,11 @@ namespace Enterprise.Tests
                 "INSERT INTO detvte (no_ligvte, no_article, pamp, qt_vte, date_vte, maj) SELECT no_ligvte, @p1, 0, 5, current_date - 5, 2 FROM l RETURNING no_detvte", mag, article);
 
             using (var ctx = Ctx())
+            {
+                new MetierPATemporel().ReCalCul(ctx, DateTime.Now.AddDays(1));
+                Assert.Equal(10m, Sql("SELECT pamp FROM article WHERE no_article = @p0", article));
                 new MetierPATemporel().ReCalCul(ctx);
+            }
 
             Assert.Equal(15m, Sql("SELECT pamp FROM article WHERE no_article = @p0", article));
             Assert.Equal(15m, Sql("SELECT pamp FROM detvte WHERE no_detvte = @p0", detvte));
