@@ -185,3 +185,12 @@ ALTER TABLE detvte ADD COLUMN IF NOT EXISTS defectueux boolean NOT NULL DEFAULT 
 ALTER TABLE entmvt ADD COLUMN IF NOT EXISTS libelle text;
 ALTER TABLE ligmvt ADD COLUMN IF NOT EXISTS no_critmod bigint, ADD COLUMN IF NOT EXISTS date_liv date;
 ALTER TABLE detvte ALTER COLUMN maj SET DEFAULT 0;
+
+-- Payments of the sales (the detax token of SolPay kept in transacid).
+CREATE TABLE IF NOT EXISTS modreg (no_modreg bigserial PRIMARY KEY);
+ALTER TABLE modreg ADD COLUMN IF NOT EXISTS no_ligvte bigint, ADD COLUMN IF NOT EXISTS code text, ADD COLUMN IF NOT EXISTS rg numeric,
+    ADD COLUMN IF NOT EXISTS transacid text;
+
+-- The users' parameters: one row per user and key, the value as text.
+CREATE TABLE parametre (no_parametre bigserial PRIMARY KEY, utilisateur text NOT NULL, cle text NOT NULL, valeur text,
+    UNIQUE (utilisateur, cle));
