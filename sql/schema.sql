@@ -36,8 +36,15 @@ CREATE TABLE carte (no_carte bigserial PRIMARY KEY, code text, no_membre bigint,
 CREATE TABLE devise (no_devise bigserial PRIMARY KEY, symbole text);
 CREATE TABLE bon (no_bon bigserial PRIMARY KEY, code text, type_bon int, montant numeric, date_validite date, no_devise bigint);
 CREATE TABLE carteinterne (no_carteinterne bigserial PRIMARY KEY, code text, valeur numeric, date_validite date, no_devise bigint);
-CREATE TABLE entvte (no_entvte bigserial PRIMARY KEY, date_vte date, caisse int, no_magasin bigint);
-CREATE TABLE ligvte (no_ligvte bigserial PRIMARY KEY, no_entvte bigint);
+-- Sales days (one per store, till and date; n_detail sale lines, n_maj of them applied to the stock), sales (debits), sale lines.
+CREATE TABLE entvte (no_entvte bigserial PRIMARY KEY, date_vte date, caisse int, no_magasin bigint, ouverture timestamp,
+    cloture boolean NOT NULL DEFAULT false, findejournee boolean NOT NULL DEFAULT false, controle text NOT NULL DEFAULT '',
+    n_detail integer NOT NULL DEFAULT 0, n_maj integer NOT NULL DEFAULT 0, t_lastmodif timestamp DEFAULT (now() AT TIME ZONE 'utc'));
+CREATE TRIGGER t_lastmodif BEFORE UPDATE ON entvte FOR EACH ROW EXECUTE FUNCTION t_lastmodif();
+CREATE TABLE ligvte (no_ligvte bigserial PRIMARY KEY, no_entvte bigint, keytlr bigint, n_debit bigint, flag int NOT NULL DEFAULT 0,
+    exterieur boolean DEFAULT false, post_email boolean DEFAULT false, no_carte bigint);
+CREATE TABLE detvte (no_detvte bigserial PRIMARY KEY, no_ligvte bigint, no_article bigint, code text, qt_vte int, date_vte date, pamp numeric,
+    pvt_saisie numeric, pvtttc_reel numeric, taxe1 numeric, maj int NOT NULL DEFAULT 0, t_lastmodif timestamp DEFAULT (now() AT TIME ZONE 'utc'));
 CREATE TABLE reglement (no_reglement bigserial PRIMARY KEY, code text, libelle text);
 CREATE TABLE rfs (no_rfs bigserial PRIMARY KEY, code_rfs text, libelle text);
 CREATE TABLE vendeur (no_vendeur bigserial PRIMARY KEY, code_vendeur text, nom text, prenom text);
@@ -87,14 +94,6 @@ ALTER TABLE mvtdet ADD COLUMN IF NOT EXISTS no_mvtlig bigint, ADD COLUMN IF NOT 
     ADD COLUMN IF NOT EXISTS qt_mvt integer, ADD COLUMN IF NOT EXISTS t_sens integer, ADD COLUMN IF NOT EXISTS t_datevaleur date,
     ADD COLUMN IF NOT EXISTS t_maj integer, ADD COLUMN IF NOT EXISTS t_typeent integer,
     ADD COLUMN IF NOT EXISTS t_lastmodif timestamp DEFAULT (now() AT TIME ZONE 'utc');
-CREATE TABLE IF NOT EXISTS entvte (no_entvte bigserial PRIMARY KEY);
-ALTER TABLE entvte ADD COLUMN IF NOT EXISTS no_magasin bigint, ADD COLUMN IF NOT EXISTS date_vte date, ADD COLUMN IF NOT EXISTS caisse integer;
-CREATE TABLE IF NOT EXISTS ligvte (no_ligvte bigserial PRIMARY KEY);
-ALTER TABLE ligvte ADD COLUMN IF NOT EXISTS no_entvte bigint, ADD COLUMN IF NOT EXISTS keytlr bigint;
-CREATE TABLE IF NOT EXISTS detvte (no_detvte bigserial PRIMARY KEY);
-ALTER TABLE detvte ADD COLUMN IF NOT EXISTS no_ligvte bigint, ADD COLUMN IF NOT EXISTS no_article bigint, ADD COLUMN IF NOT EXISTS pamp numeric,
-    ADD COLUMN IF NOT EXISTS qt_vte integer, ADD COLUMN IF NOT EXISTS date_vte date, ADD COLUMN IF NOT EXISTS maj integer,
-    ADD COLUMN IF NOT EXISTS t_lastmodif timestamp DEFAULT (now() AT TIME ZONE 'utc');
 CREATE TABLE IF NOT EXISTS article (no_article bigserial PRIMARY KEY);
 ALTER TABLE article ADD COLUMN IF NOT EXISTS no_magasin bigint, ADD COLUMN IF NOT EXISTS no_critmod bigint, ADD COLUMN IF NOT EXISTS no_libtaille bigint,
     ADD COLUMN IF NOT EXISTS pa numeric, ADD COLUMN IF NOT EXISTS pamp numeric, ADD COLUMN IF NOT EXISTS stock integer;
@@ -140,19 +139,8 @@ ALTER TABLE mvtdet ADD COLUMN IF NOT EXISTS pvht numeric, ADD COLUMN IF NOT EXIS
     ADD COLUMN IF NOT EXISTS qt_a integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS qt_cde integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS manuel integer NOT NULL DEFAULT 0;
 CREATE TABLE IF NOT EXISTS mvtentcde (no_mvtentcde bigserial PRIMARY KEY, no_mvtent bigint, no_entcde bigint);
 
--- Cash register: sales days, sales (debits) and their lines, families, addresses and countries,
+-- Cash register: families, addresses and countries,
 -- invoices of sales. Tables shared with other parts are created if missing, then given the columns these jobs use.
-CREATE TABLE IF NOT EXISTS entvte (no_entvte bigserial PRIMARY KEY);
-ALTER TABLE entvte ADD COLUMN IF NOT EXISTS no_magasin bigint, ADD COLUMN IF NOT EXISTS date_vte date, ADD COLUMN IF NOT EXISTS caisse int,
-    ADD COLUMN IF NOT EXISTS ouverture timestamp, ADD COLUMN IF NOT EXISTS cloture boolean DEFAULT false;
-CREATE TABLE IF NOT EXISTS ligvte (no_ligvte bigserial PRIMARY KEY);
-ALTER TABLE ligvte ADD COLUMN IF NOT EXISTS no_entvte bigint, ADD COLUMN IF NOT EXISTS n_debit bigint, ADD COLUMN IF NOT EXISTS flag int DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS exterieur boolean DEFAULT false, ADD COLUMN IF NOT EXISTS post_email boolean DEFAULT false,
-    ADD COLUMN IF NOT EXISTS no_carte bigint;
-CREATE TABLE IF NOT EXISTS detvte (no_detvte bigserial PRIMARY KEY);
-ALTER TABLE detvte ADD COLUMN IF NOT EXISTS no_ligvte bigint, ADD COLUMN IF NOT EXISTS code text, ADD COLUMN IF NOT EXISTS qt_vte int,
-    ADD COLUMN IF NOT EXISTS pvt_saisie numeric, ADD COLUMN IF NOT EXISTS pvtttc_reel numeric, ADD COLUMN IF NOT EXISTS taxe1 numeric,
-    ADD COLUMN IF NOT EXISTS maj int DEFAULT 0;
 CREATE TABLE IF NOT EXISTS pays (no_pays bigserial PRIMARY KEY, pays text);
 CREATE TABLE IF NOT EXISTS adresses (no_adresses bigserial PRIMARY KEY);
 ALTER TABLE adresses ADD COLUMN IF NOT EXISTS no_membre bigint, ADD COLUMN IF NOT EXISTS no_pays bigint, ADD COLUMN IF NOT EXISTS libelle text,

@@ -425,8 +425,8 @@ namespace evroBex
             {
                 _Ulog.Warning(LoadPack.StringFormat("{0:d} {1} caisse {2} débit {3} : Débit en attente",
                         data.DataReader.GetDateTime(1),
-                        data.DataReader.GetInt32(2),
                         _Magasin[data.DataReader.GetString(3)],
+                        data.DataReader.GetInt32(2),
                         ProcedureFormatage.PCode(contextereplicateur.UserParams, null, data.DataReader.GetInt64(4))));
             });
         }
@@ -534,6 +534,8 @@ namespace evroBex
                                     dicLignes.Add(key3, lignetra);
                                 }
 
+                                Qte -= qtetmp;
+                                artmag.Stock -= qtetmp;
                                 var cTaille = new norteRo.Metier.Mouvement.MetierMvt.LigneTra.CTailles(Ordre);
                                 cTaille.Qte = qtetmp;
                                 cTaille.No_LibTaille = Convert.ToInt64(key2);

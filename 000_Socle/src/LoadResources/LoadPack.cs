@@ -14,6 +14,14 @@ namespace LoadResources
             get { return _CurrentCulture; }
         }
 
+        /// <summary>
+        /// The program's name, as its messages give it.
+        /// </summary>
+        public static string ProductName
+        {
+            get { return typeof(LoadPack).Assembly.GetName().Name; }
+        }
+
         public static string Translate(this string Texte)
         {
             return Texte;

@@ -34,5 +34,15 @@ namespace TemplateObjet.ParamsControl
         public int UNiveau1, UNiveau2, UNiveau3, UNiveau4;
 
         public ParamCodeBarres ParamCodeBarres = new ParamCodeBarres();
+
+        /// <summary>
+        /// The collection given to the documents made without one (its id; "" when there is none).
+        /// </summary>
+        public string CollectionDefaut = "";
+
+        /// <summary>
+        /// Price coefficients computed on 5 decimals.
+        /// </summary>
+        public bool OptionsCoefAll;
     }
 }
