@@ -164,15 +164,10 @@ CREATE TABLE customreport (code text PRIMARY KEY, titre text, requete text);
 INSERT INTO customreport VALUES ('BON_RECEPTION_CLIENT', 'Bon de réception client',
     'SELECT d.code, d.qt_vte FROM detvte AS d WHERE d.no_ligvte::text = ANY(@p0) ORDER BY d.no_detvte');
 
--- Sales days as the sales update (008) reads them, defective returns, and the adjustment documents (entmvt).
-ALTER TABLE entvte ADD COLUMN IF NOT EXISTS findejournee boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS controle text NOT NULL DEFAULT '',
-    ADD COLUMN IF NOT EXISTS n_detail integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS n_maj integer NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS t_lastmodif timestamp DEFAULT (now() AT TIME ZONE 'utc');
-CREATE TRIGGER t_lastmodif BEFORE UPDATE ON entvte FOR EACH ROW EXECUTE FUNCTION t_lastmodif();
+-- Defective returns of the sales, and the adjustment documents (entmvt).
 ALTER TABLE detvte ADD COLUMN IF NOT EXISTS defectueux boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS no_detmvtdefectueux bigint;
 ALTER TABLE entmvt ADD COLUMN IF NOT EXISTS libelle text;
 ALTER TABLE ligmvt ADD COLUMN IF NOT EXISTS no_critmod bigint, ADD COLUMN IF NOT EXISTS date_liv date;
-ALTER TABLE detvte ALTER COLUMN maj SET DEFAULT 0;
 
 -- Payments of the sales (the detax token of SolPay kept in transacid).
 CREATE TABLE IF NOT EXISTS modreg (no_modreg bigserial PRIMARY KEY);
