@@ -177,3 +177,47 @@ ALTER TABLE modreg ADD COLUMN IF NOT EXISTS no_ligvte bigint, ADD COLUMN IF NOT 
 -- The users' parameters: one row per user and key, the value as text.
 CREATE TABLE parametre (no_parametre bigserial PRIMARY KEY, utilisateur text NOT NULL, cle text NOT NULL, valeur text,
     UNIQUE (utilisateur, cle));
+
+-- Receptions and orders (MetierEntrer): headers per store, lines per criterion, details per size; barcode-terminal files.
+ALTER TABLE magasin ALTER COLUMN no_pays SET DEFAULT 0, ADD COLUMN IF NOT EXISTS centrale boolean NOT NULL DEFAULT false;
+CREATE TABLE IF NOT EXISTS groupe_taxe (no_groupe_taxe bigserial PRIMARY KEY, libelle text);
+CREATE TABLE IF NOT EXISTS fournisseur (no_fournisseur bigserial PRIMARY KEY);
+ALTER TABLE fournisseur ADD COLUMN IF NOT EXISTS affiliation boolean NOT NULL DEFAULT false;
+CREATE TABLE IF NOT EXISTS disponibilite (no_disponibilite bigserial PRIMARY KEY, no_critmod bigint);
+DO $$ DECLARE t text; BEGIN
+    FOREACH t IN ARRAY ARRAY['entmvt','entcde'] LOOP
+        EXECUTE format('ALTER TABLE %I ADD COLUMN IF NOT EXISTS no_magasin bigint, ADD COLUMN IF NOT EXISTS date_ent date, ADD COLUMN IF NOT EXISTS keytlr bigint,
+            ADD COLUMN IF NOT EXISTS code_ent bigint, ADD COLUMN IF NOT EXISTS flag_type integer, ADD COLUMN IF NOT EXISTS flag integer NOT NULL DEFAULT 0,
+            ADD COLUMN IF NOT EXISTS no_collection bigint, ADD COLUMN IF NOT EXISTS libelle text NOT NULL DEFAULT '''', ADD COLUMN IF NOT EXISTS memo text,
+            ADD COLUMN IF NOT EXISTS tag text NOT NULL DEFAULT '''', ADD COLUMN IF NOT EXISTS tagmeta text NOT NULL DEFAULT '''',
+            ADD COLUMN IF NOT EXISTS annulation boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS no_entcdelien bigint, ADD COLUMN IF NOT EXISTS no_entech bigint,
+            ADD COLUMN IF NOT EXISTS no_double_monnaie bigint, ADD COLUMN IF NOT EXISTS no_fournisseur bigint, ADD COLUMN IF NOT EXISTS multi boolean NOT NULL DEFAULT false,
+            ADD COLUMN IF NOT EXISTS parite numeric NOT NULL DEFAULT 1, ADD COLUMN IF NOT EXISTS frais numeric NOT NULL DEFAULT 0,
+            ADD COLUMN IF NOT EXISTS coef_pa numeric NOT NULL DEFAULT 1, ADD COLUMN IF NOT EXISTS maj integer, ADD COLUMN IF NOT EXISTS no_soldemagasin bigint', t);
+    END LOOP;
+    FOREACH t IN ARRAY ARRAY['mvt','cde'] LOOP
+        EXECUTE format('CREATE TABLE IF NOT EXISTS lig%s (no_lig%s bigserial PRIMARY KEY)', t, t);
+        EXECUTE format('ALTER TABLE lig%s ADD COLUMN IF NOT EXISTS no_ent%s bigint, ADD COLUMN IF NOT EXISTS no_critmod bigint, ADD COLUMN IF NOT EXISTS ligmulti bigint,
+            ADD COLUMN IF NOT EXISTS date_liv date, ADD COLUMN IF NOT EXISTS heureutc timestamp, ADD COLUMN IF NOT EXISTS no_rev_profil bigint,
+            ADD COLUMN IF NOT EXISTS annulation boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS no_ligcde bigint', t, t);
+        EXECUTE format('CREATE TABLE IF NOT EXISTS det%s (no_det%s bigserial PRIMARY KEY)', t, t);
+        EXECUTE format('ALTER TABLE det%s ADD COLUMN IF NOT EXISTS no_lig%s bigint, ADD COLUMN IF NOT EXISTS no_article bigint, ADD COLUMN IF NOT EXISTS pa numeric,
+            ADD COLUMN IF NOT EXISTS pa_hc numeric, ADD COLUMN IF NOT EXISTS pa2 numeric, ADD COLUMN IF NOT EXISTS pa_hc2 numeric, ADD COLUMN IF NOT EXISTS pv numeric,
+            ADD COLUMN IF NOT EXISTS pvht numeric, ADD COLUMN IF NOT EXISTS no_detcde bigint, ADD COLUMN IF NOT EXISTS t_flag_type integer, ADD COLUMN IF NOT EXISTS t_maj integer', t, t);
+    END LOOP; END $$;
+ALTER TABLE detmvt ADD COLUMN IF NOT EXISTS qt_liv integer;
+ALTER TABLE detcde ADD COLUMN IF NOT EXISTS qt_cde integer;
+ALTER TABLE code ADD COLUMN IF NOT EXISTS pv numeric, ADD COLUMN IF NOT EXISTS pa numeric, ADD COLUMN IF NOT EXISTS pvht numeric;
+CREATE TABLE IF NOT EXISTS lienfourmarque (no_lienfourmarque bigserial PRIMARY KEY, no_marque bigint, no_fournisseur bigint);
+CREATE TABLE IF NOT EXISTS lientarifcode (no_lientarifcode bigserial PRIMARY KEY, no_lienfourmarque bigint, code bigint, pxht numeric, pxttc numeric);
+ALTER TABLE soldeentete ADD COLUMN IF NOT EXISTS ndemarque integer, ADD COLUMN IF NOT EXISTS no_critmod bigint, ADD COLUMN IF NOT EXISTS flag integer;
+DO $$ DECLARE t text; BEGIN
+    FOREACH t IN ARRAY ARRAY['rec','mvt','prix'] LOOP
+        EXECUTE format('ALTER TABLE ent%sbar ADD COLUMN IF NOT EXISTS no_magasin bigint, ADD COLUMN IF NOT EXISTS date date, ADD COLUMN IF NOT EXISTS no_collection bigint,
+            ADD COLUMN IF NOT EXISTS libelle text NOT NULL DEFAULT '''', ADD COLUMN IF NOT EXISTS flag integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS coef_pa numeric NOT NULL DEFAULT 1,
+            ADD COLUMN IF NOT EXISTS maj integer NOT NULL DEFAULT 0', t);
+        EXECUTE format('CREATE TABLE IF NOT EXISTS %scode (no_%scode bigserial PRIMARY KEY, no_ent%sbar bigint, code text, qte_d numeric NOT NULL DEFAULT 0,
+            qte_m numeric NOT NULL DEFAULT 0, pa numeric NOT NULL DEFAULT 0, pv numeric NOT NULL DEFAULT 0, maj integer NOT NULL DEFAULT 0, quarantaine integer NOT NULL DEFAULT 0)', t, t, t);
+    END LOOP; END $$;
+ALTER TABLE entprixbar ADD COLUMN IF NOT EXISTS no_soldeentete bigint, ADD COLUMN IF NOT EXISTS ndemarque integer;
+CREATE TABLE IF NOT EXISTS lienrecbar (no_lienrecbar bigserial PRIMARY KEY, no_entrecbar bigint, no_entcde bigint);

@@ -38,8 +38,8 @@ namespace Enterprise.Tests
             long m = (long)Sql("INSERT INTO libtaille (no_grille_taille, libelle, ordre) VALUES (@p0, 'M', 2) RETURNING no_libtaille", g);
             long mod = (long)Sql("INSERT INTO modele (code_modele, no_grille_taille) VALUES ('T', @p0) RETURNING no_modele", g);
             long cm = (long)Sql("INSERT INTO critmod (no_modele) VALUES (@p0) RETURNING no_critmod", mod);
-            long art = (long)Sql("INSERT INTO article (no_critmod, no_libtaille, no_magasin, stock, pa, pamp, pva) VALUES (@p0, @p1, @p2, 5, 10, 10, 25) RETURNING no_article", cm, s, a);
-            Sql("INSERT INTO article (no_critmod, no_libtaille, no_magasin, stock, pa, pamp, pva) VALUES (@p0, @p1, @p2, 5, 10, 10, 25)", cm, m, a);
+            long art = (long)Sql("INSERT INTO article (no_critmod, no_libtaille, no_magasin, stock, pa, pamp, pa_hc, pva, pvaht) VALUES (@p0, @p1, @p2, 5, 10, 10, 10, 25, 20.83) RETURNING no_article", cm, s, a);
+            Sql("INSERT INTO article (no_critmod, no_libtaille, no_magasin, stock, pa, pamp, pa_hc, pva, pvaht) VALUES (@p0, @p1, @p2, 5, 10, 10, 10, 25, 20.83)", cm, m, a);
             return new[] { a, b, cm, art };
         }
 
@@ -87,6 +87,69 @@ namespace Enterprise.Tests
                 MetierMvt.LoadFromMetierMvtMagasinSeulement(ctx, rec.ToString()).SetCloneMvt(ctx, MetierMvt.CloneType.CollectionMagasin, 2);
                 Assert.Equal(2L, Sql("SELECT count(*) FROM mvtmagasin WHERE no_collection = 2 AND maj = 2 AND NOT annulation"));
                 Assert.Equal(d[0] + ":3 " + d[0] + ":4 " + d[1] + ":2 " + d[1] + ":1", StockDe(d[2]));
+            }
+        }
+
+        [Fact]
+        public void Reception_LinesAddedSavedAndReloaded()
+        {
+            long[] d = Stock();
+            long s = Convert.ToInt64(Sql("SELECT no_libtaille FROM article WHERE no_article = @p0", d[3]));
+            using (var ctx = Ctx())
+            {
+                var rec = MetierEntrer.CreateReception(ctx);
+                rec.AddEntete(d[1], null);
+                rec.SetAllLibelle("Arrivage");
+                var lignes = rec.AddLigne(ctx, No_Critmod: d[2]);
+                lignes.Single().AddDetail(ctx, null, s, 3, 8m, 9m, null).SetPV(25m, 20.83m);
+                rec.Sauvegarde(ctx);
+                long lig = (long)Sql("SELECT no_ligmvt FROM ligmvt JOIN entmvt USING(no_entmvt) WHERE libelle = 'Arrivage'");
+                Assert.Equal(d[1] + ":3", Sql("SELECT no_magasin || ':' || stock FROM article WHERE no_critmod = @p0 AND no_magasin = @p1", d[2], d[1]));
+                Assert.Equal(d[2], rec.LoadNoLigne(ctx, lig).Single().No_CritMod);
+                Assert.Equal("3:9:25", Sql("SELECT qt_liv || ':' || pa || ':' || pv FROM detmvt WHERE no_ligmvt = @p0", lig));
+            }
+        }
+
+        [Fact]
+        public void MAJBar_FilesOfEachTypeApplied()
+        {
+            long[] d = Stock();
+            long s = Convert.ToInt64(Sql("SELECT no_libtaille FROM article WHERE no_article = @p0", d[3]));
+            string cb = "370" + d[2];
+            long code = (long)Sql("INSERT INTO code (code, type) VALUES (@p0, 0) RETURNING no_code", cb);
+            Sql("INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (@p0, @p1, @p2)", code, d[2], s);
+            long col = (long)Sql("INSERT INTO collection (libelle) VALUES ('Été') RETURNING no_collection");
+            Func<string, long, long> fichier = (type, mag) =>
+            {
+                long no = (long)Sql("INSERT INTO ent" + type + "bar (no_magasin, date, libelle, no_collection) VALUES (@p0, current_date, 'F', @p1) RETURNING no_ent" + type + "bar", mag, col);
+                Sql("INSERT INTO " + type + "code (no_ent" + type + "bar, code, qte_d, pv) VALUES (@p0, @p1, 2, 30)", no, cb);
+                return no;
+            };
+            using (var ctx = Ctx())
+            {
+                long rec = fichier("rec", d[0]);
+                MetierEntrer.MAJBar("rec", ctx, rec, false, null);
+                long mvt = fichier("mvt", d[0]);
+                MetierEntrer.MAJBar("mvt", ctx, mvt, false, null);
+                Assert.Equal(5, Sql("SELECT stock FROM article WHERE no_article = @p0", d[3]));
+                Assert.Equal(2L, Sql("SELECT count(*) FROM entmvt WHERE libelle = 'F' AND no_collection = @p0", col));
+                Assert.Equal("2,-2", Sql("SELECT string_agg(qt_liv * CASE WHEN t_flag_type = @p0 THEN -1 ELSE 1 END || '', ',' ORDER BY no_detmvt) FROM detmvt WHERE no_article = @p1", (int)RepGestionBase.TypeMvt.mvtSorMAJBar, d[3]));
+
+                long cde = (long)Sql("INSERT INTO entcde (no_magasin, date_ent) VALUES (@p0, current_date) RETURNING no_entcde", d[0]);
+                long lc = (long)Sql("INSERT INTO ligcde (no_entcde, no_critmod) VALUES (@p0, @p1) RETURNING no_ligcde", cde, d[2]);
+                Sql("INSERT INTO detcde (no_ligcde, no_article, qt_cde, pa) VALUES (@p0, @p1, 4, 10)", lc, d[3]);
+                long reccde = (long)Sql("INSERT INTO entrecbar (no_magasin, date, libelle, no_collection) VALUES (@p0, current_date, 'R', @p1) RETURNING no_entrecbar", d[0], col);
+                Sql("INSERT INTO lienrecbar (no_entrecbar, no_entcde) VALUES (@p0, @p1)", reccde, cde);
+                MetierEntrer.MAJBar("reccde", ctx, reccde, false, null);
+                Assert.Equal(9, Sql("SELECT stock FROM article WHERE no_article = @p0", d[3]));
+
+                long se = (long)Sql("INSERT INTO soldeentete (ndemarque, no_critmod) VALUES (1, @p0) RETURNING no_soldeentete", d[2]);
+                Sql("INSERT INTO soldemagasin (no_soldeentete, no_magasin) VALUES (@p0, @p1)", se, d[0]);
+                long prix = fichier("prix", d[0]);
+                Sql("UPDATE entprixbar SET no_soldeentete = @p0 WHERE no_entprixbar = @p1", se, prix);
+                MetierEntrer.MAJBar("prix", ctx, prix, false, null);
+                Assert.Equal(127, Sql("SELECT flag FROM soldemagasin WHERE no_soldeentete = @p0 AND no_article = @p1", se, d[3]));
+                Assert.Equal(4L, Sql("SELECT count(*) FROM (SELECT maj, quarantaine FROM entrecbar UNION ALL SELECT maj, quarantaine FROM entmvtbar UNION ALL SELECT maj, quarantaine FROM entprixbar) AS f WHERE maj = 2 AND quarantaine = 1"));
             }
         }
     }

@@ -54,6 +54,11 @@ namespace RepGestionBase
         public global::IOLicence.IOLicence IOLicence { get; private set; }
 
         /// <summary>
+        /// The kinds of the stores.
+        /// </summary>
+        public TypeMagasin TypeMagasin { get { return new TypeMagasin(this); } }
+
+        /// <summary>
         /// The till works cut off from the central server: its documents are printed as specimens.
         /// </summary>
         public bool IsolatedMode { get; set; }
@@ -176,7 +181,7 @@ namespace RepGestionBase
         public Dictionary<K, V> SqlQueryMap<K, V>(string Sql, int ColonneCle = 0, int ColonneValeur = 1)
         {
             Dictionary<K, V> d = new Dictionary<K, V>();
-            SQLReader(Sql, r => d[(K)Convert.ChangeType(r.DataReader.GetValue(ColonneCle), typeof(K))] = (V)Convert.ChangeType(r.DataReader.GetValue(ColonneValeur), typeof(V)));
+            SQLReader(Sql, r => { d[(K)Convert.ChangeType(r.DataReader.GetValue(ColonneCle), typeof(K))] = (V)Convert.ChangeType(r.DataReader.GetValue(ColonneValeur), typeof(V)); });
             return d;
         }
 

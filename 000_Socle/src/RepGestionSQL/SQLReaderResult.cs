@@ -26,6 +26,12 @@ namespace RepGestionSQL
             return DataReader.IsDBNull(i) ? (long?)null : System.Convert.ToInt64(DataReader.GetValue(i));
         }
 
+        public decimal? GetDecimalDB(string Colonne)
+        {
+            int i = DataReader.GetOrdinal(Colonne);
+            return DataReader.IsDBNull(i) ? (decimal?)null : System.Convert.ToDecimal(DataReader.GetValue(i));
+        }
+
         public string GetStringDB(string Colonne)
         {
             int i = DataReader.GetOrdinal(Colonne);

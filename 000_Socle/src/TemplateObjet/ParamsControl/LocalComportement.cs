@@ -44,5 +44,20 @@ namespace TemplateObjet.ParamsControl
         /// Price coefficients computed on 5 decimals.
         /// </summary>
         public bool OptionsCoefAll;
+
+        /// <summary>
+        /// The receptions on orders keep the supplier of the file's document.
+        /// </summary>
+        public bool AncienFournisseur;
+
+        /// <summary>
+        /// The receptions update the supplier tariffs with their purchase prices.
+        /// </summary>
+        public bool MAJPATarif;
+
+        /// <summary>
+        /// Search codes are made for the criteria received without a barcode.
+        /// </summary>
+        public bool RechercheCritereCodeBarre;
     }
 }

@@ -5,18 +5,9 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Threading;
 using norteRo.Metier.BaseSetup;
-using Ralrifen_Systeme.Common;
-using RepClient.Liens;
-using RepClient.Requetes.Jointure;
-using RepClient.Structure;
 using RepCommon;
-using RepCommon.Caractere;
-using RepCommon.ExeSQL;
-using RepCommon.Parametre;
 using RepGestionBase;
-using RepGestionBase.Parametres;
 using RepGestionBase.Replication;
-using RepGestionBase.Requetes.Conditions;
 using RepGestionSQL;
 using RepMetier;
 using TemplateObjet.ParamsControl;
@@ -188,7 +179,7 @@ namespace norteRo.Metier.Mouvement
 				bool flagtrouve = false;
 				foreach (TClassTable entete in _Entete)
 				{
-					_No_Entech = (long?)entete["no_entch"];
+					_No_Entech = (long?)entete["no_entech"];
 					_No_Collection = (long)entete["no_collection"];
 					_Libelle = (string)entete["libelle"];
 					_Memo = (entete["memo"]!=null)?(string)entete["memo"]:"";
@@ -196,7 +187,7 @@ namespace norteRo.Metier.Mouvement
 					_No_Lien = (long?)entete["no_entcdelien"];
 					_TagMeta = (string)entete["tagmeta"];
 
-					if (_Entete["annulation"] == null || !(bool)_Entete["annulation"])
+					if (entete["annulation"] == null || !(bool)entete["annulation"])
 					{
 						flagtrouve = true;
 						_DateEnt = (DateTime)entete["date_ent"];
@@ -304,8 +295,8 @@ namespace norteRo.Metier.Mouvement
                       }
                     }
 
-                    bool prix = (!ligneDetails["pv"].Equals(tarticle["pva"]) && ligneDetails["pv"] != null && (Decimal)ligneDetails["pvht"] == Decimal.Zero);
-                    prix = prix || (!ligneDetails["pvht"].Equals(tarticle["pvaht"]) && ligneDetails["pvht"] != null && (Decimal)ligneDetails["pv"] == Decimal.Zero);
+                    bool prix = (ligneDetails["pv"] != null && !ligneDetails["pv"].Equals(tarticle["pva"]) && (Decimal)(ligneDetails["pvht"] ?? Decimal.Zero) == Decimal.Zero);
+                    prix = prix || (ligneDetails["pvht"] != null && !ligneDetails["pvht"].Equals(tarticle["pvaht"]) && (Decimal)(ligneDetails["pv"] ?? Decimal.Zero) == Decimal.Zero);
                     prix = prix || (!(ligneDetails["pa_hc"].Equals(tarticle["pa_hc"])) && ligneDetails["pa_hc"] != null);
 
                     if (!foundlibtailleenmodele || !prix)

@@ -1,18 +1,8 @@
-using ralrifen_Clients.Tarif;
-using ralrifen_Clients.Tarif.Metier;
-using norteRo.Metier.ContexteMetierLocal;
-using ralrifen_Systeme.Metier;
 using RepCommon;
 using RepGestionBase;
-using RepGestionBase.Cache;
-using RepGestionBase.ClasseEventArgs;
-using RepGestionBase.Interfaces;
-using RepGestionBase.Proprietes;
 using RepGestionBase.Replication;
 using RepGestionSQL;
 using RepMetier;
-using RepMetier.NConvert_1.Metier;
-using WebServiceCore.DAO;
 using System;
 using System.Collections.Generic;
 

@@ -3,19 +3,16 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using LoadResources;
+using logger;
 using System.Security.Cryptography;
 using System.Data;
 using TemplateObjet.API;
 using RepGestionBase;
-using RepGestionBase.BaseTables;
 using RepMetier;
 using RepCommon;
-using RepCommon.API;
 using RepGestionSQL;
 using TemplateObjet;
 using static RepCommon.Constantes;
-using RepGestionBase.Services;
-using CustomReports.API;
 using RepGestionBase.Replication;
 
 namespace norteRo.Metier.Mouvement
@@ -205,6 +202,8 @@ namespace norteRo.Metier.Mouvement
                         if (bEt)
                             dicFournisseur.Add(0, metierentrer);
                     }
+                    else
+                        metierentrer = metierreccde;
 
                     StringBuilder sqlbar = new StringBuilder();
                     sqlbar.AppendFormat(
@@ -243,7 +242,7 @@ namespace norteRo.Metier.Mouvement
                     sqlbar.Append(@"a.no_article AS a_no_article, mag.code_magasin AS mag_codemag, a.stock AS a_stock, ");
                     sqlbar.Append(@"a.pva AS pt_pv, lfm.nofournisseur AS lfm_no_fournisseur, ");
                     sqlbar.AppendFormat(
-                        @"c.type, mod.code_modele, n1.libelle AS niv1, n2.libelle AS niv2, n3.libelle AS niv3, n4.libelle AS niv4, lt.libelle AS taille, (SELECT COUNT(*) FROM code AS c1 WHERE c1.code = c.code AND ({0})) AS cpt, marq.no_marque as marq_no_marque, mag.nom as magnom, mag.ville, mag.t_nomsociete, a.pvaht AS pt_pvht ", "c1".RetourWhereArticle());
+                        @"c.type, mod.code_modele, n1.libelle AS niv1, n2.libelle AS niv2, n3.libelle AS niv3, n4.libelle AS niv4, lt.libelle AS taille, (SELECT COUNT(*) FROM code AS c1 WHERE c1.code = c.code AND ({0})) AS cpt, marq.no_marque as marq_no_marque, mag.nom as magnom, mag.ville, mag.t_nomsociete, a.pvaht AS pt_pvht, crit.pm AS crit_pm ", "c1".RetourWhereArticle());
                     sqlbar.AppendFormat(
                             @"FROM {0}code AS t ", fileblock);
                     sqlbar.AppendFormat(
@@ -275,9 +274,9 @@ namespace norteRo.Metier.Mouvement
 
                     if (!ForceMaj)
                         sqlbar.AppendFormat(
-                            @"AND ( t.maj = '{0}' OR t.maj = '{1}' ) ", (int)ResultMAJ.NonEffectuer, (int)ResultMAJ.Erreur);
+                            @" AND ( t.maj = '{0}' OR t.maj = '{1}' ) ", (int)ResultMAJ.NonEffectuer, (int)ResultMAJ.Erreur);
 
-                    sqlbar.Append("ORDER BY cc.no_critmod, cc.no_libtaille");
+                    sqlbar.Append(" ORDER BY cc.no_critmod, cc.no_libtaille");
 
                     long? old_no_critmod = null;
                     Instruction lines = null;
@@ -291,9 +290,8 @@ namespace norteRo.Metier.Mouvement
                         {
                             Conn.SQLReader(sqlbar.ToString(), delegate (SQLReaderResult data)
                             {
-                                long no_article = data.DataReader.GetInt64(data.DataReader.GetOrdinal("a_no_article"));
-                                uint qte_d = (uint)data.DataReader.GetDecimal(data.DataReader.GetOrdinal("t_qte_d"));
-                                uint qte_m = (uint)data.DataReader.GetDecimal(data.DataReader.GetOrdinal("t_qte_m"));
+                                uint qte_d = (uint)Math.Max(0, data.DataReader.GetDecimal(data.DataReader.GetOrdinal("t_qte_d")));
+                                uint qte_m = (uint)Math.Max(0, data.DataReader.GetDecimal(data.DataReader.GetOrdinal("t_qte_m")));
                                 int no_ope;
 
                                 switch (Type)
@@ -333,14 +331,14 @@ namespace norteRo.Metier.Mouvement
                                 if (no_ope == (int)TypeMvt.mvtEntdefKDO) //Dans le cas des entrées kdo le pa est 0
                                     pa = 0m;
                                 else
-                                    if (data.GetIntDB("t_pa") != null && data.GetIntDB("t_pa").Value != 0)//pa venant du fichier 
+                                    if (data.GetDecimalDB("t_pa") != null && data.GetDecimalDB("t_pa").Value != 0)//pa venant du fichier 
                                     pa = data.DataReader.GetDecimal(data.DataReader.GetOrdinal("t_pa"));
                                 else if (Type == "mvt")
                                     pa = data.DataReader.GetDecimal(data.DataReader.GetOrdinal("t_pa"));
                                 else
                                     pa = data.DataReader.GetDecimal(data.DataReader.GetOrdinal("a_pa")); //pa article
 
-                                if (data.GetIntDB("t_pv") != null && data.GetIntDB("t_pv").Value != 0)//pv venant du fichier 
+                                if (data.GetDecimalDB("t_pv") != null && data.GetDecimalDB("t_pv").Value != 0)//pv venant du fichier 
                                     pv = data.DataReader.GetDecimal(data.DataReader.GetOrdinal("t_pv"));
                                 else
                                     pv = data.DataReader.GetDecimal(data.DataReader.GetOrdinal("pt_pv"));//pv article
@@ -465,7 +463,7 @@ namespace norteRo.Metier.Mouvement
                                     {
                                         if (!diccode.Contains(data.GetInt64DB("cc_no_critmod").Value))
                                         {
-                                            var ins2 = "update code set pv = {0}, pa = {1}, pvht = {2} where code in( {3} )".StringFormat(pv, pa, pvht, data.GetStringDB("aa_article"));
+                                            var ins2 = "update code set pv = {0}, pa = {1}, pvht = {2} where code in( '{3}' )".StringFormat(pv, pa, pvht, data.GetStringDB("c_code").Replace("'", "''"));
                                             ins.Add(ins2);
 
                                             if ((Type == "reccde" || Type == "rec") && no_fournisseur != null && ContexteMetier.UserParams.LocalComportement.MAJPATarif)
@@ -534,6 +532,8 @@ namespace norteRo.Metier.Mouvement
                                     }
                                 }
                             });
+                            if (hcode.Count > 0)
+                                SearchCodeGenerator.CreateSearchCodeWithSQL(ContexteMetier, hcode.ToList());
                         }
                         if (old_no_critmod != null)
                         {

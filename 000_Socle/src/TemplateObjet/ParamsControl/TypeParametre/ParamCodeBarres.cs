@@ -6,5 +6,10 @@ namespace TemplateObjet.ParamsControl.TypeParametre
     public class ParamCodeBarres
     {
         public bool VerifeCle;
+
+        /// <summary>
+        /// A barcode read may be a partial code (its last character dropped).
+        /// </summary>
+        public bool Partiel;
     }
 }

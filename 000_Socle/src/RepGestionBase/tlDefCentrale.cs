@@ -1,4 +1,4 @@
-namespace norteRo.Metier.Mouvement
+namespace RepGestionBase
 {
     /// <summary>
     /// Un article d'un magasin, pour savoir s'il relève d'un magasin central.
