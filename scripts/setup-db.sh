@@ -1,5 +1,6 @@
 #!/bin/bash
-# Starts PostgreSQL if it is down, then creates the role and the database (and loads sql/schema.sql) when they are missing.
+# Starts PostgreSQL if it is down, then creates the role and the database (and loads sql/schema.sql) when they are missing,
+# and the stand-in database of PrestaShop (database_prestashop, stubs/PrestaShop/prestashop.sql).
 # Usage: scripts/setup-db.sh [database] [--fresh]   (--fresh drops the database first: the tests use it)
 set -e
 cd "$(dirname "$0")/.."
@@ -15,4 +16,10 @@ psql_su() { su postgres -c "psql -q -v ON_ERROR_STOP=1 $*"; }
 if [ "$(psql_su -tAc "\"SELECT 1 FROM pg_database WHERE datname='$DB'\"")" != 1 ]; then
     psql_su -c "\"CREATE DATABASE $DB OWNER enterprise\""
     PGPASSWORD=enterprise psql -q -v ON_ERROR_STOP=1 -h localhost -U enterprise -d "$DB" -f sql/schema.sql
+fi
+# The stand-in database of the PrestaShop host program, beside it.
+[ "$2" = --fresh ] && psql_su -c "\"DROP DATABASE IF EXISTS ${DB}_prestashop\""
+if [ "$(psql_su -tAc "\"SELECT 1 FROM pg_database WHERE datname='${DB}_prestashop'\"")" != 1 ]; then
+    psql_su -c "\"CREATE DATABASE ${DB}_prestashop OWNER enterprise\""
+    PGPASSWORD=enterprise psql -q -v ON_ERROR_STOP=1 -h localhost -U enterprise -d "${DB}_prestashop" -f stubs/PrestaShop/prestashop.sql
 fi

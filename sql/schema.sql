@@ -184,3 +184,13 @@ ALTER TABLE modreg ADD COLUMN IF NOT EXISTS no_ligvte bigint, ADD COLUMN IF NOT 
 -- The users' parameters: one row per user and key, the value as text.
 CREATE TABLE parametre (no_parametre bigserial PRIMARY KEY, utilisateur text NOT NULL, cle text NOT NULL, valeur text,
     UNIQUE (utilisateur, cle));
+
+-- Websites and web catalogues (site_type 4) with their card type; the PrestaShop websites known, and the publications
+-- of the sites that a conversion copies to them.
+CREATE TABLE IF NOT EXISTS typecarte (no_typecarte bigserial PRIMARY KEY);
+CREATE TABLE si_site (no_si_site bigserial PRIMARY KEY, site_type int, no_magasin bigint, no_typecarte bigint, libelle text,
+    title text, closed int DEFAULT 0, main_domain_name text, description text, keywords text, params text,
+    payments_config text, extended_config text, quarantaine int NOT NULL DEFAULT 0);
+CREATE TABLE website (no_website bigserial PRIMARY KEY, libelle text, no_si_site bigint);
+CREATE TABLE si_publication (no_si_publication bigserial PRIMARY KEY, no_si_site bigint, reference text, libelle text,
+    description text, prix numeric);

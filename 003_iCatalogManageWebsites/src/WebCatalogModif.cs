@@ -6,7 +6,6 @@ using VegaControl;
 
 using LienSGBDM.UIs;
 using RepGestionBase.Replication;
-using LienSGBDM.SGBDM;
 using LienSGBDM;
 using AvForm;
 using GestionBase;
@@ -85,7 +84,7 @@ namespace iCatalog.ManageWebsites
 		{
 			return new InstructionInsert("si_site",
 				new Field("site_type", 4),
-				new Field("no_magasin", Replicateur.CurrentService.NoMagasin),
+				new Field("no_magasin", SGBDM.Replicateur.CurrentService.NoMagasin),
 				new Field("no_typecarte", no_typecarte_bidon),
 				new Field("libelle", vTextBoxNomSite.Text),
 				new Field("title", vTextBoxNomSite.Text),

@@ -39,12 +39,10 @@ namespace iCatalog.ManageWebsites
                     string fichierResultat = null;
 
                     Traitment traitment = new Traitment("Conversion en cours");
-                    traitment.TraitmentProc += delegate (object sender1, TraitmentEventArgs e1)
+                    traitment.TraitmentProc += delegate (Traitment sender1, TemplateObjet.ProgressStats e1)
                     {
-                        e1.AvProgress.Minimum = 0;
-                        e1.AvProgress.Maximum = 100;
-                        e1.AvProgress.Value = 0;
-                        e1.AvLabel.Text = "Test de la connexion.";
+                        e1.ChangeToStep(0, 100);
+                        e1.Doing = "Test de la connexion.";
 
                         IWebSiteConvertor webSiteConvertor = null;
                         if(noPrestaShop == -1)
@@ -63,9 +61,9 @@ namespace iCatalog.ManageWebsites
                             throw new Exception("Connexion à la base autre que IPS impossible : le nom du site n\'est pas valide");
                         }
 
-                        FrmRapportConversion frmRapportConversion = new FrmRapportConversion();
+                        FrmRapportConversion frmRapportConversion = null;
 
-                        if (frmRapportConversion.ShowOwned(this.FindForm()) == DialogResult.Cancel)
+                        if ((DialogResult)this.Invoke(new Func<DialogResult>(() => (frmRapportConversion = new FrmRapportConversion()).ShowOwned(this.FindForm()))) == DialogResult.Cancel)
                         {
                             return;
                         }
@@ -76,10 +74,10 @@ namespace iCatalog.ManageWebsites
                         webSiteConvertor.Convert();
                         webSiteConvertor.WriteRapportFile();
                         
-                        e1.AvProgress.Value = 90;
-                        e1.AvLabel.Text = "Mise à jour du site.";
+                        e1.ChangeToStep(90, 100);
+                        e1.Doing = "Mise à jour du site.";
                     };
-                    traitment.TraitmentComplete += delegate (object sender1, TraitmentCompleteEventArgs e1)
+                    traitment.TraitmentComplete += delegate (Traitment sender1, Exception e1, ref bool handled)
                     {
                     };
                     traitment.BeginExecute(this.FindForm());
@@ -106,8 +104,8 @@ namespace iCatalog.ManageWebsites
             if (this.openFileDialog1.ShowDialog() == DialogResult.OK)
             {
                 RapportConversion rapport = new RapportConversion();
-                rapport.ShowOwned(this.FindForm());
                 rapport.Test(this.openFileDialog1.FileName);
+                rapport.ShowOwned(this.FindForm());
             }
         }
 

@@ -15,7 +15,7 @@ namespace AvTextBox
         /// <summary>
         /// The tables that the box can search
         /// </summary>
-        public enum table { pays, membre, magasin, Magasin_BD, Vendeur_BD }
+        public enum table { pays, membre, magasin, Magasin_BD, Vendeur_BD, website }
 
         public VTextBox vSaisieText = new VTextBox();
         private readonly VButton _Bouton = new VButton();
@@ -87,6 +87,7 @@ namespace AvTextBox
                 case table.pays: return new[] { "pays", "no_pays", "pays" };
                 case table.membre: return new[] { "membre", "no_membre", "upper(nom) || ' ' || initcap(coalesce(prenom, ''))" };
                 case table.Vendeur_BD: return new[] { "vendeur", "no_vendeur", "nom" };
+                case table.website: return new[] { "website", "no_website", "libelle" };
                 default: return new[] { "magasin", "no_magasin", "nom" };
             }
         }
