@@ -44,7 +44,8 @@ CREATE TRIGGER t_lastmodif BEFORE UPDATE ON entvte FOR EACH ROW EXECUTE FUNCTION
 CREATE TABLE ligvte (no_ligvte bigserial PRIMARY KEY, no_entvte bigint, keytlr bigint, n_debit bigint, flag int NOT NULL DEFAULT 0,
     exterieur boolean DEFAULT false, post_email boolean DEFAULT false, no_carte bigint);
 CREATE TABLE detvte (no_detvte bigserial PRIMARY KEY, no_ligvte bigint, no_article bigint, code text, qt_vte int, date_vte date, pamp numeric,
-    pvt_saisie numeric, pvtttc_reel numeric, taxe1 numeric, maj int NOT NULL DEFAULT 0, t_lastmodif timestamp DEFAULT (now() AT TIME ZONE 'utc'));
+    pvt_saisie numeric, pvtttc_reel numeric, taxe1 numeric, maj int NOT NULL DEFAULT 0, defectueux boolean NOT NULL DEFAULT false,
+    no_detmvtdefectueux bigint, t_lastmodif timestamp DEFAULT (now() AT TIME ZONE 'utc'));
 CREATE TABLE reglement (no_reglement bigserial PRIMARY KEY, code text, libelle text);
 CREATE TABLE rfs (no_rfs bigserial PRIMARY KEY, code_rfs text, libelle text);
 CREATE TABLE vendeur (no_vendeur bigserial PRIMARY KEY, code_vendeur text, nom text, prenom text);
@@ -164,8 +165,7 @@ CREATE TABLE customreport (code text PRIMARY KEY, titre text, requete text);
 INSERT INTO customreport VALUES ('BON_RECEPTION_CLIENT', 'Bon de réception client',
     'SELECT d.code, d.qt_vte FROM detvte AS d WHERE d.no_ligvte::text = ANY(@p0) ORDER BY d.no_detvte');
 
--- Defective returns of the sales, and the adjustment documents (entmvt).
-ALTER TABLE detvte ADD COLUMN IF NOT EXISTS defectueux boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS no_detmvtdefectueux bigint;
+-- The adjustment documents (entmvt).
 ALTER TABLE entmvt ADD COLUMN IF NOT EXISTS libelle text;
 ALTER TABLE ligmvt ADD COLUMN IF NOT EXISTS no_critmod bigint, ADD COLUMN IF NOT EXISTS date_liv date;
 

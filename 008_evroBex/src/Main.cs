@@ -163,7 +163,6 @@ namespace evroBex
                 r.Append("FROM entvte AS e ");
                 r.Append("LEFT JOIN magasin AS m USING(no_magasin) ");
                 r.AppendFormat("WHERE no_entvte IN({0})", StringSQL.GenerationIN(vte));
-                if (vte.Count > 0)
                 ctx.SQLReader(r.ToString(), (data) =>
                 {
                     DateTime date = data.DataReader.GetDateTime(0);

@@ -36,9 +36,11 @@ namespace TemplateObjet.ParamsControl
         public ParamCodeBarres ParamCodeBarres = new ParamCodeBarres();
 
         /// <summary>
-        /// The collection given to the documents made without one (its id; "" when there is none).
+        /// The collection given to the documents made without one (its id; "" when there is none): the user's parameter
+        /// "CollectionDefaut" unless set here.
         /// </summary>
-        public string CollectionDefaut = "";
+        public string CollectionDefaut { get { return _CollectionDefaut ?? _Owner.GetString("CollectionDefaut"); } set { _CollectionDefaut = value; } }
+        private string _CollectionDefaut;
 
         /// <summary>
         /// Price coefficients computed on 5 decimals.

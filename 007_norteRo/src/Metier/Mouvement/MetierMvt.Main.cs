@@ -353,8 +353,8 @@ namespace norteRo.Metier.Mouvement
         }
 
         /// <summary>
-        /// Ajoute (s'il n'y sont pas) l'entête d'émission du magasin E et celle de réception du magasin R, pour les
-        /// magasins choisis ; MagicMagasinR est nul quand R n'est pas choisi.
+        /// Ajoute (s'il n'y sont pas) l'entête d'émission du magasin E et celle de réception du magasin R quand il est
+        /// choisi ; MagicMagasinR est nul quand R n'est pas choisi.
         /// </summary>
         public void AddEnteteTransfert(long No_MagasinE, long No_MagasinR, out MagicNumber MagicMagasinE, out MagicNumber MagicMagasinR)
         {
@@ -366,7 +366,7 @@ namespace norteRo.Metier.Mouvement
 
         private MagicNumber _AddEntete(long No_Magasin, long No_MagasinLien, int Sens, TypeRealMvt TypeEnt)
         {
-            if (!_TousMagasins && !_Magasins.Contains(No_Magasin))
+            if (Sens == 1 && !_TousMagasins && !_Magasins.Contains(No_Magasin))
                 return null;
             string cle = _CleMag(No_Magasin, Sens, No_MagasinLien);
             if (_DicMvtMagasin.ContainsKey(cle))
