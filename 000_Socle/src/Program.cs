@@ -19,6 +19,7 @@ namespace Enterprise
         [STAThread]
         public static int Main(string[] args)
         {
+            System.Threading.Thread.CurrentThread.CurrentCulture = LoadResources.LoadPack.CurrentCulture;
             SGBDM.Connecter(ConfigurationManager.ConnectionStrings["Enterprise"].ConnectionString);
             Parametre.CurrentUser.Params = new Parametre.ParamsValues(Parametre.Params.UserLocal);
             if (args.Length >= 2 && args[0] == "--cron")
