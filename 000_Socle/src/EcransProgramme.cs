@@ -21,6 +21,7 @@ namespace Enterprise
         {
             return new PluginEntry[]
             {
+                new AvForm.VFormPluginEntry("", "&Outils|Tâches planifiées|&Arguments d'une tâche", "", typeof(RepGestionBase.Utilitaire.TacheCron.FenetreArgumentsTache), null),
             };
         }
     }

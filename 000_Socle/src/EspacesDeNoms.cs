@@ -5,3 +5,5 @@ namespace piu_Clients { }
 namespace VReport.Formaters { }
 namespace RepMetier { }
 namespace norteRo.Metier.Mouvement { }
+namespace AvForm.VirtualForms { }
+namespace RepGestionBase.Param { }

@@ -1,11 +1,13 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace AvForm
 {
     /// <summary>
-    /// An error marker: a note shown under a control of a window until it is closed. Messages given by number show
+    /// An error marker: a note shown under a control of a window until it is closed, clicked, or the control's text
+    /// is corrected; a new marker on the control replaces its previous one. Messages given by number show
     /// "Erreur number" (their catalogue is not in the program).
     /// </summary>
     public class VCtrlHotSpot : Label
@@ -34,12 +36,15 @@ namespace AvForm
             Form f = Cible.FindForm();
             if (f != null)
             {
+                foreach (VCtrlHotSpot h in f.Controls.OfType<VCtrlHotSpot>().Where(h => h._Cible == Cible).ToList())
+                    h.Close();
                 Point p = f.PointToClient(Cible.PointToScreen(new Point(0, Cible.Height)));
                 Location = p;
                 f.Controls.Add(this);
                 BringToFront();
             }
             Cible.Disposed += Cible_Disposed;
+            Cible.TextChanged += Cible_Disposed;
         }
 
         private void Cible_Disposed(object sender, EventArgs e)
@@ -61,6 +66,7 @@ namespace AvForm
         public void Close()
         {
             _Cible.Disposed -= Cible_Disposed;
+            _Cible.TextChanged -= Cible_Disposed;
             if (Parent != null)
                 Parent.Controls.Remove(this);
             Dispose();

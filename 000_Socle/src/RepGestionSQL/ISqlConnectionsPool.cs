@@ -10,6 +10,11 @@ namespace RepGestionSQL
         string ConnectionString { get; }
 
         /// <summary>
+        /// The schema of the database.
+        /// </summary>
+        RepCommon.InfoTables BaseSchema { get; }
+
+        /// <summary>
         /// An open connection; the caller disposes of it.
         /// </summary>
         NpgsqlConnection Ouvrir();

@@ -14,6 +14,19 @@ namespace RepGestionSQL
             this.ConnectionString = ConnectionString;
         }
 
+        private RepCommon.InfoTables _BaseSchema;
+
+        public RepCommon.InfoTables BaseSchema
+        {
+            get
+            {
+                if (_BaseSchema == null)
+                    using (NpgsqlConnection c = Ouvrir())
+                        _BaseSchema = new RepCommon.InfoTables(c);
+                return _BaseSchema;
+            }
+        }
+
         public NpgsqlConnection Ouvrir()
         {
             NpgsqlConnection c = new NpgsqlConnection(ConnectionString);

@@ -69,7 +69,7 @@ namespace PlugIn
                 throw new UEG_Exception(16777327, l_answer.StrErr);
             return TemplateObjet.SerializableXml<NoReturns>.LoadFromXML(l_answer.StrErr);
         }
-        public override string TmpPath { get { return @"c:\var\polaris\tmp\"; } }
+        public override string TmpPath { get { return System.Configuration.ConfigurationManager.AppSettings["TmpPath"]; } }
 
     }
 }

@@ -78,7 +78,7 @@ namespace Referencier.Utilitaires
             foreach (BListViewItem o in this.Items)
             {
                 RefMarques m = (RefMarques)o.data[2].donnee;
-                if (m.Marque.Actif == true && m.Marque.IdentificationDuFournisseur != "")
+                if (m.Marque.Actif == true && m.Marque.IdentificationDuFournisseur == "")
                 {
                     l_ret = true;
                 }
