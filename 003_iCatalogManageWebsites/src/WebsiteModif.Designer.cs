@@ -45,12 +45,14 @@ namespace iCatalog.ManageWebsites
 			// 
 			// vLabelNomSite
 			// 
+			this.vLabelNomSite.Name = "vLabelNomSite";
 			this.vLabelNomSite.AutoSize = true;
 			this.vLabelNomSite.Location = new System.Drawing.Point(6, 20);
 			this.vLabelNomSite.Text = "Nom interne du &site";
 			// 
 			// vTextBoxNomSite
 			// 
+			this.vTextBoxNomSite.Name = "vTextBoxNomSite";
 			this.vTextBoxNomSite.Champs = "libelle";
 			this.vTextBoxNomSite.FileSchema = this.TableSchema;
 			this.vTextBoxNomSite.Location = new System.Drawing.Point(6, 36);
@@ -59,12 +61,14 @@ namespace iCatalog.ManageWebsites
 			// 
 			// vLabelPAYBOX_HMAC
 			// 
+			this.vLabelPAYBOX_HMAC.Name = "vLabelPAYBOX_HMAC";
 			this.vLabelPAYBOX_HMAC.AutoSize = true;
 			this.vLabelPAYBOX_HMAC.Location = new System.Drawing.Point(6, 66);
 			this.vLabelPAYBOX_HMAC.Text = "Clé HMAC PAYBOX";
 			// 
 			// vTextBoxPAYBOX_HMAC
 			// 
+			this.vTextBoxPAYBOX_HMAC.Name = "vTextBoxPAYBOX_HMAC";
 			this.vTextBoxPAYBOX_HMAC.Location = new System.Drawing.Point(6, 82);
 			this.vTextBoxPAYBOX_HMAC.Size = new System.Drawing.Size(419, 20);
 			this.vTextBoxPAYBOX_HMAC.TabIndex = 2;
@@ -72,12 +76,14 @@ namespace iCatalog.ManageWebsites
 			// 
 			// vLabelPrestaShop
 			// 
+			this.vLabelPrestaShop.Name = "vLabelPrestaShop";
 			this.vLabelPrestaShop.AutoSize = true;
 			this.vLabelPrestaShop.Location = new System.Drawing.Point(6, 112);
 			this.vLabelPrestaShop.Text = "Site PrestaShop de destination";
 			// 
 			// avRechFilePrestaShopId
 			// 
+			this.avRechFilePrestaShopId.Name = "avRechFilePrestaShopId";
 			this.avRechFilePrestaShopId.TableToUse = AvTextBox.AvRechFile.table.website;
 			this.avRechFilePrestaShopId.Location = new System.Drawing.Point(6, 128);
 			this.avRechFilePrestaShopId.Size = new System.Drawing.Size(300, 21);
@@ -86,6 +92,7 @@ namespace iCatalog.ManageWebsites
 			// 
 			// buttonConvertToPrestaShop
 			// 
+			this.buttonConvertToPrestaShop.Name = "buttonConvertToPrestaShop";
 			this.buttonConvertToPrestaShop.Enabled = false;
 			this.buttonConvertToPrestaShop.Location = new System.Drawing.Point(312, 127);
 			this.buttonConvertToPrestaShop.Size = new System.Drawing.Size(113, 23);
@@ -95,6 +102,7 @@ namespace iCatalog.ManageWebsites
 			// 
 			// vButtonControl
 			// 
+			this.vButtonControl.Name = "vButtonControl";
 			this.vButtonControl.Location = new System.Drawing.Point(6, 160);
 			this.vButtonControl.Size = new System.Drawing.Size(200, 23);
 			this.vButtonControl.TabIndex = 5;
