@@ -6,7 +6,8 @@ using PlugIns;
 namespace Enterprise
 {
     /// <summary>
-    /// The main window: its menu holds the entries of the plugins whose licence rights are granted.
+    /// The main window: its menu holds the entries of the plugins whose licence rights are granted; the plugins'
+    /// behaviours are kept for the screens they name.
     /// </summary>
     public class FenetrePrincipale : AvForm.VForm
     {
@@ -21,7 +22,9 @@ namespace Enterprise
             Controls.Add(Menu);
             foreach (Plugin p in Plugins)
                 foreach (PluginEntry e in p.Entries)
-                    if (SGBDM.Replicateur.CurrentRights.ContainsAll(e.Rights))
+                    if (e is PlugIns.Addons.PluginComportement)
+                        PlugIns.Addons.PluginComportement.Comportements.Add((PlugIns.Addons.PluginComportement)e);
+                    else if (SGBDM.Replicateur.CurrentRights.ContainsAll(e.Rights))
                         AjouteEntree(e);
         }
 

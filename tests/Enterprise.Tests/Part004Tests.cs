@@ -104,5 +104,34 @@ namespace Enterprise.Tests
             Assert.Equal("Erreur 150994960 : 3", erreur);
             Assert.True(garde);
         }
+
+        private class EcranCaisse : AvForm.VForm
+        {
+            public readonly ControlCode Champ = new ControlCode();
+            public readonly Button Bouton = new Button { Top = 40 };
+            public EcranCaisse() { Controls.Add(Champ); Controls.Add(Bouton); }
+            public void Touche(char c) { OnKeyPress(new KeyPressEventArgs(c)); }
+        }
+
+        private class PluginCaisse : PlugIns.Plugin
+        {
+            protected override string GetName() { return "Caisse"; }
+            protected override int GetPriority() { return 1; }
+            protected override PlugIns.PluginEntry[] GetEntries() { return new PlugIns.PluginEntry[] { new PluginLectureCode(typeof(EcranCaisse)) }; }
+        }
+
+        [Fact]
+        public void PluginLectureCode_TheScreenItNamesGetsTheReader()
+        {
+            using (new FenetrePrincipale(new PlugIns.Plugin[] { new PluginCaisse() }))
+            using (var ecran = new EcranCaisse())
+            {
+                ecran.Show();
+                ecran.Bouton.Focus();
+                ecran.Touche('3');
+                Assert.Equal("3", ecran.Champ.Text);
+                Assert.True(ecran.Champ.Focused);
+            }
+        }
     }
 }

@@ -34,6 +34,17 @@ namespace AvForm
         }
 
         /// <summary>
+        /// The window gets the behaviours that the plugins give to its type.
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            foreach (PlugIns.Addons.PluginComportement c in PlugIns.Addons.PluginComportement.Comportements)
+                if (c.Type.IsInstanceOfType(this))
+                    c.Appliquer(this);
+        }
+
+        /// <summary>
         /// Moves the focus to the next control of the window.
         /// </summary>
         public void ProcessTabKey()
