@@ -34,7 +34,7 @@ namespace Listes
             BackColor_ligne1 = BackColor_ligne2 = SystemColors.Window;
             ForeColor_ligne1 = ForeColor_ligne2 = SystemColors.WindowText;
             ColorGrille = Color.LightGray;
-            ColorSelectFond = SystemColors.Highlight;
+            ColorSelectFond = Color.FromArgb(189, 219, 248);
             ColorSelectContour = SystemColors.Highlight;
             TailleHeader = 20;
             Tailleligne = 18;
