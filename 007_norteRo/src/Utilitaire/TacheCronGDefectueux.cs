@@ -49,7 +49,7 @@ namespace norteRo.Utilitaire
             catch (Exception ex)
             {
                 OutArgs.IsError = true;
-                throw ex;
+                throw;
             }
         }
     }

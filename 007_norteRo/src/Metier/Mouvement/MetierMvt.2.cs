@@ -125,7 +125,11 @@ Aucune donnée ne sera réellement enregistrée avant la fin de cette opération
                             Mvt.SetMvtMagasinsTag(MagicMagasinR, Ligne.TagTra);
 
                         if (ControlMetier(Mvt, ULog, DicMetierMvt, ContexteMetier))
+                        {
+                            foreach (MetierMvt Metier in DicMetierMvt.Values)
+                                Metier.RollBack();
                             return;
+                        }
 
                         Mvt.SetAutoCoefficient(AutoCoef);
                         DicMetierMvt.Add(Cle, Mvt);

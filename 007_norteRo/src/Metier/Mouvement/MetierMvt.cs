@@ -175,8 +175,11 @@ namespace norteRo.Metier.Mouvement
 			Dictionary<string, Instructions> insts = new Dictionary<string, Instructions>();
 
 			HashSet<long> donemvtmagasin = new HashSet<long>();
+			long No_MagasinDemande = No_Magasin, No_MagasinLienDemande = No_MagasinLien;
 			foreach (TClassTable MvtMagasinSource in ListMvtMagasins)
 			{
+				No_Magasin = No_MagasinDemande;
+				No_MagasinLien = No_MagasinLienDemande;
 				if ((TypeRealMvt)MvtMagasinSource["typeent"] == TypeRealMvt.EmissionStock)
 					continue;
 				long no_mvtmagasin = (long)MvtMagasinSource["no_mvtmagasin"];
