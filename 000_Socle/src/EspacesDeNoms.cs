@@ -12,3 +12,5 @@ namespace LienSGBDM.ManagedElements { }
 namespace eAuto { }
 namespace VentesPiu { }
 namespace CommonPiu { }
+namespace AvForm.VirtualForms { }
+namespace RepGestionBase.Param { }

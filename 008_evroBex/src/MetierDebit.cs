@@ -75,6 +75,9 @@ namespace evroBex
             public string Code = "";
             public decimal Rg;
             public long? No_Si_EntCdeCli;
+            /// <summary>
+            /// L'identifiant de la transaction chez le prestataire (le jeton de détaxe SolPay)
+            /// </summary>
             public string TransacId;
             public ComportementReglement ComportementReglement;
             public MetierCPCarte MetierCPCarte;
@@ -164,7 +167,14 @@ namespace evroBex
                     Taxe1 = Convert.ToDecimal(d["taxe1"] ?? 0m),
                 });
             foreach (Dictionary<string, object> d in RequeteSQL.Lire("SELECT * FROM modreg WHERE no_ligvte = @p0 ORDER BY no_modreg", No_LigVte))
-                md.LesRegs.Add(new ModReg { No_ModReg = (long)d["no_modreg"], Code = (string)d["code"], Rg = (decimal)d["rg"], No_Si_EntCdeCli = (long?)d["no_si_entcdecli"] });
+                md.LesRegs.Add(new ModReg
+                {
+                    No_ModReg = (long)d["no_modreg"],
+                    Code = (string)d["code"],
+                    Rg = Convert.ToDecimal(d["rg"] ?? 0m),
+                    TransacId = (string)d["transacid"],
+                    No_Si_EntCdeCli = (long?)d["no_si_entcdecli"],
+                });
             if (md._LigVte["no_carte"] != null)
                 md.MetierCarteClient = MetierCarteClient.LoadFromCarteClient(ContexteMetier, (long)md._LigVte["no_carte"]);
             return md;
@@ -188,7 +198,7 @@ namespace evroBex
                     new Field("no_entcdecli", dv.No_EntCdeCli)));
             foreach (ModReg r in LesRegs)
                 inst.Add(new InstructionInsert("modreg", new Field("no_ligvte", no), new Field("code", r.Code), new Field("rg", r.Rg),
-                    new Field("no_si_entcdecli", r.No_Si_EntCdeCli)));
+                    new Field("transacid", r.TransacId), new Field("no_si_entcdecli", r.No_Si_EntCdeCli)));
             ContexteFrontEnd.SendToReplicateur(inst);
             _LigVte["no_ligvte"] = no.Id;
             _LigVte["n_debit"] = code;

@@ -54,6 +54,11 @@ namespace RepGestionBase
         public global::IOLicence.IOLicence IOLicence { get; private set; }
 
         /// <summary>
+        /// The kinds of the stores.
+        /// </summary>
+        public TypeMagasin TypeMagasin { get { return new TypeMagasin(this); } }
+
+        /// <summary>
         /// The till works cut off from the central server: its documents are printed as specimens.
         /// </summary>
         public bool IsolatedMode { get; set; }
@@ -111,7 +116,15 @@ namespace RepGestionBase
         /// </summary>
         public void SQLReader(string Sql, Action<SQLReaderResult> Ligne)
         {
-            using (NpgsqlCommand cmd = _Commande(Sql))
+            SQLReader(Sql, Ligne, null);
+        }
+
+        /// <summary>
+        /// Calls Ligne for each row, the row being current; the values are given as the parameters @p0, @p1...
+        /// </summary>
+        public void SQLReader(string Sql, Action<SQLReaderResult> Ligne, params object[] Valeurs)
+        {
+            using (NpgsqlCommand cmd = _Commande(Sql, Valeurs))
             using (NpgsqlDataReader r = cmd.ExecuteReader())
             {
                 SQLReaderResult res = new SQLReaderResult(r);
@@ -142,13 +155,25 @@ namespace RepGestionBase
             return SQLReader(Sql);
         }
 
+        /// <summary>
+        /// The first column of the first row (null when there is none or it is NULL), the values given as the parameters @p0, @p1...
+        /// </summary>
+        public object SqlQueryValue(string Sql, params object[] Valeurs)
+        {
+            using (NpgsqlCommand cmd = _Commande(Sql, Valeurs))
+            {
+                object v = cmd.ExecuteScalar();
+                return v is DBNull ? null : v;
+            }
+        }
+
         public List<long> SqlQueryListInt64(string Sql)
         {
             return SqlQueryListInt64(Sql, null);
         }
 
         /// <summary>
-        /// The first column of the rows, the values given as the parameters @p0, @p1...
+        /// The first column of the rows (NULLs left out), the values given as the parameters @p0, @p1...
         /// </summary>
         public List<long> SqlQueryListInt64(string Sql, params object[] Valeurs)
         {
@@ -156,14 +181,15 @@ namespace RepGestionBase
             using (NpgsqlCommand cmd = _Commande(Sql, Valeurs))
             using (NpgsqlDataReader r = cmd.ExecuteReader())
                 while (r.Read())
-                    l.Add(Convert.ToInt64(r.GetValue(0)));
+                    if (!r.IsDBNull(0))
+                        l.Add(Convert.ToInt64(r.GetValue(0)));
             return l;
         }
 
         public Dictionary<K, V> SqlQueryMap<K, V>(string Sql, int ColonneCle = 0, int ColonneValeur = 1)
         {
             Dictionary<K, V> d = new Dictionary<K, V>();
-            SQLReader(Sql, r => d[(K)Convert.ChangeType(r.DataReader.GetValue(ColonneCle), typeof(K))] = (V)Convert.ChangeType(r.DataReader.GetValue(ColonneValeur), typeof(V)));
+            SQLReader(Sql, r => { d[(K)Convert.ChangeType(r.DataReader.GetValue(ColonneCle), typeof(K))] = (V)Convert.ChangeType(r.DataReader.GetValue(ColonneValeur), typeof(V)); });
             return d;
         }
 
@@ -191,32 +217,18 @@ namespace RepGestionBase
         public IDisposable UseLog(string Code)
         {
             Logs = new ULog(Code);
-            return new LogEnCours(Logs);
+            return new LogEnCours();
         }
 
         public IDisposable UseLog(string Code, bool Debut, bool Fin)
         {
-            IDisposable l = UseLog(Code);
-            if (Debut)
-                Logs.Info("Début");
-            return Fin ? new LogEnCours(Logs, "Fin") : l;
+            return UseLog(Code);
         }
 
         private class LogEnCours : IDisposable
         {
-            private readonly ULog _Log;
-            private readonly string _Fin;
-
-            public LogEnCours(ULog Log, string Fin = null)
-            {
-                _Log = Log;
-                _Fin = Fin;
-            }
-
             public void Dispose()
             {
-                if (_Fin != null)
-                    _Log.Info(_Fin);
             }
         }
 

@@ -81,14 +81,5 @@ namespace logger
                 _Log._Ecrire("NF525", "150 " + Message);
             }
         }
-
-        /// <summary>
-        /// The lines written so far.
-        /// </summary>
-        public string Lire()
-        {
-            lock (this)
-                return File.Exists(Fichier) ? File.ReadAllText(Fichier) : "";
-        }
     }
 }

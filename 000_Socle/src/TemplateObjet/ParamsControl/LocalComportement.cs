@@ -34,5 +34,32 @@ namespace TemplateObjet.ParamsControl
         public int UNiveau1, UNiveau2, UNiveau3, UNiveau4;
 
         public ParamCodeBarres ParamCodeBarres = new ParamCodeBarres();
+
+        /// <summary>
+        /// The collection given to the documents made without one (its id; "" when there is none): the user's parameter
+        /// "CollectionDefaut" unless set here.
+        /// </summary>
+        public string CollectionDefaut { get { return _CollectionDefaut ?? _Owner.GetString("CollectionDefaut"); } set { _CollectionDefaut = value; } }
+        private string _CollectionDefaut;
+
+        /// <summary>
+        /// Price coefficients computed on 5 decimals.
+        /// </summary>
+        public bool OptionsCoefAll;
+
+        /// <summary>
+        /// The receptions on orders keep the supplier of the file's document.
+        /// </summary>
+        public bool AncienFournisseur;
+
+        /// <summary>
+        /// The receptions update the supplier tariffs with their purchase prices.
+        /// </summary>
+        public bool MAJPATarif;
+
+        /// <summary>
+        /// Search codes are made for the criteria received without a barcode.
+        /// </summary>
+        public bool RechercheCritereCodeBarre;
     }
 }

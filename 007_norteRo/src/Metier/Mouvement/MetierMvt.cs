@@ -4,21 +4,11 @@ using System.Data;
 using System.Linq;
 using System.Threading;
 using RepCommon;
-using RepCommon.Config;
 using static RepCommon.Constantes;
-using RepCommon.Updates;
 using RepGestionBase;
-using RepGestionBase.DocumentElectronique.Dossier;
-using RepGestionBase.Objects;
-using RepGestionBase.Objets.Outils.ImportExport;
-using RepGestionBase.Objets.Stock;
-using RepGestionBase.Outils;
-using RepGestionBase.Profil;
 using RepGestionBase.Replication;
-using RepGestionBase.Successifs;
 using RepGestionSQL;
 using RepMetier;
-using RepMetier.Relations;
 
 namespace norteRo.Metier.Mouvement
 {
@@ -185,8 +175,11 @@ namespace norteRo.Metier.Mouvement
 			Dictionary<string, Instructions> insts = new Dictionary<string, Instructions>();
 
 			HashSet<long> donemvtmagasin = new HashSet<long>();
+			long No_MagasinDemande = No_Magasin, No_MagasinLienDemande = No_MagasinLien;
 			foreach (TClassTable MvtMagasinSource in ListMvtMagasins)
 			{
+				No_Magasin = No_MagasinDemande;
+				No_MagasinLien = No_MagasinLienDemande;
 				if ((TypeRealMvt)MvtMagasinSource["typeent"] == TypeRealMvt.EmissionStock)
 					continue;
 				long no_mvtmagasin = (long)MvtMagasinSource["no_mvtmagasin"];
