@@ -150,8 +150,8 @@ namespace AvTextBox
         public void InitText(string Texte)
         {
             string[] d = Definition();
-            List<object[]> l = FenetreRecherche.Lire(string.Format("SELECT {1} FROM {0} WHERE upper({2}) = upper(@p0)", d[0], d[1], d[2]), Texte ?? "");
-            FixeValeur(l.Count == 1 ? Convert.ToString(l[0][0]) : _Choix, Texte);
+            List<object[]> l = FenetreRecherche.Lire(string.Format("SELECT {1} FROM {0} WHERE upper({2}) = upper(@p0) ORDER BY 1", d[0], d[1], d[2]), Texte ?? "");
+            FixeValeur(l.Count > 0 ? Convert.ToString(l[0][0]) : _Choix, Texte);
         }
 
         public void ResetObject()
