@@ -61,6 +61,7 @@ namespace Enterprise.Tests
             using (var c = new ContexteFrontEnd(null))
                 j = MetierJourneeVente.LoadEntVte(c, noEntVte, true, true);
             var uc = new UtilitaireCaisseNF525(j);
+            uc.Disposed += delegate { owner.Dispose(); };
             uc.Show(owner);
             if (attendreDebit)
                 Attendre(() => uc._MetierDebit != null);
@@ -377,6 +378,10 @@ namespace Enterprise.Tests
                 Assert.Equal("R1", d.Code);
                 Assert.Equal(30m, d.PVTTTC_Reel);
                 Assert.Equal(cde.ToString(), f.Lieur.no_entcdecli);
+                Attendre(() => f.TicketVente.GetListeTickNb().Items.Count == 1 && Traitement.ReqAffScan);
+                DateTime fin = DateTime.Now.AddMilliseconds(500);
+                while (DateTime.Now < fin)
+                    Application.DoEvents();
             }
         }
     }
