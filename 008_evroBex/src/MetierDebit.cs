@@ -195,6 +195,7 @@ namespace evroBex
             foreach (DetVte dv in _DetVtes)
                 inst.Add(new InstructionInsert("detvte", new Field("no_ligvte", no), new Field("code", dv.Code), new Field("qt_vte", dv.QT_Vte),
                     new Field("pvt_saisie", dv.PVTSaisie), new Field("pvtttc_reel", dv.PVTTTC_Reel), new Field("no_article", dv.Article == null ? null : dv.Article.No_Article),
+                    new Field("pamp", dv.Article == null ? 0 : dv.Article.PAMP), new Field("date_vte", MetierJourneeVente.GetEntVteDateVte()),
                     new Field("no_entcdecli", dv.No_EntCdeCli)));
             foreach (ModReg r in LesRegs)
                 inst.Add(new InstructionInsert("modreg", new Field("no_ligvte", no), new Field("code", r.Code), new Field("rg", r.Rg),

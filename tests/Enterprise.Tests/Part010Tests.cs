@@ -250,7 +250,7 @@ namespace Enterprise.Tests
             long taille = (long)Sql("INSERT INTO libtaille (libelle) VALUES ('M') RETURNING no_libtaille");
             long noCode = (long)Sql("INSERT INTO code (code) VALUES (@p0) RETURNING no_code", code);
             Sql("INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (@p0, @p1, @p2)", noCode, critmod, taille);
-            Sql("INSERT INTO article (no_magasin, no_critmod, no_libtaille, pva) VALUES (1, @p0, @p1, @p2)", critmod, taille, prix);
+            Sql("INSERT INTO article (no_magasin, no_critmod, no_libtaille, pa, pamp, pva) VALUES (1, @p0, @p1, 5, 5, @p2)", critmod, taille, prix);
             return new[] { critmod, taille };
         }
 

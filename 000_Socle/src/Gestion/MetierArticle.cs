@@ -22,6 +22,11 @@ namespace Gestion
         public long No_LibTaille;
         private readonly BaseArticle _Base = new BaseArticle();
         private decimal _Prix;
+
+        /// <summary>
+        /// Le prix d'achat moyen pondéré de l'article
+        /// </summary>
+        public decimal PAMP;
         private List<string> _Serieux = new List<string>();
 
         /// <summary>
@@ -40,11 +45,12 @@ namespace Gestion
         {
             MetierArticle a = new MetierArticle { No_CritMod = No_CritMod, No_LibTaille = No_LibTaille };
             a._Base.ArtCode = Code;
-            foreach (Dictionary<string, object> d in RequeteSQL.Lire("SELECT no_article, pva FROM article WHERE no_critmod = @p0 AND no_libtaille = @p1 " +
+            foreach (Dictionary<string, object> d in RequeteSQL.Lire("SELECT no_article, pva, pamp FROM article WHERE no_critmod = @p0 AND no_libtaille = @p1 " +
                 "ORDER BY no_magasin = @p2 DESC LIMIT 1", No_CritMod, No_LibTaille, No_Magasin))
             {
                 a.No_Article = (long)d["no_article"];
                 a._Prix = d["pva"] == null ? 0 : (decimal)d["pva"];
+                a.PAMP = d["pamp"] == null ? 0 : (decimal)d["pamp"];
             }
             return a;
         }
