@@ -197,7 +197,7 @@ namespace Objectif
                     if (i.Count > 0)
                     {
                         RepClient.RepMessage a = SGBDM.SendToReplicateur(Source, i);
-                        if (a.AnswerCode != RepClient.RepReplicateur.Ok) throw new RepException(a);
+                        if (a.AnswerCode != Constantes.AnswerCode.CodeOk) throw new RepException(a);
                     }
                 }
             };
@@ -225,7 +225,7 @@ namespace Objectif
                     if (i.Count > 0)
                     {
                         RepClient.RepMessage a = SGBDM.SendToReplicateur(Source, i);
-                        if (a.AnswerCode != RepClient.RepReplicateur.Ok) throw new RepException(a);
+                        if (a.AnswerCode != Constantes.AnswerCode.CodeOk) throw new RepException(a);
                     }
                 }
             };
@@ -293,7 +293,7 @@ namespace Objectif
                         dl = d;
                     }
                 };
-                t.TraitmentComplete += new Traitment.TraitmentCompleteEventHandler(delegate(Traitment sender2, ProgressStats Stats, AsyncCompletedEventArgs e2)
+                t.TraitmentComplete += new Traitment.TraitmentCompleteEventHandler(delegate(Traitment sender2, Exception e2, ref bool ExceptionHandled)
                 {
                         listeObjectif1.GeneListeNonThread();
                 });
@@ -309,34 +309,35 @@ namespace Objectif
             DateTime dateDebut = avDate.Date.PremierJourDuMois(); 
             DateTime dateFin = avDate.Date.DernierJourDuMois();
             decimal perc = vVentilObjPerc.Value;
+            InfosMagasin mag = GetCurrentMagasin();
+            string noMagasin = (object)mag == null ? "" : mag.NoMagasin;
 
             Traitment t = new Traitment(LoadResources.LoadPack.Translate("Ventiler les objectifs magasins sur les vendeurs séléctionnés..."));
             t.TraitmentProc += delegate(Traitment Source, ProgressStats Stats)
             {
                 ManageObjectifs mm = new ManageObjectifs(_CurrentObjectifs.TypeObjectif);
                 mm.LoadObjectifs(Source, SGBDM.ListeConnexions, dateDebut, dateFin, false, listEntites.ToArray());
+                ManageObjectifs objMagasin = new ManageObjectifs(ManageObjectifs.TypesObjectif.Magasin);
+                objMagasin.LoadObjectifs(Source, SGBDM.ListeConnexions, dateDebut, dateFin, false, noMagasin);
                 int nbVd = listEntites.Count;
+                if (nbVd == 0) return;
                 foreach (DateTime d in listeObjectif1.Liste)
                 {
                     Stats.Doing = d.ToString();
-                    decimal value = _CurrentObjectifs[_NoEntite, d].ObjectifToDo / nbVd * perc;
+                    decimal value = objMagasin[noMagasin, d].ObjectifToDo / nbVd * perc / 100;
                     foreach (string vendeur in listEntites)
                     {
                         mm.ModifierObjectif(vendeur, d, value);
                     }
                 }
-                foreach (string vendeur in listEntites)
-                {
-                    ((Objectif)mm[vendeur]).NoEntite = vendeur;
-                }
                 Instructions i = mm.Sauvegarde(Source, SGBDM.ListeConnexions);
                 if (i.Count > 0)
                 {
                     RepClient.RepMessage a = SGBDM.SendToReplicateur(Source, i);
-                    if (a.AnswerCode != RepClient.RepReplicateur.Ok) throw new RepException(a);
+                    if (a.AnswerCode != Constantes.AnswerCode.CodeOk) throw new RepException(a);
                 }
             };
-            t.TraitmentComplete += new Traitment.TraitmentCompleteEventHandler(delegate(Traitment sender2, ProgressStats Stats, AsyncCompletedEventArgs e2)
+            t.TraitmentComplete += new Traitment.TraitmentCompleteEventHandler(delegate(Traitment sender2, Exception e2, ref bool ExceptionHandled)
             {
                 listeObjectif1.GeneListeNonThread();
             });

@@ -2,26 +2,16 @@ using System;
 using System.Windows.Forms;
 using System.Collections.Generic;
 
-using Connexion;
-using AIBrowse;
 using AvForm;
-using LibSpecif;
-using LibSpecif.Tables;
 using InfosReaders;
-using FilterDatas;
 using LienSGBDM;
 using LienSGBDM.UIs;
-using VUtils;
 using VegaControl;
 using Listes;
 using PlugIns;
-using VReport;
 using GraphStat;
-using VReport.Graphs;
-using VReport.Graphs.TypeDonnees;
 using DesignProgress;
 using LoadResources;
-using PlugIns.PlugIn_Refresh;
 using IOLicence;
 using RepGestionBase;
 
@@ -35,20 +25,20 @@ namespace Objectif
             //Graph des mois avec la date de référence
             if (vTabControlObjectif.SelectedTab == vTabGrapheMois || vTabControlObjectif.SelectedTab == vTabGrapheAnnee)
             {
-                Serie Serie1 = new Serie(LoadPack.Translate("Objectif"), "#0.##", TypeGraphSerie.Line);
-                Serie Serie2 = new Serie(LoadPack.Translate("Réalisé"), "#0.##", TypeGraphSerie.Char);
-                Serie Serie3 = new Serie(LoadPack.Translate("Objectif N-1"), "#0.##", TypeGraphSerie.Line);
-                Serie Serie4 = new Serie(LoadPack.Translate("Réalisé N-1"), "#0.##", TypeGraphSerie.Char);
-                Serie Serie5 = new Serie(LoadPack.Translate("Variation"), "p", TypeGraphSerie.Char, 0);
-                Serie Serie11 = new Serie(LoadPack.Translate("Variation N-1"), "p", TypeGraphSerie.Char, 0);
-                Serie Serie12 = new Serie(LoadPack.Translate("Variation A/AN-1"), "p", TypeGraphSerie.Char, 0);
-                Serie Serie6 = new Serie(LoadPack.Translate("Objectif cumulé"), "#0.##", TypeGraphSerie.Line);
-                Serie Serie7 = new Serie(LoadPack.Translate("Réalisé cumulé"), "#0.##", TypeGraphSerie.Char);
-                Serie Serie8 = new Serie(LoadPack.Translate("Objectif cumulé N-1"), "#0.##", TypeGraphSerie.Line);
-                Serie Serie9 = new Serie(LoadPack.Translate("Réalisé cumulé N-1"), "#0.##", TypeGraphSerie.Char);
-                Serie Serie10 = new Serie(LoadPack.Translate("Variation cumulé"), "p", TypeGraphSerie.Char, 0);
-                Serie Serie13 = new Serie(LoadPack.Translate("Variation cumulé N-1"), "p", TypeGraphSerie.Char, 0);
-                Serie Serie14 = new Serie(LoadPack.Translate("Variation cumulé A/AN-1"), "p", TypeGraphSerie.Char, 0);
+                Serie1 = new Serie(LoadPack.Translate("Objectif"), "#0.##", TypeGraphSerie.Line);
+                Serie2 = new Serie(LoadPack.Translate("Réalisé"), "#0.##", TypeGraphSerie.Char);
+                Serie3 = new Serie(LoadPack.Translate("Objectif N-1"), "#0.##", TypeGraphSerie.Line);
+                Serie4 = new Serie(LoadPack.Translate("Réalisé N-1"), "#0.##", TypeGraphSerie.Char);
+                Serie5 = new Serie(LoadPack.Translate("Variation"), "p", TypeGraphSerie.Char, 0);
+                Serie11 = new Serie(LoadPack.Translate("Variation N-1"), "p", TypeGraphSerie.Char, 0);
+                Serie12 = new Serie(LoadPack.Translate("Variation A/AN-1"), "p", TypeGraphSerie.Char, 0);
+                Serie6 = new Serie(LoadPack.Translate("Objectif cumulé"), "#0.##", TypeGraphSerie.Line);
+                Serie7 = new Serie(LoadPack.Translate("Réalisé cumulé"), "#0.##", TypeGraphSerie.Char);
+                Serie8 = new Serie(LoadPack.Translate("Objectif cumulé N-1"), "#0.##", TypeGraphSerie.Line);
+                Serie9 = new Serie(LoadPack.Translate("Réalisé cumulé N-1"), "#0.##", TypeGraphSerie.Char);
+                Serie10 = new Serie(LoadPack.Translate("Variation cumulé"), "p", TypeGraphSerie.Char, 0);
+                Serie13 = new Serie(LoadPack.Translate("Variation cumulé N-1"), "p", TypeGraphSerie.Char, 0);
+                Serie14 = new Serie(LoadPack.Translate("Variation cumulé A/AN-1"), "p", TypeGraphSerie.Char, 0);
 
 
                 //Calcul mensuel
@@ -114,60 +104,7 @@ namespace Objectif
                 //Calcul annuel
                 else if (vTabControlObjectif.SelectedTab == vTabGrapheAnnee)
                 {
-                    Traitment t = new Traitment();
-                    t.TraitmentProc += (traitmentF, status) =>
-                    {
-                        System.Collections.Generic.List<long> no_magasins = new System.Collections.Generic.List<long>();
-                        if (Tous)
-                        {
-                            no_magasins = status.ctx.SqlQueryListInt64("SELECT no_magasin FROM magasin WHERE quarantaine = 0");
-                        }
-                        else
-                        {
-                            no_magasins.Add(Convert.ToInt64(NoRef));
-                        }
-                        for (int i = 0; i < 12; i++)
-                        {
-                            DateTime typeDate = new DateTime(DateRef.Year, i + 1, 1);
-                            string Label = _Transform(Parametre.CurrentUser.Params, null, new[] { typeDate });
-                            decimal S1 = 0;
-                            decimal S2 = 0;
-                            decimal S3 = 0;
-                            decimal S4 = 0;
-                            decimal S5 = 0;
-                            decimal S6 = 0;
-
-                            foreach (long no_magasin in no_magasins)
-                            {
-                                _CurrentObjectifs.CalculMois(status.ctx, no_magasin, typeDate, ref S1, ref S2, ref S3, ref S4, ref S5, ref S6);
-                                Serie1.Add(Label, S1);
-                                Serie2.Add(Label, S2);
-                                Serie3.Add(Label, S3);
-                                Serie4.Add(Label, S4);
-                                Serie5.Add(Label, S5);
-                                Serie6.Add(Label, S6);
-                            }
-                        }
-                    };
-                    t.TraitmentComplete += f =>
-                    {
-                        //Affichage des graphes
-                    statistiqueMois.BeginGraph();
-                    try
-                    {
-                        statistiqueMois.Stat.Clear();
-                        statistiqueMois.Stat.Add("Objectif", Serie1);
-                        statistiqueMois.Stat.Add("Objectif", Serie2);
-                        statistiqueMois.Stat.Add("Objectif", Serie3);
-                        statistiqueMois.Stat.Add("Objectif", Serie4);
-                        statistiqueMois.Stat.Add("Variation\n(En pourcentage)", Serie5);
-                    }
-                    finally
-                    {
-                        statistiqueMois.EndGraph();
-                    }
-                    };
-                    t.BeginExecute(this);
+                    LoadObjectifsAnnee(DateRef);
                 }
             }
         }
@@ -198,7 +135,7 @@ namespace Objectif
             }
             else
             {
-                bObjectif.ColonneEdit = true;
+                bObjectif.ColonneEdit = SGBDM.Replicateur.CurrentRights[IOLicence.CSTRights.ModifierObjectifs];
                 avMagasin.Enabled = avMagasin.Visible;
                 avVendeur.Enabled = avVendeur.Visible;
                 vTabControl1.Enabled = true;
@@ -231,7 +168,7 @@ namespace Objectif
 
         private void listeObjectif1_CanEditLine(object sender, Listes.EventArgsEdit e)
         {
-            if (listeObjectif1.Items[e.Ligne].Tag != null)
+            if (!(listeObjectif1.Items[e.Ligne].Tag is DateTime))
                 e.Valide = false;
         }
 

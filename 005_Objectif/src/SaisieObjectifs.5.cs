@@ -1,24 +1,19 @@
 using System;
 using System.Windows.Forms;
 using AvForm;
-using AvToolBox;
 using DesignProgress;
 using InfosReaders;
 using Listes;
 using Listes.Interfaces;
 using LoadResources;
-using Objectif.API;
 using Objectif.Object;
 using Parametre;
 using RepClient;
 using RepGestionBase.Replication;
 using RepGestionSQL;
-using Shared.EntitiesReaderControler;
 using TemplateObjet;
 using TemplateObjet.API;
 using VegaControl;
-using VReport.Graphs;
-using VReport.Graphs.TypeDonnees;
 
 namespace Objectif
 {

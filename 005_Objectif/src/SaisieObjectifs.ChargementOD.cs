@@ -1,35 +1,35 @@
 using System;
 using AvForm;
-using AvToolBox;
 using DesignProgress;
 using LienSGBDM;
 using LoadResources;
-using Objectif.API;
 using Objectif.Object;
 using RepGestionSQL;
 using TemplateObjet;
+using GraphStat;
 using VegaControl;
-using VReport.Graphs;
-using VReport.Graphs.TypeDonnees;
 
 namespace Objectif
 {
     public partial class SaisieObjectifs : VForm
     {
-        private void LoadObjectifs(DateTime date)
+        private Serie Serie1, Serie2, Serie3, Serie4, Serie5, Serie6, Serie7, Serie8, Serie9, Serie10, Serie11, Serie12, Serie13, Serie14;
+
+        private void LoadObjectifsAnnee(DateTime date)
         {
-            bool tous = this.vTagMagasin.SelectedReaders.Count == 0;
+            bool tous = this.vCheckTout.Checked;
 
-            this.avGlassPrincipal.StartGlass();
+            Traitment dlgMessage = new Traitment();
 
-            dlgMessage.OnShow = p =>
+            dlgMessage.TraitmentProc += (p, stats) =>
                 {
                     this._CurrentObjectifs.LectureSurUnAn(p, SGBDM.ListeConnexions, date, tous, this._NoEntite);
                     this._AN1Objectifs.LectureSurUnAn(p, SGBDM.ListeConnexions, date.AddYears(-1), tous, this._NoEntite);
                 };
-            dlgMessage.TraitmentName = "Chargement des objectifs";
-            dlgMessage.OnCompleted = (s, e, exceptionHandled) =>
+            dlgMessage.Titre = "Chargement des objectifs";
+            dlgMessage.TraitmentComplete += (Traitment s, Exception e, ref bool exceptionHandled) =>
             {
+                if (e != null) return;
                 DateTime dateD = date.AddMonths(-11);
                 DateTime dateDAnnee1 = date.AddMonths(-23);
 
@@ -57,7 +57,7 @@ namespace Objectif
                     decimal currentVarAn1 = this.Variation(this._AN1Objectifs.GetObjectifsAn(dateSAnnee1), this._AN1Objectifs.GetRealiserAn(dateSAnnee1), this.vCheckRelatif.Checked);
                     this.Serie5.Add(dateMois, currentVar);
                     this.Serie11.Add(dateMois, currentVarAn1);
-                    this.Serie12.Add(dateMois, currentVar == 0 ? 0 : ((currentVarAn1) / currentVar));
+                    this.Serie12.Add(dateMois, currentVarAn1 == 0 ? 0 : (currentVar / currentVarAn1));
 
                     this.Serie6.Add(dateMois, totalObj);
                     this.Serie7.Add(dateMois, totalReal);
@@ -71,7 +71,7 @@ namespace Objectif
                     this.Serie13.Add(dateMois,
                         this.Variation(totalObj_1Y, totalReal_1Y, this.vCheckRelatif.Checked));
 
-                    this.Serie14.Add(dateMois, currentVar == 0 ? 0 : ((currentVarAn1) / currentVar));
+                    this.Serie14.Add(dateMois, currentVarAn1 == 0 ? 0 : (currentVar / currentVarAn1));
 
 
                     dateD = dateD.AddMonths(1);
@@ -105,7 +105,7 @@ namespace Objectif
                     this.statistiqueAnnee.EndGraph();
                 }
             };
-            this.dlgMessage.Start();
+            dlgMessage.BeginExecute(this);
         }
     }
 }

@@ -1,15 +1,13 @@
 #region Using
 
-using Utils;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System;
 using AvTextBox;
 using Libs;
-using Browse;
 using Listes;
-using VReport;
+using TemplateObjet.API;
 
 #endregion
 
@@ -345,6 +343,77 @@ namespace Objectif
                 }
             };
 
+            listeObjectif1.NewItem += delegate(string fk_dosligne, string descriptif, string fref, string fk_artInterne, string serial, string exerciceStr, object[] paramodifSuppl, string fk_kitligne, BrowseMem<DateTime> brm, DateTime lignedate, BListViewItem temp)
+              {
+                  if (temp != null && fk_kitligne == "")
+                      temp.Tag = lignedate;
+
+              };
+            listeObjectif1.ActionValiderCellEdite += delegate(string fk_dosligne, string descriptif, string fref, string fk_artInterne, string serial, string exerciceStr, object editValue, DateTime lignedate)
+            {
+                if (_NoEntite != null && _NoEntite != "" && _CurrentObjectifs != null && _AN1Objectifs != null)
+                {
+                    decimal newObjec = Convert.ToDecimal(editValue);
+
+                    if (_NoEntite != "TOUT")
+                        _CurrentObjectifs[_NoEntite, lignedate].ModifierObjectif(Convert.ToDecimal(newObjec));
+                    else
+                        _CurrentObjectifs["1", lignedate].ModifierObjectif(Convert.ToDecimal(newObjec));
+                }
+            };
+
+            listeObjectif1.AppelLigne += delegate(string fk_dosligne, string descriptif, string fref, string fk_artInterne, string serial, string fk_kitligne, string num_trait, object[] paramodifSuppl, BListViewItem Ligne)
+            {
+                if (descriptif == "" && fref == "")
+                    Ligne.data[bJour.Index].Apparence = 1;
+                else
+                    Ligne.data[bJour.Index].Apparence = 0;
+
+                if (fk_kitligne != "")
+                    Ligne.data[bObjectif.Index].Apparence = 3;
+                else
+                    Ligne.data[bObjectif.Index].Apparence = 0;
+            };
+
+            listeObjectif1.ClearCell += delegate(BListViewItem Ligne, BColumnHeader Colonne, bool ctrl)
+            {
+                if (Ligne.data[0].Apparence == 1)
+                    return false;
+                else if (Colonne == bObjectif && ctrl)
+                    return false;
+                else if (Colonne == bObjectif && !Libs.AccesUsers.IsValidate(IOLicence.CSTRights.ModifierObjectifs))
+                    return false;
+
+                return true;
+            };
+
+            listeObjectif1.ClearLine += delegate(BListViewItem Ligne, ref bool cache)
+            {
+                if (Ligne.data[0].Apparence == 1)
+                {
+                    cache = true;
+                }
+                else
+                cache = false;
+            };
+
+            listeObjectif1.NewLigne += delegate(BrowseMem<DateTime> BrowseMem, int LiensFille, BListViewItem Ligne)
+            {
+                Ligne.data[bObjectif.Index].donnee = new object[] { Convert.ToDecimal(0), _SymboleMonetaire };
+                Ligne.data[bRealiser.Index].donnee = new object[] { Convert.ToDecimal(0), _SymboleMonetaire };
+                Ligne.data[bVariation.Index].donnee = Variation(decimal.Zero, decimal.Zero, vCheckRelatif.Checked);
+                Ligne.data[bOjectifAnn_1.Index].donnee = new object[] { Convert.ToDecimal(0), _SymboleMonetaire };
+                Ligne.data[bRaliserAnn_1.Index].donnee = new object[] { Convert.ToDecimal(0), _SymboleMonetaire };
+                Ligne.data[bVariationAnn_1.Index].donnee = VariationAnn_1(decimal.Zero, decimal.Zero, vCheckRelatif.Checked);
+
+                Ligne.data[bObjectifC.Index].donnee = new object[] { Convert.ToDecimal(0), _SymboleMonetaire };
+                Ligne.data[bRealiserC.Index].donnee = new object[] { Convert.ToDecimal(0), _SymboleMonetaire };
+                Ligne.data[bVariationC.Index].donnee = Variation(decimal.Zero, decimal.Zero, vCheckRelatif.Checked);
+                Ligne.data[bOjectifAnn_1C.Index].donnee = new object[] { Convert.ToDecimal(0), _SymboleMonetaire };
+                Ligne.data[bRaliserAnn_1C.Index].donnee = new object[] { Convert.ToDecimal(0), _SymboleMonetaire };
+                Ligne.data[bVariationAnn_1C.Index].donnee = VariationAnn_1(decimal.Zero, decimal.Zero, vCheckRelatif.Checked);
+            };
+
             bJour.procStyle = _Transform;
             bJour2.procStyle = _Transform;
             bJourC.procStyle = _Transform;
@@ -535,44 +604,37 @@ namespace Objectif
         {
             bool tous = vCheckTout.Checked;
             DesignProgress.Traitment t = new DesignProgress.Traitment(LoadResources.LoadPack.Translate("Chargement des objectifs..."));
-            t.TraitmentProc += new DesignProgress.Traitment.TraitmentEventHandler(delegate(object sender, DesignProgress.WorkingState ws)
+            ManageObjectifs.TypesObjectif type = _CurrentObjectifs.TypeObjectif;
+            string noEntite = _NoEntite;
+            DateTime dateDebut = baseDate.PremierJourDuMois();
+            DateTime dateFin = baseDate.DernierJourDuMois();
+            if (vTSemaine.Checked)
             {
-                _CurrentObjectifs = new ManageObjectifs(this.IsVendeur() ? "0" : "1", baseDate, _SymboleMonetaire, _JoursOuverture, vTSemaine.Checked, this.IsVendeur());
-
-                if (tous)
-                {
-                    foreach (ManageObjectifsGroup thisObjectifs in _CurrentObjectifs)
-                        thisObjectifs.Ouvrir(-1, -1, true);
-                }
-                else
-                {
-                    _CurrentObjectifs.Ouvrir(-1, -1, true);
-                }
-
-                if (ws.Cancelled == true)
+                dateDebut = dateDebut.DebutSemaine(Parametre.CurrentUser.Params.LocalComportement.JourDebutSemaine);
+                dateFin = dateFin.FinSemaine(Parametre.CurrentUser.Params.LocalComportement.JourDebutSemaine);
+            }
+            DateTime debutAnn_1 = dateDebut.MemeJourAnn_1();
+            DateTime finAnn_1 = dateFin.MemeJourAnn_1();
+            if (debutAnn_1 > dateDebut.AddYears(-1))
+                debutAnn_1 = dateDebut.AddYears(-1);
+            if (finAnn_1 < dateFin.AddYears(-1))
+                finAnn_1 = dateFin.AddYears(-1);
+            t.TraitmentProc += new DesignProgress.Traitment.TraitmentEventHandler(delegate(DesignProgress.Traitment Source, TemplateObjet.ProgressStats Stats)
+            {
+                if (!tous && noEntite == "")
                     return;
+                ManageObjectifs mCurrentObj = new ManageObjectifs(type);
+                mCurrentObj.LoadObjectifs(Source, LienSGBDM.SGBDM.ListeConnexions, dateDebut, dateFin, tous, noEntite);
 
-                _AN1Objectifs = new ManageObjectifs("0", baseDate.AddYears(-1), _SymboleMonetaire, _JoursOuverture, vTSemaine.Checked);
+                ManageObjectifs mObjAnnee_1 = new ManageObjectifs(type);
+                mObjAnnee_1.LoadObjectifs(Source, LienSGBDM.SGBDM.ListeConnexions, debutAnn_1, finAnn_1, tous, noEntite);
 
-                if (tous)
-                {
-                    foreach (ManageObjectifsGroup thisObjectifs in _AN1Objectifs)
-                        thisObjectifs.Ouvrir(-1, -1, true);
-                }
-                else
-                {
-                    _AN1Objectifs.Ouvrir(-1, -1, true);
-
-                }
-
-                if (ws.Cancelled == true)
-                    return;
-
-
+                this._CurrentObjectifs = mCurrentObj;
+                this._AN1Objectifs = mObjAnnee_1;
             });
-            t.TraitmentComplete += new DesignProgress.Traitment.TraitmentCompleteEventHandler(delegate(DesignProgress.WorkingState ws)
+            t.TraitmentComplete += new DesignProgress.Traitment.TraitmentCompleteEventHandler(delegate(DesignProgress.Traitment Source, Exception Error, ref bool ExceptionHandled)
             {
-                if (ws.Cancelled == false)
+                if (Error == null)
                 {
                     listeObjectif1.CurrentBrowse.Liste = new List<DateTime>();
                     if (_NoEntite == null || _NoEntite == "" || _CurrentObjectifs == null || _AN1Objectifs == null)
@@ -592,76 +654,7 @@ namespace Objectif
 
                     listeObjectif1.CurrentBrowse.Liste = new List<DateTime>(liste);
                     listeObjectif1.CurrentBrowse.Liste.Sort();
-                    listeObjectif1.NewItem += delegate(string fk_dosligne, string descriptif, string fref, string fk_artInterne, string serial, string exerciceStr, object[] paramodifSuppl, string fk_kitligne, BrowseMem<DateTime> brm, DateTime lignedate, BListViewItem temp)
-                      {
-                          if (temp != null && fk_kitligne == "")
-                              temp.Tag = lignedate;
-
-                      };
-                    listeObjectif1.ActionValiderCellEdite += delegate(string fk_dosligne, string descriptif, string fref, string fk_artInterne, string serial, string exerciceStr, object editValue, DateTime lignedate)
-                    {
-                        if (_NoEntite != null && _NoEntite != "" && _CurrentObjectifs != null && _AN1Objectifs != null)
-                        {
-                            decimal newObjec = Convert.ToDecimal(editValue);
-
-                            if (_NoEntite != "TOUT")
-                                _CurrentObjectifs[_NoEntite, lignedate].ObjectifToDo = Convert.ToDecimal(newObjec);
-                            else
-                                _CurrentObjectifs["1", lignedate].ObjectifToDo = Convert.ToDecimal(newObjec);
-                        }
-                    };
-
-                    listeObjectif1.AppelLigne += delegate(string fk_dosligne, string descriptif, string fref, string fk_artInterne, string serial, string fk_kitligne, string num_trait, object[] paramodifSuppl, BListViewItem Ligne)
-                    {
-                        if (descriptif == "" && fref == "")
-                            Ligne.data[bJour.Index].Apparence = 1;
-                        else
-                            Ligne.data[bJour.Index].Apparence = 0;
-
-                        if (fk_kitligne != "")
-                            Ligne.data[bObjectif.Index].Apparence = 3;
-                        else
-                            Ligne.data[bObjectif.Index].Apparence = 0;
-                    };
-
-                    listeObjectif1.ClearCell += delegate(BListViewItem Ligne, BColumnHeader Colonne, bool ctrl)
-                    {
-                        if (Ligne.data[0].Apparence == 1)
-                            return false;
-                        else if (Colonne == bObjectif && ctrl)
-                            return false;
-                        else if (Colonne == bObjectif && !Libs.AccesUsers.IsValidate(IOLicence.CSTRights.ModifierObjectifs))
-                            return false;
-
-                        return true;
-                    };
-
-                    listeObjectif1.ClearLine += delegate(BListViewItem Ligne, ref bool cache)
-                    {
-                        if (Ligne.data[0].Apparence == 1)
-                        {
-                            cache = true;
-                        }
-
-                        cache = false;
-                    };
-
-                    listeObjectif1.NewLigne += delegate(BrowseMem<DateTime> BrowseMem, int LiensFille, BListViewItem Ligne)
-                    {
-                        Ligne.data[bObjectif.Index].donnee = new object[] { Convert.ToDecimal(0), _SymboleMonetaire };
-                        Ligne.data[bRealiser.Index].donnee = new object[] { Convert.ToDecimal(0), _SymboleMonetaire };
-                        Ligne.data[bVariation.Index].donnee = Variation(decimal.Zero, decimal.Zero, vCheckRelatif.Checked);
-                        Ligne.data[bOjectifAnn_1.Index].donnee = new object[] { Convert.ToDecimal(0), _SymboleMonetaire };
-                        Ligne.data[bRaliserAnn_1.Index].donnee = new object[] { Convert.ToDecimal(0), _SymboleMonetaire };
-                        Ligne.data[bVariationAnn_1.Index].donnee = VariationAnn_1(decimal.Zero, decimal.Zero, vCheckRelatif.Checked);
-
-                        Ligne.data[bObjectifC.Index].donnee = new object[] { Convert.ToDecimal(0), _SymboleMonetaire };
-                        Ligne.data[bRealiserC.Index].donnee = new object[] { Convert.ToDecimal(0), _SymboleMonetaire };
-                        Ligne.data[bVariationC.Index].donnee = Variation(decimal.Zero, decimal.Zero, vCheckRelatif.Checked);
-                        Ligne.data[bOjectifAnn_1C.Index].donnee = new object[] { Convert.ToDecimal(0), _SymboleMonetaire };
-                        Ligne.data[bRaliserAnn_1C.Index].donnee = new object[] { Convert.ToDecimal(0), _SymboleMonetaire };
-                        Ligne.data[bVariationAnn_1C.Index].donnee = VariationAnn_1(decimal.Zero, decimal.Zero, vCheckRelatif.Checked);
-                    };
+                    listeObjectif1.GeneListeNonThread();
 
                 }
             });
@@ -675,52 +668,25 @@ namespace Objectif
             listeObjectif1.AnnuleSaisie();
 
             var t = new DesignProgress.Traitment(LoadResources.LoadPack.Translate("Sauvegarde des objectifs..."));
-            t.TraitmentProc += new DesignProgress.Traitment.TraitmentEventHandler(delegate(object sender, DesignProgress.WorkingState ws)
+            t.TraitmentProc += new DesignProgress.Traitment.TraitmentEventHandler(delegate(DesignProgress.Traitment Source, TemplateObjet.ProgressStats Stats)
             {
-                if (!closeAfterSave)
+                RepGestionBase.Replication.Instructions i = _CurrentObjectifs.Sauvegarde(Source, LienSGBDM.SGBDM.ListeConnexions);
+                if (i.Count > 0)
                 {
-                    if (!vCheckTout.Checked)
-                        _CurrentObjectifs.Sauvegarder();
-                    else
-                        _CurrentObjectifs.SauvegarderObjectifsGroups(-1);
-
-                    return;
-                }
-
-                if (_Action)
-                {
-                    if (!vCheckTout.Checked)
-                        _CurrentObjectifs.Sauvegarder();
-                    else
-                    {
-                        foreach (var builder in _CurrentObjectifs)
-                            builder.Sauvegarder();
-                    }
-                }
-                else
-                {
-                    if (!vCheckTout.Checked)
-                        _CurrentObjectifs.SauvegarderObjectifsGroups(-1);
-                    else
-                    {
-                        foreach (var builder in _CurrentObjectifs)
-                            builder.SauvegarderObjectifsGroups(-1);
-                    }
+                    RepClient.RepMessage a = LienSGBDM.SGBDM.SendToReplicateur(Source, i);
+                    if (a.AnswerCode != RepCommon.Constantes.AnswerCode.CodeOk) throw new RepGestionBase.RepException(a);
                 }
             });
-            t.TraitmentComplete += new DesignProgress.Traitment.TraitmentCompleteEventHandler(delegate(DesignProgress.WorkingState ws)
+            t.TraitmentComplete += new DesignProgress.Traitment.TraitmentCompleteEventHandler(delegate(DesignProgress.Traitment Source, Exception Error, ref bool ExceptionHandled)
             {
+                if (Error != null)
+                    return;
                 if (closeAfterSave)
                     this.DialogResult = DialogResult.OK;
+                else
+                    LoadObjectifs(avDate.Date);
             });
             t.BeginExecute(this);
-
-
-        }
-
-        private void _Transform(object[] obj)
-        {
-            ((object[])obj[0])[0] = ((DateTime)((object[])obj[0])[0]).ToShortDateString();
         }
 
         protected virtual InfosReaders.InfosMagasin GetCurrentMagasin()
@@ -742,12 +708,12 @@ namespace Objectif
 
         private void vPlusMois_Click(object sender, EventArgs e)
         {
-            avDate.Date = avDate.Date.AddMonths(-1);
+            avDate.Date = avDate.Date.AddMonths(1);
         }
 
         private void vMoinsMois_Click(object sender, EventArgs e)
         {
-            avDate.Date = avDate.Date.AddMonths(1);
+            avDate.Date = avDate.Date.AddMonths(-1);
         }
 
         private void vTrie_DataChanged(object sender, EventArgs e)

@@ -25,6 +25,14 @@ namespace LienSGBDM
         public static ISqlConnectionsPool ListeConnexions { get; private set; }
 
         /// <summary>
+        /// The stores of the database.
+        /// </summary>
+        public static InfosReaders.InfosReaderCollection<InfosReaders.InfosMagasin> Magasins
+        {
+            get { return InfosReaders.InfosMagasin.CreateFromBase(ListeConnexions); }
+        }
+
+        /// <summary>
         /// Points the program at its database and checks that it answers.
         /// </summary>
         public static void Connecter(string ConnectionString)

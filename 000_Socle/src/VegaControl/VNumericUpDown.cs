@@ -1,11 +1,20 @@
+using System;
 using System.Windows.Forms;
 
 namespace VegaControl
 {
     /// <summary>
-    /// A numeric field of the program's control library.
+    /// A number box; DataChanged tells that its value changed.
     /// </summary>
     public class VNumericUpDown : NumericUpDown
     {
+        public event EventHandler DataChanged;
+
+        protected override void OnValueChanged(EventArgs e)
+        {
+            base.OnValueChanged(e);
+            if (DataChanged != null)
+                DataChanged(this, e);
+        }
     }
 }

@@ -3,9 +3,10 @@ using System.Windows.Forms;
 namespace VegaControl
 {
     /// <summary>
-    /// A split container of the program's control library.
+    /// A split container; Action tells whether the user may move the splitter.
     /// </summary>
     public class VSplitContainer : SplitContainer
     {
+        public bool Action { get; set; }
     }
 }

@@ -4,10 +4,16 @@ using System.Windows.Forms;
 namespace VegaControl
 {
     /// <summary>
-    /// A user control of the program's control library; DataChanged tells that the value it edits has changed.
+    /// The base of the program's compound controls; DataChanged tells that the value they hold changed.
     /// </summary>
     public class VUserControl : UserControl
     {
         public event EventHandler DataChanged;
+
+        protected void OnDataChanged()
+        {
+            if (DataChanged != null)
+                DataChanged(this, EventArgs.Empty);
+        }
     }
 }

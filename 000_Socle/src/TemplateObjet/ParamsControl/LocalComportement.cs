@@ -22,5 +22,12 @@ namespace TemplateObjet.ParamsControl
         public int NombreMaxTaille = 20;
 
         public Arrondi Arrondi = new Arrondi();
+
+        /// <summary>
+        /// The first day of the week (0 Sunday ... 6 Saturday).
+        /// </summary>
+        public int JourDebutSemaine = 1;
+
+        public Theme Theme = new Theme();
     }
 }
