@@ -19,6 +19,28 @@ CREATE TABLE libtaille (no_libtaille bigserial PRIMARY KEY, no_grille_taille big
 CREATE TRIGGER t_lastmodif BEFORE UPDATE ON grille_taille FOR EACH ROW EXECUTE FUNCTION t_lastmodif();
 CREATE TRIGGER t_lastmodif BEFORE UPDATE ON libtaille FOR EACH ROW EXECUTE FUNCTION t_lastmodif();
 
+-- Stores, products (models, their criteria and sizes, barcodes), clients, vouchers, sales, payments, sub-families, sellers.
+CREATE TABLE magasin (no_magasin bigserial PRIMARY KEY, code_magasin int, nom text, ville text, t_nomsociete text, quarantaine int DEFAULT 0);
+CREATE TABLE marque (no_marque bigserial PRIMARY KEY, nom text, no_fournisseur bigint);
+CREATE TABLE modele (no_modele bigserial PRIMARY KEY, code_modele text, libelle text, code_ref text, no_marque bigint);
+CREATE TABLE niveau1 (no_niveau1 bigserial PRIMARY KEY, libelle text);
+CREATE TABLE niveau2 (no_niveau2 bigserial PRIMARY KEY, libelle text);
+CREATE TABLE niveau3 (no_niveau3 bigserial PRIMARY KEY, libelle text);
+CREATE TABLE niveau4 (no_niveau4 bigserial PRIMARY KEY, libelle text);
+CREATE TABLE critmod (no_critmod bigserial PRIMARY KEY, no_modele bigint, no_niveau1 bigint, no_niveau2 bigint, no_niveau3 bigint, no_niveau4 bigint, libelle text);
+CREATE TABLE code (no_code bigserial PRIMARY KEY, code text, type int);
+CREATE TABLE critcode (no_code bigint, no_critmod bigint, no_libtaille bigint);
+CREATE TABLE membre (no_membre bigserial PRIMARY KEY, nom text, prenom text, raison_sociale text, email text);
+CREATE TABLE adresses (no_adresses bigserial PRIMARY KEY, no_membre bigint, adresse1 text, adresse2 text, adresse3 text, code_postal text, ville text);
+CREATE TABLE carte (no_carte bigserial PRIMARY KEY, code text, no_membre bigint, no_magasin bigint);
+CREATE TABLE devise (no_devise bigserial PRIMARY KEY, symbole text);
+CREATE TABLE bon (no_bon bigserial PRIMARY KEY, code text, type_bon int, montant numeric, date_validite date, no_devise bigint);
+CREATE TABLE carteinterne (no_carteinterne bigserial PRIMARY KEY, code text, valeur numeric, date_validite date, no_devise bigint);
+CREATE TABLE entvte (no_entvte bigserial PRIMARY KEY, date_vte date, caisse int, no_magasin bigint);
+CREATE TABLE ligvte (no_ligvte bigserial PRIMARY KEY, no_entvte bigint);
+CREATE TABLE reglement (no_reglement bigserial PRIMARY KEY, code text, libelle text);
+CREATE TABLE rfs (no_rfs bigserial PRIMARY KEY, code_rfs text, libelle text);
+CREATE TABLE vendeur (no_vendeur bigserial PRIMARY KEY, code_vendeur text, nom text, prenom text);
 -- Purge of the head server (MetierSuppressionBASE) and time-ordered purchase price (MetierPATemporel).
 -- Tables shared with other parts are created if missing, then given the columns these jobs use.
 CREATE TABLE operations (no_operations bigserial PRIMARY KEY, flag integer);
@@ -93,3 +115,72 @@ DO $$ DECLARE t text; BEGIN
     FOREACH t IN ARRAY ARRAY['entech','entcde','facture','mvtent','entmvtbar','entprixbar','entrecbar','enttrabar','soldeentete','invent','mailing','entmvt','detmvt','mvtdet','detvte'] LOOP
         EXECUTE format('CREATE TRIGGER t_lastmodif BEFORE UPDATE ON %I FOR EACH ROW EXECUTE FUNCTION t_lastmodif()', t);
     END LOOP; END $$;
+
+-- Models, criteria, articles and stores as the movements (007) and the sales update (008) use them.
+ALTER TABLE modele ADD COLUMN IF NOT EXISTS no_marque bigint;
+ALTER TABLE critmod ADD COLUMN IF NOT EXISTS pm boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS no_fournisseur bigint;
+ALTER TABLE article ADD COLUMN IF NOT EXISTS pa_hc numeric, ADD COLUMN IF NOT EXISTS pva numeric, ADD COLUMN IF NOT EXISTS pvaht numeric;
+ALTER TABLE magasin ADD COLUMN IF NOT EXISTS nom text, ADD COLUMN IF NOT EXISTS ville text, ADD COLUMN IF NOT EXISTS t_nomsociete text,
+    ADD COLUMN IF NOT EXISTS enpvht boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS no_pays bigint, ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
+
+-- Stock movements (MetierMvt): the document, its store headers (emission and reception of a transfer), lines and details.
+ALTER TABLE modele ADD COLUMN IF NOT EXISTS no_grille_taille bigint;
+CREATE TABLE IF NOT EXISTS profil (no_profil bigserial PRIMARY KEY);
+ALTER TABLE profil ADD COLUMN IF NOT EXISTS no_rev_user bigint;
+ALTER TABLE mvtent ADD COLUMN IF NOT EXISTS no_collection bigint, ADD COLUMN IF NOT EXISTS libelle text, ADD COLUMN IF NOT EXISTS soustype integer,
+    ADD COLUMN IF NOT EXISTS coef_pa numeric, ADD COLUMN IF NOT EXISTS datevaleur date, ADD COLUMN IF NOT EXISTS politiquedesaisie integer,
+    ADD COLUMN IF NOT EXISTS politiqueprixcession integer, ADD COLUMN IF NOT EXISTS politiqueprixboutique integer;
+ALTER TABLE mvtmagasin ADD COLUMN IF NOT EXISTS no_magasinlien bigint, ADD COLUMN IF NOT EXISTS sens integer NOT NULL DEFAULT 1,
+    ADD COLUMN IF NOT EXISTS typeent integer, ADD COLUMN IF NOT EXISTS maj integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS annulation boolean NOT NULL DEFAULT false,
+    ADD COLUMN IF NOT EXISTS modifsens boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS tag text DEFAULT '', ADD COLUMN IF NOT EXISTS tagmeta text DEFAULT '',
+    ADD COLUMN IF NOT EXISTS heureutc timestamp, ADD COLUMN IF NOT EXISTS no_rev_profil bigint, ADD COLUMN IF NOT EXISTS soustypeclone integer,
+    ADD COLUMN IF NOT EXISTS datevalidation timestamp;
+ALTER TABLE mvtlig ADD COLUMN IF NOT EXISTS code_ligne integer, ADD COLUMN IF NOT EXISTS heureutc timestamp, ADD COLUMN IF NOT EXISTS no_rev_profil bigint;
+ALTER TABLE mvtdet ADD COLUMN IF NOT EXISTS pvht numeric, ADD COLUMN IF NOT EXISTS pvttc numeric, ADD COLUMN IF NOT EXISTS qt_mvtcde integer NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS qt_a integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS qt_cde integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS manuel integer NOT NULL DEFAULT 0;
+CREATE TABLE IF NOT EXISTS mvtentcde (no_mvtentcde bigserial PRIMARY KEY, no_mvtent bigint, no_entcde bigint);
+
+-- Cash register: sales days, sales (debits) and their lines, families, addresses and countries,
+-- invoices of sales. Tables shared with other parts are created if missing, then given the columns these jobs use.
+CREATE TABLE IF NOT EXISTS entvte (no_entvte bigserial PRIMARY KEY);
+ALTER TABLE entvte ADD COLUMN IF NOT EXISTS no_magasin bigint, ADD COLUMN IF NOT EXISTS date_vte date, ADD COLUMN IF NOT EXISTS caisse int,
+    ADD COLUMN IF NOT EXISTS ouverture timestamp, ADD COLUMN IF NOT EXISTS cloture boolean DEFAULT false;
+CREATE TABLE IF NOT EXISTS ligvte (no_ligvte bigserial PRIMARY KEY);
+ALTER TABLE ligvte ADD COLUMN IF NOT EXISTS no_entvte bigint, ADD COLUMN IF NOT EXISTS n_debit bigint, ADD COLUMN IF NOT EXISTS flag int DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS exterieur boolean DEFAULT false, ADD COLUMN IF NOT EXISTS post_email boolean DEFAULT false,
+    ADD COLUMN IF NOT EXISTS no_carte bigint;
+CREATE TABLE IF NOT EXISTS detvte (no_detvte bigserial PRIMARY KEY);
+ALTER TABLE detvte ADD COLUMN IF NOT EXISTS no_ligvte bigint, ADD COLUMN IF NOT EXISTS code text, ADD COLUMN IF NOT EXISTS qt_vte int,
+    ADD COLUMN IF NOT EXISTS pvt_saisie numeric, ADD COLUMN IF NOT EXISTS pvtttc_reel numeric, ADD COLUMN IF NOT EXISTS taxe1 numeric,
+    ADD COLUMN IF NOT EXISTS maj int DEFAULT 0;
+CREATE TABLE IF NOT EXISTS pays (no_pays bigserial PRIMARY KEY, pays text);
+CREATE TABLE IF NOT EXISTS adresses (no_adresses bigserial PRIMARY KEY);
+ALTER TABLE adresses ADD COLUMN IF NOT EXISTS no_membre bigint, ADD COLUMN IF NOT EXISTS no_pays bigint, ADD COLUMN IF NOT EXISTS libelle text,
+    ADD COLUMN IF NOT EXISTS adresse1 text, ADD COLUMN IF NOT EXISTS adresse2 text, ADD COLUMN IF NOT EXISTS adresse3 text,
+    ADD COLUMN IF NOT EXISTS code_postal text, ADD COLUMN IF NOT EXISTS ville text;
+CREATE TABLE IF NOT EXISTS familleclient (no_familleclient bigserial PRIMARY KEY, no_adresses bigint);
+CREATE TABLE IF NOT EXISTS membre (no_membre bigserial PRIMARY KEY);
+ALTER TABLE membre ADD COLUMN IF NOT EXISTS no_familleclient bigint, ADD COLUMN IF NOT EXISTS ident text, ADD COLUMN IF NOT EXISTS nom text,
+    ADD COLUMN IF NOT EXISTS prenom text, ADD COLUMN IF NOT EXISTS raison_sociale text, ADD COLUMN IF NOT EXISTS naf text,
+    ADD COLUMN IF NOT EXISTS siret text, ADD COLUMN IF NOT EXISTS tvaintra text;
+CREATE TABLE IF NOT EXISTS facture (no_facture bigserial PRIMARY KEY);
+ALTER TABLE facture ADD COLUMN IF NOT EXISTS no_ligvte bigint, ADD COLUMN IF NOT EXISTS no_membre bigint,
+    ADD COLUMN IF NOT EXISTS date_facture timestamp DEFAULT now(), ADD COLUMN IF NOT EXISTS annulee boolean DEFAULT false,
+    ADD COLUMN IF NOT EXISTS ac_nom text, ADD COLUMN IF NOT EXISTS ac_addr1 text, ADD COLUMN IF NOT EXISTS ac_addr2 text,
+    ADD COLUMN IF NOT EXISTS ac_addr3 text, ADD COLUMN IF NOT EXISTS ac_ville text, ADD COLUMN IF NOT EXISTS ac_codeposte text,
+    ADD COLUMN IF NOT EXISTS ac_pays text, ADD COLUMN IF NOT EXISTS ac_raisonsociale text, ADD COLUMN IF NOT EXISTS ac_codenaf text,
+    ADD COLUMN IF NOT EXISTS ac_siret text, ADD COLUMN IF NOT EXISTS ac_tvaintra text;
+
+-- Report definitions: the query of a report gets the keys it is printed for as a text array (@p0).
+CREATE TABLE customreport (code text PRIMARY KEY, titre text, requete text);
+INSERT INTO customreport VALUES ('BON_RECEPTION_CLIENT', 'Bon de réception client',
+    'SELECT d.code, d.qt_vte FROM detvte AS d WHERE d.no_ligvte::text = ANY(@p0) ORDER BY d.no_detvte');
+
+-- Payments of the sales (the detax token of SolPay kept in transacid).
+CREATE TABLE IF NOT EXISTS modreg (no_modreg bigserial PRIMARY KEY);
+ALTER TABLE modreg ADD COLUMN IF NOT EXISTS no_ligvte bigint, ADD COLUMN IF NOT EXISTS code text, ADD COLUMN IF NOT EXISTS rg numeric,
+    ADD COLUMN IF NOT EXISTS transacid text;
+
+-- The users' parameters: one row per user and key, the value as text.
+CREATE TABLE parametre (no_parametre bigserial PRIMARY KEY, utilisateur text NOT NULL, cle text NOT NULL, valeur text,
+    UNIQUE (utilisateur, cle));

@@ -17,6 +17,11 @@ namespace AvForm
         {
         }
 
+        public VCtrlHotSpot(Control Cible, logger.UEG_Error Erreur)
+            : this(Cible, Erreur.Message)
+        {
+        }
+
         private VCtrlHotSpot(Control Cible, string Message)
         {
             _Cible = Cible;
@@ -40,6 +45,14 @@ namespace AvForm
         private void Cible_Disposed(object sender, EventArgs e)
         {
             Close();
+        }
+
+        /// <summary>
+        /// A marker with a title and a text.
+        /// </summary>
+        public VCtrlHotSpot(Control Cible, string Titre, string Texte, HotSpot.VCtrlHotSpotMode Mode)
+            : this(Cible, Titre + " : " + Texte)
+        {
         }
 
         /// <summary>

@@ -90,7 +90,7 @@ namespace RepMetier
             ContexteMetier.SQLReader(string.Format("SELECT * FROM {0} WHERE {1} ORDER BY {2}", Table, ChampWhere.Where, ColonneId), d =>
             {
                 TClassTable l = NewClassTable();
-                l.Remplir(ContexteMetier, d);
+                l.Remplir(d);
                 _Lignes.Add(l);
             });
             foreach (TClassTable l in _Lignes)
@@ -103,6 +103,12 @@ namespace RepMetier
                 return;
             for (int i = 0; i < _Lignes.Count; i++)
                 _Lignes[i].Ecrire(EnCours, i, ErreurStop);
+        }
+
+        internal override void Envoye()
+        {
+            foreach (TClassTable l in _Lignes)
+                l.Envoye();
         }
 
         internal override void Valider()

@@ -14,6 +14,11 @@ namespace TemplateObjet.ParamsControl
             _Owner = Owner;
         }
 
+        /// <summary>
+        /// The key (no_pays) of the country proposed for a new address.
+        /// </summary>
+        public string PaysDefaut = "";
+
         public int TailleDecimal = 2;
 
         /// <summary>
@@ -29,5 +34,12 @@ namespace TemplateObjet.ParamsControl
         public int JourDebutSemaine = 1;
 
         public Theme Theme = new Theme();
+
+        /// <summary>
+        /// The product levels used (-1: level not used).
+        /// </summary>
+        public int UNiveau1, UNiveau2, UNiveau3, UNiveau4;
+
+        public ParamCodeBarres ParamCodeBarres = new ParamCodeBarres();
     }
 }
