@@ -36,11 +36,11 @@ CREATE TABLE carte (no_carte bigserial PRIMARY KEY, code text, no_membre bigint,
 CREATE TABLE devise (no_devise bigserial PRIMARY KEY, symbole text);
 CREATE TABLE bon (no_bon bigserial PRIMARY KEY, code text, type_bon int, montant numeric, date_validite date, no_devise bigint);
 CREATE TABLE carteinterne (no_carteinterne bigserial PRIMARY KEY, code text, valeur numeric, date_validite date, no_devise bigint);
-CREATE TABLE entvte (no_entvte bigserial PRIMARY KEY, date_vte date, caisse int, no_magasin bigint);
+CREATE TABLE entvte (no_entvte bigserial PRIMARY KEY, date_vte date, caisse int, no_magasin bigint, ca_reel numeric);
 CREATE TABLE ligvte (no_ligvte bigserial PRIMARY KEY, no_entvte bigint);
 CREATE TABLE reglement (no_reglement bigserial PRIMARY KEY, code text, libelle text);
 CREATE TABLE rfs (no_rfs bigserial PRIMARY KEY, code_rfs text, libelle text);
-CREATE TABLE vendeur (no_vendeur bigserial PRIMARY KEY, code_vendeur text, nom text, prenom text);
+CREATE TABLE vendeur (no_vendeur bigserial PRIMARY KEY, code_vendeur text, nom text, prenom text, no_magasin bigint);
 -- Purge of the head server (MetierSuppressionBASE) and time-ordered purchase price (MetierPATemporel).
 -- Tables shared with other parts are created if missing, then given the columns these jobs use.
 CREATE TABLE operations (no_operations bigserial PRIMARY KEY, flag integer);
@@ -184,3 +184,7 @@ ALTER TABLE modreg ADD COLUMN IF NOT EXISTS no_ligvte bigint, ADD COLUMN IF NOT 
 -- The users' parameters: one row per user and key, the value as text.
 CREATE TABLE parametre (no_parametre bigserial PRIMARY KEY, utilisateur text NOT NULL, cle text NOT NULL, valeur text,
     UNIQUE (utilisateur, cle));
+-- Sales objectives by day of the stores and of the vendors, and what the vendors sold.
+CREATE TABLE objectif (no_objectif bigserial PRIMARY KEY, no_magasin bigint, date_vte date, ca_prev numeric);
+CREATE TABLE objectifs_vendeur (no_objectifs_vendeur bigserial PRIMARY KEY, no_vendeur bigint, date_vte date, ca_prev numeric);
+ALTER TABLE detvte ADD COLUMN IF NOT EXISTS no_vendeur bigint, ADD COLUMN IF NOT EXISTS pvt numeric, ADD COLUMN IF NOT EXISTS remise numeric;

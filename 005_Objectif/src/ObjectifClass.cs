@@ -6,7 +6,6 @@ using System.Data;
 
 using TemplateObjet;
 using RepCommon;
-using RepCommon.API;
 using RepGestionSQL;
 using RepGestionBase;
 using Replication = RepGestionBase.Replication;
@@ -687,7 +686,7 @@ namespace Objectif
 
 	public static class ProcedureFormatageJournee
 	{
-		public static string PJourneeDeVente(ParamsControl.IParamsValues UserParams, IDonneeTransform IDonneeTransform, params Object[] Reader)
+		public static string PJourneeDeVente(TemplateObjet.ParamsControl.IParamsValues UserParams, IDonneeTransform IDonneeTransform, params object[] Reader)
 		{
 			try
 			{

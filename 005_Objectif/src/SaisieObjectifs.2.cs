@@ -543,7 +543,7 @@ namespace Objectif
                         break;
                     }
                 }
-                if (ok) vTrie.SelectedItem = i;
+                if (ok) { vTrie.SelectedItem = i; break; }
             }
             if (!ok) vTrie.SelectedItem = null;
 

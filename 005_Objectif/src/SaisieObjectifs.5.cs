@@ -4,7 +4,6 @@ using AvForm;
 using DesignProgress;
 using InfosReaders;
 using Listes;
-using Listes.Interfaces;
 using LoadResources;
 using Objectif.Object;
 using Parametre;

@@ -29,7 +29,7 @@ namespace Objectif
             dlgMessage.Titre = "Chargement des objectifs";
             dlgMessage.TraitmentComplete += (Traitment s, Exception e, ref bool exceptionHandled) =>
             {
-                if (e != null) return;
+                if (e != null || IsDisposed) return;
                 DateTime dateD = date.AddMonths(-11);
                 DateTime dateDAnnee1 = date.AddMonths(-23);
 

@@ -634,7 +634,7 @@ namespace Objectif
             });
             t.TraitmentComplete += new DesignProgress.Traitment.TraitmentCompleteEventHandler(delegate(DesignProgress.Traitment Source, Exception Error, ref bool ExceptionHandled)
             {
-                if (Error == null)
+                if (Error == null && !IsDisposed)
                 {
                     listeObjectif1.CurrentBrowse.Liste = new List<DateTime>();
                     if (_NoEntite == null || _NoEntite == "" || _CurrentObjectifs == null || _AN1Objectifs == null)

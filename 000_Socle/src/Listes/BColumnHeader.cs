@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
@@ -46,6 +47,51 @@ namespace Listes
         public bool ColonneEdit { get; set; }
         public int TypeSaisie { get; set; }
 
+        public bool AutoTrie { get; set; }
+        public ContentAlignment ColAlign { get; set; }
+        public ContentAlignment SAlign { get; set; }
+        public int Lieur { get; set; }
+        public string TitreSuperieur { get; set; }
+
+        /// <summary>
+        /// The place of the column on screen (OrderList puts the columns in this order).
+        /// </summary>
+        public int PosIndex { get; set; }
+
+        private bool _Cache;
+
+        public void Montrer()
+        {
+            _Cache = false;
+            if (ListView != null)
+                ListView.Invalidate();
+        }
+
+        public void Cacher()
+        {
+            _Cache = true;
+            if (ListView != null)
+                ListView.Invalidate();
+        }
+
+        public bool IsCacher()
+        {
+            return _Cache;
+        }
+
+        /// <summary>
+        /// The alignment of the cells' text (ColAlign).
+        /// </summary>
+        internal System.Windows.Forms.TextFormatFlags Alignement
+        {
+            get
+            {
+                string a = ColAlign.ToString();
+                return a.EndsWith("Right") ? System.Windows.Forms.TextFormatFlags.Right
+                    : a.EndsWith("Center") ? System.Windows.Forms.TextFormatFlags.HorizontalCenter : System.Windows.Forms.TextFormatFlags.Left;
+            }
+        }
+
         /// <summary>
         /// The text of a cell of the column.
         /// </summary>
@@ -53,6 +99,8 @@ namespace Listes
         {
             object[] valeurs = Donnee as object[] ?? new object[] { Donnee };
             object v = valeurs.Length > 0 ? valeurs[0] : null;
+            if (procStyle != null && v != null)
+                return procStyle(Parametre.CurrentUser.Params, null, valeurs);
             switch (FormatChamp)
             {
                 case ColumnCasing.Procedure:
@@ -64,7 +112,7 @@ namespace Listes
                 case ColumnCasing.Monetaire:
                     return string.Format("{0:n2} {1}", v, valeurs.Length > 1 ? valeurs[1] : "").Trim();
                 case ColumnCasing.Pourcentage:
-                    return string.Format("{0:n2} %", v);
+                    return Convert.ToDecimal(v).ToString("p");
                 default:
                     return Convert.ToString(v);
             }
@@ -83,6 +131,18 @@ namespace Listes
             _Liste = Liste;
         }
 
+        /// <summary>
+        /// Puts the columns in the order of their PosIndex (their Index, the place of their cells, stays).
+        /// </summary>
+        internal void Ordonner()
+        {
+            List<BColumnHeader> l = new List<BColumnHeader>(this);
+            l.Sort((a, b) => a.PosIndex.CompareTo(b.PosIndex));
+            Items.Clear();
+            foreach (BColumnHeader c in l)
+                Items.Add(c);
+        }
+
         public void AddRange(BColumnHeader[] Colonnes)
         {
             foreach (BColumnHeader c in Colonnes)
@@ -94,7 +154,7 @@ namespace Listes
             base.InsertItem(index, item);
             item.ListView = _Liste;
             for (int i = 0; i < Count; i++)
-                this[i].Index = i;
+                this[i].Index = this[i].PosIndex = i;
             _Liste.Invalidate();
         }
     }

@@ -12,9 +12,15 @@ namespace Listes
     public class BListView : Control
     {
         public delegate void PEdit(object sender, EventArgsEdit e);
+        public delegate void PChangeColonneDePlace(object sender, EventArgsColonneChange e);
         public delegate void PSelectedIndexChanged(object sender, EventArgs e);
 
         public event PEdit ValideChampSaisie;
+
+        /// <summary>
+        /// Asked before a line's cell is edited: Valide set to false refuses it.
+        /// </summary>
+        public event PEdit CanEditLine;
         public event EventHandler<EventArgsCheckBox> EvCheckBoxChange;
         public event PSelectedIndexChanged SelectedIndexChanged;
 
@@ -124,23 +130,28 @@ namespace Listes
 
         private int LignesVisibles
         {
-            get { return Math.Max(1, (ClientSize.Height - TailleHeader) / Math.Max(1, Tailleligne)); }
+            get { return Math.Max(1, (ClientSize.Height - TailleHeader) / Math.Max(1, Tailleligne) - LignesDePied.Count); }
         }
+
+        /// <summary>
+        /// The lines drawn at the foot of the list, below its lines (a total line).
+        /// </summary>
+        protected virtual List<BListViewItem> LignesDePied { get { return new List<BListViewItem>(); } }
 
         private Rectangle Cellule(int Ligne, int Colonne)
         {
             int x = 0;
             for (int i = 0; i < Colonne; i++)
-                x += Columns[i].Width;
-            return new Rectangle(x, TailleHeader + (Ligne - _Defil.Value) * Tailleligne, Columns[Colonne].Width, Tailleligne);
+                x += Columns[i].IsCacher() ? 0 : Columns[i].Width;
+            return new Rectangle(x, TailleHeader + (Ligne - _Defil.Value) * Tailleligne, Columns[Colonne].IsCacher() ? 0 : Columns[Colonne].Width, Tailleligne);
         }
 
         private bool Touche(Point p, out int Ligne, out int Colonne)
         {
             Ligne = p.Y < TailleHeader ? -1 : _Defil.Value + (p.Y - TailleHeader) / Tailleligne;
             Colonne = -1;
-            for (int i = 0, x = 0; i < Columns.Count; x += Columns[i].Width, i++)
-                if (p.X >= x && p.X < x + Columns[i].Width)
+            for (int i = 0, x = 0; i < Columns.Count; x += Columns[i].IsCacher() ? 0 : Columns[i].Width, i++)
+                if (!Columns[i].IsCacher() && p.X >= x && p.X < x + Columns[i].Width)
                     Colonne = i;
             return Ligne >= 0 && Ligne < Items.Count && Colonne >= 0;
         }
@@ -160,36 +171,48 @@ namespace Listes
                 for (int c = 0; c < Columns.Count; c++)
                 {
                     Rectangle r = Cellule(_Defil.Value, c);
+                    if (r.Width == 0)
+                        continue;
                     r = new Rectangle(r.X, 0, r.Width, TailleHeader);
                     g.FillRectangle(SystemBrushes.Control, r);
                     g.DrawRectangle(grille, r.X, r.Y, r.Width - 1, r.Height - 1);
                     TextRenderer.DrawText(g, Columns[c].Text, Columns[c].Font ?? Font, r, Columns[c].ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
                 }
-                for (int l = _Defil.Value; l < Items.Count && l < _Defil.Value + LignesVisibles + 1; l++)
+                List<BListViewItem> pied = LignesDePied;
+                int fin = Math.Min(Items.Count, _Defil.Value + LignesVisibles + 1);
+                for (int l = _Defil.Value; l < fin; l++)
+                    DessineLigne(g, grille, Items[l], l, l == _SelectedIndex, false);
+                for (int p = 0; p < pied.Count; p++)
+                    DessineLigne(g, grille, pied[p], Math.Min(Items.Count, _Defil.Value + LignesVisibles) + p, false, true);
+            }
+        }
+
+        private void DessineLigne(Graphics g, Pen grille, BListViewItem ligne, int l, bool choisie, bool pied)
+        {
+            for (int c = 0; c < Columns.Count; c++)
+            {
+                Rectangle r = Cellule(l, c);
+                if (r.Width == 0)
+                    continue;
+                BListViewCell cel = ligne.data[Columns[c].Index];
+                Color fond = choisie ? ColorSelectFond : (l % 2 == 0 ? BackColor_ligne1 : BackColor_ligne2);
+                Color texte = l % 2 == 0 ? ForeColor_ligne1 : ForeColor_ligne2;
+                if (cel.Apparence >= 2 && cel.Apparence - 2 < StyleCase.Count && !StyleCase[cel.Apparence - 2].ForeColor.IsEmpty)
+                    texte = StyleCase[cel.Apparence - 2].ForeColor;
+                if (pied && !ColorFondTotal.IsEmpty)
+                    fond = ColorFondTotal;
+                using (SolidBrush b = new SolidBrush(fond))
+                    g.FillRectangle(b, r);
+                g.DrawRectangle(grille, r.X, r.Y, r.Width - 1, r.Height - 1);
+                Rectangle rt = r;
+                if (cel.AvecCheck)
                 {
-                    bool choisie = l == _SelectedIndex;
-                    for (int c = 0; c < Columns.Count; c++)
-                    {
-                        Rectangle r = Cellule(l, c);
-                        BListViewCell cel = Items[l].data[c];
-                        Color fond = choisie ? ColorSelectFond : (l % 2 == 0 ? BackColor_ligne1 : BackColor_ligne2);
-                        Color texte = l % 2 == 0 ? ForeColor_ligne1 : ForeColor_ligne2;
-                        if (cel.Apparence >= 2 && cel.Apparence - 2 < StyleCase.Count && !StyleCase[cel.Apparence - 2].ForeColor.IsEmpty)
-                            texte = StyleCase[cel.Apparence - 2].ForeColor;
-                        using (SolidBrush b = new SolidBrush(fond))
-                            g.FillRectangle(b, r);
-                        g.DrawRectangle(grille, r.X, r.Y, r.Width - 1, r.Height - 1);
-                        Rectangle rt = r;
-                        if (cel.AvecCheck)
-                        {
-                            ControlPaint.DrawCheckBox(g, r.X + 2, r.Y + 2, r.Height - 4, r.Height - 4,
-                                cel.Check == CheckState.Checked ? ButtonState.Checked : ButtonState.Normal);
-                            rt = new Rectangle(r.X + r.Height, r.Y, r.Width - r.Height, r.Height);
-                        }
-                        TextRenderer.DrawText(g, Columns[c].Formate(cel.donnee), Columns[c].ColFont ?? Font, rt, texte,
-                            TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
-                    }
+                    ControlPaint.DrawCheckBox(g, r.X + 2, r.Y + 2, r.Height - 4, r.Height - 4,
+                        cel.Check == CheckState.Checked ? ButtonState.Checked : ButtonState.Normal);
+                    rt = new Rectangle(r.X + r.Height, r.Y, r.Width - r.Height, r.Height);
                 }
+                TextRenderer.DrawText(g, Columns[c].Formate(cel.donnee), Columns[c].ColFont ?? Font, rt, texte,
+                    TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | Columns[c].Alignement);
             }
         }
 
@@ -201,7 +224,7 @@ namespace Listes
             if (!Touche(e.Location, out l, out c))
                 return;
             SelectedIndex = l;
-            if (Items[l].data[c].AvecCheck && e.X < Cellule(l, c).X + Tailleligne)
+            if (Items[l].data[Columns[c].Index].AvecCheck && e.X < Cellule(l, c).X + Tailleligne)
                 Coche(l, c);
         }
 
@@ -238,7 +261,7 @@ namespace Listes
 
         private void Coche(int Ligne, int Colonne)
         {
-            BListViewCell cel = Items[Ligne].data[Colonne];
+            BListViewCell cel = Items[Ligne].data[Columns[Colonne].Index];
             cel.Check = cel.Check == CheckState.Checked ? CheckState.Unchecked : CheckState.Checked;
             Invalidate();
             if (EvCheckBoxChange != null)
@@ -250,10 +273,16 @@ namespace Listes
         /// </summary>
         public void Edite(int Ligne, int Colonne)
         {
+            ControlSaisie editeur = ControlSaisies[Columns[Colonne].TypeSaisie];
+            EventArgsEdit autorise = new EventArgsEdit(Ligne, Colonne, editeur);
+            if (CanEditLine != null)
+                CanEditLine(this, autorise);
+            if (!autorise.Valide)
+                return;
             _LigneEdit = Ligne;
             _ColonneEdit = Colonne;
-            _Editeur = ControlSaisies[Columns[Colonne].TypeSaisie];
-            _Editeur.Donnee = Items[Ligne].data[Colonne].donnee;
+            _Editeur = editeur;
+            _Editeur.Donnee = Items[Ligne].data[Columns[Colonne].Index].donnee;
             _Editeur.Bounds = Cellule(Ligne, Colonne);
             _Editeur.KeyDown -= Editeur_KeyDown;
             _Editeur.KeyDown += Editeur_KeyDown;
@@ -279,12 +308,73 @@ namespace Listes
         {
             if (_Editeur == null)
                 return;
-            Items[_LigneEdit].data[_ColonneEdit].donnee = _Editeur.Donnee;
+            Items[_LigneEdit].data[Columns[_ColonneEdit].Index].donnee = _Editeur.Donnee;
             ControlSaisie editeur = _Editeur;
             AnnuleSaisie();
             if (ValideChampSaisie != null)
                 ValideChampSaisie(this, new EventArgsEdit(_LigneEdit, _ColonneEdit, editeur));
         }
+
+        /// <summary>
+        /// Puts the columns in the order of their PosIndex.
+        /// </summary>
+        public void OrderList()
+        {
+            Columns.Ordonner();
+            Invalidate();
+        }
+
+        public void RefreshColumns()
+        {
+            Rafraichir();
+        }
+
+        public void BeginUpdate()
+        {
+            SuspendLayout();
+        }
+
+        public void EndUpdate()
+        {
+            ResumeLayout();
+            Invalidate();
+        }
+
+        /// <summary>
+        /// The layout of the columns (order, hidden, width), as kept in the user's settings; setting it puts it back
+        /// and tells ApresRestaureColonnes.
+        /// </summary>
+        public string DispositionColonnes
+        {
+            get
+            {
+                List<string> l = new List<string>();
+                foreach (BColumnHeader c in Columns)
+                    l.Add(string.Format("{0}:{1}:{2}", c.Index, c.IsCacher() ? 1 : 0, c.Width));
+                return string.Join(";", l);
+            }
+            set
+            {
+                string[] l = (value ?? "").Split(';');
+                List<BColumnHeader> parIndex = new List<BColumnHeader>(Columns);
+                parIndex.Sort((a, b) => a.Index.CompareTo(b.Index));
+                for (int p = 0; p < l.Length; p++)
+                {
+                    string[] c = l[p].Split(':');
+                    int i;
+                    if (c.Length != 3 || !int.TryParse(c[0], out i) || i < 0 || i >= parIndex.Count)
+                        continue;
+                    parIndex[i].PosIndex = p;
+                    if (c[1] == "1") parIndex[i].Cacher(); else parIndex[i].Montrer();
+                    parIndex[i].Width = int.Parse(c[2]);
+                }
+                OrderList();
+                if (ApresRestaureColonnes != null)
+                    ApresRestaureColonnes(this, EventArgs.Empty);
+            }
+        }
+
+        public event EventHandler ApresRestaureColonnes;
 
         public void AnnuleSaisie()
         {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
@@ -16,6 +17,11 @@ namespace Listes
         }
 
         public BListViewCell[] data;
+
+        /// <summary>
+        /// What the line stands for.
+        /// </summary>
+        public object Tag { get; set; }
     }
 
     /// <summary>
@@ -26,6 +32,22 @@ namespace Listes
         private CheckState _Check;
 
         public object donnee { get; set; }
+
+        /// <summary>
+        /// The values of the cell (its value and its unit), the same array as donnee.
+        /// </summary>
+        public object[] Donnees
+        {
+            get { return donnee as object[]; }
+        }
+
+        /// <summary>
+        /// The cell's value as a number.
+        /// </summary>
+        public decimal Decimal
+        {
+            get { return Convert.ToDecimal(Donnees != null ? Donnees[0] : donnee); }
+        }
 
         public int Apparence { get; set; }
 

@@ -17,5 +17,10 @@ namespace Listes
         public int Ligne { get; private set; }
         public int Colonne { get; private set; }
         public ControlSaisie ControlSaisie { get; private set; }
+
+        /// <summary>
+        /// The edit is accepted (true unless a handler refuses it).
+        /// </summary>
+        public bool Valide { get; set; } = true;
     }
 }

@@ -11,6 +11,14 @@ namespace RepCommon
     public static class ProcedureFormatage
     {
         /// <summary>
+        /// The name of the weekday of a date.
+        /// </summary>
+        public static string PJourSemaine(IParamsValues UserParams, IDonneeTransform IDonneeTransform, params object[] Reader)
+        {
+            return ((DateTime)Reader[0]).ToString("dddd", LoadResources.LoadPack.CurrentCulture);
+        }
+
+        /// <summary>
         /// An enum value as its description.
         /// </summary>
         public static string PEnum(IParamsValues UserParams, IDonneeTransform IDonneeTransform, params object[] Reader)

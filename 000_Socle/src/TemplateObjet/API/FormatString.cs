@@ -33,6 +33,18 @@ namespace TemplateObjet.API
         }
 
         /// <summary>
+        /// A first name in its display casing: each part (between spaces or hyphens) with an upper-case first letter.
+        /// </summary>
+        public static string StylePrenom(string Prenom)
+        {
+            char[] t = (Prenom ?? "").Trim().ToLower().ToCharArray();
+            for (int i = 0; i < t.Length; i++)
+                if (i == 0 || t[i - 1] == ' ' || t[i - 1] == '-')
+                    t[i] = char.ToUpper(t[i]);
+            return new string(t);
+        }
+
+        /// <summary>
         /// The non-empty parts joined with a space.
         /// </summary>
         public static string SansChaineVide(params string[] Parties)
