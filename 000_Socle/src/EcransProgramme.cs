@@ -23,7 +23,7 @@ namespace Enterprise
             {
                 new AvForm.VFormPluginEntry("", "&Outils|Tâches planifiées|&Arguments d'une tâche", "", typeof(RepGestionBase.Utilitaire.TacheCron.FenetreArgumentsTache), null),
                 new TemplateRecord.RecordPluginEntry("&Internet|&Catalogues Web", typeof(iCatalog.ManageWebsites.WebCatalogModif),
-                    "SELECT NULL, '(Nouveau catalogue)' UNION ALL (SELECT no_si_site, libelle FROM si_site WHERE site_type = 4 AND quarantaine = 0 ORDER BY libelle)", null),
+                    "SELECT NULL AS no_si_site, '(Nouveau catalogue)' AS libelle UNION ALL (SELECT no_si_site, libelle FROM si_site WHERE site_type = 4 AND quarantaine = 0 ORDER BY libelle)", null),
                 new TemplateRecord.RecordPluginEntry("&Internet|&Sites Internet", typeof(iCatalog.ManageWebsites.WebsiteModif),
                     "SELECT no_si_site, libelle FROM si_site WHERE site_type <> 4 AND quarantaine = 0 ORDER BY libelle", null),
             };

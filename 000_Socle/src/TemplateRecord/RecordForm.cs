@@ -21,7 +21,7 @@ namespace TemplateRecord
         {
             this.Record = Record;
             _Reference = Reference;
-            VPanel boutons = new VPanel { Dock = DockStyle.Bottom, Height = 35 };
+            VPanel boutons = new VPanel { Dock = DockStyle.Bottom, Height = 35, Width = Record.Width };
             vAnnuler.Anchor = vValider.Anchor = vSupprimer.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             vAnnuler.Location = new System.Drawing.Point(Record.Width - 95, 6);
             vValider.Location = new System.Drawing.Point(Record.Width - 190, 6);
