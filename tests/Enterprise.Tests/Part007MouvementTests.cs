@@ -150,6 +150,13 @@ namespace Enterprise.Tests
                 MetierEntrer.MAJBar("prix", ctx, prix, false, null);
                 Assert.Equal(127, Sql("SELECT flag FROM soldemagasin WHERE no_soldeentete = @p0 AND no_article = @p1", se, d[3]));
                 Assert.Equal(4L, Sql("SELECT count(*) FROM (SELECT maj, quarantaine FROM entrecbar UNION ALL SELECT maj, quarantaine FROM entmvtbar UNION ALL SELECT maj, quarantaine FROM entprixbar) AS f WHERE maj = 2 AND quarantaine = 1"));
+
+                // Sans démarque, le fichier de prix change le prix de vente des articles (fournisseur de la marque).
+                long marque = (long)Sql("INSERT INTO marque (nom) VALUES ('M') RETURNING no_marque");
+                Sql("INSERT INTO lienfourmarque (no_marque, no_fournisseur) VALUES (@p0, 1)", marque);
+                Sql("UPDATE modele SET no_marque = @p0 WHERE no_modele = (SELECT no_modele FROM critmod WHERE no_critmod = @p1)", marque, d[2]);
+                MetierEntrer.MAJBar("prix", ctx, fichier("prix", d[0]), false, null);
+                Assert.Equal(30m, Sql("SELECT pva FROM article WHERE no_article = @p0", d[3]));
             }
         }
     }

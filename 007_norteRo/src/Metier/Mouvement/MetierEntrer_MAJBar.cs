@@ -230,7 +230,7 @@ namespace norteRo.Metier.Mouvement
                             }
                             break;
                         case "prix":
-                            sqlbar.Append(@"a.stock AS t_qte_d, 0 AS t_qte_m, 0 AS t_pa, t.pv AS t_pv, a.pa_hc AS a_pa,");
+                            sqlbar.Append(@"a.stock AS t_qte_d, 0 AS t_qte_m, 0 AS t_pa, t.pv AS t_pv, a.pa_hc AS a_pa, NULL::bigint AS sm_no_soldemagasin,");
                             break;
                         default:
                             break;
@@ -416,7 +416,7 @@ namespace norteRo.Metier.Mouvement
 											}
 											else
 											{
-												flagrec = (FlagReception?)ContexteMetier.SQLReader(string.Format("SELECT flag FROM soldeentete WHERE no_soldeentete <> {0} AND ndemarque = {1} and no_critmod = {2}", no_soldeentete, ndemarque, data.GetInt64DB("cc_no_critmod").Value), r => (FlagReception?)r.DataReader.GetInt32(0));
+												flagrec = no_soldeentete == null ? null : (FlagReception?)ContexteMetier.SQLReader(string.Format("SELECT flag FROM soldeentete WHERE no_soldeentete <> {0} AND ndemarque = {1} and no_critmod = {2}", no_soldeentete, ndemarque, data.GetInt64DB("cc_no_critmod").Value), r => (FlagReception?)r.DataReader.GetInt32(0));
 											}
 											break;
 										default:
