@@ -36,8 +36,16 @@ CREATE TABLE carte (no_carte bigserial PRIMARY KEY, code text, no_membre bigint,
 CREATE TABLE devise (no_devise bigserial PRIMARY KEY, symbole text);
 CREATE TABLE bon (no_bon bigserial PRIMARY KEY, code text, type_bon int, montant numeric, date_validite date, no_devise bigint);
 CREATE TABLE carteinterne (no_carteinterne bigserial PRIMARY KEY, code text, valeur numeric, date_validite date, no_devise bigint);
-CREATE TABLE entvte (no_entvte bigserial PRIMARY KEY, date_vte date, caisse int, no_magasin bigint, ca_reel numeric);
-CREATE TABLE ligvte (no_ligvte bigserial PRIMARY KEY, no_entvte bigint);
+-- Sales days (one per store, till and date; n_detail sale lines, n_maj of them applied to the stock), sales (debits), sale lines.
+CREATE TABLE entvte (no_entvte bigserial PRIMARY KEY, date_vte date, caisse int, no_magasin bigint, ouverture timestamp,
+    cloture boolean NOT NULL DEFAULT false, findejournee boolean NOT NULL DEFAULT false, controle text NOT NULL DEFAULT '',
+    n_detail integer NOT NULL DEFAULT 0, n_maj integer NOT NULL DEFAULT 0, ca_reel numeric, t_lastmodif timestamp DEFAULT (now() AT TIME ZONE 'utc'));
+CREATE TRIGGER t_lastmodif BEFORE UPDATE ON entvte FOR EACH ROW EXECUTE FUNCTION t_lastmodif();
+CREATE TABLE ligvte (no_ligvte bigserial PRIMARY KEY, no_entvte bigint, keytlr bigint, n_debit bigint, flag int NOT NULL DEFAULT 0,
+    exterieur boolean DEFAULT false, post_email boolean DEFAULT false, no_carte bigint);
+CREATE TABLE detvte (no_detvte bigserial PRIMARY KEY, no_ligvte bigint, no_article bigint, code text, qt_vte int, date_vte date, pamp numeric,
+    pvt_saisie numeric, pvtttc_reel numeric, taxe1 numeric, maj int NOT NULL DEFAULT 0, defectueux boolean NOT NULL DEFAULT false,
+    no_detmvtdefectueux bigint, no_vendeur bigint, pvt numeric, remise numeric, t_lastmodif timestamp DEFAULT (now() AT TIME ZONE 'utc'));
 CREATE TABLE reglement (no_reglement bigserial PRIMARY KEY, code text, libelle text);
 CREATE TABLE rfs (no_rfs bigserial PRIMARY KEY, code_rfs text, libelle text);
 CREATE TABLE vendeur (no_vendeur bigserial PRIMARY KEY, code_vendeur text, nom text, prenom text, no_magasin bigint);
@@ -87,14 +95,6 @@ ALTER TABLE mvtdet ADD COLUMN IF NOT EXISTS no_mvtlig bigint, ADD COLUMN IF NOT 
     ADD COLUMN IF NOT EXISTS qt_mvt integer, ADD COLUMN IF NOT EXISTS t_sens integer, ADD COLUMN IF NOT EXISTS t_datevaleur date,
     ADD COLUMN IF NOT EXISTS t_maj integer, ADD COLUMN IF NOT EXISTS t_typeent integer,
     ADD COLUMN IF NOT EXISTS t_lastmodif timestamp DEFAULT (now() AT TIME ZONE 'utc');
-CREATE TABLE IF NOT EXISTS entvte (no_entvte bigserial PRIMARY KEY);
-ALTER TABLE entvte ADD COLUMN IF NOT EXISTS no_magasin bigint, ADD COLUMN IF NOT EXISTS date_vte date, ADD COLUMN IF NOT EXISTS caisse integer;
-CREATE TABLE IF NOT EXISTS ligvte (no_ligvte bigserial PRIMARY KEY);
-ALTER TABLE ligvte ADD COLUMN IF NOT EXISTS no_entvte bigint, ADD COLUMN IF NOT EXISTS keytlr bigint;
-CREATE TABLE IF NOT EXISTS detvte (no_detvte bigserial PRIMARY KEY);
-ALTER TABLE detvte ADD COLUMN IF NOT EXISTS no_ligvte bigint, ADD COLUMN IF NOT EXISTS no_article bigint, ADD COLUMN IF NOT EXISTS pamp numeric,
-    ADD COLUMN IF NOT EXISTS qt_vte integer, ADD COLUMN IF NOT EXISTS date_vte date, ADD COLUMN IF NOT EXISTS maj integer,
-    ADD COLUMN IF NOT EXISTS t_lastmodif timestamp DEFAULT (now() AT TIME ZONE 'utc');
 CREATE TABLE IF NOT EXISTS article (no_article bigserial PRIMARY KEY);
 ALTER TABLE article ADD COLUMN IF NOT EXISTS no_magasin bigint, ADD COLUMN IF NOT EXISTS no_critmod bigint, ADD COLUMN IF NOT EXISTS no_libtaille bigint,
     ADD COLUMN IF NOT EXISTS pa numeric, ADD COLUMN IF NOT EXISTS pamp numeric, ADD COLUMN IF NOT EXISTS stock integer;
@@ -140,19 +140,8 @@ ALTER TABLE mvtdet ADD COLUMN IF NOT EXISTS pvht numeric, ADD COLUMN IF NOT EXIS
     ADD COLUMN IF NOT EXISTS qt_a integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS qt_cde integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS manuel integer NOT NULL DEFAULT 0;
 CREATE TABLE IF NOT EXISTS mvtentcde (no_mvtentcde bigserial PRIMARY KEY, no_mvtent bigint, no_entcde bigint);
 
--- Cash register: sales days, sales (debits) and their lines, families, addresses and countries,
+-- Cash register: families, addresses and countries,
 -- invoices of sales. Tables shared with other parts are created if missing, then given the columns these jobs use.
-CREATE TABLE IF NOT EXISTS entvte (no_entvte bigserial PRIMARY KEY);
-ALTER TABLE entvte ADD COLUMN IF NOT EXISTS no_magasin bigint, ADD COLUMN IF NOT EXISTS date_vte date, ADD COLUMN IF NOT EXISTS caisse int,
-    ADD COLUMN IF NOT EXISTS ouverture timestamp, ADD COLUMN IF NOT EXISTS cloture boolean DEFAULT false;
-CREATE TABLE IF NOT EXISTS ligvte (no_ligvte bigserial PRIMARY KEY);
-ALTER TABLE ligvte ADD COLUMN IF NOT EXISTS no_entvte bigint, ADD COLUMN IF NOT EXISTS n_debit bigint, ADD COLUMN IF NOT EXISTS flag int DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS exterieur boolean DEFAULT false, ADD COLUMN IF NOT EXISTS post_email boolean DEFAULT false,
-    ADD COLUMN IF NOT EXISTS no_carte bigint;
-CREATE TABLE IF NOT EXISTS detvte (no_detvte bigserial PRIMARY KEY);
-ALTER TABLE detvte ADD COLUMN IF NOT EXISTS no_ligvte bigint, ADD COLUMN IF NOT EXISTS code text, ADD COLUMN IF NOT EXISTS qt_vte int,
-    ADD COLUMN IF NOT EXISTS pvt_saisie numeric, ADD COLUMN IF NOT EXISTS pvtttc_reel numeric, ADD COLUMN IF NOT EXISTS taxe1 numeric,
-    ADD COLUMN IF NOT EXISTS maj int DEFAULT 0;
 CREATE TABLE IF NOT EXISTS pays (no_pays bigserial PRIMARY KEY, pays text);
 CREATE TABLE IF NOT EXISTS adresses (no_adresses bigserial PRIMARY KEY);
 ALTER TABLE adresses ADD COLUMN IF NOT EXISTS no_membre bigint, ADD COLUMN IF NOT EXISTS no_pays bigint, ADD COLUMN IF NOT EXISTS libelle text,
@@ -176,6 +165,10 @@ CREATE TABLE customreport (code text PRIMARY KEY, titre text, requete text);
 INSERT INTO customreport VALUES ('BON_RECEPTION_CLIENT', 'Bon de réception client',
     'SELECT d.code, d.qt_vte FROM detvte AS d WHERE d.no_ligvte::text = ANY(@p0) ORDER BY d.no_detvte');
 
+-- The adjustment documents (entmvt).
+ALTER TABLE entmvt ADD COLUMN IF NOT EXISTS libelle text;
+ALTER TABLE ligmvt ADD COLUMN IF NOT EXISTS no_critmod bigint, ADD COLUMN IF NOT EXISTS date_liv date;
+
 -- Payments of the sales (the detax token of SolPay kept in transacid).
 CREATE TABLE IF NOT EXISTS modreg (no_modreg bigserial PRIMARY KEY);
 ALTER TABLE modreg ADD COLUMN IF NOT EXISTS no_ligvte bigint, ADD COLUMN IF NOT EXISTS code text, ADD COLUMN IF NOT EXISTS rg numeric,
@@ -187,4 +180,57 @@ CREATE TABLE parametre (no_parametre bigserial PRIMARY KEY, utilisateur text NOT
 -- Sales objectives by day of the stores and of the vendors, and what the vendors sold.
 CREATE TABLE objectif (no_objectif bigserial PRIMARY KEY, no_magasin bigint, date_vte date, ca_prev numeric);
 CREATE TABLE objectifs_vendeur (no_objectifs_vendeur bigserial PRIMARY KEY, no_vendeur bigint, date_vte date, ca_prev numeric);
-ALTER TABLE detvte ADD COLUMN IF NOT EXISTS no_vendeur bigint, ADD COLUMN IF NOT EXISTS pvt numeric, ADD COLUMN IF NOT EXISTS remise numeric;
+
+-- Receptions and orders (MetierEntrer): headers per store, lines per criterion, details per size; barcode-terminal files.
+ALTER TABLE magasin ALTER COLUMN no_pays SET DEFAULT 0, ADD COLUMN IF NOT EXISTS centrale boolean NOT NULL DEFAULT false;
+CREATE TABLE IF NOT EXISTS groupe_taxe (no_groupe_taxe bigserial PRIMARY KEY, libelle text);
+CREATE TABLE IF NOT EXISTS fournisseur (no_fournisseur bigserial PRIMARY KEY);
+ALTER TABLE fournisseur ADD COLUMN IF NOT EXISTS affiliation boolean NOT NULL DEFAULT false;
+CREATE TABLE IF NOT EXISTS disponibilite (no_disponibilite bigserial PRIMARY KEY, no_critmod bigint);
+DO $$ DECLARE t text; BEGIN
+    FOREACH t IN ARRAY ARRAY['entmvt','entcde'] LOOP
+        EXECUTE format('ALTER TABLE %I ADD COLUMN IF NOT EXISTS no_magasin bigint, ADD COLUMN IF NOT EXISTS date_ent date, ADD COLUMN IF NOT EXISTS keytlr bigint,
+            ADD COLUMN IF NOT EXISTS code_ent bigint, ADD COLUMN IF NOT EXISTS flag_type integer, ADD COLUMN IF NOT EXISTS flag integer NOT NULL DEFAULT 0,
+            ADD COLUMN IF NOT EXISTS no_collection bigint, ADD COLUMN IF NOT EXISTS libelle text NOT NULL DEFAULT '''', ADD COLUMN IF NOT EXISTS memo text,
+            ADD COLUMN IF NOT EXISTS tag text NOT NULL DEFAULT '''', ADD COLUMN IF NOT EXISTS tagmeta text NOT NULL DEFAULT '''',
+            ADD COLUMN IF NOT EXISTS annulation boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS no_entcdelien bigint, ADD COLUMN IF NOT EXISTS no_entech bigint,
+            ADD COLUMN IF NOT EXISTS no_double_monnaie bigint, ADD COLUMN IF NOT EXISTS no_fournisseur bigint, ADD COLUMN IF NOT EXISTS multi boolean NOT NULL DEFAULT false,
+            ADD COLUMN IF NOT EXISTS parite numeric NOT NULL DEFAULT 1, ADD COLUMN IF NOT EXISTS frais numeric NOT NULL DEFAULT 0,
+            ADD COLUMN IF NOT EXISTS coef_pa numeric NOT NULL DEFAULT 1, ADD COLUMN IF NOT EXISTS maj integer, ADD COLUMN IF NOT EXISTS no_soldemagasin bigint', t);
+    END LOOP;
+    FOREACH t IN ARRAY ARRAY['mvt','cde'] LOOP
+        EXECUTE format('CREATE TABLE IF NOT EXISTS lig%s (no_lig%s bigserial PRIMARY KEY)', t, t);
+        EXECUTE format('ALTER TABLE lig%s ADD COLUMN IF NOT EXISTS no_ent%s bigint, ADD COLUMN IF NOT EXISTS no_critmod bigint, ADD COLUMN IF NOT EXISTS ligmulti bigint,
+            ADD COLUMN IF NOT EXISTS date_liv date, ADD COLUMN IF NOT EXISTS heureutc timestamp, ADD COLUMN IF NOT EXISTS no_rev_profil bigint,
+            ADD COLUMN IF NOT EXISTS annulation boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS no_ligcde bigint', t, t);
+        EXECUTE format('CREATE TABLE IF NOT EXISTS det%s (no_det%s bigserial PRIMARY KEY)', t, t);
+        EXECUTE format('ALTER TABLE det%s ADD COLUMN IF NOT EXISTS no_lig%s bigint, ADD COLUMN IF NOT EXISTS no_article bigint, ADD COLUMN IF NOT EXISTS pa numeric,
+            ADD COLUMN IF NOT EXISTS pa_hc numeric, ADD COLUMN IF NOT EXISTS pa2 numeric, ADD COLUMN IF NOT EXISTS pa_hc2 numeric, ADD COLUMN IF NOT EXISTS pv numeric,
+            ADD COLUMN IF NOT EXISTS pvht numeric, ADD COLUMN IF NOT EXISTS no_detcde bigint, ADD COLUMN IF NOT EXISTS t_flag_type integer, ADD COLUMN IF NOT EXISTS t_maj integer', t, t);
+    END LOOP; END $$;
+ALTER TABLE detmvt ADD COLUMN IF NOT EXISTS qt_liv integer;
+ALTER TABLE detcde ADD COLUMN IF NOT EXISTS qt_cde integer;
+ALTER TABLE code ADD COLUMN IF NOT EXISTS pv numeric, ADD COLUMN IF NOT EXISTS pa numeric, ADD COLUMN IF NOT EXISTS pvht numeric;
+CREATE TABLE IF NOT EXISTS lienfourmarque (no_lienfourmarque bigserial PRIMARY KEY, no_marque bigint, no_fournisseur bigint);
+CREATE TABLE IF NOT EXISTS lientarifcode (no_lientarifcode bigserial PRIMARY KEY, no_lienfourmarque bigint, code bigint, pxht numeric, pxttc numeric);
+ALTER TABLE soldeentete ADD COLUMN IF NOT EXISTS ndemarque integer, ADD COLUMN IF NOT EXISTS no_critmod bigint, ADD COLUMN IF NOT EXISTS flag integer;
+DO $$ DECLARE t text; BEGIN
+    FOREACH t IN ARRAY ARRAY['rec','mvt','prix'] LOOP
+        EXECUTE format('ALTER TABLE ent%sbar ADD COLUMN IF NOT EXISTS no_magasin bigint, ADD COLUMN IF NOT EXISTS date date, ADD COLUMN IF NOT EXISTS no_collection bigint,
+            ADD COLUMN IF NOT EXISTS libelle text NOT NULL DEFAULT '''', ADD COLUMN IF NOT EXISTS flag integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS coef_pa numeric NOT NULL DEFAULT 1,
+            ADD COLUMN IF NOT EXISTS maj integer NOT NULL DEFAULT 0', t);
+        EXECUTE format('CREATE TABLE IF NOT EXISTS %scode (no_%scode bigserial PRIMARY KEY, no_ent%sbar bigint, code text, qte_d numeric NOT NULL DEFAULT 0,
+            qte_m numeric NOT NULL DEFAULT 0, pa numeric NOT NULL DEFAULT 0, pv numeric NOT NULL DEFAULT 0, maj integer NOT NULL DEFAULT 0, quarantaine integer NOT NULL DEFAULT 0)', t, t, t);
+    END LOOP; END $$;
+ALTER TABLE entprixbar ADD COLUMN IF NOT EXISTS no_soldeentete bigint, ADD COLUMN IF NOT EXISTS ndemarque integer;
+CREATE TABLE IF NOT EXISTS lienrecbar (no_lienrecbar bigserial PRIMARY KEY, no_entrecbar bigint, no_entcde bigint);
+
+-- Websites and web catalogues (site_type 4) with their card type; the PrestaShop websites known, and the publications
+-- of the sites that a conversion copies to them.
+CREATE TABLE IF NOT EXISTS typecarte (no_typecarte bigserial PRIMARY KEY);
+CREATE TABLE si_site (no_si_site bigserial PRIMARY KEY, site_type int, no_magasin bigint, no_typecarte bigint, libelle text,
+    title text, closed int DEFAULT 0, main_domain_name text, description text, keywords text, params text,
+    payments_config text, extended_config text, quarantaine int NOT NULL DEFAULT 0);
+CREATE TABLE website (no_website bigserial PRIMARY KEY, libelle text, no_si_site bigint);
+CREATE TABLE si_publication (no_si_publication bigserial PRIMARY KEY, no_si_site bigint, reference text, libelle text,
+    description text, prix numeric);
