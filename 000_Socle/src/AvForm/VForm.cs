@@ -78,9 +78,15 @@ namespace AvForm
             }
         }
 
+        /// <summary>
+        /// The window gets the behaviours that the plugins give to its type, then its saved layout.
+        /// </summary>
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
+            foreach (PlugIns.Addons.PluginComportement c in PlugIns.Addons.PluginComportement.Comportements)
+                if (c.Type.IsInstanceOfType(this))
+                    c.Appliquer(this);
             Parametre.Params.ModificationTheme += ThemeModifie;
             if (Parametre.CurrentUser.ConfortParams != null)
                 foreach (BListView l in Listes(this))
@@ -119,17 +125,6 @@ namespace AvForm
             base.OnFormClosed(e);
             if (ApresParentReactive != null)
                 ApresParentReactive(this, EventArgs.Empty);
-        }
-
-        /// <summary>
-        /// The window gets the behaviours that the plugins give to its type.
-        /// </summary>
-        protected override void OnLoad(EventArgs e)
-        {
-            base.OnLoad(e);
-            foreach (PlugIns.Addons.PluginComportement c in PlugIns.Addons.PluginComportement.Comportements)
-                if (c.Type.IsInstanceOfType(this))
-                    c.Appliquer(this);
         }
 
         /// <summary>
