@@ -333,8 +333,6 @@ namespace norteRo.Metier.Mouvement
                                 else
                                     if (data.GetDecimalDB("t_pa") != null && data.GetDecimalDB("t_pa").Value != 0)//pa venant du fichier 
                                     pa = data.DataReader.GetDecimal(data.DataReader.GetOrdinal("t_pa"));
-                                else if (Type == "mvt")
-                                    pa = data.DataReader.GetDecimal(data.DataReader.GetOrdinal("t_pa"));
                                 else
                                     pa = data.DataReader.GetDecimal(data.DataReader.GetOrdinal("a_pa")); //pa article
 
