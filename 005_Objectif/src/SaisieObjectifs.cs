@@ -394,7 +394,7 @@ namespace Objectif
                     cache = true;
                 }
                 else
-                cache = false;
+                    cache = false;
             };
 
             listeObjectif1.NewLigne += delegate(BrowseMem<DateTime> BrowseMem, int LiensFille, BListViewItem Ligne)

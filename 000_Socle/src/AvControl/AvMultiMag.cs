@@ -15,7 +15,8 @@ namespace AvControl
         {
             _Liste.Dock = DockStyle.Fill;
             _Liste.CheckOnClick = true;
-            _Liste.DisplayMember = "Nom";
+            _Liste.FormattingEnabled = true;
+            _Liste.Format += (s, e) => e.Value = ((InfosMagasin)e.ListItem).Nom;
             Controls.Add(_Liste);
             if (LienSGBDM.SGBDM.ListeConnexions != null)
                 _Liste.Items.AddRange(LienSGBDM.SGBDM.Magasins.ToArray());

@@ -17,6 +17,7 @@ namespace AvControl
         {
             _Liste.Dock = DockStyle.Fill;
             _Liste.CheckOnClick = true;
+            _Liste.FormattingEnabled = true;
             _Liste.Format += (s, e) => { InfosVendeur v = (InfosVendeur)e.ListItem; e.Value = (v.Prenom + " " + v.Nom).Trim(); };
             Controls.Add(_Liste);
             Charger();

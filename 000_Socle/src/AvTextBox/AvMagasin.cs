@@ -28,7 +28,8 @@ namespace AvTextBox
             _Tous.CheckedChanged += delegate { OnDataChanged(); };
             _Liste.Dock = DockStyle.Fill;
             _Liste.DropDownStyle = ComboBoxStyle.DropDownList;
-            _Liste.DisplayMember = "Nom";
+            _Liste.FormattingEnabled = true;
+            _Liste.Format += (s, e) => e.Value = ((InfosMagasin)e.ListItem).Nom;
             _Liste.SelectedIndexChanged += delegate { OnDataChanged(); };
             Controls.Add(_Liste);
             Controls.Add(_Tous);

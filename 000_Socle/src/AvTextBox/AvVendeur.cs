@@ -18,6 +18,7 @@ namespace AvTextBox
             _Intitule.TextAlign = ContentAlignment.MiddleLeft;
             _Liste.Dock = DockStyle.Fill;
             _Liste.DropDownStyle = ComboBoxStyle.DropDownList;
+            _Liste.FormattingEnabled = true;
             _Liste.Format += (s, e) => { InfosVendeur v = (InfosVendeur)e.ListItem; e.Value = (v.Prenom + " " + v.Nom).Trim(); };
             _Liste.SelectedIndexChanged += delegate { OnDataChanged(); };
             Controls.Add(_Liste);

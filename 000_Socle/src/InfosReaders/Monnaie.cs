@@ -1,4 +1,3 @@
-using System.Globalization;
 
 namespace InfosReaders
 {
@@ -7,6 +6,6 @@ namespace InfosReaders
     /// </summary>
     public class Monnaie
     {
-        public string Symbole = CultureInfo.CurrentCulture.NumberFormat.CurrencySymbol;
+        public string Symbole = LoadResources.LoadPack.CurrentCulture.NumberFormat.CurrencySymbol;
     }
 }

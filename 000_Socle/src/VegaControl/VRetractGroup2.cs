@@ -9,7 +9,7 @@ namespace VegaControl
     /// </summary>
     public class VRetractGroup2 : UserControl
     {
-        private readonly Button _Titre = new Button();
+        private readonly Label _Titre = new Label();
         private bool _IsCollapsed;
         private int _HauteurDepliee;
 
@@ -24,7 +24,8 @@ namespace VegaControl
             _Titre.Dock = DockStyle.Top;
             _Titre.Height = 21;
             _Titre.TextAlign = ContentAlignment.MiddleLeft;
-            _Titre.FlatStyle = FlatStyle.Flat;
+            _Titre.BorderStyle = BorderStyle.FixedSingle;
+            _Titre.Cursor = Cursors.Hand;
             _Titre.Click += delegate { if (IsCollapsed) Expand(); else Collapse(); };
             vPanelContainer.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             Controls.Add(vPanelContainer);
