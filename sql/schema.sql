@@ -39,16 +39,16 @@ CREATE TABLE carteinterne (no_carteinterne bigserial PRIMARY KEY, code text, val
 -- Sales days (one per store, till and date; n_detail sale lines, n_maj of them applied to the stock), sales (debits), sale lines.
 CREATE TABLE entvte (no_entvte bigserial PRIMARY KEY, date_vte date, caisse int, no_magasin bigint, ouverture timestamp,
     cloture boolean NOT NULL DEFAULT false, findejournee boolean NOT NULL DEFAULT false, controle text NOT NULL DEFAULT '',
-    n_detail integer NOT NULL DEFAULT 0, n_maj integer NOT NULL DEFAULT 0, t_lastmodif timestamp DEFAULT (now() AT TIME ZONE 'utc'));
+    n_detail integer NOT NULL DEFAULT 0, n_maj integer NOT NULL DEFAULT 0, ca_reel numeric, t_lastmodif timestamp DEFAULT (now() AT TIME ZONE 'utc'));
 CREATE TRIGGER t_lastmodif BEFORE UPDATE ON entvte FOR EACH ROW EXECUTE FUNCTION t_lastmodif();
 CREATE TABLE ligvte (no_ligvte bigserial PRIMARY KEY, no_entvte bigint, keytlr bigint, n_debit bigint, flag int NOT NULL DEFAULT 0,
     exterieur boolean DEFAULT false, post_email boolean DEFAULT false, no_carte bigint);
 CREATE TABLE detvte (no_detvte bigserial PRIMARY KEY, no_ligvte bigint, no_article bigint, code text, qt_vte int, date_vte date, pamp numeric,
     pvt_saisie numeric, pvtttc_reel numeric, taxe1 numeric, maj int NOT NULL DEFAULT 0, defectueux boolean NOT NULL DEFAULT false,
-    no_detmvtdefectueux bigint, t_lastmodif timestamp DEFAULT (now() AT TIME ZONE 'utc'));
+    no_detmvtdefectueux bigint, no_vendeur bigint, pvt numeric, remise numeric, t_lastmodif timestamp DEFAULT (now() AT TIME ZONE 'utc'));
 CREATE TABLE reglement (no_reglement bigserial PRIMARY KEY, code text, libelle text);
 CREATE TABLE rfs (no_rfs bigserial PRIMARY KEY, code_rfs text, libelle text);
-CREATE TABLE vendeur (no_vendeur bigserial PRIMARY KEY, code_vendeur text, nom text, prenom text);
+CREATE TABLE vendeur (no_vendeur bigserial PRIMARY KEY, code_vendeur text, nom text, prenom text, no_magasin bigint);
 -- Purge of the head server (MetierSuppressionBASE) and time-ordered purchase price (MetierPATemporel).
 -- Tables shared with other parts are created if missing, then given the columns these jobs use.
 CREATE TABLE operations (no_operations bigserial PRIMARY KEY, flag integer);
@@ -177,6 +177,9 @@ ALTER TABLE modreg ADD COLUMN IF NOT EXISTS no_ligvte bigint, ADD COLUMN IF NOT 
 -- The users' parameters: one row per user and key, the value as text.
 CREATE TABLE parametre (no_parametre bigserial PRIMARY KEY, utilisateur text NOT NULL, cle text NOT NULL, valeur text,
     UNIQUE (utilisateur, cle));
+-- Sales objectives by day of the stores and of the vendors, and what the vendors sold.
+CREATE TABLE objectif (no_objectif bigserial PRIMARY KEY, no_magasin bigint, date_vte date, ca_prev numeric);
+CREATE TABLE objectifs_vendeur (no_objectifs_vendeur bigserial PRIMARY KEY, no_vendeur bigint, date_vte date, ca_prev numeric);
 
 -- Receptions and orders (MetierEntrer): headers per store, lines per criterion, details per size; barcode-terminal files.
 ALTER TABLE magasin ALTER COLUMN no_pays SET DEFAULT 0, ADD COLUMN IF NOT EXISTS centrale boolean NOT NULL DEFAULT false;

@@ -29,6 +29,13 @@ namespace TemplateObjet.ParamsControl
         public Arrondi Arrondi = new Arrondi();
 
         /// <summary>
+        /// The first day of the week (0 Sunday ... 6 Saturday).
+        /// </summary>
+        public int JourDebutSemaine = 1;
+
+        public Theme Theme = new Theme();
+
+        /// <summary>
         /// The product levels used (-1: level not used).
         /// </summary>
         public int UNiveau1, UNiveau2, UNiveau3, UNiveau4;
