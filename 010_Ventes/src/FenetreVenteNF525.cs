@@ -9,6 +9,7 @@ using LienSGBDM;
 using Listes;
 using norteRo;
 using piu_iCatalog.GestionCdes;
+using solsaVex.ExternalApi;
 using VegaControl;
 using Ventes.GestionVente;
 using Ventes.GestionVente.LigneVente;
@@ -125,11 +126,25 @@ namespace Ventes
         }
 
         /// <summary>
-        /// L'adresse de la détaxe SolPay de la vente ("" sans détaxe en cours)
+        /// La détaxe SolPay de la vente : la demande, le choix de la condition et du mode de remboursement, puis
+        /// l'adresse du formulaire en ligne ("" si aucun n'est choisi) ; le jeton de détaxe va au dernier règlement
         /// </summary>
         public object GetUrlSolPay(MetierDebit MetierDebit)
         {
-            return "";
+            using (ContexteFrontEnd c = new ContexteFrontEnd(null))
+            {
+                SolPayApi.POSSoftBeginRequestDetaxResult offre;
+                string token = SolPayApi.AddDetaxe(c, MetierDebit, out offre);
+                List<SolPayApi.POSSoftBeginRequestDetaxResult.ConditionMode> choix = offre.GetListeDetaxe();
+                using (AvTextBox.FenetreRecherche f = new AvTextBox.FenetreRecherche("Détaxe", new[] { "Condition", "Mode", "Remboursement" },
+                    choix.Select((cm, i) => new object[] { i, cm.LabelCondition, cm.LabelMode, cm.RefundAmount }).ToList(), Size.Empty))
+                {
+                    if (f.ShowDialog(this) != DialogResult.OK)
+                        return "";
+                    SolPayApi.POSSoftBeginRequestDetaxResult.ConditionMode cm = choix[(int)f.Choisi[0]];
+                    return SolPayApi.FinaliseDetaxe(c, MetierDebit, token, MetierDebit.LesRegs.Last(), cm.IdCondition.ToString(), cm.IdMode);
+                }
+            }
         }
 
         /// <summary>

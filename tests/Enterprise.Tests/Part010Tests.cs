@@ -384,5 +384,48 @@ namespace Enterprise.Tests
                     Application.DoEvents();
             }
         }
+
+        [Fact]
+        public void Vente_ClosedOutWithSiliconSalad_ReportsItsReturnedVouchersToTheService()
+        {
+            var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SiliconSalad.exe");
+            var avant = Parametre.CurrentUser.Params;
+            using (var ss = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", "\"" + exe + "\" --port " + port)
+                { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                try
+                {
+                    ss.StandardOutput.ReadLine();
+                    var p = new Parametre.ParamsValues("essai-siliconsalad");
+                    p.SetValue("ParamsSiliconSaladUse", true);
+                    p.SetValue("ParamsSiliconSaladAdresseServeur", "http://127.0.0.1:" + port + "/");
+                    p.SetValue("ParamSiliconSaladLogin", "caisse");
+                    p.SetValue("ParamSiliconSaladPW", "siliconsalad");
+                    Parametre.CurrentUser.Params = p;
+                    Article("S1", 5m);
+                    using (var f = Fenetre())
+                    {
+                        f.Lieur.Scan("S1", false, false, null, null);
+                        Appelle(f, "Espece");
+                        MetierDebit vendu = f.Lieur._MetierDebit;
+                        using (Repondre(DialogResult.Yes))
+                        {
+                            Appelle(f, "Encaisser");
+                            Attendre(() => f.Lieur._MetierDebit != vendu);
+                        }
+                    }
+                    Assert.Equal("POST /customers?login=caisse&password=siliconsalad", ss.StandardOutput.ReadLine());
+                }
+                finally
+                {
+                    Parametre.CurrentUser.Params = avant;
+                    ss.Kill();
+                }
+            }
+        }
     }
 }
