@@ -216,6 +216,40 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void Debit_ChosenFromTheListAndMemberPicked_FillsTheAddresseeFromTheMember()
+        {
+            long noPays = (long)Sql("INSERT INTO pays (pays) VALUES ('ESPAGNE') RETURNING no_pays");
+            long noAdr = (long)Sql("INSERT INTO adresses (no_pays, adresse1, code_postal, ville) VALUES (@p0, 'Calle Mayor 1', '28001', 'Madrid') RETURNING no_adresses", noPays);
+            long noFam = (long)Sql("INSERT INTO familleclient (no_adresses) VALUES (@p0) RETURNING no_familleclient", noAdr);
+            long noMembre = (long)Sql("INSERT INTO membre (no_familleclient, nom, prenom, raison_sociale, siret) VALUES (@p0, 'Garcia', 'ana', 'Garcia SL', '123') RETURNING no_membre", noFam);
+            long premiere = Vente(out long noEntVte);
+            Sql("INSERT INTO ligvte (no_entvte, n_debit) VALUES (@p0, 32768)", noEntVte);
+            using (var uc = Ouvrir(noEntVte))
+            {
+                Assert.NotEqual(premiere, uc._MetierDebit.GetLigVteNoLigVte());
+                using (Piloter(w =>
+                {
+                    if (!(w is ListeDebitAttenteNF525 l) || !l.Visible) return false;
+                    var liste = Champ<Listes.BListView>(l, "_Liste");
+                    liste.SelectedIndex = liste.Items.FindIndex(i => i.data[3].donnee.Equals(premiere));
+                    l.BeginInvoke(new MethodInvoker(() => l.GetType().GetMethod("Choisir", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(l, null)));
+                    return true;
+                }))
+                    Appelle(uc, "vRechercheDebit_Click");
+                Attendre(() => uc._MetierDebit.GetLigVteNoLigVte() == premiere);
+
+                Champ<AvTextBox.AvListEnum>(uc, "avAction").SelectedItem = ActionF8.Facture;
+                Champ<AvTextBox.AvRechFile>(uc, "avRechMembre").Choix = noMembre.ToString();
+                Appelle(uc, "avRechMembre_DataValidated");
+                Attendre(() => Champ<VegaControl.VTextBox>(uc, "vTextBoxVille").Text == "Madrid");
+                Assert.Equal("GARCIA Ana", Champ<VegaControl.VTextBox>(uc, "vTextBoxNomClient").Text);
+                Assert.Equal("Garcia SL", Champ<VegaControl.VTextBox>(uc, "vRaisonSociale").Text);
+                Assert.Equal("123", Champ<VegaControl.VTextBox>(uc, "vTextBoxSiret").Text);
+                Assert.Equal(noPays, Champ<AvTextBox.AvRechFile>(uc, "avRechFilePays").ChoixNo);
+            }
+        }
+
+        [Fact]
         public void BonReception_PrintsTheSaleLines()
         {
             long noLigVte = Vente(out long noEntVte);
