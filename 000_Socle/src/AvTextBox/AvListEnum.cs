@@ -46,6 +46,8 @@ namespace AvTextBox
                 if (_Type == null)
                     return;
                 Columns.Add(new BColumnHeader { Text = _Type.Name, Width = Math.Max(100, Width - 20) });
+                if (!HeaderVisible)
+                    TailleHeader = 0;
                 foreach (Enum v in Enum.GetValues(_Type))
                 {
                     BListViewItem l = new BListViewItem(2);
