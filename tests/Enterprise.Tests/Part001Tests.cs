@@ -43,9 +43,9 @@ namespace Enterprise.Tests
         [Fact]
         public void AvCritere_BrowsesTheCriteriaOfAModelForwardPastTheEndAndBack()
         {
-            long mod = Convert.ToInt64(Part004Tests.Sql("INSERT INTO modele (code_modele) VALUES ('M001') RETURNING no_modele"));
+            long mod = Convert.ToInt64(Outils.Sql("INSERT INTO modele (code_modele) VALUES ('M001') RETURNING no_modele"));
             foreach (string n in new[] { "ROUGE", "VERT", "BLEU" })
-                Part004Tests.Sql("WITH n AS (INSERT INTO niveau1 (libelle) VALUES (@p1) RETURNING no_niveau1) INSERT INTO critmod (no_modele, no_niveau1) SELECT @p0, no_niveau1 FROM n", mod, n);
+                Outils.Sql("WITH n AS (INSERT INTO niveau1 (libelle) VALUES (@p1) RETURNING no_niveau1) INSERT INTO critmod (no_modele, no_niveau1) SELECT @p0, no_niveau1 FROM n", mod, n);
             var c = new AvCritereEssai();
             using (var f = new Form())
             using (var ctx = new ContexteFrontEnd(new TemplateObjet.ProgressTraitment()))

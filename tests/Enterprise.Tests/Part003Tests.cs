@@ -10,6 +10,7 @@ using Npgsql;
 using piu_iCatalog.GestionCdes;
 using TemplateRecord;
 using Xunit;
+using static Enterprise.Tests.Outils;
 
 namespace Enterprise.Tests
 {
@@ -17,37 +18,14 @@ namespace Enterprise.Tests
     {
         public Part003Tests()
         {
-            SGBDM.Connecter(Part007Tests.Cs);
+            SGBDM.Connecter(Outils.Cs);
         }
-
-        private static object Sql(string sql, params object[] args) { return Part007Tests.Sql(sql, args); }
 
         private static object SqlPrestaShop(string sql, params object[] args)
         {
-            var b = new NpgsqlConnectionStringBuilder(Part007Tests.Cs);
+            var b = new NpgsqlConnectionStringBuilder(Outils.Cs);
             b.Database += "_prestashop";
-            using (var c = new NpgsqlConnection(b.ConnectionString))
-            {
-                c.Open();
-                using (var cmd = new NpgsqlCommand(sql, c))
-                {
-                    for (int i = 0; i < args.Length; i++)
-                        cmd.Parameters.AddWithValue("p" + i, args[i]);
-                    return cmd.ExecuteScalar();
-                }
-            }
-        }
-
-        private static T Champ<T>(object o, string nom)
-        {
-            return (T)o.GetType().GetField(nom, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-        }
-
-        private static void Attendre(Func<bool> condition)
-        {
-            for (DateTime fin = DateTime.Now.AddSeconds(15); !condition() && DateTime.Now < fin; System.Threading.Thread.Sleep(20))
-                Application.DoEvents();
-            Assert.True(condition());
+            return SqlSur(b.ConnectionString, sql, args);
         }
 
         /// <summary>Answers the windows that show while the test waits: message boxes with OK, the others by Repondre.</summary>

@@ -7,6 +7,7 @@ using LienSGBDM;
 using norteRo;
 using Npgsql;
 using Xunit;
+using static Enterprise.Tests.Outils;
 
 namespace Enterprise.Tests
 {
@@ -15,20 +16,6 @@ namespace Enterprise.Tests
         static Part004Tests()
         {
             SGBDM.Connecter(ConfigurationManager.ConnectionStrings["Enterprise"].ConnectionString);
-        }
-
-        internal static object Sql(string Requete, params object[] Valeurs)
-        {
-            using (var c = new NpgsqlConnection(SGBDM.ConnectionString))
-            {
-                c.Open();
-                using (var cmd = new NpgsqlCommand(Requete, c))
-                {
-                    for (int i = 0; i < Valeurs.Length; i++)
-                        cmd.Parameters.AddWithValue("p" + i, Valeurs[i]);
-                    return cmd.ExecuteScalar();
-                }
-            }
         }
 
         // Shows a window holding the field, runs the search, pumps the messages until it is over.

@@ -8,6 +8,7 @@ using Listes;
 using Objectif;
 using Objectif.Object;
 using Xunit;
+using static Enterprise.Tests.Outils;
 
 namespace Enterprise.Tests
 {
@@ -17,40 +18,16 @@ namespace Enterprise.Tests
 
         public Part005Tests()
         {
-            SGBDM.Connecter(Part007Tests.Cs);
+            SGBDM.Connecter(Outils.Cs);
         }
-
-        private static object Sql(string sql, params object[] args) { return Part007Tests.Sql(sql, args); }
 
         private static long Magasin(string nom) { return (long)Sql("INSERT INTO magasin (nom) VALUES (@p0) RETURNING no_magasin", nom); }
-
-        internal static T Champ<T>(object o, string nom)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(nom, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
-                if (f != null)
-                    return (T)f.GetValue(o);
-            }
-            throw new MissingFieldException(nom);
-        }
 
         internal static object Appelle(object o, string methode, params object[] args)
         {
             return typeof(SaisieObjectifs).GetMethod(methode, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public, null,
                 args.Length == 0 ? new[] { typeof(object), typeof(EventArgs) } : args.Select(a => a.GetType()).ToArray(), null)
                 .Invoke(o, args.Length == 0 ? new object[] { o, EventArgs.Empty } : args);
-        }
-
-        internal static void Attendre(Func<bool> condition)
-        {
-            DateTime fin = DateTime.Now.AddSeconds(20);
-            while (!condition() && DateTime.Now < fin)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(20);
-            }
-            Assert.True(condition());
         }
 
         /// <summary>Opens a screen through its menu entry (behind the licence check, which grants nothing).</summary>

@@ -53,10 +53,10 @@ namespace Enterprise.Tests
 
         private static long Vente()
         {
-            long lig = Convert.ToInt64(Part007Tests.Sql("INSERT INTO ligvte (n_debit) VALUES (@p0) RETURNING no_ligvte", 601L));
+            long lig = Convert.ToInt64(Outils.Sql("INSERT INTO ligvte (n_debit) VALUES (@p0) RETURNING no_ligvte", 601L));
             foreach (var d in new[] { new[] { 1.2m, 120.00m }, new[] { 1.2m, 60.00m }, new[] { 1.055m, 42.20m } })
-                Part007Tests.Sql("INSERT INTO detvte (no_ligvte, qt_vte, pvtttc_reel, taxe1) VALUES (@p0, 1, @p1, @p2)", lig, d[1], d[0]);
-            Part007Tests.Sql("INSERT INTO modreg (no_ligvte, code, rg) VALUES (@p0, 'dtx', @p1)", lig, 222.20m);
+                Outils.Sql("INSERT INTO detvte (no_ligvte, qt_vte, pvtttc_reel, taxe1) VALUES (@p0, 1, @p1, @p2)", lig, d[1], d[0]);
+            Outils.Sql("INSERT INTO modreg (no_ligvte, code, rg) VALUES (@p0, 'dtx', @p1)", lig, 222.20m);
             return lig;
         }
 

@@ -4,6 +4,7 @@ using System.Linq;
 using norteRo.Metier.Mouvement;
 using Xunit;
 using static Enterprise.Tests.Part007Tests;
+using static Enterprise.Tests.Outils;
 
 namespace Enterprise.Tests
 {

@@ -10,28 +10,13 @@ using RepGestionBase;
 using RepGestionBase.Manager;
 using RepGestionSQL;
 using Xunit;
+using static Enterprise.Tests.Outils;
 
 namespace Enterprise.Tests
 {
     public class Part007Tests
     {
-        internal static string Cs { get { return ConfigurationManager.ConnectionStrings["Enterprise"].ConnectionString; } }
-
         internal static ContexteReplicateur Ctx() { return new ContexteReplicateur(new SqlConnectionsPool(Cs), null); }
-
-        internal static object Sql(string sql, params object[] args)
-        {
-            using (var c = new NpgsqlConnection(Cs))
-            {
-                c.Open();
-                using (var cmd = new NpgsqlCommand(sql, c))
-                {
-                    for (int i = 0; i < args.Length; i++)
-                        cmd.Parameters.AddWithValue("p" + i, args[i]);
-                    return cmd.ExecuteScalar();
-                }
-            }
-        }
 
         [Fact]
         public void GrilleTaille_CompletedSavedAndReloadedInNaturalOrder_OverflowRefused()

@@ -5,6 +5,7 @@ using LienSGBDM;
 using RepGestionBase;
 using Xunit;
 using static Enterprise.Tests.Part007Tests;
+using static Enterprise.Tests.Outils;
 using static Enterprise.Tests.Part007MouvementTests;
 
 namespace Enterprise.Tests

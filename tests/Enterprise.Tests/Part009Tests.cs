@@ -47,7 +47,7 @@ namespace Enterprise.Tests
             var ie = new IEClient(new Traitment(), null);
 
             ie.SendToReplicateur(null, new InstructionInsert("marque", new Field("nom", "IEClient")));
-            Assert.Equal(1L, Convert.ToInt64(Part004Tests.Sql("SELECT count(*) FROM marque WHERE nom = 'IEClient'")));
+            Assert.Equal(1L, Convert.ToInt64(Outils.Sql("SELECT count(*) FROM marque WHERE nom = 'IEClient'")));
             var e = Assert.Throws<UEG_Exception>(() => ie.SendToReplicateur(null, new InstructionInsert("table_absente", new Field("nom", "x"))));
             Assert.Equal(16777327, e.UError.IdErr);
         }

@@ -8,6 +8,7 @@ using LienSGBDM;
 using Ventes;
 using Ventes.GestionVente;
 using Xunit;
+using static Enterprise.Tests.Outils;
 
 namespace Enterprise.Tests
 {
@@ -15,10 +16,8 @@ namespace Enterprise.Tests
     {
         public Part010Tests()
         {
-            SGBDM.Connecter(Part007Tests.Cs);
+            SGBDM.Connecter(Outils.Cs);
         }
-
-        private static object Sql(string sql, params object[] args) { return Part007Tests.Sql(sql, args); }
 
         /// <summary>A sales day with one sale (debit code 1 of NUR 0) of two lines; its member card if a member is given.</summary>
         private static long Vente(out long noEntVte, long? noMembre = null)
@@ -30,26 +29,10 @@ namespace Enterprise.Tests
             return noLigVte;
         }
 
-        private static T Champ<T>(object o, string nom)
-        {
-            return (T)o.GetType().GetField(nom, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(o);
-        }
-
         private static void Appelle(object o, string methode)
         {
             var m = o.GetType().GetMethod(methode, BindingFlags.NonPublic | BindingFlags.Instance);
             m.Invoke(o, m.GetParameters().Length == 0 ? null : new object[] { o, EventArgs.Empty });
-        }
-
-        private static void Attendre(Func<bool> condition)
-        {
-            DateTime fin = DateTime.Now.AddSeconds(15);
-            while (!condition() && DateTime.Now < fin)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(20);
-            }
-            Assert.True(condition());
         }
 
         /// <summary>Opens the dialog on the day, owned by a window, and waits for the last debit to be loaded.</summary>
