@@ -104,11 +104,7 @@ namespace RepGestionBase
         /// </summary>
         public object SQLReader(string Sql)
         {
-            using (NpgsqlCommand cmd = _Commande(Sql))
-            {
-                object v = cmd.ExecuteScalar();
-                return v is DBNull ? null : v;
-            }
+            return SqlQueryValue(Sql);
         }
 
         /// <summary>
@@ -150,11 +146,6 @@ namespace RepGestionBase
             }
         }
 
-        public object SqlQueryValue(string Sql)
-        {
-            return SQLReader(Sql);
-        }
-
         /// <summary>
         /// The first column of the first row (null when there is none or it is NULL), the values given as the parameters @p0, @p1...
         /// </summary>
@@ -165,11 +156,6 @@ namespace RepGestionBase
                 object v = cmd.ExecuteScalar();
                 return v is DBNull ? null : v;
             }
-        }
-
-        public List<long> SqlQueryListInt64(string Sql)
-        {
-            return SqlQueryListInt64(Sql, null);
         }
 
         /// <summary>
