@@ -41,9 +41,8 @@ namespace LienSGBDM
 
         private static void Executer(string Sql, object[] Parametres, Action<NpgsqlCommand> Action)
         {
-            using (NpgsqlConnection c = new NpgsqlConnection(SGBDM.ConnectionString))
+            using (NpgsqlConnection c = SGBDM.ListeConnexions.Ouvrir())
             {
-                c.Open();
                 using (NpgsqlCommand cmd = new NpgsqlCommand(Sql, c))
                 {
                     for (int i = 0; i < Parametres.Length; i++)
