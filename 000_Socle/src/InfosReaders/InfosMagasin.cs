@@ -19,11 +19,6 @@ namespace InfosReaders
             return Nom;
         }
 
-        public bool IsSameEntity(InfosMagasin Autre)
-        {
-            return (object)Autre != null && Autre.NoMagasin == NoMagasin;
-        }
-
         /// <summary>
         /// The stores of the database.
         /// </summary>
