@@ -28,7 +28,7 @@ namespace evroBex
         public static MetierJourneeVente LoadEntVte(ContexteMetier ContexteMetier, long No_EntVte, bool ChargeMagasin, bool ChargeLignes)
         {
             MetierJourneeVente j = null;
-            ContexteMetier.SQLReader(string.Format("SELECT e.no_entvte, e.no_magasin, e.date_vte, e.caisse, e.ouverture, e.cloture, m.code_magasin FROM entvte AS e LEFT JOIN magasin AS m ON(m.no_magasin = e.no_magasin) WHERE e.no_entvte = {0}", No_EntVte), data =>
+            ContexteMetier.SQLReader("SELECT e.no_entvte, e.no_magasin, e.date_vte, e.caisse, e.ouverture, e.cloture, m.code_magasin FROM entvte AS e LEFT JOIN magasin AS m ON(m.no_magasin = e.no_magasin) WHERE e.no_entvte = @p0", data =>
             {
                 j = new MetierJourneeVente();
                 j._No_EntVte = data.DataReader.GetInt64(0);
@@ -39,7 +39,7 @@ namespace evroBex
                 j._Cloture = data.DataReader.GetBoolean(5);
                 if (ChargeMagasin && !data.DataReader.IsDBNull(6))
                     j._CodeMagasin = data.DataReader.GetInt32(6);
-            });
+            }, No_EntVte);
             if (j == null && ChargeLignes)
                 throw new ArgumentException(LoadPack.StringFormat("Journée de ventes {0} inconnue", No_EntVte));
             return j;
@@ -115,9 +115,9 @@ namespace evroBex
         {
             if (_Cloture)
                 return 0;
-            if (Convert.ToInt32(ContexteMetier.SQLReader(string.Format("SELECT n_detail - n_maj FROM entvte WHERE no_entvte = {0}", _No_EntVte))) != 0)
+            if (Convert.ToInt32(ContexteMetier.SqlQueryValue("SELECT n_detail - n_maj FROM entvte WHERE no_entvte = @p0", _No_EntVte)) != 0)
                 return ClotureLignesNonMisesAJour;
-            if (Convert.ToInt64(ContexteMetier.SQLReader(string.Format("SELECT count(*) FROM ligvte WHERE no_entvte = {0} AND (flag & {1}) <> 0", _No_EntVte, (int)TypesLigne.IsRefoundDeferred))) != 0)
+            if (Convert.ToInt64(ContexteMetier.SqlQueryValue("SELECT count(*) FROM ligvte WHERE no_entvte = @p0 AND (flag & @p1) <> 0", _No_EntVte, (int)TypesLigne.IsRefoundDeferred)) != 0)
                 return ClotureDebitsEnAttente;
 
             ContexteMetier.SendToReplicateur(new InsUpdateMagic("entvte", new Field[] { new Field("cloture", true), new Field("findejournee", true) }, _No_EntVte));
