@@ -175,13 +175,9 @@ namespace evroBex
                 r.Titre = (mf.IsAnnulee() ? "ANNULATION DE LA FACTURE n° " : "FACTURE n° ") + no;
                 r.Lignes.AddRange(mf.GetLignesAdresse());
                 MetierDebit md = MetierDebit.LoadFromLigVte(ContexteMetier, (long)mf._Facture["no_ligvte"]);
-                decimal total = 0;
                 foreach (MetierDebit.DetVte dv in md.GetDetVtes())
-                {
                     r.Lignes.Add(string.Format("{0}\t{1}\t{2:0.00}", dv.Code, dv.QT_Vte, dv.PVTTTC_Reel));
-                    total += dv.PVTTTC_Reel;
-                }
-                r.Lignes.Add(string.Format("TOTAL TTC\t{0:0.00}", total));
+                r.Lignes.Add(string.Format("TOTAL TTC\t{0:0.00}", md.GetTotalTTC()));
                 l.Add(r);
             }
             return l.ToArray();

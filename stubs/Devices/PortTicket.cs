@@ -26,17 +26,15 @@ namespace Port
             StringBuilder t = new StringBuilder();
             t.AppendLine("TICKET" + (SansPrix ? " SANS PRIX" : ""));
             t.AppendLine("Débit " + MetierDebit.GetLigVteNDebit() + " (vente " + MetierDebit.GetLigVteNoLigVte() + ")");
-            decimal total = 0;
             foreach (MetierDebit.DetVte dv in MetierDebit.GetDetVtes())
             {
                 if (SansPrix)
                     t.AppendLine(string.Format("{0}\t{1}", dv.Code, dv.QT_Vte));
                 else
                     t.AppendLine(string.Format("{0}\t{1}\t{2:0.00}", dv.Code, dv.QT_Vte, dv.PVTTTC_Reel));
-                total += dv.PVTTTC_Reel;
             }
             if (!SansPrix)
-                t.AppendLine(string.Format("TOTAL\t{0:0.00}", total));
+                t.AppendLine(string.Format("TOTAL\t{0:0.00}", MetierDebit.GetTotalTTC()));
             Ecrire("ticket-" + MetierDebit.GetLigVteNoLigVte(), t.ToString());
         }
 
