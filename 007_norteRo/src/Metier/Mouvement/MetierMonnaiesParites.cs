@@ -5,6 +5,5 @@ namespace norteRo.Metier.Mouvement
     /// </summary>
     public class MetierMonnaiesParites
     {
-        public decimal Parite = 1;
     }
 }
