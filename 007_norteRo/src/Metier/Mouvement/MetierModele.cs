@@ -108,8 +108,9 @@ namespace norteRo.Metier.Mouvement
                 ContexteMetier.SQLReader("SELECT c.no_critmod, COALESCE(n1.libelle, ''), COALESCE(n2.libelle, ''), COALESCE(n3.libelle, ''), COALESCE(n4.libelle, '') FROM critmod AS c "
                     + "LEFT JOIN niveau1 AS n1 ON(n1.no_niveau1 = c.no_niveau1) LEFT JOIN niveau2 AS n2 ON(n2.no_niveau2 = c.no_niveau2) "
                     + "LEFT JOIN niveau3 AS n3 ON(n3.no_niveau3 = c.no_niveau3) LEFT JOIN niveau4 AS n4 ON(n4.no_niveau4 = c.no_niveau4) "
-                    + "WHERE c.no_modele = " + _Modele["no_modele"],
-                    d => { niveaux[d.DataReader.GetInt64(0)] = new[] { d.DataReader.GetString(1), d.DataReader.GetString(2), d.DataReader.GetString(3), d.DataReader.GetString(4) }; });
+                    + "WHERE c.no_modele = @p0",
+                    d => { niveaux[d.DataReader.GetInt64(0)] = new[] { d.DataReader.GetString(1), d.DataReader.GetString(2), d.DataReader.GetString(3), d.DataReader.GetString(4) }; },
+                    _Modele["no_modele"]);
             foreach (TClassTable critmod in _Modele.GetTables("critmod"))
             {
                 long no = Convert.ToInt64(critmod["no_critmod"]);
