@@ -44,7 +44,6 @@ namespace Ventes.GestionVente
         public bool Acompte
         {
             get { return _Acompte.Checked; }
-            set { _Acompte.Checked = value; _Reservation.Checked = !value; }
         }
 
         public decimal P100
