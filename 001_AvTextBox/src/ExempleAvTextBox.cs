@@ -21,7 +21,7 @@ namespace AvTextBox
             using (ContexteFrontEnd ctx = new ContexteFrontEnd(new TemplateObjet.ProgressTraitment()))
             {
                 object no = ctx.SQLReader("SELECT min(no_modele) FROM critmod");
-                if (no != null && no != DBNull.Value)
+                if (no != null)
                     critere.SetModele(MetierModele.LoadFromModele(ctx, Convert.ToInt64(no)));
             }
             Controls.Add(couleurs);
