@@ -122,7 +122,6 @@ namespace Ventes
         public int Ticket
         {
             get { return _Ticket.SelectedIndex; }
-            set { _Ticket.SelectedIndex = value; }
         }
 
         /// <summary>
