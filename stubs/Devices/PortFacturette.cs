@@ -18,13 +18,9 @@ namespace Port
             t.AppendLine("Débit " + MetierDebit.GetLigVteNDebit() + " (vente " + MetierDebit.GetLigVteNoLigVte() + ")");
             foreach (string l in MetierFacture.GetLignesAdresse())
                 t.AppendLine(l);
-            decimal total = 0;
             foreach (MetierDebit.DetVte dv in MetierDebit.GetDetVtes())
-            {
                 t.AppendLine(string.Format("{0}\t{1}\t{2:0.00}", dv.Code, dv.QT_Vte, dv.PVTTTC_Reel));
-                total += dv.PVTTTC_Reel;
-            }
-            t.AppendLine(string.Format("TOTAL\t{0:0.00}", total));
+            t.AppendLine(string.Format("TOTAL\t{0:0.00}", MetierDebit.GetTotalTTC()));
             Ecrire("facturette-" + MetierFacture.GetFactureNoFacture(), t.ToString());
         }
     }
