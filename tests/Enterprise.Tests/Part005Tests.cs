@@ -103,7 +103,7 @@ namespace Enterprise.Tests
             Attendre(() => (long)Sql("SELECT count(*) FROM objectif WHERE no_magasin = @p0", m) == 2 && !modifie());
             saisir(new DateTime(2026, 3, 4), "350");
             Appelle(f, "vOk_Click");
-            Attendre(() => (decimal)Sql("SELECT coalesce(sum(ca_prev), 0) FROM objectif WHERE no_magasin = @p0", m) == 1850m);
+            Attendre(() => (decimal)Sql("SELECT coalesce(sum(ca_prev), 0) FROM objectif WHERE no_magasin = @p0", m) == 1850m && !modifie());
             Assert.Equal(2L, Sql("SELECT count(*) FROM objectif WHERE no_magasin = @p0", m));
             f.Close();
         }
