@@ -12,10 +12,13 @@ namespace Enterprise
     /// <summary>
     /// The start of the program: connects to the database, loads the user's parameters, loads the plugins and opens the main window.
     /// With "--cron Task [args.xml]", runs the scheduled task once instead; with "--exemple Type", opens the example
-    /// window of that name (the library pieces that no window of the program places).
+    /// window of that name among <see cref="Exemples"/> (the library pieces that no window of the program places).
     /// </summary>
     public static class Program
     {
+        /// <summary>The example windows that "--exemple" opens (README): those of the library pieces that no screen places.</summary>
+        public static readonly string[] Exemples = { "AvTextBox.ExempleAvTextBox", "Referencier.Utilitaires.ExempleBMarque", "PlugIn.ExempleIEClient" };
+
         [STAThread]
         public static int Main(string[] args)
         {
@@ -27,6 +30,11 @@ namespace Enterprise
             Application.EnableVisualStyles();
             if (args.Length >= 2 && args[0] == "--exemple")
             {
+                if (!Exemples.Contains(args[1]))
+                {
+                    Console.Error.WriteLine("Fenêtre d'exemple inconnue : " + args[1]);
+                    return 2;
+                }
                 Application.Run((Form)Activator.CreateInstance(typeof(Program).Assembly.GetType(args[1], true)));
                 return 0;
             }

@@ -34,5 +34,12 @@ namespace Enterprise.Tests
                 Assert.IsType<ToolStripSeparator>(items[1]);
             }
         }
+
+        [Fact]
+        public void Exemple_OpensOnlyTheExampleWindowsAndRefusesAScreenBehindItsLicence()
+        {
+            Assert.Equal(2, Program.Main(new[] { "--exemple", "Objectif.SaisieObjectifsMagasin" }));
+            Assert.All(Program.Exemples, n => Assert.True(typeof(Form).IsAssignableFrom(typeof(Program).Assembly.GetType(n, true))));
+        }
     }
 }
