@@ -338,7 +338,7 @@ namespace Objectif
             };
             t.TraitmentComplete += new Traitment.TraitmentCompleteEventHandler(delegate(Traitment sender2, Exception e2, ref bool ExceptionHandled)
             {
-                listeObjectif1.GeneListeNonThread();
+                LoadObjectifs(avDate.Date);
             });
             t.BeginExecute(this);
         }

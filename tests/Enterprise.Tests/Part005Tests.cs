@@ -210,13 +210,14 @@ namespace Enterprise.Tests
             C<VegaControl.VNumericUpDown>(f, "vVentilObjPerc").Value = 80;
             Appelle(f, "vButtonVentilObj_Click");
             Attendre(() => (long)Sql("SELECT count(*) FROM objectifs_vendeur WHERE no_vendeur IN (@p0, @p1) AND date_vte = '2026-03-05' AND ca_prev = 120", v1, v2) == 2);
+            Attendre(() => Cellule(f, new DateTime(2026, 3, 5), "bObjectif") == 120);
 
             C<AvTextBox.AvSelectDays>(f, "avSelectDays1").DaysList = ",6,";
             C<LienSGBDM.UIs.SchemaNumericUpDown>(f, "vSaisieJObjectif").Value = 15;
             Appelle(f, "vApSJour_Click");
             cocher("avMultiVd1", v3);
             Appelle(f, "vButtonDVendeur_Click");
-            Attendre(() => (decimal)Sql("SELECT coalesce(sum(ca_prev), 0) FROM objectifs_vendeur WHERE no_vendeur = @p0", v3) == 60m);
+            Attendre(() => (decimal)Sql("SELECT coalesce(sum(ca_prev), 0) FROM objectifs_vendeur WHERE no_vendeur = @p0", v3) == 180m);
             Assert.Equal(0L, Sql("SELECT count(*) FROM objectifs_vendeur WHERE no_vendeur = @p0 AND date_vte <> '2026-03-05'", v2));
             f.Dispose();
         }
@@ -292,6 +293,29 @@ namespace Enterprise.Tests
             C<VegaControl.VCheckBox>(f, "vCheckC").Checked = true;
             C<VegaControl.AvComboBoxEnum>(f, "vTrie").SelectedItem = TrieRapide.OOnCCn;
             f.Close();
+        }
+
+        [Fact]
+        public void Ventilation_LaGrilleDuVendeurMontreCeQuiEstEcrit()
+        {
+            long m = Magasin("Lyon");
+            long paul = (long)Sql("INSERT INTO vendeur (nom, prenom, no_magasin) VALUES ('PAUL', 'x', @p0) RETURNING no_vendeur", m);
+            long anne = (long)Sql("INSERT INTO vendeur (nom, prenom, no_magasin) VALUES ('ANNE', 'x', @p0) RETURNING no_vendeur", m);
+            Sql("INSERT INTO objectif (no_magasin, date_vte, ca_prev) VALUES (@p0, '2026-03-02', 1000)", m);
+            Sql("INSERT INTO objectifs_vendeur (no_vendeur, date_vte, ca_prev) VALUES (@p0, '2026-03-05', 120)", paul);
+            SaisieObjectifs f = Ouvrir("Objectifs &vendeur");
+            C<AvForm.AvDate>(f, "avDate").Date = Mars;
+            C<AvTextBox.AvVendeur>(f, "avVendeur").Choix = paul.ToString();
+            Attendre(() => Cellule(f, new DateTime(2026, 3, 5), "bObjectif") == 120);
+            var l = C<AvControl.AvMultiVendeurs>(f, "avMultiVendeurs1").Liste;
+            for (int i = 0; i < l.Items.Count; i++)
+                l.SetItemChecked(i, new[] { paul, anne }.Any(v => v.ToString() == ((InfosReaders.InfosVendeur)l.Items[i]).NoVendeur));
+            C<VegaControl.VNumericUpDown>(f, "vVentilObjPerc").Value = 80;
+            Appelle(f, "vButtonVentilObj_Click");
+            Attendre(() => Cellule(f, new DateTime(2026, 3, 2), "bObjectif") == 400);
+            Assert.Equal(0m, Cellule(f, new DateTime(2026, 3, 5), "bObjectif"));
+            Assert.Equal(400m, Grille(f).donneeTotal.data[C<BColumnHeader>(f, "bObjectif").Index].Decimal);
+            f.Dispose();
         }
     }
 }
