@@ -7,9 +7,11 @@ namespace Objectif.Object
 {
     /// <summary>
     /// The grid of the objectives: one line a day of Liste, written by its events (NewLigne sets a line's defaults,
-    /// NewItem ties it to its day, AppelLigneParLigneArbre writes it and may add lines after it), then the total line
-    /// (donneeTotal) at its foot. An objective edited is told by ActionValiderCellEdite; the Delete key empties the
-    /// editable cells of the selected line that ClearLine and ClearCell allow.
+    /// NewItem ties it to its day, AppelLigne tells it is built, AppelLigneParLigneArbre writes it and may add lines
+    /// after it), then the total line (donneeTotal) at its foot. An objective edited is told by ActionValiderCellEdite;
+    /// the Delete key empties the editable cells of the selected line that ClearLine and ClearCell allow.
+    /// In the header, a column's right edge is dragged to resize it (to nothing: it is hidden), a column is dragged
+    /// onto another's place when ColumnMove; the menu "Colonnes par défaut" restores the default columns.
     /// </summary>
     public class NewListeObjectif : ListeAvecBouton
     {
@@ -43,6 +45,8 @@ namespace Objectif.Object
                 if (!SaisieBox)
                     e.Valide = false;
             };
+            ContextMenuStrip = new ContextMenuStrip();
+            ContextMenuStrip.Items.Add(LoadResources.LoadPack.Translate("Colonnes par défaut"), null, delegate { DefautColonne(); });
             ValideChampSaisie += delegate(object sender, EventArgsEdit e)
             {
                 if (ActionValiderCellEdite != null && GetChampDeReference(e.Ligne) is DateTime)
@@ -136,6 +140,8 @@ namespace Objectif.Object
                 lignes.Add(ligne);
                 if (NewItem != null)
                     NewItem("", "", "", "", "", "", null, "", CurrentBrowse, jour, ligne);
+                if (AppelLigne != null)
+                    AppelLigne("", "", "", "", "", "", "", null, ligne);
                 if (AppelLigneParLigneArbre != null)
                     AppelLigneParLigneArbre(CurrentBrowse, jours, jour, ligne, lignes);
             }
@@ -145,6 +151,81 @@ namespace Objectif.Object
             if (ApresConstructionListe != null)
                 ApresConstructionListe(this, new EventBrowseArgs(Items.Count));
             Invalidate();
+        }
+
+        /// <summary>
+        /// Shows every column again, in the order they were made, and tells ApresDefautColonne.
+        /// </summary>
+        public void DefautColonne()
+        {
+            foreach (BColumnHeader c in Columns)
+            {
+                c.PosIndex = c.Index;
+                c.Montrer();
+            }
+            OrderList();
+            if (ApresDefautColonne != null)
+                ApresDefautColonne(this, EventArgs.Empty);
+        }
+
+        private BColumnHeader _ColonneTiree;
+        private bool _Bord;
+        private int _XPresse;
+
+        /// <summary>
+        /// The shown column under X in the header, and whether X is on its right edge.
+        /// </summary>
+        private BColumnHeader ColonneSous(int X, out bool Bord)
+        {
+            int fin = 0;
+            foreach (BColumnHeader c in Columns)
+                if (!c.IsCacher() && X < (fin += c.Width) + 3)
+                {
+                    Bord = X > fin - 3;
+                    return c;
+                }
+            Bord = false;
+            return null;
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            _ColonneTiree = e.Button == MouseButtons.Left && e.Y < TailleHeader ? ColonneSous(e.X, out _Bord) : null;
+            _XPresse = e.X;
+        }
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            base.OnMouseUp(e);
+            BColumnHeader c = _ColonneTiree;
+            _ColonneTiree = null;
+            bool bord;
+            BColumnHeader cible = ColonneSous(e.X, out bord);
+            if (c == null || e.X == _XPresse)
+                return;
+            if (_Bord)
+            {
+                if (c.Width + e.X - _XPresse < 5)
+                    c.Cacher();
+                else
+                    c.Width += e.X - _XPresse;
+                Invalidate();
+                if (EventResizeColonne != null)
+                    EventResizeColonne(this, EventArgs.Empty);
+            }
+            else if (ColumnMove && cible != null && cible != c)
+            {
+                int avant = Columns.IndexOf(c), apres = Columns.IndexOf(cible);
+                List<BColumnHeader> ordre = new List<BColumnHeader>(Columns);
+                ordre.Remove(c);
+                ordre.Insert(apres, c);
+                for (int i = 0; i < ordre.Count; i++)
+                    ordre[i].PosIndex = i;
+                OrderList();
+                if (ChangeColonneDePlace != null)
+                    ChangeColonneDePlace(this, new EventArgsColonneChange(avant, apres));
+            }
         }
 
         protected override void OnKeyDown(KeyEventArgs e)

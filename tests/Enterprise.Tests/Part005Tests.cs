@@ -317,5 +317,34 @@ namespace Enterprise.Tests
             Assert.Equal(400m, Grille(f).donneeTotal.data[C<BColumnHeader>(f, "bObjectif").Index].Decimal);
             f.Dispose();
         }
+
+        [Fact]
+        public void Grille_LigneConstruite_ColonneRedimensionneeDeplaceeEtParDefaut_LEcranRecalcule()
+        {
+            SaisieObjectifs f = OuvrirMagasin(Magasin("Rodez"), Mars);
+            NewListeObjectif g = Grille(f);
+            var jours = new List<int>();
+            g.AppelLigne += (a, b, c, d, e, k, n, p, ligne) => jours.Add(ligne.data[C<BColumnHeader>(f, "bJour").Index].Apparence);
+            g.GeneListeNonThread();
+            Assert.Equal(Enumerable.Repeat(1, 31), jours);
+            Action<int, int> tirer = (de, a) =>
+            {
+                typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(g, new object[] { new MouseEventArgs(MouseButtons.Left, 1, de, 5, 0) });
+                typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(g, new object[] { new MouseEventArgs(MouseButtons.Left, 1, a, 5, 0) });
+            };
+            tirer(120, 60);
+            Assert.True(C<BColumnHeader>(f, "bObjectif").IsCacher());
+            Assert.Equal(CheckState.Indeterminate, C<VegaControl.VCheckBox>(f, "vCheckO").CheckState);
+            tirer(90, 10);
+            Assert.Equal(C<BColumnHeader>(f, "bJour"), g.Columns[0]);
+            g.ColumnMove = true;
+            tirer(90, 10);
+            Assert.Equal(C<BColumnHeader>(f, "bRealiser"), g.Columns[0]);
+            Assert.Null(C<VegaControl.AvComboBoxEnum>(f, "vTrie").SelectedItem);
+            g.ContextMenuStrip.Items[0].PerformClick();
+            Assert.Equal(CheckState.Checked, C<VegaControl.VCheckBox>(f, "vCheckO").CheckState);
+            Assert.Equal(TrieRapide.OOnCCn, C<VegaControl.AvComboBoxEnum>(f, "vTrie").SelectedItem);
+            f.Close();
+        }
     }
 }
