@@ -184,6 +184,9 @@ CREATE TABLE objectifs_vendeur (no_objectifs_vendeur bigserial PRIMARY KEY, no_v
 -- Receptions and orders (MetierEntrer): headers per store, lines per criterion, details per size; barcode-terminal files.
 ALTER TABLE magasin ALTER COLUMN no_pays SET DEFAULT 0, ADD COLUMN IF NOT EXISTS centrale boolean NOT NULL DEFAULT false;
 CREATE TABLE IF NOT EXISTS groupe_taxe (no_groupe_taxe bigserial PRIMARY KEY, libelle text);
+-- The VAT of a tax group as a coefficient (1.2 for 20 %), and an article's tax group: its sale lines keep that VAT (detvte.taxe1).
+ALTER TABLE groupe_taxe ADD COLUMN IF NOT EXISTS taxe1 numeric;
+ALTER TABLE article ADD COLUMN IF NOT EXISTS no_groupe_taxe bigint;
 CREATE TABLE IF NOT EXISTS fournisseur (no_fournisseur bigserial PRIMARY KEY);
 ALTER TABLE fournisseur ADD COLUMN IF NOT EXISTS affiliation boolean NOT NULL DEFAULT false;
 CREATE TABLE IF NOT EXISTS disponibilite (no_disponibilite bigserial PRIMARY KEY, no_critmod bigint);

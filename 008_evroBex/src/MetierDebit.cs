@@ -196,7 +196,7 @@ namespace evroBex
                 inst.Add(new InstructionInsert("detvte", new Field("no_ligvte", no), new Field("code", dv.Code), new Field("qt_vte", dv.QT_Vte),
                     new Field("pvt_saisie", dv.PVTSaisie), new Field("pvtttc_reel", dv.PVTTTC_Reel), new Field("no_article", dv.Article == null ? null : dv.Article.No_Article),
                     new Field("pamp", dv.Article == null ? 0 : dv.Article.PAMP), new Field("date_vte", MetierJourneeVente.GetEntVteDateVte()),
-                    new Field("no_entcdecli", dv.No_EntCdeCli)));
+                    new Field("no_entcdecli", dv.No_EntCdeCli), new Field("taxe1", dv.Taxe1)));
             foreach (ModReg r in LesRegs)
                 inst.Add(new InstructionInsert("modreg", new Field("no_ligvte", no), new Field("code", r.Code), new Field("rg", r.Rg),
                     new Field("transacid", r.TransacId), new Field("no_si_entcdecli", r.No_Si_EntCdeCli)));
@@ -267,7 +267,7 @@ namespace evroBex
         /// </summary>
         public DetVte AddArticle(MetierArticle Article, int Qte, decimal PrixUnitaire, long? No_EntCdeCli)
         {
-            DetVte dv = new DetVte { Article = Article, Code = Article.GetBaseArticle().ArtCode, No_EntCdeCli = No_EntCdeCli };
+            DetVte dv = new DetVte { Article = Article, Code = Article.GetBaseArticle().ArtCode, No_EntCdeCli = No_EntCdeCli, Taxe1 = Article.Taxe1 };
             _DetVtes.Add(dv);
             Article.SetArtPrix(PrixUnitaire);
             SetArtQte(null, Article, Qte);

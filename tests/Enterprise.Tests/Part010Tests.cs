@@ -444,5 +444,53 @@ namespace Enterprise.Tests
                 }
             }
         }
+
+        /// <summary>Sells these articles of a tax group at 20 %, paid in cash and closed out, each window answered by the pilot.</summary>
+        private static MetierDebit VenteTaxee(FenetreVenteNF525 f, Func<Form, bool> pilote, params object[] articles)
+        {
+            long g = (long)Sql("INSERT INTO groupe_taxe (libelle, taxe1) VALUES ('TVA 20 %', 1.2) RETURNING no_groupe_taxe");
+            for (int i = 0; i < articles.Length; i += 2)
+            {
+                Sql("UPDATE article SET no_groupe_taxe = @p0 WHERE no_critmod = @p1", g, Article((string)articles[i], (decimal)articles[i + 1])[0]);
+                Assert.True(f.Lieur.Scan((string)articles[i], false, false, null, null));
+            }
+            Appelle(f, "Espece");
+            MetierDebit vendu = f.Lieur._MetierDebit;
+            using (Piloter(pilote))
+            {
+                Appelle(f, "Encaisser");
+                Attendre(() => f.Lieur._MetierDebit != vendu);
+            }
+            return vendu;
+        }
+
+        /// <summary>Answers each message box (keeping its text) and, in the Détaxe list, chooses the mode of this label.</summary>
+        private static Func<Form, bool> Reponses(System.Collections.Generic.List<string> textes, string mode = null)
+        {
+            return w =>
+            {
+                if (w.GetType().Name.Contains("MessageBox") && w.Visible && !w.Disposing && w.DialogResult == DialogResult.None)
+                {
+                    textes.Add(Champ<string>(w, "msgbox_text"));
+                    w.DialogResult = DialogResult.Yes;
+                }
+                if (w is AvTextBox.FenetreRecherche r && r.Visible && r.Text == "Détaxe" && r.Choisi == null)
+                {
+                    Champ<ListView>(r, "_Liste").Items.Cast<ListViewItem>().Single(i => i.SubItems[1].Text == mode).Selected = true;
+                    r.GetType().GetMethod("Choisir", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(r, null);
+                }
+                return false;
+            };
+        }
+
+        [Fact]
+        public void Vente_ArticleOfATaxGroup_KeepsItsVatOnTheSavedLine()
+        {
+            using (var f = Fenetre())
+            {
+                MetierDebit vendu = VenteTaxee(f, Reponses(new System.Collections.Generic.List<string>()), "T1", 30m);
+                Assert.Equal(1.2m, Sql("SELECT taxe1 FROM detvte WHERE no_ligvte = @p0", vendu.GetLigVteNoLigVte()));
+            }
+        }
     }
 }

@@ -27,6 +27,11 @@ namespace Gestion
         /// Le prix d'achat moyen pondéré de l'article
         /// </summary>
         public decimal PAMP;
+
+        /// <summary>
+        /// La TVA de l'article, celle de son groupe de taxes, en coefficient (1.2 pour 20 %)
+        /// </summary>
+        public decimal Taxe1;
         private List<string> _Serieux = new List<string>();
 
         /// <summary>
@@ -45,12 +50,13 @@ namespace Gestion
         {
             MetierArticle a = new MetierArticle { No_CritMod = No_CritMod, No_LibTaille = No_LibTaille };
             a._Base.ArtCode = Code;
-            foreach (Dictionary<string, object> d in RequeteSQL.Lire("SELECT no_article, pva, pamp FROM article WHERE no_critmod = @p0 AND no_libtaille = @p1 " +
+            foreach (Dictionary<string, object> d in RequeteSQL.Lire("SELECT no_article, pva, pamp, g.taxe1 FROM article LEFT JOIN groupe_taxe AS g USING(no_groupe_taxe) WHERE no_critmod = @p0 AND no_libtaille = @p1 " +
                 "ORDER BY no_magasin = @p2 DESC LIMIT 1", No_CritMod, No_LibTaille, No_Magasin))
             {
                 a.No_Article = (long)d["no_article"];
                 a._Prix = d["pva"] == null ? 0 : (decimal)d["pva"];
                 a.PAMP = d["pamp"] == null ? 0 : (decimal)d["pamp"];
+                a.Taxe1 = d["taxe1"] == null ? 0 : (decimal)d["taxe1"];
             }
             return a;
         }
