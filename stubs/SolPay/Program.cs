@@ -171,9 +171,9 @@ namespace SolPayStandIn
 						throw new HttpError(404, "Not found");
 				}
 			}
-			catch (HttpError e)
+			catch (Exception e)
 			{
-				status = e.Status;
+				status = e is HttpError ? ((HttpError)e).Status : 500;
 				corps = Chaine(e.Message);
 				Console.WriteLine("-> " + status + " " + e.Message);
 			}

@@ -94,5 +94,19 @@ namespace Enterprise.Tests
                 Assert.Equal(HttpStatusCode.Unauthorized, ((HttpWebResponse)e.Response).StatusCode);
             }
         }
+
+        [Fact]
+        public void Detaxe_LinesWithoutTheirVat_GetTheServiceErrorStatus()
+        {
+            using (ContexteMetier ctx = Ctx("essai-solpay-sans-tva", "solpay"))
+            {
+                long lig = Vente();
+                Outils.Sql("UPDATE detvte SET taxe1 = 0 WHERE no_ligvte = @p0", lig);
+                MetierDebit debit = MetierDebit.LoadFromLigVte(ctx, lig);
+                SolPayApi.POSSoftBeginRequestDetaxResult offre;
+                WebException e = Assert.Throws<WebException>(() => SolPayApi.AddDetaxe(ctx, debit, out offre));
+                Assert.Equal(HttpStatusCode.InternalServerError, ((HttpWebResponse)e.Response).StatusCode);
+            }
+        }
     }
 }
