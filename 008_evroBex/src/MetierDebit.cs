@@ -197,12 +197,15 @@ namespace evroBex
                     new Field("pvt_saisie", dv.PVTSaisie), new Field("pvtttc_reel", dv.PVTTTC_Reel), new Field("no_article", dv.Article == null ? null : dv.Article.No_Article),
                     new Field("pamp", dv.Article == null ? 0 : dv.Article.PAMP), new Field("date_vte", MetierJourneeVente.GetEntVteDateVte()),
                     new Field("no_entcdecli", dv.No_EntCdeCli), new Field("taxe1", dv.Taxe1)));
+            Dictionary<ModReg, MagicNumber> regs = LesRegs.ToDictionary(r => r, r => new MagicNumber());
             foreach (ModReg r in LesRegs)
-                inst.Add(new InstructionInsert("modreg", new Field("no_ligvte", no), new Field("code", r.Code), new Field("rg", r.Rg),
+                inst.Add(new InstructionInsert("modreg", regs[r], new Field("no_ligvte", no), new Field("code", r.Code), new Field("rg", r.Rg),
                     new Field("transacid", r.TransacId), new Field("no_si_entcdecli", r.No_Si_EntCdeCli)));
             ContexteFrontEnd.SendToReplicateur(inst);
             _LigVte["no_ligvte"] = no.Id;
             _LigVte["n_debit"] = code;
+            foreach (ModReg r in LesRegs)
+                r.No_ModReg = regs[r].Id;
         }
 
         public MetierDebit Clone()

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Net;
 using System.Windows.Forms;
 using AvForm;
 using evroBex;
@@ -9,6 +10,7 @@ using LienSGBDM;
 using Listes;
 using norteRo;
 using piu_iCatalog.GestionCdes;
+using RepGestionBase.Replication;
 using solsaVex.ExternalApi;
 using VegaControl;
 using Ventes.GestionVente;
@@ -126,9 +128,25 @@ namespace Ventes
 
         /// <summary>
         /// La détaxe SolPay de la vente : la demande, le choix de la condition et du mode de remboursement, puis
-        /// l'adresse du formulaire en ligne ("" si aucun n'est choisi) ; le jeton de détaxe va au dernier règlement
+        /// l'adresse du formulaire en ligne ("" si aucun n'est choisi, ou si le service refuse : le caissier en est averti)
         /// </summary>
         public object GetUrlSolPay(MetierDebit MetierDebit)
+        {
+            try
+            {
+                return Detaxe(MetierDebit);
+            }
+            catch (WebException e)
+            {
+                MessageBox.Show(this, "La détaxe SolPay est refusée : " + e.Message, "Détaxe", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// La détaxe de la vente enregistrée ; le jeton de détaxe va à son dernier règlement
+        /// </summary>
+        private string Detaxe(MetierDebit MetierDebit)
         {
             using (ContexteFrontEnd c = new ContexteFrontEnd(null))
             {
@@ -141,7 +159,10 @@ namespace Ventes
                     if (f.ShowDialog(this) != DialogResult.OK)
                         return "";
                     SolPayApi.POSSoftBeginRequestDetaxResult.ConditionMode cm = choix[(int)f.Choisi[0]];
-                    return SolPayApi.FinaliseDetaxe(c, MetierDebit, token, MetierDebit.LesRegs.Last(), cm.IdCondition.ToString(), cm.IdMode);
+                    MetierDebit.ModReg r = MetierDebit.LesRegs.Last();
+                    string url = SolPayApi.FinaliseDetaxe(c, MetierDebit, token, r, cm.IdCondition.ToString(), cm.IdMode);
+                    c.SendToReplicateur(new InstructionUpdate("modreg", new[] { new Field("transacid", r.TransacId) }, r.No_ModReg.ToString()));
+                    return url;
                 }
             }
         }

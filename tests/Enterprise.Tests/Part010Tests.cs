@@ -483,6 +483,37 @@ namespace Enterprise.Tests
             };
         }
 
+        /// <summary>Runs the test with the user's parameters opening the SolPay refund on a stand-in started for it, with this password.</summary>
+        private static void AvecSolPay(string motDePasse, Action<string> test)
+        {
+            var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            l.Start();
+            string adresse = "http://127.0.0.1:" + ((System.Net.IPEndPoint)l.LocalEndpoint).Port + "/";
+            l.Stop();
+            var avant = Parametre.CurrentUser.Params;
+            using (var sp = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", "\"" +
+                Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SolPay.exe") + "\" --port " + new Uri(adresse).Port) { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                try
+                {
+                    sp.StandardOutput.ReadLine();
+                    var p = new Parametre.ParamsValues("essai-solpay-vente");
+                    p.SetValue("ParamsSolPayOpen", true);
+                    p.SetValue("ParamsSolPayAdresseServeur", adresse);
+                    p.SetValue("ParamsolPayKeyMagasin", "MAGASIN01");
+                    p.SetValue("ParamsolPayLogin", "caisse");
+                    p.SetValue("ParamsolPayPW", motDePasse);
+                    Parametre.CurrentUser.Params = p;
+                    test(adresse);
+                }
+                finally
+                {
+                    Parametre.CurrentUser.Params = avant;
+                    sp.Kill();
+                }
+            }
+        }
+
         [Fact]
         public void Vente_ArticleOfATaxGroup_KeepsItsVatOnTheSavedLine()
         {
@@ -491,6 +522,40 @@ namespace Enterprise.Tests
                 MetierDebit vendu = VenteTaxee(f, Reponses(new System.Collections.Generic.List<string>()), "T1", 30m);
                 Assert.Equal(1.2m, Sql("SELECT taxe1 FROM detvte WHERE no_ligvte = @p0", vendu.GetLigVteNoLigVte()));
             }
+        }
+
+        [Fact]
+        public void Detaxe_ModeChosenInTheList_GoesToTheSalePaymentRow()
+        {
+            AvecSolPay("solpay", adresse =>
+            {
+                using (var f = Fenetre())
+                {
+                    MetierDebit vendu = VenteTaxee(f, Reponses(new System.Collections.Generic.List<string>(), "Remboursement en espèces à l'aéroport"),
+                        "D1", 150m, "D2", 60m);
+                    string transac = (string)Sql("SELECT transacid FROM modreg WHERE no_ligvte = @p0", vendu.GetLigVteNoLigVte());
+                    string page = new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 }.DownloadString(adresse + "detaxe/" + transac);
+                    Assert.Contains("<td>TVA 20%</td><td>210.00</td>", page);
+                    Assert.Contains("(ESP)", page);
+                    Assert.Contains("Remboursement : 28.00", page);
+                }
+            });
+        }
+
+        [Fact]
+        public void Detaxe_Refused_IsToldToTheCashierAndTheSaleClosedOut()
+        {
+            AvecSolPay("faux", adresse =>
+            {
+                var textes = new System.Collections.Generic.List<string>();
+                using (var f = Fenetre())
+                {
+                    MetierDebit vendu = VenteTaxee(f, Reponses(textes), "F1", 150m);
+                    Assert.Contains(textes, t => t.StartsWith("La détaxe SolPay est refusée") && t.Contains("401"));
+                    Assert.Contains("TOTAL\t150.00", Nouveau("PortTicket-ticket-" + vendu.GetLigVteNoLigVte(), 0));
+                    Assert.Empty(f.Lieur._MetierDebit.GetDetVtes());
+                }
+            });
         }
     }
 }
