@@ -254,10 +254,23 @@ namespace solsaVex.ExternalApi
 		string affiliate = "YOUR_AFFILIATE";
 		string login = "YOUR_LOGIN";
 		string password = "YOUR_PASSWORD";
+		static System.Collections.IDictionary Parametres = new System.Collections.Hashtable();
+
+		/// <summary>
+		/// Les paramètres du lancement (TestRunParameters de ses réglages) peuvent diriger les tests vers un autre service et un autre compte
+		/// </summary>
+		public SolpayTestUni()
+		{
+			host = (string)Parametres["SolPayHost"] ?? host;
+			affiliate = (string)Parametres["SolPayAffiliate"] ?? affiliate;
+			login = (string)Parametres["SolPayLogin"] ?? login;
+			password = (string)Parametres["SolPayPassword"] ?? password;
+		}
 
 		[AssemblyInitialize()]
 		public static void AssemblySetup(TestContext context)
 		{
+			Parametres = context.Properties;
 		}
 
 		[AssemblyCleanup()]
