@@ -607,7 +607,7 @@ namespace LectureCodeBarres
         {
             if (keyData == Keys.Return)
             {
-                SendKeys.Send("{TAB}");
+                ProcessDialogKey(Keys.Tab);
                 return true;
             }
             return base.ProcessCmdKey(ref msg, keyData);

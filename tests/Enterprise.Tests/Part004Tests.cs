@@ -28,7 +28,11 @@ namespace Enterprise.Tests
             f.Show();
             Champ.Focus();
             Champ.EvRechercheTerminee += (s, e) => fin = e;
-            Champ.RechercheParCode(Code);
+            if (Code != null)
+                Champ.RechercheParCode(Code);
+            else // the key that ends a scan
+                typeof(Control).GetMethod("ProcessCmdKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(Champ, new object[] { new Message(), Keys.Return });
             var timer = new Timer { Interval = 200 };
             timer.Tick += delegate
             {
@@ -90,6 +94,17 @@ namespace Enterprise.Tests
             Assert.Null(r);
             Assert.Equal("Erreur 150994960 : 3", erreur);
             Assert.True(garde);
+        }
+
+        [Fact]
+        public void ControlCode_ReturnStartsTheSearchAsTabDoes()
+        {
+            Sql("INSERT INTO membre (nom, prenom) VALUES ('Retourne', 'Rémi')");
+            var champ = new ControlCode { TypeRecherche = TypeRecherche.Client, Text = "retourne" };
+
+            var r = Cherche(champ, null);
+
+            Assert.Equal("Retourne", Assert.IsType<RetourClient>(r.Parametre).Nom);
         }
 
         private class EcranCaisse : AvForm.VForm
