@@ -76,7 +76,7 @@ namespace Ventes
             ControlRecherche.EvRechercheTerminee += (s, e) =>
             {
                 RetourArticle a = e.Parametre as RetourArticle;
-                if (a != null && a.Code != "" && !Lieur.Scan(a.Code, false, false, null, null))
+                if (a != null && a.Code != "" && !Lieur.Scan(a.Code, false, false, null, null, a.No_CritMod, a.No_LibTaille))
                     new VCtrlHotSpot(ControlRecherche, 150994959);
                 ControlRecherche.Text = "";
                 ControlRecherche.Focus();

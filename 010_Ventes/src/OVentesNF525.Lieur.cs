@@ -98,11 +98,12 @@ namespace Ventes
         }
 
         /// <summary>
-        /// Ajoute une ligne de l'article de ce code (faux si le code est inconnu) ; LigneCreee est appelé, la ligne créée étant la ligne en cours
+        /// Ajoute une ligne de l'article de ce code (faux si le code est inconnu), celui du critère et de la taille choisis
+        /// s'ils sont donnés ; LigneCreee est appelé, la ligne créée étant la ligne en cours
         /// </summary>
-        public bool Scan(string Code, bool Reservation, bool Retour, object Quantite, EventHandler LigneCreee)
+        public bool Scan(string Code, bool Reservation, bool Retour, object Quantite, EventHandler LigneCreee, long? No_CritMod = null, long? No_LibTaille = null)
         {
-            MetierArticle art = MetierArticle.LoadFromCode(Code, _MetierJourneeVente.GetEntVteNoMagasin());
+            MetierArticle art = MetierArticle.LoadFromCode(Code, _MetierJourneeVente.GetEntVteNoMagasin(), No_CritMod, No_LibTaille);
             if (art == null)
                 return false;
             LigneVente l = new LigneVente(_MetierDebit.AddArticle(art, 1, art.GetArtPrix(), null));

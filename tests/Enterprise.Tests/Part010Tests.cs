@@ -444,5 +444,27 @@ namespace Enterprise.Tests
                 }
             }
         }
+
+        [Fact]
+        public void Scan_AmbiguousCode_SellsTheArticleChosenInTheDialog()
+        {
+            long[] a = Article("AMB", 5m), b = Article("AMB", 7m);
+            long modele = (long)Sql("INSERT INTO modele (code_modele, libelle) VALUES ('AMB', 'Ambigu') RETURNING no_modele");
+            Sql("UPDATE critmod SET no_modele = @p0 WHERE no_critmod IN (@p1, @p2)", modele, a[0], b[0]);
+            using (var f = Fenetre())
+            using (Piloter(w =>
+            {
+                if (!(w is LectureCodeBarres.Ambiguite amb && amb.Visible)) return false;
+                var l = Champ<LectureCodeBarres.BrowseInfo>(amb, "bList");
+                l.SelectedIndex = l.Items.FindIndex(i => ((norteRo.RetourArticle)i.data[2].donnee).No_CritMod == b[0]);
+                amb.AcceptButton.PerformClick();
+                return true;
+            }))
+            {
+                f.ControlRecherche.RechercheParCode("AMB");
+                Attendre(() => f.Lieur._MetierDebit.GetDetVtes().Any());
+                Assert.Equal(7m, f.Lieur._MetierDebit.GetDetVtes().Single().PVTTTC_Reel);
+            }
+        }
     }
 }

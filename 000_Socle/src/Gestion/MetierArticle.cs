@@ -30,11 +30,13 @@ namespace Gestion
         private List<string> _Serieux = new List<string>();
 
         /// <summary>
-        /// L'article de ce code barres dans le magasin (null si le code est inconnu)
+        /// L'article de ce code barres dans le magasin (null si le code est inconnu) ; celui du critère et de la taille
+        /// choisis quand le code en a plusieurs
         /// </summary>
-        public static MetierArticle LoadFromCode(string Code, long No_Magasin)
+        public static MetierArticle LoadFromCode(string Code, long No_Magasin, long? No_CritMod = null, long? No_LibTaille = null)
         {
-            List<Dictionary<string, object>> l = RequeteSQL.Lire("SELECT cc.no_critmod, cc.no_libtaille FROM code AS c JOIN critcode AS cc USING(no_code) WHERE c.code = @p0", Code);
+            List<Dictionary<string, object>> l = RequeteSQL.Lire("SELECT cc.no_critmod, cc.no_libtaille FROM code AS c JOIN critcode AS cc USING(no_code) WHERE c.code = @p0 " +
+                "ORDER BY cc.no_critmod IS NOT DISTINCT FROM @p1 AND cc.no_libtaille IS NOT DISTINCT FROM @p2 DESC", Code, No_CritMod, No_LibTaille);
             return l.Count == 0 ? null : Load((long)l[0]["no_critmod"], (long)l[0]["no_libtaille"], Code, No_Magasin);
         }
 
