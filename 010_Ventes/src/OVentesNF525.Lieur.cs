@@ -99,14 +99,15 @@ namespace Ventes
 
         /// <summary>
         /// Ajoute une ligne de l'article de ce code (faux si le code est inconnu), celui du critère et de la taille choisis
-        /// s'ils sont donnés ; LigneCreee est appelé, la ligne créée étant la ligne en cours
+        /// s'ils sont donnés ; la ligne d'une réservation garde le numéro de sa commande ; LigneCreee est appelé, la ligne
+        /// créée étant la ligne en cours
         /// </summary>
         public bool Scan(string Code, bool Reservation, bool Retour, object Quantite, EventHandler LigneCreee, long? No_CritMod = null, long? No_LibTaille = null)
         {
             MetierArticle art = MetierArticle.LoadFromCode(Code, _MetierJourneeVente.GetEntVteNoMagasin(), No_CritMod, No_LibTaille);
             if (art == null)
                 return false;
-            LigneVente l = new LigneVente(_MetierDebit.AddArticle(art, 1, art.GetArtPrix(), null));
+            LigneVente l = new LigneVente(_MetierDebit.AddArticle(art, 1, art.GetArtPrix(), Reservation ? Convert.ToInt64(no_entcdecli) : (long?)null));
             _Lignes.Add(l);
             _FenetreVente.Vente.CurrentRecord = new Enregistrement(l);
             if (LigneCreee != null)

@@ -466,5 +466,37 @@ namespace Enterprise.Tests
                 Assert.Equal(7m, f.Lieur._MetierDebit.GetDetVtes().Single().PVTTTC_Reel);
             }
         }
+
+        [Fact]
+        public void Reservation_PickedUpAndSold_TheSavedLineKeepsItsOrderNumber()
+        {
+            long cde = Commande(piu_iCatalog.GestionCdes.TypeCdeClient.OrderCustomer, new object[] { Article("R2", 12m), 1, 0, 12m });
+            using (var f = Fenetre())
+            {
+                using (Piloter(w =>
+                {
+                    if (w is GestionVteBis.Reservation.ListeReservation lr && lr.Visible && lr.DialogResult == DialogResult.None)
+                    {
+                        var liste = Champ<Listes.BListView>(lr, "_Liste");
+                        liste.SelectedIndex = liste.Items.FindIndex(i => i.data[0].donnee.Equals(cde));
+                        lr.BeginInvoke(new MethodInvoker(() => lr.AcceptButton.PerformClick()));
+                    }
+                    if (!(w is GenerationAcompteReservation g && g.Visible)) return false;
+                    Champ<AvControl.ControlCode>(g, "_NoCde").Value = cde;
+                    g.DialogResult = DialogResult.OK;
+                    return true;
+                }))
+                    f.Lieur._ImpressionReservation(f, f, null, false);
+                Attendre(() => TicketVenteGestion.ReservationLiee == cde && Champ<decimal>(f, "_ResteAPayer") == 12m);
+                Appelle(f, "Espece");
+                MetierDebit vendu = f.Lieur._MetierDebit;
+                using (Repondre(DialogResult.Yes))
+                {
+                    Appelle(f, "Encaisser");
+                    Attendre(() => f.Lieur._MetierDebit != vendu);
+                }
+                Assert.Equal(cde, Sql("SELECT no_entcdecli FROM detvte WHERE no_ligvte = @p0", vendu.GetLigVteNoLigVte()));
+            }
+        }
     }
 }
