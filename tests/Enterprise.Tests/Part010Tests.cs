@@ -498,5 +498,34 @@ namespace Enterprise.Tests
                 Assert.Equal(cde, Sql("SELECT no_entcdecli FROM detvte WHERE no_ligvte = @p0", vendu.GetLigVteNoLigVte()));
             }
         }
+
+        [Fact]
+        public void Facture_OfACompanyWithNoPersonsName_IsMadeThenModifiedAndPrinted()
+        {
+            long noLigVte = Vente(out long noEntVte);
+            long noPays = (long)Sql("INSERT INTO pays (pays) VALUES ('FRANCE') RETURNING no_pays");
+            using (var uc = Ouvrir(noEntVte))
+            {
+                Champ<VegaControl.VTextBox>(uc, "vRaisonSociale").Text = "Durand SA";
+                Champ<VegaControl.VTextBox>(uc, "vTextBoxTVA").Text = "FR12";
+                Champ<VegaControl.VTextBox>(uc, "vTextBoxAddr1").Text = "5 quai Bas";
+                Champ<VegaControl.VTextBox>(uc, "vTextBoxCodePostal").Text = "33000";
+                Champ<VegaControl.VTextBox>(uc, "vTextBoxVille").Text = "Bordeaux";
+                Champ<AvTextBox.AvRechFile>(uc, "avRechFilePays").ChoixNo = noPays;
+                int n = Fichiers("PortRapport-etat").Length;
+                Valider(uc, ActionF8.Facture);
+                Nouveau("PortRapport-etat", n);
+            }
+            using (var uc = Ouvrir(noEntVte))
+            {
+                Attendre(() => Champ<VegaControl.VTextBox>(uc, "vTextBoxVille").Text == "Bordeaux");
+                Appelle(uc, "vButtonTemplateModifyFact_Click");
+                Champ<VegaControl.VTextBox>(uc, "vTextBoxAddr1").Text = "6 quai Bas";
+                int n = Fichiers("PortRapport-etat").Length;
+                Valider(uc, ActionF8.Facture);
+                Assert.Contains("6 quai Bas", Nouveau("PortRapport-etat", n));
+                Assert.Equal("6 quai Bas", Sql("SELECT ac_addr1 FROM facture WHERE no_ligvte = @p0", noLigVte));
+            }
+        }
     }
 }

@@ -456,7 +456,7 @@ namespace Ventes.GestionVente
         private bool ForceMembreOk()
         {
             //si selection d'un client pas d'ouverture de la fenetre d'infos membres
-            if (avRechMembre.Choix != null && avRechMembre.Choix != "")
+            if (avRechMembre.Choix != null && avRechMembre.Choix != "" && avRechMembre.Choix != "0")
             {
                 if (vTextBoxCodePostal.Text != ""
                     && vTextBoxVille.Text != ""
@@ -485,7 +485,7 @@ namespace Ventes.GestionVente
                 }
                 else
                 {
-                    if (avRechMembre.Choix != null && avRechMembre.Choix != "")
+                    if (avRechMembre.Choix != null && avRechMembre.Choix != "" && avRechMembre.Choix != "0")
                     {
                         new VCtrlHotSpot(this.avRechMembre,
                             LoadPack.Translate("Informations manquantes"),
