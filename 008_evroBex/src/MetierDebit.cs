@@ -80,6 +80,10 @@ namespace evroBex
             /// </summary>
             public string TransacId;
             public ComportementReglement ComportementReglement;
+            /// <summary>
+            /// Le bon de ce règlement par bon : rendu par le client (montant positif) ou émis par la vente (montant négatif)
+            /// </summary>
+            public GestionVte.Bons.MetierBon Bon;
             public MetierCPCarte MetierCPCarte;
 
             public TypeModReg TypeReglement
@@ -364,7 +368,7 @@ namespace evroBex
         /// </summary>
         public IEnumerable<GestionVte.Bons.MetierBon> GetBonDebit(ContexteFrontEnd ContexteFrontEnd)
         {
-            return new GestionVte.Bons.MetierBon[0];
+            return LesRegs.Where(r => r.Bon != null && r.Rg < 0).Select(r => r.Bon).ToList();
         }
 
         /// <summary>
@@ -372,7 +376,7 @@ namespace evroBex
         /// </summary>
         public IEnumerable<GestionVte.Bons.MetierBon> GetBonRetour()
         {
-            return new GestionVte.Bons.MetierBon[0];
+            return LesRegs.Where(r => r.Bon != null && r.Rg > 0).Select(r => r.Bon).ToList();
         }
         #endregion
     }

@@ -62,6 +62,10 @@ namespace Ventes
             foreach (KeyValuePair<string, EventHandler> b in new Dictionary<string, EventHandler>
             {
                 { "Espèces", delegate { Espece(); } },
+                { "Chèque", delegate { Regle("CHE"); } },
+                { "Carte", delegate { Regle("CB"); } },
+                { "Chèque différé", delegate { Regle("CHE_DIFF"); } },
+                { "Bon", delegate { Bon(); } },
                 { "Acompte", delegate { Lieur.AcompteReserve(); } },
                 { "Réservation", delegate { Lieur._ImpressionReservation(this, this, null, false); } },
                 { "Commandes", delegate { Commandes(); } },
@@ -177,9 +181,42 @@ namespace Ventes
         /// </summary>
         private void Espece()
         {
+            Regle("ESP");
+        }
+
+        /// <summary>
+        /// Règle le reste dans ce mode (le code du règlement, TypeModReg)
+        /// </summary>
+        private void Regle(string Code)
+        {
             if (_ResteAPayer <= 0)
                 return;
-            Lieur._MetierDebit.AddModReg("ESP", _ResteAPayer);
+            Lieur._MetierDebit.AddModReg(Code, _ResteAPayer);
+            Lieur.AfficheDebit();
+        }
+
+        /// <summary>
+        /// Règle par un bon donné par son code : le bon rendu par le client règle sa valeur ; si la vente doit au client
+        /// (reste négatif), le bon lui est émis pour ce reste
+        /// </summary>
+        private void Bon()
+        {
+            string code;
+            using (VForm f = new VForm { Text = "Code du bon", ClientSize = new Size(240, 64), StartPosition = FormStartPosition.CenterParent })
+            {
+                VTextBox t = new VTextBox { Bounds = new Rectangle(8, 8, 224, 22) };
+                VegaControl.Templates.VButtonTemplate ok = new VegaControl.Templates.VButtonTemplate
+                    { ButtonTemplate = VegaControl.Templates.VButtonTemplateType.Valider, Location = new Point(136, 34), DialogResult = DialogResult.OK };
+                f.Controls.AddRange(new Control[] { t, ok });
+                f.AcceptButton = ok;
+                if (_ResteAPayer == 0 || f.ShowDialog(this) != DialogResult.OK || (code = t.Text.Trim()) == "")
+                    return;
+            }
+            object valeur = _ResteAPayer < 0 ? _ResteAPayer : RequeteSQL.Valeur("SELECT montant FROM bon WHERE code = @p0", code);
+            if (valeur == null)
+                new VCtrlHotSpot(ControlRecherche, 150994959);
+            else
+                Lieur._MetierDebit.AddModReg("BON", (decimal)valeur).Bon = new GestionVte.Bons.MetierBon { Code = code, Montant = Math.Abs((decimal)valeur) };
             Lieur.AfficheDebit();
         }
 

@@ -403,7 +403,7 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void Vente_ClosedOutWithSiliconSalad_ReportsItsReturnedVouchersToTheService()
+        public void Vente_PaidByDeferredChequeAndVouchers_PrintsTheChequeAndTheVoucherIssuedAndReportsTheOneGivenBack()
         {
             var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
             l.Start();
@@ -423,19 +423,39 @@ namespace Enterprise.Tests
                     p.SetValue("ParamSiliconSaladLogin", "caisse");
                     p.SetValue("ParamSiliconSaladPW", "siliconsalad");
                     Parametre.CurrentUser.Params = p;
-                    Article("S1", 5m);
+                    Article("S1", 7m);
+                    Article("S2", 5m);
+                    Sql("INSERT INTO bon (code, montant) VALUES ('BON20', 20)");
+                    var codes = new System.Collections.Generic.Queue<string>(new[] { "BON20", "AV15" });
+                    var vus = new System.Collections.Generic.HashSet<Form>();
+                    int n = Fichiers("PortCheque").Length, boites = 0;
                     using (var f = Fenetre())
+                    using (Piloter(w =>
+                    {
+                        if (w.Visible && w.Text == "Code du bon" && vus.Add(w))
+                        {
+                            w.Controls.OfType<VegaControl.VTextBox>().Single().Text = codes.Dequeue();
+                            w.DialogResult = DialogResult.OK;
+                        }
+                        if (w.Visible && w.GetType().Name.Contains("MessageBox") && vus.Add(w))
+                            w.DialogResult = boites++ == 0 ? DialogResult.Yes : DialogResult.OK;
+                        return false;
+                    }))
                     {
                         f.Lieur.Scan("S1", false, false, null, null);
-                        Appelle(f, "Espece");
+                        f.Controls.OfType<VegaControl.VButton>().Single(b => b.Text == "Chèque différé").PerformClick();
+                        f.Lieur.Scan("S2", false, false, null, null);
+                        f.Controls.OfType<VegaControl.VButton>().Single(b => b.Text == "Bon").PerformClick();
+                        f.Controls.OfType<VegaControl.VButton>().Single(b => b.Text == "Bon").PerformClick();
+                        Assert.Equal(new[] { 7m, 20m, -15m }, f.Lieur._MetierDebit.LesRegs.Select(r => r.Rg));
                         MetierDebit vendu = f.Lieur._MetierDebit;
-                        using (Repondre(DialogResult.Yes))
-                        {
-                            Appelle(f, "Encaisser");
-                            Attendre(() => f.Lieur._MetierDebit != vendu);
-                        }
+                        Appelle(f, "Encaisser");
+                        Attendre(() => f.Lieur._MetierDebit != vendu);
                     }
+                    Assert.Contains("CHEQUE 7.00", Nouveau("PortCheque", n));
+                    Assert.StartsWith("BON AV15 15.00", Nouveau("PortTicket-bon-AV15", 0));
                     Assert.Equal("POST /customers?login=caisse&password=siliconsalad", ss.StandardOutput.ReadLine());
+                    Assert.Equal("[\"BON20\"]", new System.Net.WebClient().DownloadString("http://127.0.0.1:" + port + "/customers"));
                 }
                 finally
                 {
