@@ -411,6 +411,12 @@ namespace LectureCodeBarres
             set { _KeepDisplay = value; }
         }
 
+        /// <summary>
+        /// Comment l'écran qui porte le champ montre les résultats multiples d'une recherche : une fenêtre (Ambiguite) pour FENETRE
+        /// </summary>
+        [Browsable(false)]
+        public Func<DrawingBrush.RechercheStyle> StyleRecherche = () => RepGestionBase.Style.FENETRE;
+
         #endregion
 
         #region Private Variable
@@ -491,6 +497,8 @@ namespace LectureCodeBarres
                     wAmbiguite.EventSelect += new EventHandler<EventArgsSelect>(ambiguite_EventSelect);
                     Source.CloseProgressWindow();
                     temp._Control.Focus();
+                    if (StyleRecherche() != RepGestionBase.Style.FENETRE)
+                        return;
                     wAmbiguite.ShowOwned(FindForm());
                 }
                 else if (temp.Informations.Count == 1)

@@ -48,6 +48,7 @@ namespace Ventes
             ClientSize = new Size(720, 480);
             KeyPreview = true;
             ControlRecherche.TypeRecherche = norteRo.TypeRecherche.Article;
+            ControlRecherche.StyleRecherche = () => Lieur._GetRechercheStyle(null, new RepGestionBase.AvRecherche());
             ControlRecherche.SetBounds(8, 8, 300, 22);
             TicketVente.SetBounds(8, 40, 460, 390);
             ListReglement.SetBounds(476, 40, 236, 200);
@@ -160,7 +161,10 @@ namespace Ventes
                 Invoke(new MethodInvoker(() => Affiche(MetierDebit, Lignes)));
                 return;
             }
-            TicketVente.GetListeTickNb().Affiche(Lignes);
+            MetierTicket.TypeDuTri[] tris;
+            using (ContexteFrontEnd c = new ContexteFrontEnd(null))
+                tris = Lieur._GetTypesTriPrepVente(c, null);
+            TicketVente.GetListeTickNb().Affiche(tris == null ? Lignes : Lignes.OrderBy(l => Array.IndexOf(tris, l.GetTypeDuTri())).ToList());
             ListReglement.Affiche(MetierDebit.LesRegs);
             _Total.Text = string.Format("Total : {0:0.00}", MetierDebit.GetTotalTTC());
         }

@@ -547,5 +547,19 @@ namespace Enterprise.Tests
                 Assert.Equal("6 quai Bas", Sql("SELECT ac_addr1 FROM facture WHERE no_ligvte = @p0", noLigVte));
             }
         }
+
+        [Fact]
+        public void Ticket_LinesPreparedInTheBindersSortOrder_TheServiceAfterTheArticle()
+        {
+            Article("T1", 3m);
+            Article("T2", 4m);
+            using (var f = Fenetre())
+            {
+                f.Lieur.Scan("T1", false, false, null, null);
+                f.Lieur._MetierDebit.GetDetVtes().Single().Service = new MetierDebit.MetierTicketServiceLien();
+                f.Lieur.Scan("T2", false, false, null, null);
+                Assert.Equal(new[] { "T2", "T1" }, f.TicketVente.GetListeTickNb().Items.Select(i => i.data[0].donnee));
+            }
+        }
     }
 }

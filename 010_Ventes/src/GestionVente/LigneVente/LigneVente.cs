@@ -33,5 +33,14 @@ namespace Ventes.GestionVente.LigneVente
         {
             return No_DetCdeCli;
         }
+
+        /// <summary>
+        /// Le tri de la ligne dans la préparation du ticket : un article est primaire, un service secondaire, une ligne sans
+        /// article est sans code produit (SansCP)
+        /// </summary>
+        public MetierTicket.TypeDuTri GetTypeDuTri()
+        {
+            return DetVte.IsService() ? MetierTicket.TypeDuTri.Secondaires : DetVte.Article == null ? MetierTicket.TypeDuTri.SansCP : MetierTicket.TypeDuTri.Primaires;
+        }
     }
 }
