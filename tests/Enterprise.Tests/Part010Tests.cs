@@ -403,7 +403,7 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void Vente_ClosedOutWithSiliconSalad_ReportsItsReturnedVouchersToTheService()
+        public void Vente_PaidByDeferredChequeAndVouchers_PrintsTheChequeAndTheVoucherIssuedAndReportsTheOneGivenBack()
         {
             var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
             l.Start();
@@ -423,19 +423,39 @@ namespace Enterprise.Tests
                     p.SetValue("ParamSiliconSaladLogin", "caisse");
                     p.SetValue("ParamSiliconSaladPW", "siliconsalad");
                     Parametre.CurrentUser.Params = p;
-                    Article("S1", 5m);
+                    Article("S1", 7m);
+                    Article("S2", 5m);
+                    Sql("INSERT INTO bon (code, montant) VALUES ('BON20', 20)");
+                    var codes = new System.Collections.Generic.Queue<string>(new[] { "BON20", "AV15" });
+                    var vus = new System.Collections.Generic.HashSet<Form>();
+                    int n = Fichiers("PortCheque").Length, boites = 0;
                     using (var f = Fenetre())
+                    using (Piloter(w =>
+                    {
+                        if (w.Visible && w.Text == "Code du bon" && vus.Add(w))
+                        {
+                            w.Controls.OfType<VegaControl.VTextBox>().Single().Text = codes.Dequeue();
+                            w.DialogResult = DialogResult.OK;
+                        }
+                        if (w.Visible && w.GetType().Name.Contains("MessageBox") && vus.Add(w))
+                            w.DialogResult = boites++ == 0 ? DialogResult.Yes : DialogResult.OK;
+                        return false;
+                    }))
                     {
                         f.Lieur.Scan("S1", false, false, null, null);
-                        Appelle(f, "Espece");
+                        f.Controls.OfType<VegaControl.VButton>().Single(b => b.Text == "Chèque différé").PerformClick();
+                        f.Lieur.Scan("S2", false, false, null, null);
+                        f.Controls.OfType<VegaControl.VButton>().Single(b => b.Text == "Bon").PerformClick();
+                        f.Controls.OfType<VegaControl.VButton>().Single(b => b.Text == "Bon").PerformClick();
+                        Assert.Equal(new[] { 7m, 20m, -15m }, f.Lieur._MetierDebit.LesRegs.Select(r => r.Rg));
                         MetierDebit vendu = f.Lieur._MetierDebit;
-                        using (Repondre(DialogResult.Yes))
-                        {
-                            Appelle(f, "Encaisser");
-                            Attendre(() => f.Lieur._MetierDebit != vendu);
-                        }
+                        Appelle(f, "Encaisser");
+                        Attendre(() => f.Lieur._MetierDebit != vendu);
                     }
+                    Assert.Contains("CHEQUE 7.00", Nouveau("PortCheque", n));
+                    Assert.StartsWith("BON AV15 15.00", Nouveau("PortTicket-bon-AV15", 0));
                     Assert.Equal("POST /customers?login=caisse&password=siliconsalad", ss.StandardOutput.ReadLine());
+                    Assert.Equal("[\"BON20\"]", new System.Net.WebClient().DownloadString("http://127.0.0.1:" + port + "/customers"));
                 }
                 finally
                 {
@@ -519,7 +539,7 @@ namespace Enterprise.Tests
         {
             using (var f = Fenetre())
             {
-                MetierDebit vendu = VenteTaxee(f, Reponses(new System.Collections.Generic.List<string>()), "T1", 30m);
+                MetierDebit vendu = VenteTaxee(f, Reponses(new System.Collections.Generic.List<string>()), "TVA1", 30m);
                 Assert.Equal(1.2m, Sql("SELECT taxe1 FROM detvte WHERE no_ligvte = @p0", vendu.GetLigVteNoLigVte()));
             }
         }
@@ -556,6 +576,103 @@ namespace Enterprise.Tests
                     Assert.Empty(f.Lieur._MetierDebit.GetDetVtes());
                 }
             });
+        }
+
+        [Fact]
+        public void Scan_AmbiguousCode_SellsTheArticleChosenInTheDialog()
+        {
+            long[] a = Article("AMB", 5m), b = Article("AMB", 7m);
+            long modele = (long)Sql("INSERT INTO modele (code_modele, libelle) VALUES ('AMB', 'Ambigu') RETURNING no_modele");
+            Sql("UPDATE critmod SET no_modele = @p0 WHERE no_critmod IN (@p1, @p2)", modele, a[0], b[0]);
+            using (var f = Fenetre())
+            using (Piloter(w =>
+            {
+                if (!(w is LectureCodeBarres.Ambiguite amb && amb.Visible)) return false;
+                var l = Champ<LectureCodeBarres.BrowseInfo>(amb, "bList");
+                l.SelectedIndex = l.Items.FindIndex(i => ((norteRo.RetourArticle)i.data[2].donnee).No_CritMod == b[0]);
+                amb.AcceptButton.PerformClick();
+                return true;
+            }))
+            {
+                f.ControlRecherche.RechercheParCode("AMB");
+                Attendre(() => f.Lieur._MetierDebit.GetDetVtes().Any());
+                Assert.Equal(7m, f.Lieur._MetierDebit.GetDetVtes().Single().PVTTTC_Reel);
+            }
+        }
+
+        [Fact]
+        public void Reservation_PickedUpAndSold_TheSavedLineKeepsItsOrderNumber()
+        {
+            long cde = Commande(piu_iCatalog.GestionCdes.TypeCdeClient.OrderCustomer, new object[] { Article("R2", 12m), 1, 0, 12m });
+            using (var f = Fenetre())
+            {
+                using (Piloter(w =>
+                {
+                    if (w is GestionVteBis.Reservation.ListeReservation lr && lr.Visible && lr.DialogResult == DialogResult.None)
+                    {
+                        var liste = Champ<Listes.BListView>(lr, "_Liste");
+                        liste.SelectedIndex = liste.Items.FindIndex(i => i.data[0].donnee.Equals(cde));
+                        lr.BeginInvoke(new MethodInvoker(() => lr.AcceptButton.PerformClick()));
+                    }
+                    if (!(w is GenerationAcompteReservation g && g.Visible)) return false;
+                    Champ<AvControl.ControlCode>(g, "_NoCde").Value = cde;
+                    g.DialogResult = DialogResult.OK;
+                    return true;
+                }))
+                    f.Lieur._ImpressionReservation(f, f, null, false);
+                Attendre(() => TicketVenteGestion.ReservationLiee == cde && Champ<decimal>(f, "_ResteAPayer") == 12m);
+                Appelle(f, "Espece");
+                MetierDebit vendu = f.Lieur._MetierDebit;
+                using (Repondre(DialogResult.Yes))
+                {
+                    Appelle(f, "Encaisser");
+                    Attendre(() => f.Lieur._MetierDebit != vendu);
+                }
+                Assert.Equal(cde, Sql("SELECT no_entcdecli FROM detvte WHERE no_ligvte = @p0", vendu.GetLigVteNoLigVte()));
+            }
+        }
+
+        [Fact]
+        public void Facture_OfACompanyWithNoPersonsName_IsMadeThenModifiedAndPrinted()
+        {
+            long noLigVte = Vente(out long noEntVte);
+            long noPays = (long)Sql("INSERT INTO pays (pays) VALUES ('FRANCE') RETURNING no_pays");
+            using (var uc = Ouvrir(noEntVte))
+            {
+                Champ<VegaControl.VTextBox>(uc, "vRaisonSociale").Text = "Durand SA";
+                Champ<VegaControl.VTextBox>(uc, "vTextBoxTVA").Text = "FR12";
+                Champ<VegaControl.VTextBox>(uc, "vTextBoxAddr1").Text = "5 quai Bas";
+                Champ<VegaControl.VTextBox>(uc, "vTextBoxCodePostal").Text = "33000";
+                Champ<VegaControl.VTextBox>(uc, "vTextBoxVille").Text = "Bordeaux";
+                Champ<AvTextBox.AvRechFile>(uc, "avRechFilePays").ChoixNo = noPays;
+                int n = Fichiers("PortRapport-etat").Length;
+                Valider(uc, ActionF8.Facture);
+                Nouveau("PortRapport-etat", n);
+            }
+            using (var uc = Ouvrir(noEntVte))
+            {
+                Attendre(() => Champ<VegaControl.VTextBox>(uc, "vTextBoxVille").Text == "Bordeaux");
+                Appelle(uc, "vButtonTemplateModifyFact_Click");
+                Champ<VegaControl.VTextBox>(uc, "vTextBoxAddr1").Text = "6 quai Bas";
+                int n = Fichiers("PortRapport-etat").Length;
+                Valider(uc, ActionF8.Facture);
+                Assert.Contains("6 quai Bas", Nouveau("PortRapport-etat", n));
+                Assert.Equal("6 quai Bas", Sql("SELECT ac_addr1 FROM facture WHERE no_ligvte = @p0", noLigVte));
+            }
+        }
+
+        [Fact]
+        public void Ticket_LinesPreparedInTheBindersSortOrder_TheServiceAfterTheArticle()
+        {
+            Article("T1", 3m);
+            Article("T2", 4m);
+            using (var f = Fenetre())
+            {
+                f.Lieur.Scan("T1", false, false, null, null);
+                f.Lieur._MetierDebit.GetDetVtes().Single().Service = new MetierDebit.MetierTicketServiceLien();
+                f.Lieur.Scan("T2", false, false, null, null);
+                Assert.Equal(new[] { "T2", "T1" }, f.TicketVente.GetListeTickNb().Items.Select(i => i.data[0].donnee));
+            }
         }
     }
 }
