@@ -89,6 +89,7 @@ namespace iCatalog.ManageWebsites
 			this.avRechFilePrestaShopId.Size = new System.Drawing.Size(300, 21);
 			this.avRechFilePrestaShopId.TabIndex = 3;
 			this.avRechFilePrestaShopId.DataValidated += new System.EventHandler(this.avRechFilePrestaShopId_AvValidated);
+			this.avRechFilePrestaShopId.DataChanged += new System.EventHandler(this.avRechFilePrestaShopId_AvValidated);
 			// 
 			// buttonConvertToPrestaShop
 			// 

@@ -8,6 +8,7 @@ using iCatalog.ManageWebsites;
 using LienSGBDM;
 using Npgsql;
 using piu_iCatalog.GestionCdes;
+using piu_iCatalog.Parametres;
 using TemplateRecord;
 using Xunit;
 using static Enterprise.Tests.Outils;
@@ -106,6 +107,22 @@ namespace Enterprise.Tests
             }
             using (var f = Ouvrir(new WebsiteModif(), id))
                 Assert.Equal("0A1B2C3D", Champ<TextBox>(f.Record, "vTextBoxPAYBOX_HMAC").Text);
+        }
+
+        [Fact]
+        public void Website_TargetClearedByTyping_SavedAsNone()
+        {
+            long site = Convert.ToInt64(Sql("INSERT INTO si_site (site_type, libelle) VALUES (1, 'Boutique') RETURNING no_si_site"));
+            long website = Convert.ToInt64(Sql("INSERT INTO website (libelle, no_si_site) VALUES ('PrestaShop Lyon', @p0) RETURNING no_website", site));
+            Sql("UPDATE si_site SET extended_config = @p1 WHERE no_si_site = @p0", site, new SiteExtendedConfig { ConvertToPrestaShopId = website.ToString() }.ToXml());
+            using (var f = Ouvrir(new WebsiteModif(), site))
+            {
+                Assert.True(Champ<Button>(f.Record, "buttonConvertToPrestaShop").Enabled);
+                Champ<AvTextBox.AvRechFile>(f.Record, "avRechFilePrestaShopId").vSaisieText.Text = "Inconnu";
+                Assert.False(Champ<Button>(f.Record, "buttonConvertToPrestaShop").Enabled);
+                f.vValider.PerformClick();
+            }
+            Assert.Equal("", SiteExtendedConfig.LoadFromXML((string)Sql("SELECT extended_config FROM si_site WHERE no_si_site = @p0", site)).ConvertToPrestaShopId ?? "");
         }
 
         [Fact]
