@@ -136,12 +136,14 @@ namespace Enterprise.Tests
             SqlPrestaShop("INSERT INTO ps_product (reference, price) VALUES (@p0, 45)", r2);
             string bureau = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
             Func<string[]> rapports = () => Directory.Exists(bureau) ? Directory.GetFiles(bureau, "Conversion PrestaShop " + website + " *.txt") : new string[0];
+            DesignProgress.ProgressForm progression = null;
 
             using (var f = Ouvrir(new WebsiteModif(), site))
             using (Repondre(w =>
             {
                 var c = w as FrmRapportConversion;
                 if (c != null) { c.vTextBoxNick.Text = "client@boutique"; c.vTextBoxPassword.Text = "secret"; }
+                progression = progression ?? Application.OpenForms.OfType<DesignProgress.ProgressForm>().FirstOrDefault(p => p.Owner == f && p.Visible);
                 return c != null;
             }))
             {
@@ -149,6 +151,8 @@ namespace Enterprise.Tests
                 f.Record.GetType().GetMethod("avRechFilePrestaShopId_AvValidated", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f.Record, new object[] { null, EventArgs.Empty });
                 Champ<Button>(f.Record, "buttonConvertToPrestaShop").PerformClick();
                 Attendre(() => rapports().Length == 1);
+                Assert.Equal("Conversion en cours", progression.Text);
+                Attendre(() => progression.IsDisposed);
             }
             Assert.Equal("Robe", SqlPrestaShop("SELECT l.name FROM ps_product p JOIN ps_product_lang l USING (id_product) WHERE p.reference = @p0", r1));
             Assert.Equal(1L, SqlPrestaShop("SELECT count(*) FROM ps_product WHERE reference = @p0", r2));

@@ -21,6 +21,8 @@ namespace DesignProgress
 
         public string Titre { get; set; }
 
+        private ProgressForm _Fenetre;
+
         /// <summary>
         /// What the work hands on to its end.
         /// </summary>
@@ -55,10 +57,18 @@ namespace DesignProgress
         }
 
         /// <summary>
-        /// Runs the work on another thread, then its end on the thread of Owner (shown to the user if no end handled it).
+        /// Runs the work on another thread, then its end on the thread of Owner (shown to the user if no end handled it);
+        /// its progress window is shown over Owner's window while it runs.
         /// </summary>
         public void BeginExecute(Control Owner)
         {
+            Form f = Owner == null ? null : Owner.FindForm();
+            if (f != null && f.Visible && !(f is ProgressForm))
+            {
+                new ProgressForm(this).Launch(f);
+                return;
+            }
+            _Fenetre = f as ProgressForm;
             Thread t = new Thread(() =>
             {
                 Exception erreur = _Travail();
@@ -81,10 +91,12 @@ namespace DesignProgress
         }
 
         /// <summary>
-        /// The task shows no progress window: there is none to close.
+        /// Closes the progress window before the task's end (for a window the end opens).
         /// </summary>
         public void CloseProgressWindow()
         {
+            if (_Fenetre != null)
+                _Fenetre.Close();
         }
 
         private Exception _Travail()
