@@ -29,6 +29,13 @@ namespace Enterprise.Tests
             return SqlSur(b.ConnectionString, sql, args);
         }
 
+        private static object SqlWelcome(string sql, params object[] args)
+        {
+            var b = new NpgsqlConnectionStringBuilder(Outils.Cs);
+            b.Database += "_welcome";
+            return SqlSur(b.ConnectionString, sql, args);
+        }
+
         /// <summary>Answers the windows that show while the test waits: message boxes with OK, the others by Repondre.</summary>
         private static Timer Repondre(Func<Form, bool> Autre)
         {
@@ -164,6 +171,33 @@ namespace Enterprise.Tests
             SqlPrestaShop("DELETE FROM ps_product_lang; DELETE FROM ps_product WHERE reference = @p0", r1);
             rapport.Test(rapports()[0]);
             Assert.Equal(1, rapport.Erreurs);
+            File.Delete(rapports()[0]);
+        }
+
+        [Fact]
+        public void Website_ConvertedToTheWelcomeSite_WrittenIntoItsBase()
+        {
+            long site = Convert.ToInt64(Sql("INSERT INTO si_site (site_type, libelle) VALUES (1, 'Boutique Welcome') RETURNING no_si_site"));
+            Sql("INSERT INTO website (no_website, libelle, no_si_site) VALUES (-1, 'Welcome', @p0)", site);
+            Sql("INSERT INTO si_publication (no_si_site, reference, libelle, prix) VALUES (@p0, @p1, 'Jupe', 39)", site, "W-" + site);
+            SqlWelcome("INSERT INTO ps_employee (email, passwd) VALUES ('client@welcome', md5('secret'))");
+            string bureau = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
+            Func<string[]> rapports = () => Directory.Exists(bureau) ? Directory.GetFiles(bureau, "Conversion PrestaShop -1 *.txt") : new string[0];
+
+            using (var f = Ouvrir(new WebsiteModif(), site))
+            using (Repondre(w =>
+            {
+                var c = w as FrmRapportConversion;
+                if (c != null) { c.vTextBoxNick.Text = "client@welcome"; c.vTextBoxPassword.Text = "secret"; }
+                return c != null;
+            }))
+            {
+                Champ<AvTextBox.AvRechFile>(f.Record, "avRechFilePrestaShopId").Choix = "-1";
+                f.Record.GetType().GetMethod("avRechFilePrestaShopId_AvValidated", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f.Record, new object[] { null, EventArgs.Empty });
+                Champ<Button>(f.Record, "buttonConvertToPrestaShop").PerformClick();
+                Attendre(() => rapports().Length == 1);
+            }
+            Assert.Equal("Jupe", SqlWelcome("SELECT l.name FROM ps_product p JOIN ps_product_lang l USING (id_product) WHERE p.reference = @p0", "W-" + site));
             File.Delete(rapports()[0]);
         }
     }
