@@ -8,6 +8,7 @@ using iCatalog.ManageWebsites;
 using LienSGBDM;
 using Npgsql;
 using piu_iCatalog.GestionCdes;
+using piu_iCatalog.Parametres;
 using TemplateRecord;
 using Xunit;
 using static Enterprise.Tests.Outils;
@@ -25,6 +26,13 @@ namespace Enterprise.Tests
         {
             var b = new NpgsqlConnectionStringBuilder(Outils.Cs);
             b.Database += "_prestashop";
+            return SqlSur(b.ConnectionString, sql, args);
+        }
+
+        private static object SqlWelcome(string sql, params object[] args)
+        {
+            var b = new NpgsqlConnectionStringBuilder(Outils.Cs);
+            b.Database += "_welcome";
             return SqlSur(b.ConnectionString, sql, args);
         }
 
@@ -109,6 +117,22 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void Website_TargetClearedByTyping_SavedAsNone()
+        {
+            long site = Convert.ToInt64(Sql("INSERT INTO si_site (site_type, libelle) VALUES (1, 'Boutique') RETURNING no_si_site"));
+            long website = Convert.ToInt64(Sql("INSERT INTO website (libelle, no_si_site) VALUES ('PrestaShop Lyon', @p0) RETURNING no_website", site));
+            Sql("UPDATE si_site SET extended_config = @p1 WHERE no_si_site = @p0", site, new SiteExtendedConfig { ConvertToPrestaShopId = website.ToString() }.ToXml());
+            using (var f = Ouvrir(new WebsiteModif(), site))
+            {
+                Assert.True(Champ<Button>(f.Record, "buttonConvertToPrestaShop").Enabled);
+                Champ<AvTextBox.AvRechFile>(f.Record, "avRechFilePrestaShopId").vSaisieText.Text = "Inconnu";
+                Assert.False(Champ<Button>(f.Record, "buttonConvertToPrestaShop").Enabled);
+                f.vValider.PerformClick();
+            }
+            Assert.Equal("", SiteExtendedConfig.LoadFromXML((string)Sql("SELECT extended_config FROM si_site WHERE no_si_site = @p0", site)).ConvertToPrestaShopId ?? "");
+        }
+
+        [Fact]
         public void Website_ConvertedToThePrestaShopBase_ReportChecked()
         {
             long site = Convert.ToInt64(Sql("INSERT INTO si_site (site_type, libelle) VALUES (1, 'Boutique IPS') RETURNING no_si_site"));
@@ -119,12 +143,14 @@ namespace Enterprise.Tests
             SqlPrestaShop("INSERT INTO ps_product (reference, price) VALUES (@p0, 45)", r2);
             string bureau = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
             Func<string[]> rapports = () => Directory.Exists(bureau) ? Directory.GetFiles(bureau, "Conversion PrestaShop " + website + " *.txt") : new string[0];
+            DesignProgress.ProgressForm progression = null;
 
             using (var f = Ouvrir(new WebsiteModif(), site))
             using (Repondre(w =>
             {
                 var c = w as FrmRapportConversion;
                 if (c != null) { c.vTextBoxNick.Text = "client@boutique"; c.vTextBoxPassword.Text = "secret"; }
+                progression = progression ?? Application.OpenForms.OfType<DesignProgress.ProgressForm>().FirstOrDefault(p => p.Owner == f && p.Visible);
                 return c != null;
             }))
             {
@@ -132,6 +158,8 @@ namespace Enterprise.Tests
                 f.Record.GetType().GetMethod("avRechFilePrestaShopId_AvValidated", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f.Record, new object[] { null, EventArgs.Empty });
                 Champ<Button>(f.Record, "buttonConvertToPrestaShop").PerformClick();
                 Attendre(() => rapports().Length == 1);
+                Assert.Equal("Conversion en cours", progression.Text);
+                Attendre(() => progression.IsDisposed);
             }
             Assert.Equal("Robe", SqlPrestaShop("SELECT l.name FROM ps_product p JOIN ps_product_lang l USING (id_product) WHERE p.reference = @p0", r1));
             Assert.Equal(1L, SqlPrestaShop("SELECT count(*) FROM ps_product WHERE reference = @p0", r2));
@@ -143,6 +171,33 @@ namespace Enterprise.Tests
             SqlPrestaShop("DELETE FROM ps_product_lang; DELETE FROM ps_product WHERE reference = @p0", r1);
             rapport.Test(rapports()[0]);
             Assert.Equal(1, rapport.Erreurs);
+            File.Delete(rapports()[0]);
+        }
+
+        [Fact]
+        public void Website_ConvertedToTheWelcomeSite_WrittenIntoItsBase()
+        {
+            long site = Convert.ToInt64(Sql("INSERT INTO si_site (site_type, libelle) VALUES (1, 'Boutique Welcome') RETURNING no_si_site"));
+            Sql("INSERT INTO website (no_website, libelle, no_si_site) VALUES (-1, 'Welcome', @p0)", site);
+            Sql("INSERT INTO si_publication (no_si_site, reference, libelle, prix) VALUES (@p0, @p1, 'Jupe', 39)", site, "W-" + site);
+            SqlWelcome("INSERT INTO ps_employee (email, passwd) VALUES ('client@welcome', md5('secret'))");
+            string bureau = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
+            Func<string[]> rapports = () => Directory.Exists(bureau) ? Directory.GetFiles(bureau, "Conversion PrestaShop -1 *.txt") : new string[0];
+
+            using (var f = Ouvrir(new WebsiteModif(), site))
+            using (Repondre(w =>
+            {
+                var c = w as FrmRapportConversion;
+                if (c != null) { c.vTextBoxNick.Text = "client@welcome"; c.vTextBoxPassword.Text = "secret"; }
+                return c != null;
+            }))
+            {
+                Champ<AvTextBox.AvRechFile>(f.Record, "avRechFilePrestaShopId").Choix = "-1";
+                f.Record.GetType().GetMethod("avRechFilePrestaShopId_AvValidated", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f.Record, new object[] { null, EventArgs.Empty });
+                Champ<Button>(f.Record, "buttonConvertToPrestaShop").PerformClick();
+                Attendre(() => rapports().Length == 1);
+            }
+            Assert.Equal("Jupe", SqlWelcome("SELECT l.name FROM ps_product p JOIN ps_product_lang l USING (id_product) WHERE p.reference = @p0", "W-" + site));
             File.Delete(rapports()[0]);
         }
     }
