@@ -143,6 +143,7 @@ namespace Enterprise.Tests
             SqlPrestaShop("INSERT INTO ps_product (reference, price) VALUES (@p0, 45)", r2);
             string bureau = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
             Func<string[]> rapports = () => Directory.Exists(bureau) ? Directory.GetFiles(bureau, "Conversion PrestaShop " + website + " *.txt") : new string[0];
+            Array.ForEach(rapports(), File.Delete);
             DesignProgress.ProgressForm progression = null;
 
             using (var f = Ouvrir(new WebsiteModif(), site))
@@ -183,6 +184,7 @@ namespace Enterprise.Tests
             SqlWelcome("INSERT INTO ps_employee (email, passwd) VALUES ('client@welcome', md5('secret'))");
             string bureau = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
             Func<string[]> rapports = () => Directory.Exists(bureau) ? Directory.GetFiles(bureau, "Conversion PrestaShop -1 *.txt") : new string[0];
+            Array.ForEach(rapports(), File.Delete);
 
             using (var f = Ouvrir(new WebsiteModif(), site))
             using (Repondre(w =>
