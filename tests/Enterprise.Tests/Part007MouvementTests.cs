@@ -99,13 +99,18 @@ namespace Enterprise.Tests
             using (var ctx = Ctx())
             {
                 var rec = MetierEntrer.CreateReception(ctx);
+                rec.AddEntete(d[0], null);
                 rec.AddEntete(d[1], null);
                 rec.SetAllLibelle("Arrivage");
-                var lignes = rec.AddLigne(ctx, No_Critmod: d[2]);
-                lignes.Single().AddDetail(ctx, null, s, 3, 8m, 9m, null).SetPV(25m, 20.83m);
+                // Les détails de la taille M restent vides : écartés à la sauvegarde, ils laissent leur article.
+                foreach (var ligne in rec.AddLigne(ctx, No_Critmod: d[2]))
+                {
+                    ligne.AddDetail(ctx, null, s, 3, 8m, 9m, null).SetPV(25m, 20.83m);
+                    ligne.AddDetail(ctx, null, s + 1, 0, 8m, 9m, null);
+                }
                 rec.Sauvegarde(ctx);
-                long lig = (long)Sql("SELECT no_ligmvt FROM ligmvt JOIN entmvt USING(no_entmvt) WHERE libelle = 'Arrivage'");
-                Assert.Equal(d[1] + ":3", Sql("SELECT no_magasin || ':' || stock FROM article WHERE no_critmod = @p0 AND no_magasin = @p1", d[2], d[1]));
+                Assert.Equal(d[0] + ":8 " + d[0] + ":5 " + d[1] + ":3", StockDe(d[2]));
+                long lig = (long)Sql("SELECT no_ligmvt FROM ligmvt JOIN entmvt USING(no_entmvt) WHERE libelle = 'Arrivage' AND no_magasin = @p0", d[1]);
                 Assert.Equal(d[2], rec.LoadNoLigne(ctx, lig).Single().No_CritMod);
                 Assert.Equal("3:9:25", Sql("SELECT qt_liv || ':' || pa || ':' || pv FROM detmvt WHERE no_ligmvt = @p0", lig));
             }

@@ -249,8 +249,7 @@ namespace RepMetier
             if (IsDeleted)
             {
                 foreach (TClassTables t in _Tables)
-                    foreach (TClassTable l in t)
-                        l.Delete();
+                    t.Delete();
             }
             else
                 _EcrireLigne(EnCours, Pos, ErreurStop);

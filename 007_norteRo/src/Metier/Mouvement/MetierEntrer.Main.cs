@@ -105,6 +105,11 @@ namespace norteRo.Metier.Mouvement
             {
                 return (Article == null ? new List<TClassTable>() : new List<TClassTable> { Article }).GetEnumerator();
             }
+
+            /// <summary>
+            /// L'article est celui du critère, partagé : un détail retiré le laisse en place.
+            /// </summary>
+            public override void Delete() { }
         }
 
         class Ref_Det : TRefTable
