@@ -77,17 +77,19 @@ namespace Enterprise.Tests
                 Assert.Equal("-2,-1,-2,-1", Sql("SELECT string_agg(d.qt_mvt::text, ',' ORDER BY m.sens, d.no_mvtdet) FROM mvtdet d JOIN mvtlig USING(no_mvtlig) JOIN mvtmagasin m USING(no_mvtmagasin) WHERE m.no_mvtent = @p0", contre));
                 Assert.Equal(2L, Sql("SELECT count(*) FROM mvtmagasinlien k JOIN mvtmagasin m ON(m.no_mvtmagasin = k.no_mvtmagasinvers) WHERE m.no_mvtent = @p0", contre));
 
-                // Un second transfert est copié en brouillon, puis déplacé dans la collection 2.
+                // Un second transfert, validé, est copié en brouillon, puis déplacé dans la collection 2 et enfin annulé.
                 bons.Clear();
                 MetierMvt.ImportationTransfert(ctx, new Dictionary<string, MetierMvt.LigneTra> { { "1", Ligne(d[0], d[1], d[2], 2, 1) } }, bons, "Second", 1m);
                 long second = (long)Sql("SELECT no_mvtent FROM mvtent WHERE libelle = 'Second'");
-                Sql("UPDATE mvtmagasin SET maj = 1 WHERE no_mvtent = @p0", second);
                 rec = (long)Sql("SELECT no_mvtmagasin FROM mvtmagasin WHERE no_mvtent = @p0 AND sens = 1", second);
                 MetierMvt.LoadFromMetierMvtMagasinSeulement(ctx, rec.ToString()).SetCloneMvt(ctx, MetierMvt.CloneType.Brouillon);
                 Assert.Equal("0:2,0:1,0:2,0:1", Sql("SELECT string_agg(d.qt_mvt || ':' || d.qt_cde, ',' ORDER BY m.sens, d.no_mvtdet) FROM mvtdet d JOIN mvtlig USING(no_mvtlig) JOIN mvtmagasin m USING(no_mvtmagasin) WHERE m.no_mvtent = (SELECT max(no_mvtent) FROM mvtent)"));
                 MetierMvt.LoadFromMetierMvtMagasinSeulement(ctx, rec.ToString()).SetCloneMvt(ctx, MetierMvt.CloneType.CollectionMagasin, 2);
                 Assert.Equal(2L, Sql("SELECT count(*) FROM mvtmagasin WHERE no_collection = 2 AND maj = 2 AND NOT annulation"));
                 Assert.Equal(d[0] + ":3 " + d[0] + ":4 " + d[1] + ":2 " + d[1] + ":1", StockDe(d[2]));
+                rec = (long)Sql("SELECT no_mvtmagasin FROM mvtmagasin WHERE no_collection = 2 AND sens = 1");
+                MetierMvt.LoadFromMetierMvtMagasinSeulement(ctx, rec.ToString()).SetCloneMvt(ctx, MetierMvt.CloneType.Annule);
+                Assert.Equal(d[0] + ":5 " + d[0] + ":5 " + d[1] + ":0 " + d[1] + ":0", StockDe(d[2]));
             }
         }
 

@@ -594,6 +594,11 @@ namespace norteRo.Metier.Mouvement
                 if (mvtmagasin["no_collection"] == null)
                     mvtmagasin["no_collection"] = _MvtEnt["no_collection"];
                 int sens = Convert.ToInt32(mvtmagasin["sens"]);
+                // Une entête validée qui passe en annulation rend le stock de ses quantités mouvementées.
+                if (mvtmagasin.IsPrimaryKey && mvtmagasin.GetIsModifDonnee("maj") && Convert.ToInt32(mvtmagasin["maj"]) == (int)OpMaj.Annulation
+                    && Convert.ToInt32(ContexteMetier.SqlQueryValue("SELECT maj FROM mvtmagasin WHERE no_mvtmagasin = @p0", mvtmagasin["no_mvtmagasin"]) ?? 0) == (int)OpMaj.Valide)
+                    _InstPlus.Add(new InstructionSQL("UPDATE article AS a SET stock = COALESCE(a.stock, 0) - s.qte * @p1 FROM (SELECT d.no_article, sum(d.qt_mvt) AS qte FROM mvtdet AS d JOIN mvtlig AS l ON(l.no_mvtlig = d.no_mvtlig) "
+                        + "WHERE l.no_mvtmagasin = @p0 GROUP BY d.no_article) AS s WHERE a.no_article = s.no_article", Convert.ToInt64(mvtmagasin["no_mvtmagasin"]), sens));
                 foreach (TClassTable mvtdet in mvtmagasin.GetTables("mvtlig").A_Afficher.SelectMany(l => l.GetTables("mvtdet").A_Afficher))
                 {
                     if (mvtdet.IsCreation)
