@@ -66,6 +66,7 @@ namespace Enterprise.Tests
                 long ent = (long)Sql("SELECT no_mvtent FROM mvtent WHERE libelle = 'Essai'");
                 Assert.Equal("-1:2:2,1:2:2", Sql("SELECT string_agg(sens || ':' || maj || ':' || (SELECT count(*) FROM mvtdet JOIN mvtlig USING(no_mvtlig) WHERE no_mvtmagasin = m.no_mvtmagasin), ',' ORDER BY sens) FROM mvtmagasin AS m WHERE no_mvtent = @p0", ent));
                 Assert.Equal(bons.Values.Single().GetListCodeEnt().Single(), (long)Sql("SELECT code_ent FROM mvtmagasin WHERE no_mvtent = @p0 LIMIT 1", ent));
+                Assert.Empty(MetierMvt.LoadFromMetierMvtMagasinSeulement(ctx, "0").GetListCodeEnt());
 
                 // Modifié après sa validation, le bon est annulé par un contre-bon de quantités opposées.
                 Sql("UPDATE mvtmagasin SET maj = 1 WHERE no_mvtent = @p0", ent);

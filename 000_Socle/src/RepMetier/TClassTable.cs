@@ -219,7 +219,7 @@ namespace RepMetier
         public virtual void Read(ContexteMetier ContexteMetier, ChampWhere ChampWhere)
         {
             bool lu = false;
-            ContexteMetier.SQLReader(string.Format("SELECT * FROM {0} WHERE {1} LIMIT 1", Table, ChampWhere.Where), d => { Remplir(d); lu = true; });
+            ContexteMetier.SQLReader(string.Format("SELECT * FROM {0} WHERE {1} LIMIT 1", Table, ChampWhere.Where), d => { Remplir(d); lu = true; }, ChampWhere.Valeurs);
             if (lu)
                 LireEnfants(ContexteMetier);
         }

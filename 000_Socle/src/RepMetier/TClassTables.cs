@@ -92,7 +92,7 @@ namespace RepMetier
                 TClassTable l = NewClassTable();
                 l.Remplir(d);
                 _Lignes.Add(l);
-            });
+            }, ChampWhere.Valeurs);
             foreach (TClassTable l in _Lignes)
                 l.LireEnfants(ContexteMetier);
         }

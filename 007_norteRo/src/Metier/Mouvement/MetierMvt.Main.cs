@@ -196,8 +196,8 @@ namespace norteRo.Metier.Mouvement
             MetierMvt m = new MetierMvt(ContexteMetier.UserParams);
             m.Load(ContexteMetier, new ChampWhere("mvtent", "no_mvtent = (SELECT no_mvtent FROM mvtmagasin WHERE no_mvtmagasin = " + no + ")"));
             m._MvtEnt.GetTables("mvtmagasin").Read(ContexteMetier, new ChampWhere("mvtmagasin",
-                "no_mvtent = " + m._MvtEnt["no_mvtent"] + " AND (no_mvtmagasin = " + no
-                + " OR no_mvtmagasin IN(SELECT l.no_mvtmagasin FROM mvtmagasin AS s JOIN mvtmagasin AS l ON(l.no_mvtent = s.no_mvtent AND l.no_magasin = s.no_magasinlien AND l.no_magasinlien = s.no_magasin) WHERE s.no_mvtmagasin = " + no + "))"));
+                "no_mvtent = @p0 AND (no_mvtmagasin = @p1"
+                + " OR no_mvtmagasin IN(SELECT l.no_mvtmagasin FROM mvtmagasin AS s JOIN mvtmagasin AS l ON(l.no_mvtent = s.no_mvtent AND l.no_magasin = s.no_magasinlien AND l.no_magasinlien = s.no_magasin) WHERE s.no_mvtmagasin = @p1))", m._MvtEnt["no_mvtent"], no));
             foreach (TClassTable mvtmagasin in m._MvtEnt.GetTables("mvtmagasin"))
                 m.CalculDicMagasinEnt(mvtmagasin);
             return m;
