@@ -30,6 +30,15 @@ namespace Enterprise.Tests
                 var relue = MetierGrilleTaille.LoadFromGrilleTaille(ctx, g.GetGrilleTailleNoGrilleTaille().ToString());
                 Assert.Equal(new[] { "s", "m", "xl", "12 mois", "2" }, relue.GetLibTailles().Take(5).Select(t => t.Libelle));
                 Assert.Equal(5L, Sql("SELECT count(*) FROM libtaille WHERE no_grille_taille = @p0", g.GetGrilleTailleNoGrilleTaille()));
+                relue.DeleteLibTaille(relue.GetLibTailles().Single(t => t.Libelle == "xl").MagicRef);
+                relue.Sauvegarde(ctx);
+                Assert.Equal(4L, Sql("SELECT count(*) FROM libtaille WHERE no_grille_taille = @p0", g.GetGrilleTailleNoGrilleTaille()));
+                foreach (string libelles in new[] { "40, L, Taille unique, M, 38, XS", "XS, 38, M, Taille unique, L, 40" })
+                {
+                    var autre = new MetierGrilleTaille(ctx.UserParams);
+                    autre.CompleteGrille(ctx, libelles.Split(',').ToList());
+                    Assert.Equal("taille unique, xs, m, l, 38, 40", string.Join(", ", autre.GetLibTailles().Take(6).Select(t => t.Libelle)));
+                }
 
                 var sansNom = new MetierGrilleTaille(ctx.UserParams);
                 sansNom.AddLibTaille("s", 1);

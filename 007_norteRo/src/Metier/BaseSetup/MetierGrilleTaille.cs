@@ -294,6 +294,7 @@ namespace norteRo.Metier.BaseSetup
         /// <param name="MagicLibTaille">Indenfitifant de la colonne</param>
 		public void DeleteLibTaille(MagicNumber MagicLibTaille)
 		{
+            SetLibTailleLibelle(MagicLibTaille, "");
             ((TClassTable)_GrilleTaille.GetTables("libtaille")).Delete(MagicLibTaille);
 		}
 
@@ -399,11 +400,11 @@ namespace norteRo.Metier.BaseSetup
                 }
                 else if (x_IsNombre)
                 {
-                    return -1;
+                    return 1;
                 }
                 else if (y_IsNombre)
                 {
-                    return 1;
+                    return -1;
                 }
 
 
