@@ -94,10 +94,10 @@ namespace Enterprise.Tests
             Func<string, long, long> existe = (table, no) => (long)Sql("SELECT count(*) FROM " + table + " WHERE no_" + table + " = @p0", no);
             using (var ctx = Ctx())
             {
-                MetierSuppressionBASE.Delete(ctx);
+                Assert.Contains("reporté de 24 h", new TacheCronSuppressionBASE().Executer(ctx).Message);
                 Assert.Equal(1L, existe("entech", purge));
                 Sql("DELETE FROM operations WHERE no_operations = @p0", operation);
-                MetierSuppressionBASE.Delete(ctx);
+                Assert.Contains("Suppression de ", new TacheCronSuppressionBASE().Executer(ctx).Message);
             }
             Assert.Equal(new long[] { 0, 1, 1, 0, 0, 0, 1 }, new[] { existe("entech", purge), existe("entech", recent), existe("entech", actif),
                 existe("mvtent", mvtent), existe("mvtdet", mvtdet), existe("bon", bon), existe("bon", rendu) });
