@@ -66,6 +66,7 @@ namespace Enterprise.Tests
                 long ent = (long)Sql("SELECT no_mvtent FROM mvtent WHERE libelle = 'Essai'");
                 Assert.Equal("-1:2:2,1:2:2", Sql("SELECT string_agg(sens || ':' || maj || ':' || (SELECT count(*) FROM mvtdet JOIN mvtlig USING(no_mvtlig) WHERE no_mvtmagasin = m.no_mvtmagasin), ',' ORDER BY sens) FROM mvtmagasin AS m WHERE no_mvtent = @p0", ent));
                 Assert.Equal(bons.Values.Single().GetListCodeEnt().Single(), (long)Sql("SELECT code_ent FROM mvtmagasin WHERE no_mvtent = @p0 LIMIT 1", ent));
+                Assert.Empty(MetierMvt.LoadFromMetierMvtMagasinSeulement(ctx, "0").GetListCodeEnt());
 
                 // Modifié après sa validation, le bon est annulé par un contre-bon de quantités opposées.
                 Sql("UPDATE mvtmagasin SET maj = 1 WHERE no_mvtent = @p0", ent);
@@ -77,17 +78,19 @@ namespace Enterprise.Tests
                 Assert.Equal("-2,-1,-2,-1", Sql("SELECT string_agg(d.qt_mvt::text, ',' ORDER BY m.sens, d.no_mvtdet) FROM mvtdet d JOIN mvtlig USING(no_mvtlig) JOIN mvtmagasin m USING(no_mvtmagasin) WHERE m.no_mvtent = @p0", contre));
                 Assert.Equal(2L, Sql("SELECT count(*) FROM mvtmagasinlien k JOIN mvtmagasin m ON(m.no_mvtmagasin = k.no_mvtmagasinvers) WHERE m.no_mvtent = @p0", contre));
 
-                // Un second transfert est copié en brouillon, puis déplacé dans la collection 2.
+                // Un second transfert, validé, est copié en brouillon, puis déplacé dans la collection 2 et enfin annulé.
                 bons.Clear();
                 MetierMvt.ImportationTransfert(ctx, new Dictionary<string, MetierMvt.LigneTra> { { "1", Ligne(d[0], d[1], d[2], 2, 1) } }, bons, "Second", 1m);
                 long second = (long)Sql("SELECT no_mvtent FROM mvtent WHERE libelle = 'Second'");
-                Sql("UPDATE mvtmagasin SET maj = 1 WHERE no_mvtent = @p0", second);
                 rec = (long)Sql("SELECT no_mvtmagasin FROM mvtmagasin WHERE no_mvtent = @p0 AND sens = 1", second);
                 MetierMvt.LoadFromMetierMvtMagasinSeulement(ctx, rec.ToString()).SetCloneMvt(ctx, MetierMvt.CloneType.Brouillon);
                 Assert.Equal("0:2,0:1,0:2,0:1", Sql("SELECT string_agg(d.qt_mvt || ':' || d.qt_cde, ',' ORDER BY m.sens, d.no_mvtdet) FROM mvtdet d JOIN mvtlig USING(no_mvtlig) JOIN mvtmagasin m USING(no_mvtmagasin) WHERE m.no_mvtent = (SELECT max(no_mvtent) FROM mvtent)"));
                 MetierMvt.LoadFromMetierMvtMagasinSeulement(ctx, rec.ToString()).SetCloneMvt(ctx, MetierMvt.CloneType.CollectionMagasin, 2);
                 Assert.Equal(2L, Sql("SELECT count(*) FROM mvtmagasin WHERE no_collection = 2 AND maj = 2 AND NOT annulation"));
                 Assert.Equal(d[0] + ":3 " + d[0] + ":4 " + d[1] + ":2 " + d[1] + ":1", StockDe(d[2]));
+                rec = (long)Sql("SELECT no_mvtmagasin FROM mvtmagasin WHERE no_collection = 2 AND sens = 1");
+                MetierMvt.LoadFromMetierMvtMagasinSeulement(ctx, rec.ToString()).SetCloneMvt(ctx, MetierMvt.CloneType.Annule);
+                Assert.Equal(d[0] + ":5 " + d[0] + ":5 " + d[1] + ":0 " + d[1] + ":0", StockDe(d[2]));
             }
         }
 
@@ -99,13 +102,18 @@ namespace Enterprise.Tests
             using (var ctx = Ctx())
             {
                 var rec = MetierEntrer.CreateReception(ctx);
+                rec.AddEntete(d[0], null);
                 rec.AddEntete(d[1], null);
                 rec.SetAllLibelle("Arrivage");
-                var lignes = rec.AddLigne(ctx, No_Critmod: d[2]);
-                lignes.Single().AddDetail(ctx, null, s, 3, 8m, 9m, null).SetPV(25m, 20.83m);
+                // Les détails de la taille M restent vides : écartés à la sauvegarde, ils laissent leur article.
+                foreach (var ligne in rec.AddLigne(ctx, No_Critmod: d[2]))
+                {
+                    ligne.AddDetail(ctx, null, s, 3, 8m, 9m, null).SetPV(25m, 20.83m);
+                    ligne.AddDetail(ctx, null, s + 1, 0, 8m, 9m, null);
+                }
                 rec.Sauvegarde(ctx);
-                long lig = (long)Sql("SELECT no_ligmvt FROM ligmvt JOIN entmvt USING(no_entmvt) WHERE libelle = 'Arrivage'");
-                Assert.Equal(d[1] + ":3", Sql("SELECT no_magasin || ':' || stock FROM article WHERE no_critmod = @p0 AND no_magasin = @p1", d[2], d[1]));
+                Assert.Equal(d[0] + ":8 " + d[0] + ":5 " + d[1] + ":3", StockDe(d[2]));
+                long lig = (long)Sql("SELECT no_ligmvt FROM ligmvt JOIN entmvt USING(no_entmvt) WHERE libelle = 'Arrivage' AND no_magasin = @p0", d[1]);
                 Assert.Equal(d[2], rec.LoadNoLigne(ctx, lig).Single().No_CritMod);
                 Assert.Equal("3:9:25", Sql("SELECT qt_liv || ':' || pa || ':' || pv FROM detmvt WHERE no_ligmvt = @p0", lig));
             }

@@ -30,6 +30,15 @@ namespace Enterprise.Tests
                 var relue = MetierGrilleTaille.LoadFromGrilleTaille(ctx, g.GetGrilleTailleNoGrilleTaille().ToString());
                 Assert.Equal(new[] { "s", "m", "xl", "12 mois", "2" }, relue.GetLibTailles().Take(5).Select(t => t.Libelle));
                 Assert.Equal(5L, Sql("SELECT count(*) FROM libtaille WHERE no_grille_taille = @p0", g.GetGrilleTailleNoGrilleTaille()));
+                relue.DeleteLibTaille(relue.GetLibTailles().Single(t => t.Libelle == "xl").MagicRef);
+                relue.Sauvegarde(ctx);
+                Assert.Equal(4L, Sql("SELECT count(*) FROM libtaille WHERE no_grille_taille = @p0", g.GetGrilleTailleNoGrilleTaille()));
+                foreach (string libelles in new[] { "40, L, Taille unique, M, 38, XS", "XS, 38, M, Taille unique, L, 40" })
+                {
+                    var autre = new MetierGrilleTaille(ctx.UserParams);
+                    autre.CompleteGrille(ctx, libelles.Split(',').ToList());
+                    Assert.Equal("taille unique, xs, m, l, 38, 40", string.Join(", ", autre.GetLibTailles().Take(6).Select(t => t.Libelle)));
+                }
 
                 var sansNom = new MetierGrilleTaille(ctx.UserParams);
                 sansNom.AddLibTaille("s", 1);
@@ -85,10 +94,10 @@ namespace Enterprise.Tests
             Func<string, long, long> existe = (table, no) => (long)Sql("SELECT count(*) FROM " + table + " WHERE no_" + table + " = @p0", no);
             using (var ctx = Ctx())
             {
-                MetierSuppressionBASE.Delete(ctx);
+                Assert.Contains("reporté de 24 h", new TacheCronSuppressionBASE().Executer(ctx).Message);
                 Assert.Equal(1L, existe("entech", purge));
                 Sql("DELETE FROM operations WHERE no_operations = @p0", operation);
-                MetierSuppressionBASE.Delete(ctx);
+                Assert.Contains("Suppression de ", new TacheCronSuppressionBASE().Executer(ctx).Message);
             }
             Assert.Equal(new long[] { 0, 1, 1, 0, 0, 0, 1 }, new[] { existe("entech", purge), existe("entech", recent), existe("entech", actif),
                 existe("mvtent", mvtent), existe("mvtdet", mvtdet), existe("bon", bon), existe("bon", rendu) });

@@ -196,8 +196,8 @@ namespace norteRo.Metier.Mouvement
             MetierMvt m = new MetierMvt(ContexteMetier.UserParams);
             m.Load(ContexteMetier, new ChampWhere("mvtent", "no_mvtent = (SELECT no_mvtent FROM mvtmagasin WHERE no_mvtmagasin = " + no + ")"));
             m._MvtEnt.GetTables("mvtmagasin").Read(ContexteMetier, new ChampWhere("mvtmagasin",
-                "no_mvtent = " + m._MvtEnt["no_mvtent"] + " AND (no_mvtmagasin = " + no
-                + " OR no_mvtmagasin IN(SELECT l.no_mvtmagasin FROM mvtmagasin AS s JOIN mvtmagasin AS l ON(l.no_mvtent = s.no_mvtent AND l.no_magasin = s.no_magasinlien AND l.no_magasinlien = s.no_magasin) WHERE s.no_mvtmagasin = " + no + "))"));
+                "no_mvtent = @p0 AND (no_mvtmagasin = @p1"
+                + " OR no_mvtmagasin IN(SELECT l.no_mvtmagasin FROM mvtmagasin AS s JOIN mvtmagasin AS l ON(l.no_mvtent = s.no_mvtent AND l.no_magasin = s.no_magasinlien AND l.no_magasinlien = s.no_magasin) WHERE s.no_mvtmagasin = @p1))", m._MvtEnt["no_mvtent"], no));
             foreach (TClassTable mvtmagasin in m._MvtEnt.GetTables("mvtmagasin"))
                 m.CalculDicMagasinEnt(mvtmagasin);
             return m;
@@ -594,6 +594,11 @@ namespace norteRo.Metier.Mouvement
                 if (mvtmagasin["no_collection"] == null)
                     mvtmagasin["no_collection"] = _MvtEnt["no_collection"];
                 int sens = Convert.ToInt32(mvtmagasin["sens"]);
+                // Une entête validée qui passe en annulation rend le stock de ses quantités mouvementées.
+                if (mvtmagasin.IsPrimaryKey && mvtmagasin.GetIsModifDonnee("maj") && Convert.ToInt32(mvtmagasin["maj"]) == (int)OpMaj.Annulation
+                    && Convert.ToInt32(ContexteMetier.SqlQueryValue("SELECT maj FROM mvtmagasin WHERE no_mvtmagasin = @p0", mvtmagasin["no_mvtmagasin"]) ?? 0) == (int)OpMaj.Valide)
+                    _InstPlus.Add(new InstructionSQL("UPDATE article AS a SET stock = COALESCE(a.stock, 0) - s.qte * @p1 FROM (SELECT d.no_article, sum(d.qt_mvt) AS qte FROM mvtdet AS d JOIN mvtlig AS l ON(l.no_mvtlig = d.no_mvtlig) "
+                        + "WHERE l.no_mvtmagasin = @p0 GROUP BY d.no_article) AS s WHERE a.no_article = s.no_article", Convert.ToInt64(mvtmagasin["no_mvtmagasin"]), sens));
                 foreach (TClassTable mvtdet in mvtmagasin.GetTables("mvtlig").A_Afficher.SelectMany(l => l.GetTables("mvtdet").A_Afficher))
                 {
                     if (mvtdet.IsCreation)
