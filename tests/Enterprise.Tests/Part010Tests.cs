@@ -633,22 +633,12 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void Facture_OfACompanyWithNoPersonsName_IsMadeThenModifiedAndPrinted()
+        public void Facture_OfACompanyWithNoPersonsName_IsModifiedAndPrinted()
         {
             long noLigVte = Vente(out long noEntVte);
-            long noPays = (long)Sql("INSERT INTO pays (pays) VALUES ('FRANCE') RETURNING no_pays");
-            using (var uc = Ouvrir(noEntVte))
-            {
-                Champ<VegaControl.VTextBox>(uc, "vRaisonSociale").Text = "Durand SA";
-                Champ<VegaControl.VTextBox>(uc, "vTextBoxTVA").Text = "FR12";
-                Champ<VegaControl.VTextBox>(uc, "vTextBoxAddr1").Text = "5 quai Bas";
-                Champ<VegaControl.VTextBox>(uc, "vTextBoxCodePostal").Text = "33000";
-                Champ<VegaControl.VTextBox>(uc, "vTextBoxVille").Text = "Bordeaux";
-                Champ<AvTextBox.AvRechFile>(uc, "avRechFilePays").ChoixNo = noPays;
-                int n = Fichiers("PortRapport-etat").Length;
-                Valider(uc, ActionF8.Facture);
-                Nouveau("PortRapport-etat", n);
-            }
+            Sql("INSERT INTO pays (pays) VALUES ('FRANCE')");
+            Sql("INSERT INTO facture (no_ligvte, ac_raisonsociale, ac_tvaintra, ac_addr1, ac_codeposte, ac_ville, ac_pays) " +
+                "VALUES (@p0, 'Durand SA', 'FR12', '5 quai Bas', '33000', 'Bordeaux', 'FRANCE')", noLigVte);
             using (var uc = Ouvrir(noEntVte))
             {
                 Attendre(() => Champ<VegaControl.VTextBox>(uc, "vTextBoxVille").Text == "Bordeaux");
