@@ -6,6 +6,7 @@
 set -e
 cd "$(dirname "$0")/.."
 DB=${1:-enterprise}
+export PGOPTIONS="-c client_min_messages=warning"   # the schema's "already exists, skipping" notices are not shown
 if ! pg_isready -q -h localhost; then
     pg_ctlcluster "$(ls /etc/postgresql | sort -n | tail -1)" main start
     for i in $(seq 30); do pg_isready -q -h localhost && break; sleep 1; done

@@ -46,7 +46,8 @@ CREATE TABLE ligvte (no_ligvte bigserial PRIMARY KEY, no_entvte bigint, keytlr b
 CREATE TABLE detvte (no_detvte bigserial PRIMARY KEY, no_ligvte bigint, no_article bigint, code text, qt_vte int, date_vte date, pamp numeric,
     pvt_saisie numeric, pvtttc_reel numeric, taxe1 numeric, maj int NOT NULL DEFAULT 0, defectueux boolean NOT NULL DEFAULT false,
     no_detmvtdefectueux bigint, no_vendeur bigint, pvt numeric, remise numeric, t_lastmodif timestamp DEFAULT (now() AT TIME ZONE 'utc'));
-CREATE TABLE reglement (no_reglement bigserial PRIMARY KEY, code text, libelle text);
+-- A payment mode's behaviour (ComportementReglement flags: 1 a voucher is offered for a deferred payment).
+CREATE TABLE reglement (no_reglement bigserial PRIMARY KEY, code text, libelle text, comportement int NOT NULL DEFAULT 0);
 CREATE TABLE rfs (no_rfs bigserial PRIMARY KEY, code_rfs text, libelle text);
 CREATE TABLE vendeur (no_vendeur bigserial PRIMARY KEY, code_vendeur text, nom text, prenom text, no_magasin bigint);
 -- Purge of the head server (MetierSuppressionBASE) and time-ordered purchase price (MetierPATemporel).
@@ -244,3 +245,10 @@ CREATE TABLE IF NOT EXISTS entcdecli (no_entcdecli bigserial PRIMARY KEY, no_mem
 CREATE TABLE IF NOT EXISTS detcdecli (no_detcdecli bigserial PRIMARY KEY, no_entcdecli bigint, no_critmod bigint, no_libtaille bigint,
     qte int, qte_livree int DEFAULT 0, pvuttc numeric);
 ALTER TABLE detvte ADD COLUMN IF NOT EXISTS no_entcdecli bigint;
+
+-- Ticket services (tsparams: tracked or not, number of tickets) sold by an article (article.no_tsparams), and the follow-ups
+-- of the tracked ones (tssuivis: its service, store, member, unit price, sale line and the notes for the customer).
+CREATE TABLE tsparams (no_tsparams bigserial PRIMARY KEY, libelle text, suivi boolean NOT NULL DEFAULT false, nombredecopy int NOT NULL DEFAULT 1);
+ALTER TABLE article ADD COLUMN IF NOT EXISTS no_tsparams bigint;
+CREATE TABLE tssuivis (no_tssuivis bigserial PRIMARY KEY, no_tsparams bigint, no_magasin bigint, no_membre bigint, prix numeric, no_detvte bigint,
+    noteclients text);

@@ -10,10 +10,15 @@ namespace evroBex
     {
         private long? _No_CPCarte;
 
+        /// <summary>
+        /// Le code de la carte
+        /// </summary>
+        public string Code;
+
         public static MetierCPCarte LoadFromCPCarte(ContexteFrontEnd ContexteFrontEnd, long No_CPCarte)
         {
-            object no = RequeteSQL.Valeur("SELECT no_carteinterne FROM carteinterne WHERE no_carteinterne = @p0", No_CPCarte);
-            return no == null ? null : new MetierCPCarte { _No_CPCarte = (long)no };
+            List<Dictionary<string, object>> l = RequeteSQL.Lire("SELECT no_carteinterne, code FROM carteinterne WHERE no_carteinterne = @p0", No_CPCarte);
+            return l.Count == 0 ? null : new MetierCPCarte { _No_CPCarte = (long)l[0]["no_carteinterne"], Code = (string)l[0]["code"] };
         }
 
         public long? GetCPCarteNoCPCarte()

@@ -196,11 +196,12 @@ namespace evroBex
             Instructions inst = new Instructions();
             inst.Add(new InstructionInsert("ligvte", no, new Field("no_entvte", MetierJourneeVente.GetEntVteNoEntVte()), new Field("n_debit", code),
                 new Field("no_carte", MetierCarteClient == null ? null : (object)MetierCarteClient.No_Carte)));
+            Dictionary<DetVte, MagicNumber> dets = _DetVtes.ToDictionary(d => d, d => new MagicNumber());
             foreach (DetVte dv in _DetVtes)
-                inst.Add(new InstructionInsert("detvte", new Field("no_ligvte", no), new Field("code", dv.Code), new Field("qt_vte", dv.QT_Vte),
+                inst.Add(new InstructionInsert("detvte", dets[dv], new Field("no_ligvte", no), new Field("code", dv.Code), new Field("qt_vte", dv.QT_Vte),
                     new Field("pvt_saisie", dv.PVTSaisie), new Field("pvtttc_reel", dv.PVTTTC_Reel), new Field("no_article", dv.Article == null ? null : dv.Article.No_Article),
                     new Field("pamp", dv.Article == null ? 0 : dv.Article.PAMP), new Field("date_vte", MetierJourneeVente.GetEntVteDateVte()),
-                    new Field("no_entcdecli", dv.No_EntCdeCli), new Field("taxe1", dv.Taxe1)));
+                    new Field("no_entcdecli", dv.No_EntCdeCli), new Field("taxe1", dv.Taxe1), new Field("defectueux", dv.Defectueux)));
             Dictionary<ModReg, MagicNumber> regs = LesRegs.ToDictionary(r => r, r => new MagicNumber());
             foreach (ModReg r in LesRegs)
                 inst.Add(new InstructionInsert("modreg", regs[r], new Field("no_ligvte", no), new Field("code", r.Code), new Field("rg", r.Rg),
@@ -210,6 +211,8 @@ namespace evroBex
             _LigVte["n_debit"] = code;
             foreach (ModReg r in LesRegs)
                 r.No_ModReg = regs[r].Id;
+            foreach (DetVte dv in _DetVtes)
+                dv.No_DetVte = dets[dv].Id;
         }
 
         public MetierDebit Clone()
@@ -274,10 +277,22 @@ namespace evroBex
         /// </summary>
         public DetVte AddArticle(MetierArticle Article, int Qte, decimal PrixUnitaire, long? No_EntCdeCli)
         {
-            DetVte dv = new DetVte { Article = Article, Code = Article.GetBaseArticle().ArtCode, No_EntCdeCli = No_EntCdeCli, Taxe1 = Article.Taxe1 };
+            DetVte dv = new DetVte { Article = Article, Code = Article.GetBaseArticle().ArtCode, No_EntCdeCli = No_EntCdeCli, Taxe1 = Article.Taxe1,
+                Service = Article.TicketService == null ? null : new MetierTicketServiceLien { MetierTicketService = Article.TicketService } };
             _DetVtes.Add(dv);
             Article.SetArtPrix(PrixUnitaire);
             SetArtQte(null, Article, Qte);
+            return dv;
+        }
+
+        /// <summary>
+        /// Ajoute une ligne qui vend la carte prépayée (carte interne) à sa valeur
+        /// </summary>
+        public DetVte AddCarteInterne(MetierCPCarte Carte, decimal Valeur)
+        {
+            DetVte dv = new DetVte { Code = Carte.Code, QT_Vte = 1, PVTSaisie = Valeur, PVTTTC_Reel = Valeur,
+                DonneeCartePrePayer = new DonneeCartePrePayer { ModReg = new ModReg { MetierCPCarte = Carte } } };
+            _DetVtes.Add(dv);
             return dv;
         }
 
@@ -313,11 +328,12 @@ namespace evroBex
         }
 
         /// <summary>
-        /// Ajoute un règlement du type donné (code du règlement)
+        /// Ajoute un règlement du type donné (code du règlement), avec le comportement de ce mode (table reglement)
         /// </summary>
         public ModReg AddModReg(string Code, decimal Montant)
         {
-            ModReg r = new ModReg { Code = Code, Rg = Montant };
+            ModReg r = new ModReg { Code = Code, Rg = Montant,
+                ComportementReglement = (ComportementReglement)(RequeteSQL.Valeur("SELECT comportement FROM reglement WHERE code = @p0", Code) ?? 0) };
             LesRegs.Add(r);
             return r;
         }

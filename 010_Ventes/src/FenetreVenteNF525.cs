@@ -49,7 +49,7 @@ namespace Ventes
             Text = "Vente";
             ClientSize = new Size(720, 480);
             KeyPreview = true;
-            ControlRecherche.TypeRecherche = norteRo.TypeRecherche.Article;
+            ControlRecherche.TypeRecherche = norteRo.TypeRecherche.Toute;
             ControlRecherche.StyleRecherche = () => Lieur._GetRechercheStyle(null, new RepGestionBase.AvRecherche());
             ControlRecherche.SetBounds(8, 8, 300, 22);
             TicketVente.SetBounds(8, 40, 460, 390);
@@ -69,6 +69,7 @@ namespace Ventes
                 { "Carte", delegate { Regle("CB"); } },
                 { "Chèque différé", delegate { Regle("CHE_DIFF"); } },
                 { "Bon", delegate { Bon(); } },
+                { "Défectueux", delegate { Defectueux(); } },
                 { "Acompte", delegate { Lieur.AcompteReserve(); } },
                 { "Réservation", delegate { Lieur._ImpressionReservation(this, this, null, false); } },
                 { "Commandes", delegate { Commandes(); } },
@@ -85,6 +86,8 @@ namespace Ventes
                 RetourArticle a = e.Parametre as RetourArticle;
                 if (a != null && a.Code != "" && !Lieur.Scan(a.Code, false, false, null, null, a.No_CritMod, a.No_LibTaille))
                     new VCtrlHotSpot(ControlRecherche, 150994959);
+                if (e.Parametre is RetourCarteInterne carte)
+                    Lieur.AddCarteInterne(carte);
                 ControlRecherche.Text = "";
                 ControlRecherche.Focus();
             };
@@ -227,22 +230,44 @@ namespace Ventes
         private void Bon()
         {
             string code;
-            using (VForm f = new VForm { Text = "Code du bon", ClientSize = new Size(240, 64), StartPosition = FormStartPosition.CenterParent })
-            {
-                VTextBox t = new VTextBox { Bounds = new Rectangle(8, 8, 224, 22) };
-                VegaControl.Templates.VButtonTemplate ok = new VegaControl.Templates.VButtonTemplate
-                    { ButtonTemplate = VegaControl.Templates.VButtonTemplateType.Valider, Location = new Point(136, 34), DialogResult = DialogResult.OK };
-                f.Controls.AddRange(new Control[] { t, ok });
-                f.AcceptButton = ok;
-                if (_ResteAPayer == 0 || f.ShowDialog(this) != DialogResult.OK || (code = t.Text.Trim()) == "")
-                    return;
-            }
+            if (_ResteAPayer == 0 || (code = Saisir("Code du bon")) == null || code == "")
+                return;
             object valeur = _ResteAPayer < 0 ? _ResteAPayer : RequeteSQL.Valeur("SELECT montant FROM bon WHERE code = @p0", code);
             if (valeur == null)
                 new VCtrlHotSpot(ControlRecherche, 150994959);
             else
                 Lieur._MetierDebit.AddModReg("BON", (decimal)valeur).Bon = new GestionVte.Bons.MetierBon { Code = code, Montant = Math.Abs((decimal)valeur) };
             Lieur.AfficheDebit();
+        }
+
+        /// <summary>
+        /// Marque la ligne en cours défectueuse, avec le message saisi (imprimé en fin de vente) ; sans ligne en cours, rien
+        /// </summary>
+        private void Defectueux()
+        {
+            LigneVente l = Vente.CurrentRecord == null ? null : Vente.CurrentRecord.Metier as LigneVente;
+            string message;
+            if (l == null || (message = Saisir("Article défectueux")) == null)
+                return;
+            l.DetVte.Defectueux = true;
+            l.DetVte.MessageDefectueux = message;
+            l.DetVte.IsMessageDefectueux = message != "";
+        }
+
+        /// <summary>
+        /// Le texte saisi dans une petite fenêtre de ce titre (null si elle est fermée sans être validée)
+        /// </summary>
+        private string Saisir(string Titre)
+        {
+            using (VForm f = new VForm { Text = Titre, ClientSize = new Size(240, 64), StartPosition = FormStartPosition.CenterParent })
+            {
+                VTextBox t = new VTextBox { Bounds = new Rectangle(8, 8, 224, 22) };
+                VegaControl.Templates.VButtonTemplate ok = new VegaControl.Templates.VButtonTemplate
+                    { ButtonTemplate = VegaControl.Templates.VButtonTemplateType.Valider, Location = new Point(136, 34), DialogResult = DialogResult.OK };
+                f.Controls.AddRange(new Control[] { t, ok });
+                f.AcceptButton = ok;
+                return f.ShowDialog(this) == DialogResult.OK ? t.Text.Trim() : null;
+            }
         }
 
         /// <summary>

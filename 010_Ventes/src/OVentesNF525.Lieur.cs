@@ -117,6 +117,15 @@ namespace Ventes
         }
 
         /// <summary>
+        /// Vend la carte prépayée (carte interne) trouvée par la recherche, à sa valeur
+        /// </summary>
+        public void AddCarteInterne(RetourCarteInterne Carte)
+        {
+            _Lignes.Add(new LigneVente(_MetierDebit.AddCarteInterne(MetierCPCarte.LoadFromCPCarte(null, Carte.No_CarteInterne), Carte.Valeur)));
+            AfficheDebit();
+        }
+
+        /// <summary>
         /// Ajoute une ligne de la commande client noCde (critère, taille, code, quantité, prix unitaire TTC)
         /// </summary>
         public void AddArticle(long No_CritMod, long No_LibTaille, string Code, QueVeuxTu.TAction Action, int Qte, decimal Pvuttc, string NoCde,

@@ -474,6 +474,12 @@ namespace Enterprise.Tests
                 Sql("UPDATE article SET no_groupe_taxe = @p0 WHERE no_critmod = @p1", g, Article((string)articles[i], (decimal)articles[i + 1])[0]);
                 Assert.True(f.Lieur.Scan((string)articles[i], false, false, null, null));
             }
+            return Encaisser(f, pilote);
+        }
+
+        /// <summary>Pays the rest of the sale in cash and closes it out, each window answered by the pilot; answers the sale sold.</summary>
+        private static MetierDebit Encaisser(FenetreVenteNF525 f, Func<Form, bool> pilote)
+        {
             Appelle(f, "Espece");
             MetierDebit vendu = f.Lieur._MetierDebit;
             using (Piloter(pilote))
@@ -589,7 +595,7 @@ namespace Enterprise.Tests
             {
                 if (!(w is LectureCodeBarres.Ambiguite amb && amb.Visible)) return false;
                 var l = Champ<LectureCodeBarres.BrowseInfo>(amb, "bList");
-                l.SelectedIndex = l.Items.FindIndex(i => ((norteRo.RetourArticle)i.data[2].donnee).No_CritMod == b[0]);
+                l.SelectedIndex = l.Items.FindIndex(i => i.data[2].donnee is norteRo.RetourArticle r && r.No_CritMod == b[0]);
                 amb.AcceptButton.PerformClick();
                 return true;
             }))
@@ -654,15 +660,122 @@ namespace Enterprise.Tests
         [Fact]
         public void Ticket_LinesPreparedInTheBindersSortOrder_TheServiceAfterTheArticle()
         {
-            Article("T1", 3m);
+            Service("T1", 3m, false, 1);
             Article("T2", 4m);
             using (var f = Fenetre())
             {
                 f.Lieur.Scan("T1", false, false, null, null);
-                f.Lieur._MetierDebit.GetDetVtes().Single().Service = new MetierDebit.MetierTicketServiceLien();
                 f.Lieur.Scan("T2", false, false, null, null);
                 Assert.Equal(new[] { "T2", "T1" }, f.TicketVente.GetListeTickNb().Items.Select(i => i.data[0].donnee));
             }
+        }
+    
+
+        /// <summary>An article that sells a ticket service (tsparams), tracked or not, printed in this number of tickets.</summary>
+        private static void Service(string code, decimal prix, bool suivi, int copies)
+        {
+            long ts = (long)Sql("INSERT INTO tsparams (libelle, suivi, nombredecopy) VALUES (@p0, @p1, @p2) RETURNING no_tsparams", code, suivi, copies);
+            Sql("UPDATE article SET no_tsparams = @p0 WHERE no_critmod = @p1", ts, Article(code, prix)[0]);
+        }
+
+        [Fact]
+        public void Service_TrackedAndUntrackedSold_TheirTicketsPrintedTheTrackedOneWithItsFollowUpsNumber()
+        {
+            Service("SVL", 15m, false, 2);
+            Service("SVS", 25m, true, 1);
+            var reponses = Reponses(new System.Collections.Generic.List<string>());
+            int n = Fichiers("PortTicket-service-").Length;
+            using (var f = Fenetre())
+            {
+                f.Lieur.Scan("SVL", false, false, null, null);
+                f.Lieur.Scan("SVS", false, false, null, null);
+                MetierDebit vendu = Encaisser(f, w =>
+                {
+                    if (w is GestionVteBis.TicketService.ImpressionService s && s.Visible && s.DialogResult == DialogResult.None)
+                    {
+                        Champ<TextBox>(s, "_Message").Text = "Retouche";
+                        s.DialogResult = DialogResult.OK;
+                    }
+                    if (w.Text == "Suivi du service" && w.Visible && w.DialogResult == DialogResult.None)
+                    {
+                        w.Controls.OfType<TextBox>().Single().Text = "Ourlet";
+                        w.DialogResult = DialogResult.OK;
+                    }
+                    return reponses(w);
+                });
+                Attendre(() => Fichiers("PortTicket-service-").Length == n + 3);
+                object suivi = Sql("SELECT no_tssuivis FROM tssuivis WHERE noteclients = 'Ourlet' AND no_detvte = @p0", vendu.GetDetVtes().Last().No_DetVte);
+                string[] tickets = Fichiers("PortTicket-service-").Skip(n).Select(File.ReadAllText).ToArray();
+                Assert.Equal(2, tickets.Count(t => t.Contains("\nRetouche\n") && t.EndsWith("\n")));
+                Assert.Single(tickets, t => t.Contains("\nOurlet\n") && t.EndsWith("\n" + suivi));
+            }
+        }
+
+        [Fact]
+        public void Reglement_ModeWithACodePayment_ItsVoucherOfferedAndPrinted()
+        {
+            Article("CD1", 9m);
+            Sql("INSERT INTO reglement (code, libelle, comportement) VALUES ('CHE_DIFF', 'Chèque différé', 1)");
+            var textes = new System.Collections.Generic.List<string>();
+            int n = Fichiers("PortTicket-boncd").Length;
+            try
+            {
+                using (var f = Fenetre())
+                {
+                    f.Lieur.Scan("CD1", false, false, null, null);
+                    f.Controls.OfType<VegaControl.VButton>().Single(b => b.Text == "Chèque différé").PerformClick();
+                    Encaisser(f, Reponses(textes));
+                }
+            }
+            finally { Sql("DELETE FROM reglement WHERE code = 'CHE_DIFF'"); }
+            Assert.Contains(textes, t => t.StartsWith("Voulez-vous imprimer un bon pour le règlement différé"));
+            Assert.Equal("BON REGLEMENT DIFFERE 9.00", Nouveau("PortTicket-boncd", n));
+        }
+
+        [Fact]
+        public void Defectueux_CurrentLineMarkedWithItsMessage_IsSavedAndItsMessagePrinted_NothingWithoutALine()
+        {
+            Article("DF1", 6m);
+            int dialogues = 0, n = Fichiers("PortTicket-defectueux").Length;
+            using (var f = Fenetre())
+            using (Piloter(w =>
+            {
+                if (w.Visible && w.Text == "Article défectueux" && w.DialogResult == DialogResult.None)
+                {
+                    dialogues++;
+                    w.Controls.OfType<VegaControl.VTextBox>().Single().Text = "Rayure";
+                    w.DialogResult = DialogResult.OK;
+                }
+                return false;
+            }))
+            {
+                var defectueux = f.Controls.OfType<VegaControl.VButton>().Single(b => b.Text == "Défectueux");
+                defectueux.PerformClick();
+                f.Lieur.Scan("DF1", false, false, null, null);
+                defectueux.PerformClick();
+                MetierDebit vendu = Encaisser(f, Reponses(new System.Collections.Generic.List<string>()));
+                Assert.Equal(true, Sql("SELECT defectueux FROM detvte WHERE no_ligvte = @p0", vendu.GetLigVteNoLigVte()));
+            }
+            Assert.Equal(1, dialogues);
+            Assert.Equal("ARTICLE DEFECTUEUX DF1\nRayure", Nouveau("PortTicket-defectueux", n));
+        }
+
+        [Fact]
+        public void CartePrepayee_CodeTypedInTheCodeField_IsSoldItsLabelAndTicketPrinted()
+        {
+            long no = (long)Sql("INSERT INTO carteinterne (code, valeur, date_validite) VALUES ('CPP50', 50, current_date + 365) RETURNING no_carteinterne");
+            var textes = new System.Collections.Generic.List<string>();
+            int etiquettes = Fichiers("PortEltronCarte-carte-" + no).Length, tickets = Fichiers("PortTicket-cartepp-" + no).Length;
+            using (var f = Fenetre())
+            {
+                f.ControlRecherche.RechercheParCode("CPP50");
+                Attendre(() => f.Lieur._MetierDebit.GetDetVtes().Any());
+                MetierDebit vendu = Encaisser(f, Reponses(textes));
+                Assert.Equal(50m, Sql("SELECT pvtttc_reel FROM detvte WHERE no_ligvte = @p0 AND code = 'CPP50'", vendu.GetLigVteNoLigVte()));
+            }
+            Assert.Equal("CARTE PREPAYEE " + no, Nouveau("PortEltronCarte-carte-" + no, etiquettes));
+            Assert.Contains("Voulez-vous imprimer le ticket de carte prépayée?", textes);
+            Assert.StartsWith("CARTE PREPAYEE " + no, Nouveau("PortTicket-cartepp-" + no, tickets));
         }
     }
 }

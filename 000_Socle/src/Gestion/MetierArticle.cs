@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using GestionVteBis.TicketService;
 using LienSGBDM;
 
 namespace Gestion
@@ -32,6 +33,11 @@ namespace Gestion
         /// La TVA de l'article, celle de son groupe de taxes, en coefficient (1.2 pour 20 %)
         /// </summary>
         public decimal Taxe1;
+
+        /// <summary>
+        /// Le ticket de service que vend l'article (ses paramètres, tsparams) ; null si l'article n'est pas un service
+        /// </summary>
+        public MetierTicketService TicketService;
         private List<string> _Serieux = new List<string>();
 
         /// <summary>
@@ -52,9 +58,12 @@ namespace Gestion
         {
             MetierArticle a = new MetierArticle { No_CritMod = No_CritMod, No_LibTaille = No_LibTaille };
             a._Base.ArtCode = Code;
-            foreach (Dictionary<string, object> d in RequeteSQL.Lire("SELECT no_article, pva, pamp, g.taxe1 FROM article LEFT JOIN groupe_taxe AS g USING(no_groupe_taxe) WHERE no_critmod = @p0 AND no_libtaille = @p1 " +
+            foreach (Dictionary<string, object> d in RequeteSQL.Lire("SELECT no_article, pva, pamp, g.taxe1, no_tsparams, ts.suivi, ts.nombredecopy FROM article " +
+                "LEFT JOIN groupe_taxe AS g USING(no_groupe_taxe) LEFT JOIN tsparams AS ts USING(no_tsparams) WHERE no_critmod = @p0 AND no_libtaille = @p1 " +
                 "ORDER BY no_magasin = @p2 DESC LIMIT 1", No_CritMod, No_LibTaille, No_Magasin))
             {
+                if (d["no_tsparams"] != null)
+                    a.TicketService = new MetierTicketService { No_TSParams = (long)d["no_tsparams"], InfoService = { Suivi = (bool)d["suivi"], NombreDeCopy = (int)d["nombredecopy"] } };
                 a.No_Article = (long)d["no_article"];
                 a._Prix = d["pva"] == null ? 0 : (decimal)d["pva"];
                 a.PAMP = d["pamp"] == null ? 0 : (decimal)d["pamp"];

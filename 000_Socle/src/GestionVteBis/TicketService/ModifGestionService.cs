@@ -7,7 +7,7 @@ using VegaControl.Templates;
 namespace GestionVteBis.TicketService
 {
     /// <summary>
-    /// La fiche de suivi d'un service vendu : les notes pour le client ; le suivi saisi est Metier
+    /// La fiche de suivi d'un service vendu : les notes pour le client ; le suivi saisi est Metier, enregistré si la fiche est validée
     /// </summary>
     public class ModifGestionService
     {
@@ -29,7 +29,10 @@ namespace GestionVteBis.TicketService
             _Fenetre.CancelButton = annule;
             _Fenetre.FormClosing += delegate
             {
-                Metier = new MetierSuiviService { NoteClients = _Notes.Lines };
+                MetierSuiviService suivi = new MetierSuiviService { NoteClients = _Notes.Lines };
+                if (_Fenetre.DialogResult == DialogResult.OK)
+                    suivi.Sauvegarde(_Contexte);
+                Metier = suivi;
             };
             return _Fenetre;
         }
