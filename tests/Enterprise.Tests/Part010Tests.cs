@@ -704,6 +704,7 @@ namespace Enterprise.Tests
                     return reponses(w);
                 });
                 Attendre(() => Fichiers("PortTicket-service-").Length == n + 3);
+                Attendre(() => !Application.OpenForms.OfType<DesignProgress.ProgressForm>().Any());
                 object suivi = Sql("SELECT no_tssuivis FROM tssuivis WHERE noteclients = 'Ourlet' AND no_detvte = @p0", vendu.GetDetVtes().Last().No_DetVte);
                 string[] tickets = Fichiers("PortTicket-service-").Skip(n).Select(File.ReadAllText).ToArray();
                 Assert.Equal(2, tickets.Count(t => t.Contains("\nRetouche\n") && t.EndsWith("\n")));

@@ -33,7 +33,8 @@ namespace DesignProgress
             Controls.AddRange(new Control[] { _Label, _Barre, _Annuler });
             _Timer.Interval = 200;
             _Timer.Tick += (s, e) => _Label.Text = _Traitment.Stats.Doing ?? _Traitment.Titre;
-            _Traitment.TraitmentComplete += (Traitment Source, Exception Error, ref bool Handled) => Close();
+            // Disposed rather than closed: under Mono a window disabled by a modal dialog (a question of the task's end) ignores Close.
+            _Traitment.TraitmentComplete += (Traitment Source, Exception Error, ref bool Handled) => { _Timer.Stop(); Dispose(); };
         }
 
         /// <summary>
