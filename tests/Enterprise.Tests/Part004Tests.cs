@@ -79,7 +79,9 @@ namespace Enterprise.Tests
         [Fact]
         public void ControlCode_AnUnknownCodeWithAWrongEanKeyShowsTheKeyAndKeepsTheFocus()
         {
-            Parametre.CurrentUser.Params.LocalComportement.ParamCodeBarres.VerifeCle = true;
+            Sql("INSERT INTO parametre (utilisateur, cle, valeur) VALUES (@p0, 'VerifeCle', 'True')", Parametre.Params.UserLocal);
+            var avant = Parametre.CurrentUser.Params;
+            Parametre.CurrentUser.Params = new Parametre.ParamsValues(Parametre.Params.UserLocal);
             var champ = new ControlCode();
             string erreur = null;
             bool garde = false;
@@ -90,7 +92,8 @@ namespace Enterprise.Tests
                 garde = champ.Focused;
             });
 
-            Parametre.CurrentUser.Params.LocalComportement.ParamCodeBarres.VerifeCle = false;
+            Parametre.CurrentUser.Params = avant;
+            Sql("DELETE FROM parametre WHERE cle = 'VerifeCle'");
             Assert.Null(r);
             Assert.Equal("Erreur 150994960 : 3", erreur);
             Assert.True(garde);
