@@ -130,7 +130,7 @@ namespace solsaVex.ExternalApi
 				{
 					foreach (Condition c in this.Conditions)
 					{
-						foreach(Mode m in c.Modes)
+						foreach(Mode m in c.Modes ?? new List<Mode>())
 						{
 							ConditionMode cm = new ConditionMode(c, m);
 							lret.Add(cm);
