@@ -320,6 +320,7 @@ namespace Objectif
                 ManageObjectifs objMagasin = new ManageObjectifs(ManageObjectifs.TypesObjectif.Magasin);
                 objMagasin.LoadObjectifs(Source, SGBDM.ListeConnexions, dateDebut, dateFin, false, noMagasin);
                 int nbVd = listEntites.Count;
+                if (nbVd == 0) return;
                 foreach (DateTime d in listeObjectif1.Liste)
                 {
                     Stats.Doing = d.ToString();
