@@ -52,12 +52,12 @@ namespace PlugIn
 				
 			if (vNameFiles.Text == "")
     		{
-    			new VCtrlHotSpot(vNameFiles, 150994945);
+    			_VCtrlHotSpot1 = new VCtrlHotSpot(vNameFiles, 150994945);
     			l_ret = true;
     		}
     		if (vTextBox1.Text == "")
     		{
-    			new VCtrlHotSpot(vTextBox1, 150994945);
+    			_VCtrlHotSpot1 = new VCtrlHotSpot(vTextBox1, 150994945);
     			l_ret = true;
     		}
     		if (l_ret == true)
