@@ -162,7 +162,7 @@ namespace Ventes
 										string key = string.Format("{0}-{1}", lccli.Produit.NoCritmod, dlccli.Taille.NoLibTaille);
 										AddArticle(Convert.ToInt64(lccli.Produit.NoCritmod),
 											Convert.ToInt64( dlccli.Taille.NoLibTaille),
-											dic[key],
+											dic.TryGetValue(key, out string code) ? code : "", //article sans code : vendu sans code
                                             QueVeuxTu.TAction.Vente
 											, dlccli.Qte_restante, dlccli.Pvuttc, cc.NoCde,
                                             TypeQuarantaine._NC);

@@ -340,6 +340,21 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void Commandes_LineOfAnArticleWithNoCode_IsLoadedWithTheOthers()
+        {
+            long[] a = Article("N1", 30m), b = Article("N2", 40m);
+            Sql("DELETE FROM critcode WHERE no_critmod = @p0", b[0]);
+            long cde = Commande(piu_iCatalog.GestionCdes.TypeCdeClient.COMMANDE, new object[] { a, 1, 0, 30m }, new object[] { b, 2, 0, 35m });
+            using (var f = Fenetre())
+            {
+                f.Lieur.RechercheCodeScan(f, new Listes.BrowseEventDataArgs(new object[] { cde }));
+                Attendre(() => f.Lieur._MetierDebit.GetDetVtes().Count() == 2);
+                Assert.Equal(100m, f.Lieur._MetierDebit.GetTotalTTC());
+                Assert.Equal(b[0], f.Lieur._MetierDebit.GetDetVtes().Last().Article.No_CritMod);
+            }
+        }
+
+        [Fact]
         public void Acompte_OnTheLoadedOrder_AddsItsPaymentLinkedToTheOrder()
         {
             long[] a = Article("A1", 30m);
