@@ -69,8 +69,10 @@ namespace Enterprise.Tests
             long s = (long)Sql("INSERT INTO article (no_critmod, no_libtaille, no_magasin, stock, pa, pamp) SELECT no_critmod, no_libtaille, @p0, 0, pa, pamp FROM article WHERE no_article = @p1 RETURNING no_article", c, d[3]);
             long m = (long)Sql("INSERT INTO article (no_critmod, no_libtaille, no_magasin, stock, pa, pamp) SELECT no_critmod, no_libtaille, @p0, 0, pa, pamp FROM article WHERE no_critmod = @p1 AND no_article <> @p2 AND no_magasin = @p3 RETURNING no_article", c, d[2], d[3], d[0]);
             long e = Journee(c, "", (s, 7), (m, 8));
+            long f = (long)Sql("INSERT INTO magasin (code_magasin, nom, ville, t_nomsociete) VALUES (4, 'D', 'Nantes', 'S') RETURNING no_magasin");
+            Journee(f, (long)Sql("INSERT INTO article (no_critmod, no_libtaille, no_magasin, stock, pa, pamp) SELECT no_critmod, no_libtaille, @p0, 0, pa, pamp FROM article WHERE no_article = @p1 RETURNING no_article", f, d[3]), 2);
             var p = new ParameCaisse { OptionAuto = ParameCaisse.TOptionAuto.OuiPartout, Cloture = true };
-            p.ListMagasin.Add(c.ToString());
+            p.ListMagasin.AddRange(new[] { c.ToString(), f.ToString() });
             p.ListMagasinTra.AddRange(new[] { 2, 1 });
             using (var ctx = Ctx())
             {
@@ -78,8 +80,8 @@ namespace Enterprise.Tests
                 try { new MAJJourneeNF525(p).MettreAJour(ctx); }
                 finally { ctx.UserParams.LocalComportement.CollectionDefaut = null; }
             }
-            // S: B first gives its 4, A the 3 still missing (not its 5); M: A gives its 5, the adjustment the 3 still missing.
-            Assert.Equal(d[0] + ":2 " + d[0] + ":0 " + d[1] + ":0 " + c + ":0 " + c + ":0", StockDe(d[2]));
+            // S: B first gives its 4, A the 3 still missing (not its 5), then its last 2 to D (B has none left); M: A gives its 5, the adjustment the 3 still missing.
+            Assert.Equal(d[0] + ":0 " + d[0] + ":0 " + d[1] + ":0 " + c + ":0 " + c + ":0 " + f + ":0", StockDe(d[2]));
             Assert.Equal(3, Sql("SELECT d.qt_liv FROM detmvt d JOIN ligmvt USING(no_ligmvt) JOIN entmvt e USING(no_entmvt) WHERE e.no_magasin = @p0", c));
             Assert.Equal(true, Sql("SELECT cloture FROM entvte WHERE no_entvte = @p0", e));
         }
