@@ -41,7 +41,31 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void AvCritere_BrowsesTheCriteriaOfAModelForwardPastTheEndAndBack()
+        public void AvCouleurs_TheSystemDialogCancelledKeepsTheColourUnchanged()
+        {
+            var c = new AvCouleurs { FenetreWindow = true, Color = Color.Red };
+            int changements = 0;
+            c.DataChanged += delegate { changements++; };
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += delegate
+            {
+                var d = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Modal);
+                if (d != null) { timer.Stop(); d.DialogResult = DialogResult.Cancel; }
+            };
+            using (var f = new Form())
+            {
+                f.Controls.Add(c);
+                f.Show();
+                timer.Start();
+                c.vSelect.PerformClick();
+                timer.Stop();
+            }
+            Assert.Equal(Color.Red, c.Color);
+            Assert.Equal(0, changements);
+        }
+
+        [Fact]
+        public void AvCritere_BrowsesTheCriteriaOfAModelForwardPastTheEndAndBackAndFromThePickedOne()
         {
             long mod = Convert.ToInt64(Outils.Sql("INSERT INTO modele (code_modele) VALUES ('M001') RETURNING no_modele"));
             foreach (string n in new[] { "ROUGE", "VERT", "BLEU" })
@@ -68,6 +92,15 @@ namespace Enterprise.Tests
                 c.Touche(Keys.Home);
                 suivant.PerformClick();
                 Assert.Equal("Vert", c.Libelle);
+
+                // a criterion picked in the list of "?": the browsing goes on from it
+                c.Controls.OfType<VButton>().Single(b => b.Text == "?").PerformClick();
+                var liste = f.OwnedForms.OfType<SelectCritere>().Single();
+                liste.Controls.OfType<ListBox>().Single().SelectedIndex = 2;
+                liste.AcceptButton.PerformClick();
+                Assert.Equal("Bleu", c.Libelle);
+                suivant.PerformClick();
+                Assert.Equal("Rouge", c.Libelle);
             }
         }
     }
