@@ -156,6 +156,8 @@ namespace AvTextBox
 
         private void vBPrecedent_Click(object sender, System.EventArgs e)
         {
+            if (this._Modele == null)
+                return;
             if (this._Index == 0)
                 this._Index = this._Modele.GetCritMods().Count - 1;
             else
@@ -165,6 +167,8 @@ namespace AvTextBox
 
         private void vSuivant_Click(object sender, System.EventArgs e)
         {
+            if (this._Modele == null)
+                return;
             if (this._Index == this._Modele.GetCritMods().Count - 1)
                 this._Index = 0;
             else
@@ -212,6 +216,8 @@ namespace AvTextBox
         private void vButtonRech_Click(object sender, System.EventArgs e)
         {
 
+            if (this._Modele == null)
+                return;
             SelectCritere selCrit = new SelectCritere(this._Modele);
             selCrit.Closed += new EventHandler(selCrit_Closed);
             selCrit.Show(this);
@@ -241,7 +247,8 @@ namespace AvTextBox
                         _DisplayCritere(0);
                         return true;
                     case Keys.End:
-                        _DisplayCritere(this._Modele.GetCritMods().Count - 1);
+                        if (this._Modele != null)
+                            _DisplayCritere(this._Modele.GetCritMods().Count - 1);
                         return true;
                     case Keys.PageUp:
                         vSuivant.PerformClick();
@@ -269,8 +276,10 @@ namespace AvTextBox
             }
             set
             {
-                this.vCheckBox1.Checked = value;
-                this.vCheckBox1_CheckedChanged(this.vCheckBox1, EventArgs.Empty);
+                if (this.vCheckBox1.Checked != value)
+                    this.vCheckBox1.Checked = value;
+                else
+                    this.vCheckBox1_CheckedChanged(this.vCheckBox1, EventArgs.Empty);
             }
         }
         /// <summary>
