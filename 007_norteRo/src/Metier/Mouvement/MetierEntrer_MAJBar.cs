@@ -151,6 +151,8 @@ namespace norteRo.Metier.Mouvement
                         {
                             Conn.SQLReader(sqlbar.ToString(), delegate (SQLReaderResult data)
                             {
+                                if (data.GetInt64DB("a_no_article") == null) //code sans article : rien à démarquer
+                                    return;
                                 long no_article = data.DataReader.GetInt64(data.DataReader.GetOrdinal("a_no_article"));
                                 if (!insmag.ContainsKey(data.GetInt64DB("a_no_magasin").Value))
                                     insmag[data.GetInt64DB("a_no_magasin").Value] = new RepGestionBase.Replication.Instructions();
