@@ -10,6 +10,20 @@ namespace Enterprise.Tests
 {
     public class Part007EntrerTests
     {
+        [Fact]
+        public void Reception_OnOrderLineWithoutDetails_LinkedToIt()
+        {
+            long[] d = Stock();
+            long cde = (long)Sql("INSERT INTO entcde (no_magasin, date_ent) VALUES (@p0, current_date) RETURNING no_entcde", d[0]);
+            long lc = (long)Sql("INSERT INTO ligcde (no_entcde, no_critmod) VALUES (@p0, @p1) RETURNING no_ligcde", cde, d[2]);
+            using (var ctx = Ctx())
+            {
+                var rec = MetierEntrer.CreateReception(ctx);
+                rec.AddEntete(d[0], null);
+                Assert.Equal(lc, rec.AddLigne(ctx, No_LigCde: lc).Single().No_LigCde);
+            }
+        }
+
         /// <summary>
         /// A barcode for the size S of the critmod (of Stock()); the files updated are removed at the end of the tests:
         /// they don't count among those of MAJBar_FilesOfEachTypeApplied.

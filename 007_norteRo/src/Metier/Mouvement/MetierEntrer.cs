@@ -412,11 +412,11 @@ namespace norteRo.Metier.Mouvement
             {
                 long no_magasin = data.DataReader.GetInt64(1);
                 long no_ligcde = data.DataReader.GetInt64(0);
-                long no_detcde = data.DataReader.GetInt64(2);
-                long no_article = data.DataReader.GetInt64(3);
+                long? no_detcde = data.GetInt64DB("no_detcde");
+                long? no_article = data.GetInt64DB("no_article");
                 long no_critmod = data.DataReader.GetInt64(8);
                 long nbrCde = data.DataReader.GetInt64(9);
-                long no_libtaille = data.DataReader.GetInt64(10);
+                long? no_libtaille = data.GetInt64DB("no_libtaille");
 
                 foreach (TClassTable entMag in _DicEntMagasin.Values)
                 {
@@ -429,6 +429,7 @@ namespace norteRo.Metier.Mouvement
                                 Ligne l = new Ligne(ligne, this);
                                 if (l.No_LigCde != null && l.No_LigCde != no_ligcde) { continue; }
                                 l.No_LigCde = no_ligcde;
+                                if (no_detcde == null) { continue; } //ligne de commande sans détail
 
                                 using (ContexteMetier ContexteMetierThread = ContexteMetier.GetNewConnexion())
                                 {
@@ -439,7 +440,7 @@ namespace norteRo.Metier.Mouvement
                                     d.SetPV(data.DataReader.GetDecimal(6), data.DataReader.GetDecimal(7));
 
 
-                                    d.No_DetCde = no_detcde;
+                                    d.No_DetCde = no_detcde.Value;
                                 }
                             }
                         }
