@@ -36,6 +36,21 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void MAJBar_ReceptionFileOfTwoCriteria_EachStockMovedOnce()
+        {
+            long[] d = Stock();
+            long s = Convert.ToInt64(Sql("SELECT no_libtaille FROM article WHERE no_article = @p0", d[3]));
+            long cm2 = (long)Sql("INSERT INTO critmod (no_modele) SELECT no_modele FROM critmod WHERE no_critmod = @p0 RETURNING no_critmod", d[2]);
+            long art2 = (long)Sql("INSERT INTO article (no_critmod, no_libtaille, no_magasin, stock, pa, pamp, pa_hc, pva, pvaht) VALUES (@p0, @p1, @p2, 5, 10, 10, 10, 25, 20.83) RETURNING no_article", cm2, s, d[0]);
+            long rec = (long)Sql("INSERT INTO entrecbar (no_magasin, date, libelle) VALUES (@p0, current_date, 'R2') RETURNING no_entrecbar", d[0]);
+            Sql("INSERT INTO reccode (no_entrecbar, code, qte_d, pv) VALUES (@p0, @p1, 2, 30), (@p0, @p2, 3, 30)", rec, CodeBarre(d[2], s), CodeBarre(cm2, s));
+            using (var ctx = Ctx())
+                MetierEntrer.MAJBar("rec", ctx, rec, false, null);
+            Assert.Equal("7,8", Sql("SELECT string_agg(stock::text, ',' ORDER BY no_article) FROM article WHERE no_article IN (@p0, @p1)", d[3], art2));
+            Sql("DELETE FROM entrecbar WHERE no_entrecbar = @p0", rec);
+        }
+
+        [Fact]
         public void MAJBar_MarkdownFileWithABarcodeWithoutArticle_FlagsTheOthers()
         {
             long[] d = Stock();

@@ -28,6 +28,11 @@ namespace RepMetier
 
         internal CMetier.ContexteCMetier ContexteCMetierInterne { get { return _ContexteCMetier; } }
 
+        /// <summary>
+        /// Whether the row was written into the open transaction (a new row keeps no id until the commit).
+        /// </summary>
+        internal bool IsEnvoye { get { return _Envoye; } }
+
         public MagicNumber MagicNumber { get; private set; }
         public Comportement Comportement { get; private set; }
         public bool IsDeleted { get; private set; }

@@ -188,13 +188,15 @@ namespace norteRo.Metier.Mouvement
         }
 
         /// <summary>
-        /// Le stock et les prix suivent les réceptions, et les modèles touchés sont écrits avec le bon.
+        /// Le stock et les prix suivent les réceptions, et les modèles touchés sont écrits avec le bon. Un bon sauvé
+        /// plusieurs fois dans une transaction (MAJBar, à chaque critère) ne compte du détail déjà écrit que ce qui a changé.
         /// </summary>
         private void _Stock(ContexteMetier ContexteMetier)
         {
             _ContexteMetier = ContexteMetier;
             _CodesMagasin = ContexteMetier.SqlQueryMap<long, int>("SELECT no_magasin, code_magasin FROM magasin WHERE code_magasin IS NOT NULL");
             Instructions stock = new Instructions();
+            Dictionary<TClassTable, int> comptes = new Dictionary<TClassTable, int>();
             EvAvantSauvegarde += (sender, e) =>
             {
                 if (_TypeEntrer == TypeEntrer.Cde)
@@ -207,7 +209,9 @@ namespace norteRo.Metier.Mouvement
                         det["t_flag_type"] = det["t_flag_type"] ?? entete["flag_type"];
                         det["t_maj"] = (int)OpMaj.Valide;
                         TClassTable article = det.GetTable("article");
-                        int delta = sens * Convert.ToInt32(det[QteTable] ?? 0);
+                        int compte = sens * Convert.ToInt32(det[QteTable] ?? 0);
+                        int delta = compte - (det.IsEnvoye && comptes.TryGetValue(det, out int avant) ? avant : 0);
+                        comptes[det] = compte;
                         if (article != null && article.IsCreation)
                         {
                             article["stock"] = Convert.ToInt32(article["stock"] ?? 0) + delta;
