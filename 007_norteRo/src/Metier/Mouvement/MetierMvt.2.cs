@@ -73,7 +73,7 @@ Aucune donnée ne sera réellement enregistrée avant la fin de cette opération
                     string Cle = CalculCleUniciteImport(Ligne);
                     if (!DicMetierMvt.ContainsKey(Cle))
                     {
-                        if (Ligne.TagCde != "" && hTagCde.ContainsKey(Ligne.TagCde))
+                        if (!string.IsNullOrEmpty(Ligne.TagCde) && hTagMAgasin.ContainsKey(Ligne.TagCde))
                         {
                             TypeUniversalMvt TypeMvt_ = (TypeUniversalMvt == TypeUniversalMvt.Aucun) ? Ligne.TypeUniversalMvt : TypeUniversalMvt;
                             switch (TypeMvt_)
@@ -137,7 +137,7 @@ Aucune donnée ne sera réellement enregistrée avant la fin de cette opération
                         MetierMvt MvtCree = Mvt;
                         Mvt.BeginTransation(ContexteMetier, true, true).InterContexteTransaction.EvCloture += delegate (object sender, ContextEventCommitArgs e)
                         {
-                            if (ClotureAuto)
+                            if (ClotureAuto && e.Commit)
                             {
                                 MvtCree.SetValideMvt(ContexteMetier, false);
                                 Dictionary<string, MetierMvt> ListHMvt = new Dictionary<string, Metier.Mouvement.MetierMvt>();

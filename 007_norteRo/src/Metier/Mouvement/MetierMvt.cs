@@ -384,7 +384,7 @@ namespace norteRo.Metier.Mouvement
 					{
 						ct.InterContexteTransaction.EvCloture += delegate (object sender, ContexteMetier.ContextEventCommitArgs e)
 						{
-							if (oldmaj != OpMaj.Ajout)
+							if (oldmaj != OpMaj.Ajout && e.Commit)
 							{
 								metiermvtclone.SetValideMvt(ContexteMetier, true);
 							}
