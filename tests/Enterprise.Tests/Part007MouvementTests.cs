@@ -120,6 +120,25 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void Transfert_BothWaysBetweenTwoStoresInOneVoucher_EachWayBookedAndCopied()
+        {
+            long[] d = Stock(), d2 = Stock();
+            Sql("INSERT INTO article (no_critmod, no_libtaille, no_magasin, stock, pa, pamp) SELECT no_critmod, no_libtaille, @p0, 5, pa, pamp FROM article WHERE no_critmod = @p1", d[1], d2[2]);
+            using (var ctx = Ctx())
+            {
+                MetierMvt.ImportationTransfert(ctx, new Dictionary<string, MetierMvt.LigneTra> { { "1", Ligne(d[0], d[1], d[2], 2, 1) }, { "2", Ligne(d[1], d[0], d2[2], 1, 1) } }, new Dictionary<string, MetierMvt>(), "Aller-retour", 1m);
+                Assert.Equal(d[0] + ":3 " + d[0] + ":4 " + d[1] + ":2 " + d[1] + ":1", StockDe(d[2]));
+                Assert.Equal(d[0] + ":1 " + d[0] + ":1 " + d[1] + ":4 " + d[1] + ":4 " + d2[0] + ":5 " + d2[0] + ":5", StockDe(d2[2]));
+
+                // Le brouillon d'un sens du bon n'en copie que les deux entêtes, avec leurs quantités demandées.
+                long ent = (long)Sql("SELECT no_mvtent FROM mvtent WHERE libelle = 'Aller-retour'");
+                long rec = (long)Sql("SELECT no_mvtmagasin FROM mvtmagasin WHERE no_mvtent = @p0 AND sens = 1 AND no_magasin = @p1", ent, d[0]);
+                MetierMvt.LoadFromMetierMvtMagasinSeulement(ctx, rec.ToString()).SetCloneMvt(ctx, MetierMvt.CloneType.Brouillon);
+                Assert.Equal("-1:" + d[1] + ":0:1,-1:" + d[1] + ":0:1,1:" + d[0] + ":0:1,1:" + d[0] + ":0:1", Sql("SELECT string_agg(m.sens || ':' || m.no_magasin || ':' || d.qt_mvt || ':' || d.qt_cde, ',' ORDER BY m.sens, d.no_mvtdet) FROM mvtdet d JOIN mvtlig USING(no_mvtlig) JOIN mvtmagasin m USING(no_mvtmagasin) WHERE m.no_mvtent = (SELECT max(no_mvtent) FROM mvtent)"));
+            }
+        }
+
+        [Fact]
         public void Reception_LinesAddedSavedAndReloaded()
         {
             long[] d = Stock();

@@ -188,7 +188,8 @@ namespace norteRo.Metier.Mouvement
         }
 
         /// <summary>
-        /// Charge le bon d'une entête de magasin, avec cette entête et celle qui lui répond (l'autre bout du transfert).
+        /// Charge le bon d'une entête de magasin, avec cette entête et celle qui lui répond (l'autre bout du transfert),
+        /// et les critères de leurs lignes.
         /// </summary>
         public static MetierMvt LoadFromMetierMvtMagasinSeulement(ContexteMetier ContexteMetier, string No_MvtMagasin)
         {
@@ -197,9 +198,13 @@ namespace norteRo.Metier.Mouvement
             m.Load(ContexteMetier, new ChampWhere("mvtent", "no_mvtent = (SELECT no_mvtent FROM mvtmagasin WHERE no_mvtmagasin = " + no + ")"));
             m._MvtEnt.GetTables("mvtmagasin").Read(ContexteMetier, new ChampWhere("mvtmagasin",
                 "no_mvtent = @p0 AND (no_mvtmagasin = @p1"
-                + " OR no_mvtmagasin IN(SELECT l.no_mvtmagasin FROM mvtmagasin AS s JOIN mvtmagasin AS l ON(l.no_mvtent = s.no_mvtent AND l.no_magasin = s.no_magasinlien AND l.no_magasinlien = s.no_magasin) WHERE s.no_mvtmagasin = @p1))", m._MvtEnt["no_mvtent"], no));
+                + " OR no_mvtmagasin IN(SELECT l.no_mvtmagasin FROM mvtmagasin AS s JOIN mvtmagasin AS l ON(l.no_mvtent = s.no_mvtent AND l.no_magasin = s.no_magasinlien AND l.no_magasinlien = s.no_magasin AND l.sens = -s.sens) WHERE s.no_mvtmagasin = @p1))", m._MvtEnt["no_mvtent"], no));
             foreach (TClassTable mvtmagasin in m._MvtEnt.GetTables("mvtmagasin"))
+            {
                 m.CalculDicMagasinEnt(mvtmagasin);
+                foreach (TClassTable mvtlig in mvtmagasin.GetTables("mvtlig"))
+                    m.LoadCritMod(ContexteMetier, Convert.ToInt64(mvtlig["no_critmod"]));
+            }
             return m;
         }
 
@@ -485,14 +490,16 @@ namespace norteRo.Metier.Mouvement
 
         #region Lignes et détails
         /// <summary>
-        /// Les quantités du critère entre deux magasins (dans un sens ou l'autre) ; nul quand le bon n'a pas ces magasins.
+        /// Les quantités du critère entre deux magasins : l'entête du magasin vers le magasin lien (son émission quand le
+        /// bon va dans les deux sens) et celle qui lui répond (la réception) ; nul quand le bon n'a pas ces magasins.
         /// </summary>
         public MvtTransfert GetTransfert(long No_Magasin, long No_MagasinLien, long No_CritMod, MvtTransfert.TypeLigneAffiche TypeLigneAffiche)
         {
-            Func<long, long, TClassTable> entete = (mag, lien) => _MvtEnt.GetTables("mvtmagasin").A_Afficher.FirstOrDefault(m =>
-                Convert.ToInt64(m["no_magasin"]) == mag && (m["no_magasinlien"] == null ? 0 : Convert.ToInt64(m["no_magasinlien"])) == lien);
-            TClassTable premier = entete(No_Magasin, No_MagasinLien);
-            TClassTable second = entete(No_MagasinLien, No_Magasin);
+            Func<long, long, int, TClassTable> entete = (mag, lien, sens) => _MvtEnt.GetTables("mvtmagasin").A_Afficher.Where(m =>
+                Convert.ToInt64(m["no_magasin"]) == mag && (m["no_magasinlien"] == null ? 0 : Convert.ToInt64(m["no_magasinlien"])) == lien)
+                .OrderBy(m => Convert.ToInt32(m["sens"]) == sens ? 0 : 1).FirstOrDefault();
+            TClassTable premier = entete(No_Magasin, No_MagasinLien, -1);
+            TClassTable second = entete(No_MagasinLien, No_Magasin, 1);
             if (premier == null && second == null)
                 return null;
             return new MvtTransfert(this, No_CritMod, premier, second);
