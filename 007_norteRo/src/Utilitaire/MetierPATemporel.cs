@@ -201,7 +201,7 @@ namespace norteRo.Utilitaire
             List<Int64> listdetvte = new List<Int64>();
             List<Int64> listmvtdet = new List<Int64>();
 
-            if (no_article.HasValue && detmodif.Count > 0)
+            if (no_article.HasValue)
             {
                 // On update les tables détails 
                 Replication.Instructions liste = new Replication.Instructions();
