@@ -99,23 +99,25 @@ namespace Enterprise.Tests
         {
             long[] d = Stock();
             long c = (long)Sql("INSERT INTO magasin (code_magasin, nom, ville, t_nomsociete) VALUES (3, 'C', 'Lille', 'S') RETURNING no_magasin");
+            long e = (long)Sql("INSERT INTO magasin (code_magasin, nom, ville, t_nomsociete) VALUES (4, 'D', 'Nice', 'S') RETURNING no_magasin");
             var sansCde = Ligne(d[0], c, d[2], 1, 1);
             sansCde.TagCde = "CDE-INCONNUE";
             using (var ctx = Ctx())
             {
                 var bons = new Dictionary<string, MetierMvt>();
-                MetierMvt.ImportationTransfert(ctx, new Dictionary<string, MetierMvt.LigneTra> { { "1", Ligne(d[0], d[1], d[2], 2, 1) }, { "2", sansCde } }, bons, "Deux bons", 1m, MetierMvt.TypeUniversalMvt.EmissionTra);
+                MetierMvt.ImportationTransfert(ctx, new Dictionary<string, MetierMvt.LigneTra> { { "1", Ligne(d[0], d[1], d[2], 2, 1) }, { "2", sansCde }, { "3", Ligne(d[0], e, d[2], 1, 1) } }, bons, "Deux bons", 1m, MetierMvt.TypeUniversalMvt.EmissionTra);
                 Assert.Equal(2, bons.Count);
             }
-            Assert.Equal(d[0] + ":2 " + d[0] + ":3 " + d[1] + ":2 " + d[1] + ":1 " + c + ":1 " + c + ":1", StockDe(d[2]));
-            Assert.Equal("2,2,2,2", Sql("SELECT string_agg(m.maj::text, ',') FROM mvtmagasin m JOIN mvtent e USING(no_mvtent) WHERE e.libelle = 'Deux bons'"));
+            // Le premier bon va de A vers B et vers D : D reçoit le sien.
+            Assert.Equal(d[0] + ":1 " + d[0] + ":2 " + d[1] + ":2 " + d[1] + ":1 " + c + ":1 " + c + ":1 " + e + ":1 " + e + ":1", StockDe(d[2]));
+            Assert.Equal("2,2,2,2,2,2", Sql("SELECT string_agg(m.maj::text, ',') FROM mvtmagasin m JOIN mvtent e USING(no_mvtent) WHERE e.libelle = 'Deux bons'"));
 
             // Un second bon refusé (transfert d'un magasin vers lui-même) annule l'import : le premier bon n'est pas écrit.
             var versLuiMeme = Ligne(d[0], d[0], d[2], 1, 1);
             versLuiMeme.No_Collection = "3";
             using (var ctx = Ctx())
                 MetierMvt.ImportationTransfert(ctx, new Dictionary<string, MetierMvt.LigneTra> { { "1", Ligne(d[0], d[1], d[2], 1, 1) }, { "2", versLuiMeme } }, new Dictionary<string, MetierMvt>(), "Refusé", 1m);
-            Assert.Equal(d[0] + ":2 " + d[0] + ":3 " + d[1] + ":2 " + d[1] + ":1 " + c + ":1 " + c + ":1", StockDe(d[2]));
+            Assert.Equal(d[0] + ":1 " + d[0] + ":2 " + d[1] + ":2 " + d[1] + ":1 " + c + ":1 " + c + ":1 " + e + ":1 " + e + ":1", StockDe(d[2]));
             Assert.Equal(0L, Sql("SELECT count(*) FROM mvtent WHERE libelle = 'Refusé'"));
         }
 

@@ -149,6 +149,8 @@ Aucune donnée ne sera réellement enregistrée avant la fin de cette opération
                     else
                     {
                         Mvt = DicMetierMvt[Cle];
+                        Mvt.SetMagasins(Convert.ToInt64(Ligne.No_MagasinE), true);
+                        Mvt.SetMagasins(Convert.ToInt64(Ligne.No_MagasinR), true);
                         Mvt.AddEnteteTransfert(Convert.ToInt64(Ligne.No_MagasinE), Convert.ToInt64(Ligne.No_MagasinR), out MagicNumber MagicMagasinE, out MagicNumber MagicMagasinR);
                         Mvt.SetMvtMagasinsTag(MagicMagasinE, Ligne.TagTra);
                         if (MagicMagasinR != null)
