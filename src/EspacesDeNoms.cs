@@ -1,11 +1,9 @@
-// Namespaces that the parts import and that hold nothing the program uses (or nothing yet in the build).
+// Namespaces that the parts import and that hold nothing the program uses.
 namespace AvForm.Extender { }
 namespace AvForm.VForms.GestionFiche { }
 namespace AvSaisie.Design { }
 namespace piu_Clients { }
 namespace VReport.Formaters { }
-namespace RepMetier { }
-namespace norteRo.Metier.Mouvement { }
 namespace norteRo.Metier.Journees { }
 namespace norteRo.Metier.Vente { }
 namespace LienSGBDM.ManagedElements { }
