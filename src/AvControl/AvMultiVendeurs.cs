@@ -36,7 +36,7 @@ namespace AvControl
             _Liste.Items.Clear();
             if (LienSGBDM.SGBDM.ListeConnexions != null)
                 foreach (InfosVendeur v in InfosVendeur.CreateFromBase(LienSGBDM.SGBDM.ListeConnexions, LienSGBDM.SGBDM.Magasins))
-                    if (!_OnlyWithMagasin || (object)v.Magasin != null)
+                    if (!_OnlyWithMagasin || v.Magasin != null)
                         _Liste.Items.Add(v);
         }
 

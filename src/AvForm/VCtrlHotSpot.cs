@@ -38,8 +38,7 @@ namespace AvForm
             {
                 foreach (VCtrlHotSpot h in f.Controls.OfType<VCtrlHotSpot>().Where(h => h._Cible == Cible).ToList())
                     h.Close();
-                Point p = f.PointToClient(Cible.PointToScreen(new Point(0, Cible.Height)));
-                Location = p;
+                Location = f.PointToClient(Cible.PointToScreen(new Point(0, Cible.Height)));
                 f.Controls.Add(this);
                 BringToFront();
             }

@@ -80,7 +80,7 @@ namespace AvTextBox
         /// </summary>
         public string Choix
         {
-            get { return (object)SelectedMagasin == null ? "" : SelectedMagasin.NoMagasin; }
+            get { return SelectedMagasin == null ? "" : SelectedMagasin.NoMagasin; }
             set
             {
                 foreach (InfosMagasin m in _Liste.Items)

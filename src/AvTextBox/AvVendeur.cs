@@ -55,7 +55,7 @@ namespace AvTextBox
         /// </summary>
         public string Choix
         {
-            get { return (object)SelectedVendeur == null ? "" : SelectedVendeur.NoVendeur; }
+            get { return SelectedVendeur == null ? "" : SelectedVendeur.NoVendeur; }
             set
             {
                 foreach (InfosVendeur v in _Liste.Items)
