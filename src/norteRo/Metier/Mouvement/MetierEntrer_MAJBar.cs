@@ -345,7 +345,7 @@ namespace norteRo.Metier.Mouvement
                                 pvht = data.DataReader.GetDecimal(data.DataReader.GetOrdinal("pt_pvht"));
 
                                 long? no_fournisseur;
-                                if (Type == "reccde" && (bool)ContexteMetier.UserParams.LocalComportement.AncienFournisseur)
+                                if (Type == "reccde" && ContexteMetier.UserParams.LocalComportement.AncienFournisseur)
                                     no_fournisseur = metierentrer.GetAllNoFournisseur();
                                 else
                                     no_fournisseur = data.GetInt64DB("lfm_no_fournisseur");
@@ -406,13 +406,13 @@ namespace norteRo.Metier.Mouvement
 										case "rec":
 										case "reccde":
 										case "mvt":
-											flagrec = (FlagReception?)null;
+											flagrec = null;
 											break;
 										case "prix":
 											if (data.GetInt64DB("sm_no_soldemagasin").HasValue)
 											{
 												metierentrer.SetAllNoSoldeMagasin(data.GetInt64DB("sm_no_soldemagasin").Value, data.GetInt64DB("a_no_article").Value);
-												flagrec = (FlagReception?)null;
+												flagrec = null;
 											}
 											else
 											{
@@ -420,7 +420,7 @@ namespace norteRo.Metier.Mouvement
 											}
 											break;
 										default:
-											flagrec = (FlagReception?)null;
+											flagrec = null;
 											break;
 									}
 									long libtaille = data.GetInt64DB("cc_no_libtaille").Value;
@@ -430,16 +430,15 @@ namespace norteRo.Metier.Mouvement
 									{
 										long codemag = data.GetInt64DB("mag_codemag").GetValueOrDefault();
 										tlDefCentrale tl = new tlDefCentrale();
-										tl.Magasin = new long?(codemag);
-										tl.Article = new long?(data.GetInt64DB("a_no_article").Value);
-										tlDefCentrale info = tl;
-										if (ContexteMetier.TypeMagasin.IsMagasinCentral(info))
+										tl.Magasin = codemag;
+										tl.Article = data.GetInt64DB("a_no_article").Value;
+										if (ContexteMetier.TypeMagasin.IsMagasinCentral(tl))
 											metierentrer.SetAllFlagCentrale(FlagCentrale.femC);
 										if (!flagrec.HasValue || flagrec.Value.HasNotFlag(FlagReception.fmrP | FlagReception.fmrB))
-											metierentrer.AddSoldeArticle(data.GetInt64DB("a_no_article").Value, libtaille, (uint)no_ope, new decimal?(pv), new decimal?(pa), new uint?(qte_d), new uint?(qte_m), 1, flagrec, new long?(codemag));
+											metierentrer.AddSoldeArticle(data.GetInt64DB("a_no_article").Value, libtaille, (uint)no_ope, pv, pa, qte_d, qte_m, 1, flagrec, codemag);
 									}
 									else
-										metierentrer.AddSoldeArticle(data.GetInt64DB("cc_no_critmod").Value, libtaille, (uint)no_ope, new decimal?(pv), new decimal?(pa), new uint?(qte_d), new uint?(qte_m), 1, flagrec, null);
+										metierentrer.AddSoldeArticle(data.GetInt64DB("cc_no_critmod").Value, libtaille, (uint)no_ope, pv, pa, qte_d, qte_m, 1, flagrec, null);
 								}
                                 //ligne bleu
                                 if (bEt && metierentrer.GetAllMvtFlagType() != TypeMvt.mvtChgCHMAJBar)
@@ -606,7 +605,7 @@ namespace norteRo.Metier.Mouvement
                                                         {
                                                             case "reccde":
                                                                 metierentrer.AddEntete(data.DataReader.GetInt64(data.DataReader.GetOrdinal("e_no_magasin")), null);
-                                                                metierentrer.SetAllFlagType((TypeMvt)(int)TypeMvt.mvtCdeMAJBar);
+                                                                metierentrer.SetAllFlagType(TypeMvt.mvtCdeMAJBar);
                                                                 metierentrer.SetAllCoefPa(data.DataReader.GetDecimal(data.DataReader.GetOrdinal("e_coef_pa")));
                                                                 if (No_Fournisseur != null)
                                                                     ContexteMetier.Logs.Info(LoadPack.StringFormat("Mise à jour du fichier «{0}»...", libelle));
@@ -615,14 +614,14 @@ namespace norteRo.Metier.Mouvement
                                                                 metierentrer.AddEntete(data.DataReader.GetInt64(data.DataReader.GetOrdinal("e_no_magasin")), null);
                                                                 if (flag == (int)TypeMvt.mvtLivMAJBar)
                                                                 {
-                                                                    metierentrer.SetAllFlagType((TypeMvt)(int)TypeMvt.mvtLivMAJBar);
+                                                                    metierentrer.SetAllFlagType(TypeMvt.mvtLivMAJBar);
                                                                     metierentrer.SetAllCoefPa(1m);
                                                                     metierentrer.SetAllNoFournisseur(null);
                                                                     ContexteMetier.Logs.Info(LoadPack.StringFormat("Mise à jour du fichier «{0}»...", libelle));
                                                                 }
                                                                 else
                                                                 {
-                                                                    metierentrer.SetAllFlagType((TypeMvt)(int)TypeMvt.mvtCdeMAJBar);
+                                                                    metierentrer.SetAllFlagType(TypeMvt.mvtCdeMAJBar);
                                                                     metierentrer.SetAllCoefPa(data.DataReader.GetDecimal(data.DataReader.GetOrdinal("e_coef_pa")));
                                                                     metierentrer.SetAllNoFournisseur(No_Fournisseur);
                                                                     if (No_Fournisseur != null)
@@ -633,14 +632,14 @@ namespace norteRo.Metier.Mouvement
                                                                 metierentrer.AddEntete(data.DataReader.GetInt64(data.DataReader.GetOrdinal("e_no_magasin")), null);
                                                                 if (flag != 0)
                                                                 {
-                                                                    metierentrer.SetAllFlagType((TypeMvt)(int)TypeMvt.mvtRetourMAJBar);
+                                                                    metierentrer.SetAllFlagType(TypeMvt.mvtRetourMAJBar);
                                                                     metierentrer.SetAllCoefPa(1m);
                                                                     metierentrer.SetAllNoFournisseur(null);
                                                                     ContexteMetier.Logs.Info(LoadPack.StringFormat("Mise à jour du fichier «{0}»...", libelle));
                                                                 }
                                                                 else
                                                                 {
-                                                                    metierentrer.SetAllFlagType((TypeMvt)(int)TypeMvt.mvtSorMAJBar);
+                                                                    metierentrer.SetAllFlagType(TypeMvt.mvtSorMAJBar);
                                                                     metierentrer.SetAllCoefPa(data.DataReader.GetDecimal(data.DataReader.GetOrdinal("e_coef_pa")));
                                                                     metierentrer.SetAllNoFournisseur(No_Fournisseur);
                                                                     if (No_Fournisseur != null)
