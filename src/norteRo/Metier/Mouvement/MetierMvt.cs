@@ -296,7 +296,7 @@ namespace norteRo.Metier.Mouvement
 									metiermvtclone._RemouveExist(MvtMagasin);
 									
 									if(TypeUniversalMvt != TypeUniversalMvt.Aucun)
-										MvtMagasin["sens"] = (int)_RetourSens((TypeUniversalMvt)MvtMagasin["soustype"]);
+										MvtMagasin["sens"] = _RetourSens((TypeUniversalMvt)MvtMagasin["soustype"]);
 									val_sens = (int)MvtMagasin["sens"];
 									valuekey_mag = _CleMag((long)MvtMagasin["no_magasin"], val_sens, MvtMagasin["no_magasinlien"]);
 
@@ -395,7 +395,7 @@ namespace norteRo.Metier.Mouvement
 						foreach (TClassTable mvtmagasinclone in metiermvtclone._MvtEnt.GetTables("mvtmagasin"))
 						{
 							mvtmagasinclone["soustypeclone"] = mvtmagasinclone["soustype"];
-							mvtmagasinclone["soustype"] = ((int)mvtmagasinclone["soustype"] | 0xFFFF);
+							mvtmagasinclone["soustype"] = ((int)mvtmagasinclone["soustype"] | MasqueNature);
 						}
 					}
 					try
