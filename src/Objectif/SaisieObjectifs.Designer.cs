@@ -49,7 +49,7 @@ namespace Objectif
             vPanel1 = new VPanel();
             bSamedi = new BStyle();
             bSeparateur = new BStyle();
-            vRetractGroup21 = new VRetractGroup2();
+            vAideSaisie = new VRetractGroup2();
             vTabControl1 = new VTabControl();
             vTabReport = new VTabPage();
             vApRepoter = new VButtonTemplate();
@@ -147,8 +147,8 @@ namespace Objectif
             avVendeur = new AvVendeur();
             vCheckTout = new VCheckBox();
             vPanel1.SuspendLayout();
-            vRetractGroup21.vPanelContainer.SuspendLayout();
-            vRetractGroup21.SuspendLayout();
+            vAideSaisie.vPanelContainer.SuspendLayout();
+            vAideSaisie.SuspendLayout();
             vTabControl1.SuspendLayout();
             vTabReport.SuspendLayout();
             vGroupBoxNmoins1.SuspendLayout();
@@ -342,31 +342,31 @@ namespace Objectif
             bSeparateur.SelectFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             bSeparateur.SelectForeColor = System.Drawing.SystemColors.ControlText;
             // 
-            // vRetractGroup21
+            // vAideSaisie
             // 
-            vRetractGroup21.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-            vRetractGroup21.AutoValidate = System.Windows.Forms.AutoValidate.EnablePreventFocusChange;
-            vRetractGroup21.BackColor = System.Drawing.SystemColors.Control;
-            vRetractGroup21.Location = new System.Drawing.Point(12, 0);
-            vRetractGroup21.MinimumSize = new System.Drawing.Size(1, 1);
-            vRetractGroup21.Name = "vRetractGroup21";
-            vRetractGroup21.Size = new System.Drawing.Size(797, 173);
-            vRetractGroup21.TabIndex = 0;
-            vRetractGroup21.Title = "Aide à la saisie";
-            vToolTip.SetToolTip(vRetractGroup21, "");
-            vRetractGroup21.UseLeftMargin = false;
+            vAideSaisie.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
+            vAideSaisie.AutoValidate = System.Windows.Forms.AutoValidate.EnablePreventFocusChange;
+            vAideSaisie.BackColor = System.Drawing.SystemColors.Control;
+            vAideSaisie.Location = new System.Drawing.Point(12, 0);
+            vAideSaisie.MinimumSize = new System.Drawing.Size(1, 1);
+            vAideSaisie.Name = "vAideSaisie";
+            vAideSaisie.Size = new System.Drawing.Size(797, 173);
+            vAideSaisie.TabIndex = 0;
+            vAideSaisie.Title = "Aide à la saisie";
+            vToolTip.SetToolTip(vAideSaisie, "");
+            vAideSaisie.UseLeftMargin = false;
             // 
-            // vRetractGroup21.vPanelContainer
+            // vAideSaisie.vPanelContainer
             // 
-            vRetractGroup21.vPanelContainer.BackColor = System.Drawing.SystemColors.Control;
-            vRetractGroup21.vPanelContainer.Controls.Add(vTabControl1);
-            vRetractGroup21.vPanelContainer.Location = new System.Drawing.Point(0, 21);
-            vRetractGroup21.vPanelContainer.Name = "_vPanelContainer";
-            vRetractGroup21.vPanelContainer.Size = new System.Drawing.Size(778, 152);
-            vRetractGroup21.vPanelContainer.TabIndex = 2;
-            vToolTip.SetToolTip(vRetractGroup21.vPanelContainer, "");
-            vRetractGroup21.Collapsed += new System.EventHandler(vRetractGroup21_Collapsed);
-            vRetractGroup21.Expanded += new System.EventHandler(vRetractGroup21_Expanded);
+            vAideSaisie.vPanelContainer.BackColor = System.Drawing.SystemColors.Control;
+            vAideSaisie.vPanelContainer.Controls.Add(vTabControl1);
+            vAideSaisie.vPanelContainer.Location = new System.Drawing.Point(0, 21);
+            vAideSaisie.vPanelContainer.Name = "_vPanelContainer";
+            vAideSaisie.vPanelContainer.Size = new System.Drawing.Size(778, 152);
+            vAideSaisie.vPanelContainer.TabIndex = 2;
+            vToolTip.SetToolTip(vAideSaisie.vPanelContainer, "");
+            vAideSaisie.Collapsed += new System.EventHandler(vAideSaisie_Collapsed);
+            vAideSaisie.Expanded += new System.EventHandler(vAideSaisie_Expanded);
             // 
             // vTabControl1
             // 
@@ -842,7 +842,7 @@ namespace Objectif
             vAppJour.TabIndex = 17;
             vToolTip.SetToolTip(vAppJour, "Applique toutes les modifications sans fermer la fenêtre");
             vAppJour.UseVisualStyleBackColor = true;
-            vAppJour.Click += new System.EventHandler(vButtonTemplate1_Click);
+            vAppJour.Click += new System.EventHandler(vAppJour_Click);
             // 
             // label8
             // 
@@ -1077,7 +1077,7 @@ namespace Objectif
             // vSplitContainer1.Panel1
             // 
             vSplitContainer1.Panel1.BackColor = System.Drawing.SystemColors.Control;
-            vSplitContainer1.Panel1.Controls.Add(vRetractGroup21);
+            vSplitContainer1.Panel1.Controls.Add(vAideSaisie);
             vToolTip.SetToolTip(vSplitContainer1.Panel1, "");
             // 
             // vSplitContainer1.Panel2
@@ -1774,9 +1774,9 @@ namespace Objectif
             AvantSauvegardXml += new System.EventHandler(SaisieObjectifs_AvantSauvegardXml);
             Load += new System.EventHandler(SaisieObjectifs_Load);
             vPanel1.ResumeLayout(false);
-            vRetractGroup21.vPanelContainer.ResumeLayout(false);
-            vRetractGroup21.ResumeLayout(false);
-            vRetractGroup21.PerformLayout();
+            vAideSaisie.vPanelContainer.ResumeLayout(false);
+            vAideSaisie.ResumeLayout(false);
+            vAideSaisie.PerformLayout();
             vTabControl1.ResumeLayout(false);
             vTabReport.ResumeLayout(false);
             vGroupBoxNmoins1.ResumeLayout(false);

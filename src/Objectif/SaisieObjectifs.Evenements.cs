@@ -60,12 +60,12 @@ namespace Objectif
             if (avMagasin.Checked)
             {
                 listeObjectif1.SaisieBox = false;
-                vRetractGroup21.vPanelContainer.Enabled = false;
+                vAideSaisie.vPanelContainer.Enabled = false;
             }
             else
             {
                 listeObjectif1.SaisieBox = true;
-                vRetractGroup21.vPanelContainer.Enabled = true;
+                vAideSaisie.vPanelContainer.Enabled = true;
             }
         }
 

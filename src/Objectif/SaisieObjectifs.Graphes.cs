@@ -173,7 +173,7 @@ namespace Objectif
         }
 
         //Remplir les objectifs par combinaison de touche
-        private void vButtonTemplate1_Click(object sender, System.EventArgs e)
+        private void vAppJour_Click(object sender, System.EventArgs e)
         {
             listeObjectif1.AnnuleSaisie();
             decimal? Montant = null;

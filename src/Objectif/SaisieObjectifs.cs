@@ -67,7 +67,7 @@ namespace Objectif
         private BStyle bSamedi;
         private BStyle bSeparateur;
         private VegaControl.AvComboBoxEnum vTrie;
-        private VegaControl.VRetractGroup2 vRetractGroup21;
+        private VegaControl.VRetractGroup2 vAideSaisie;
         private VegaControl.VGroupBox vGroupBoxNmoins1;
         private VegaControl.VLabel vLabel3;
         private VegaControl.VRadioButton vRObjectif;
@@ -420,7 +420,7 @@ namespace Objectif
             bJour2C.procStyle = _Transform;
             vTrie.Enumeration = typeof(TrieRapide).FullName;
 
-            vRetractGroup21.IsCollapsed = true;
+            vAideSaisie.IsCollapsed = true;
 
             listeObjectif1.ControlSaisies.Add(new AvRControlMonetaire());
             if (!LienSGBDM.SGBDM.Replicateur.CurrentRights[IOLicence.CSTRights.ModifierObjectifs])
@@ -641,10 +641,10 @@ namespace Objectif
                     {
                         AutoFormat.AddCol(listeObjectif1);
                         listeObjectif1.GererColonnes();
-                        if (!vRetractGroup21.IsCollapsed) vRetractGroup21.Collapse();
+                        if (!vAideSaisie.IsCollapsed) vAideSaisie.Collapse();
                         return;
                     }
-                    if (vRetractGroup21.IsCollapsed) vRetractGroup21.Expand();
+                    if (vAideSaisie.IsCollapsed) vAideSaisie.Expand();
 
                     DateTime[] liste;
                     if(IsVendeur())
@@ -734,17 +734,17 @@ namespace Objectif
             finally { listeObjectif1.EndUpdate(); }
         }
 
-        private void vRetractGroup21_Collapsed(object sender, EventArgs e)
+        private void vAideSaisie_Collapsed(object sender, EventArgs e)
         {
             vSplitContainer1.FixedPanel = FixedPanel.None;
-            vSplitContainer1.SplitterDistance = vRetractGroup21.CollapseSize.Height;
+            vSplitContainer1.SplitterDistance = vAideSaisie.CollapseSize.Height;
             vSplitContainer1.FixedPanel = FixedPanel.Panel1;
         }
 
-        private void vRetractGroup21_Expanded(object sender, EventArgs e)
+        private void vAideSaisie_Expanded(object sender, EventArgs e)
         {
             vSplitContainer1.FixedPanel = FixedPanel.None;
-            vSplitContainer1.SplitterDistance = vRetractGroup21.ExpandSize.Height;
+            vSplitContainer1.SplitterDistance = vAideSaisie.ExpandSize.Height;
             vSplitContainer1.FixedPanel = FixedPanel.Panel1;
         }
 

@@ -234,7 +234,7 @@ namespace Enterprise.Tests
             Assert.Equal("Total des % : 100", C<VegaControl.VLabel>(f, "vTotalp100").Text);
             C<VegaControl.VRadioButton>(f, "vEnFJMontant").Checked = true;
             C<LienSGBDM.UIs.SchemaNumericUpDown>(f, "vMontantEnJour").Value = 3100;
-            Appelle(f, "vButtonTemplate1_Click");
+            Appelle(f, "vAppJour_Click");
             Attendre(() => (long)Sql("SELECT count(*) FROM objectif WHERE no_magasin = @p0", m) == 9);
             Assert.Equal(372m, (decimal)Sql("SELECT ca_prev FROM objectif WHERE no_magasin = @p0 AND date_vte = '2026-03-02'", m));
             Assert.Equal(310m, (decimal)Sql("SELECT ca_prev FROM objectif WHERE no_magasin = @p0 AND date_vte = '2026-03-07'", m));
