@@ -13,7 +13,7 @@ namespace Objectif
 {
     public partial class SaisieObjectifs : VForm
     {
-        private Serie Serie1, Serie2, Serie3, Serie4, Serie5, Serie6, Serie7, Serie8, Serie9, Serie10, Serie11, Serie12, Serie13, Serie14;
+        private Serie SerieObjectif, SerieRealise, SerieObjectifAnn_1, SerieRealiseAnn_1, SerieVariation, SerieObjectifCumul, SerieRealiseCumul, SerieObjectifCumulAnn_1, SerieRealiseCumulAnn_1, SerieVariationCumul, SerieVariationAnn_1, SerieVariationAAnn_1, SerieVariationCumulAnn_1, SerieVariationCumulAAnn_1;
 
         private void LoadObjectifsAnnee(DateTime date)
         {
@@ -48,30 +48,30 @@ namespace Objectif
                     totalReal += this._CurrentObjectifs.GetRealiserAn(dateS);
                     totalObj_1Y += this._AN1Objectifs.GetObjectifsAn(dateSAnnee1);
                     totalReal_1Y += this._AN1Objectifs.GetRealiserAn(dateSAnnee1);
-                    this.Serie1.Add(dateMois, this._CurrentObjectifs.GetObjectifsAn(dateS));
-                    this.Serie2.Add(dateMois, this._CurrentObjectifs.GetRealiserAn(dateS));
-                    this.Serie3.Add(dateMois, this._AN1Objectifs.GetObjectifsAn(dateSAnnee1));
-                    this.Serie4.Add(dateMois, this._AN1Objectifs.GetRealiserAn(dateSAnnee1));
+                    this.SerieObjectif.Add(dateMois, this._CurrentObjectifs.GetObjectifsAn(dateS));
+                    this.SerieRealise.Add(dateMois, this._CurrentObjectifs.GetRealiserAn(dateS));
+                    this.SerieObjectifAnn_1.Add(dateMois, this._AN1Objectifs.GetObjectifsAn(dateSAnnee1));
+                    this.SerieRealiseAnn_1.Add(dateMois, this._AN1Objectifs.GetRealiserAn(dateSAnnee1));
 
                     decimal currentVar = this.Variation(this._CurrentObjectifs.GetObjectifsAn(dateS), this._CurrentObjectifs.GetRealiserAn(dateS), this.vCheckRelatif.Checked);
                     decimal currentVarAn1 = this.Variation(this._AN1Objectifs.GetObjectifsAn(dateSAnnee1), this._AN1Objectifs.GetRealiserAn(dateSAnnee1), this.vCheckRelatif.Checked);
-                    this.Serie5.Add(dateMois, currentVar);
-                    this.Serie11.Add(dateMois, currentVarAn1);
-                    this.Serie12.Add(dateMois, currentVarAn1 == 0 ? 0 : (currentVar / currentVarAn1));
+                    this.SerieVariation.Add(dateMois, currentVar);
+                    this.SerieVariationAnn_1.Add(dateMois, currentVarAn1);
+                    this.SerieVariationAAnn_1.Add(dateMois, currentVarAn1 == 0 ? 0 : (currentVar / currentVarAn1));
 
-                    this.Serie6.Add(dateMois, totalObj);
-                    this.Serie7.Add(dateMois, totalReal);
-                    this.Serie8.Add(dateMois, totalObj_1Y);
-                    this.Serie9.Add(dateMois, totalReal_1Y);
+                    this.SerieObjectifCumul.Add(dateMois, totalObj);
+                    this.SerieRealiseCumul.Add(dateMois, totalReal);
+                    this.SerieObjectifCumulAnn_1.Add(dateMois, totalObj_1Y);
+                    this.SerieRealiseCumulAnn_1.Add(dateMois, totalReal_1Y);
 
                     currentVar = this.Variation(totalObj, totalReal, this.vCheckRelatif.Checked);
                     currentVarAn1 = this.Variation(totalObj_1Y, totalReal_1Y, this.vCheckRelatif.Checked);
-                    this.Serie10.Add(dateMois,
+                    this.SerieVariationCumul.Add(dateMois,
                         this.Variation(totalObj, totalReal, this.vCheckRelatif.Checked));
-                    this.Serie13.Add(dateMois,
+                    this.SerieVariationCumulAnn_1.Add(dateMois,
                         this.Variation(totalObj_1Y, totalReal_1Y, this.vCheckRelatif.Checked));
 
-                    this.Serie14.Add(dateMois, currentVarAn1 == 0 ? 0 : (currentVar / currentVarAn1));
+                    this.SerieVariationCumulAAnn_1.Add(dateMois, currentVarAn1 == 0 ? 0 : (currentVar / currentVarAn1));
 
 
                     dateD = dateD.AddMonths(1);
@@ -83,22 +83,22 @@ namespace Objectif
                 {
                     this.statistiqueAnnee.Stat.Clear();
 
-                    this.statistiqueAnnee.Stat.Add("Objectif", this.Serie1);
-                    this.statistiqueAnnee.Stat.Add("Objectif", this.Serie2);
-                    this.statistiqueAnnee.Stat.Add("Objectif", this.Serie3);
-                    this.statistiqueAnnee.Stat.Add("Objectif", this.Serie4);
+                    this.statistiqueAnnee.Stat.Add("Objectif", this.SerieObjectif);
+                    this.statistiqueAnnee.Stat.Add("Objectif", this.SerieRealise);
+                    this.statistiqueAnnee.Stat.Add("Objectif", this.SerieObjectifAnn_1);
+                    this.statistiqueAnnee.Stat.Add("Objectif", this.SerieRealiseAnn_1);
 
-                    this.statistiqueAnnee.Stat.Add("Cumule", this.Serie6);
-                    this.statistiqueAnnee.Stat.Add("Cumule", this.Serie7);
-                    this.statistiqueAnnee.Stat.Add("Cumule", this.Serie8);
-                    this.statistiqueAnnee.Stat.Add("Cumule", this.Serie9);
+                    this.statistiqueAnnee.Stat.Add("Cumule", this.SerieObjectifCumul);
+                    this.statistiqueAnnee.Stat.Add("Cumule", this.SerieRealiseCumul);
+                    this.statistiqueAnnee.Stat.Add("Cumule", this.SerieObjectifCumulAnn_1);
+                    this.statistiqueAnnee.Stat.Add("Cumule", this.SerieRealiseCumulAnn_1);
 
-                    this.statistiqueAnnee.Stat.Add("Variation\n(En pourcentage)", this.Serie5);
-                    this.statistiqueAnnee.Stat.Add("Variation\n(En pourcentage)", this.Serie10);
-                    this.statistiqueAnnee.Stat.Add("Variation\n(En pourcentage)", this.Serie11);
-                    this.statistiqueAnnee.Stat.Add("Variation\n(En pourcentage)", this.Serie12);
-                    this.statistiqueAnnee.Stat.Add("Variation\n(En pourcentage)", this.Serie13);
-                    this.statistiqueAnnee.Stat.Add("Variation\n(En pourcentage)", this.Serie14);
+                    this.statistiqueAnnee.Stat.Add("Variation\n(En pourcentage)", this.SerieVariation);
+                    this.statistiqueAnnee.Stat.Add("Variation\n(En pourcentage)", this.SerieVariationCumul);
+                    this.statistiqueAnnee.Stat.Add("Variation\n(En pourcentage)", this.SerieVariationAnn_1);
+                    this.statistiqueAnnee.Stat.Add("Variation\n(En pourcentage)", this.SerieVariationAAnn_1);
+                    this.statistiqueAnnee.Stat.Add("Variation\n(En pourcentage)", this.SerieVariationCumulAnn_1);
+                    this.statistiqueAnnee.Stat.Add("Variation\n(En pourcentage)", this.SerieVariationCumulAAnn_1);
                 }
                 finally
                 {

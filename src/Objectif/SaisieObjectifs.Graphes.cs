@@ -25,20 +25,20 @@ namespace Objectif
             //Graph des mois avec la date de référence
             if (vTabControlObjectif.SelectedTab == vTabGrapheMois || vTabControlObjectif.SelectedTab == vTabGrapheAnnee)
             {
-                Serie1 = new Serie(LoadPack.Translate("Objectif"), "#0.##", TypeGraphSerie.Line);
-                Serie2 = new Serie(LoadPack.Translate("Réalisé"), "#0.##", TypeGraphSerie.Char);
-                Serie3 = new Serie(LoadPack.Translate("Objectif N-1"), "#0.##", TypeGraphSerie.Line);
-                Serie4 = new Serie(LoadPack.Translate("Réalisé N-1"), "#0.##", TypeGraphSerie.Char);
-                Serie5 = new Serie(LoadPack.Translate("Variation"), "p", TypeGraphSerie.Char, 0);
-                Serie11 = new Serie(LoadPack.Translate("Variation N-1"), "p", TypeGraphSerie.Char, 0);
-                Serie12 = new Serie(LoadPack.Translate("Variation A/AN-1"), "p", TypeGraphSerie.Char, 0);
-                Serie6 = new Serie(LoadPack.Translate("Objectif cumulé"), "#0.##", TypeGraphSerie.Line);
-                Serie7 = new Serie(LoadPack.Translate("Réalisé cumulé"), "#0.##", TypeGraphSerie.Char);
-                Serie8 = new Serie(LoadPack.Translate("Objectif cumulé N-1"), "#0.##", TypeGraphSerie.Line);
-                Serie9 = new Serie(LoadPack.Translate("Réalisé cumulé N-1"), "#0.##", TypeGraphSerie.Char);
-                Serie10 = new Serie(LoadPack.Translate("Variation cumulé"), "p", TypeGraphSerie.Char, 0);
-                Serie13 = new Serie(LoadPack.Translate("Variation cumulé N-1"), "p", TypeGraphSerie.Char, 0);
-                Serie14 = new Serie(LoadPack.Translate("Variation cumulé A/AN-1"), "p", TypeGraphSerie.Char, 0);
+                SerieObjectif = new Serie(LoadPack.Translate("Objectif"), "#0.##", TypeGraphSerie.Line);
+                SerieRealise = new Serie(LoadPack.Translate("Réalisé"), "#0.##", TypeGraphSerie.Char);
+                SerieObjectifAnn_1 = new Serie(LoadPack.Translate("Objectif N-1"), "#0.##", TypeGraphSerie.Line);
+                SerieRealiseAnn_1 = new Serie(LoadPack.Translate("Réalisé N-1"), "#0.##", TypeGraphSerie.Char);
+                SerieVariation = new Serie(LoadPack.Translate("Variation"), "p", TypeGraphSerie.Char, 0);
+                SerieVariationAnn_1 = new Serie(LoadPack.Translate("Variation N-1"), "p", TypeGraphSerie.Char, 0);
+                SerieVariationAAnn_1 = new Serie(LoadPack.Translate("Variation A/AN-1"), "p", TypeGraphSerie.Char, 0);
+                SerieObjectifCumul = new Serie(LoadPack.Translate("Objectif cumulé"), "#0.##", TypeGraphSerie.Line);
+                SerieRealiseCumul = new Serie(LoadPack.Translate("Réalisé cumulé"), "#0.##", TypeGraphSerie.Char);
+                SerieObjectifCumulAnn_1 = new Serie(LoadPack.Translate("Objectif cumulé N-1"), "#0.##", TypeGraphSerie.Line);
+                SerieRealiseCumulAnn_1 = new Serie(LoadPack.Translate("Réalisé cumulé N-1"), "#0.##", TypeGraphSerie.Char);
+                SerieVariationCumul = new Serie(LoadPack.Translate("Variation cumulé"), "p", TypeGraphSerie.Char, 0);
+                SerieVariationCumulAnn_1 = new Serie(LoadPack.Translate("Variation cumulé N-1"), "p", TypeGraphSerie.Char, 0);
+                SerieVariationCumulAAnn_1 = new Serie(LoadPack.Translate("Variation cumulé A/AN-1"), "p", TypeGraphSerie.Char, 0);
 
 
                 //Calcul mensuel
@@ -59,21 +59,21 @@ namespace Objectif
                                 Label = _Transform(Parametre.CurrentUser.Params, null, listeObjectif1.Items[i].data[bJour.Index].Donnees);
                             }
 
-                            Serie1.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bObjectif.Index].Donnees[0]));
-                            Serie2.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bRealiser.Index].Donnees[0]));
-                            Serie3.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bOjectifAnn_1.Index].Donnees[0]));
-                            Serie4.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bRaliserAnn_1.Index].Donnees[0]));
-                            Serie5.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bVariation.Index].donnee));
-                            Serie11.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bVariationAnn_1.Index].donnee));
-                            Serie12.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bVariationAAnn_1.Index].donnee));
+                            SerieObjectif.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bObjectif.Index].Donnees[0]));
+                            SerieRealise.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bRealiser.Index].Donnees[0]));
+                            SerieObjectifAnn_1.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bOjectifAnn_1.Index].Donnees[0]));
+                            SerieRealiseAnn_1.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bRaliserAnn_1.Index].Donnees[0]));
+                            SerieVariation.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bVariation.Index].donnee));
+                            SerieVariationAnn_1.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bVariationAnn_1.Index].donnee));
+                            SerieVariationAAnn_1.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bVariationAAnn_1.Index].donnee));
 
-                            Serie6.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bObjectifC.Index].Donnees[0]));
-                            Serie7.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bRealiserC.Index].Donnees[0]));
-                            Serie8.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bOjectifAnn_1C.Index].Donnees[0]));
-                            Serie9.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bRaliserAnn_1C.Index].Donnees[0]));
-                            Serie10.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bVariationC.Index].donnee));
-                            Serie13.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bVariationAnn_1C.Index].donnee));
-                            Serie14.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bVariationAAnn_1C.Index].donnee));
+                            SerieObjectifCumul.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bObjectifC.Index].Donnees[0]));
+                            SerieRealiseCumul.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bRealiserC.Index].Donnees[0]));
+                            SerieObjectifCumulAnn_1.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bOjectifAnn_1C.Index].Donnees[0]));
+                            SerieRealiseCumulAnn_1.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bRaliserAnn_1C.Index].Donnees[0]));
+                            SerieVariationCumul.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bVariationC.Index].donnee));
+                            SerieVariationCumulAnn_1.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bVariationAnn_1C.Index].donnee));
+                            SerieVariationCumulAAnn_1.Add(Label, Convert.ToDecimal(listeObjectif1.Items[i].data[bVariationAAnn_1C.Index].donnee));
                         }
                     }
                     //Affichage des graphes
@@ -81,20 +81,20 @@ namespace Objectif
                     try
                     {
                         statistiqueMois.Stat.Clear();
-                        statistiqueMois.Stat.Add("Objectif", Serie1);
-                        statistiqueMois.Stat.Add("Objectif", Serie2);
-                        statistiqueMois.Stat.Add("Objectif", Serie3);
-                        statistiqueMois.Stat.Add("Objectif", Serie4);
-                        statistiqueMois.Stat.Add("Cumule", Serie6);
-                        statistiqueMois.Stat.Add("Cumule", Serie7);
-                        statistiqueMois.Stat.Add("Cumule", Serie8);
-                        statistiqueMois.Stat.Add("Cumule", Serie9);
-                        statistiqueMois.Stat.Add("Variation\n(En pourcentage)", Serie5);
-                        statistiqueMois.Stat.Add("Variation\n(En pourcentage)", Serie10);
-                        statistiqueMois.Stat.Add("Variation\n(En pourcentage)", Serie11);
-                        statistiqueMois.Stat.Add("Variation\n(En pourcentage)", Serie12);
-                        statistiqueMois.Stat.Add("Variation\n(En pourcentage)", Serie13);
-                        statistiqueMois.Stat.Add("Variation\n(En pourcentage)", Serie14);
+                        statistiqueMois.Stat.Add("Objectif", SerieObjectif);
+                        statistiqueMois.Stat.Add("Objectif", SerieRealise);
+                        statistiqueMois.Stat.Add("Objectif", SerieObjectifAnn_1);
+                        statistiqueMois.Stat.Add("Objectif", SerieRealiseAnn_1);
+                        statistiqueMois.Stat.Add("Cumule", SerieObjectifCumul);
+                        statistiqueMois.Stat.Add("Cumule", SerieRealiseCumul);
+                        statistiqueMois.Stat.Add("Cumule", SerieObjectifCumulAnn_1);
+                        statistiqueMois.Stat.Add("Cumule", SerieRealiseCumulAnn_1);
+                        statistiqueMois.Stat.Add("Variation\n(En pourcentage)", SerieVariation);
+                        statistiqueMois.Stat.Add("Variation\n(En pourcentage)", SerieVariationCumul);
+                        statistiqueMois.Stat.Add("Variation\n(En pourcentage)", SerieVariationAnn_1);
+                        statistiqueMois.Stat.Add("Variation\n(En pourcentage)", SerieVariationAAnn_1);
+                        statistiqueMois.Stat.Add("Variation\n(En pourcentage)", SerieVariationCumulAnn_1);
+                        statistiqueMois.Stat.Add("Variation\n(En pourcentage)", SerieVariationCumulAAnn_1);
                     }
                     finally
                     {
