@@ -234,26 +234,26 @@ namespace Objectif
 
 		public decimal CalculTotalObjectifsToDoParDate(DateTime date)
 		{
-			decimal roj;
-			roj = 0M;
-			foreach (ManageObjectifsGroup omdog in this)
+			decimal total;
+			total = 0M;
+			foreach (ManageObjectifsGroup group in this)
 			{
-				roj += omdog[date].ObjectifToDo;
+				total += group[date].ObjectifToDo;
 			}
 
-			return roj;
+			return total;
 		}
 
 		public decimal CalculTotalObjectifsDoneParDate(DateTime date)
 		{
-			decimal roj;
-			roj = 0M;
-			foreach (ManageObjectifsGroup omdog in this)
+			decimal total;
+			total = 0M;
+			foreach (ManageObjectifsGroup group in this)
 			{
-				roj += omdog[date].ObjectifDone;
+				total += group[date].ObjectifDone;
 			}
 
-			return roj;
+			return total;
 		}
 
 		public void Empty(string noEntite)
@@ -277,14 +277,14 @@ namespace Objectif
 
 		public void CopyFrom(ManageObjectifs Source)
 		{
-			foreach (ManageObjectifsGroup omdog in this)
+			foreach (ManageObjectifsGroup group in this)
 			{
-				omdog.Empty();
+				group.Empty();
 			}
 
-			foreach (ManageObjectifsGroup omdog in Source)
+			foreach (ManageObjectifsGroup group in Source)
 			{
-				this[omdog.NoEntite].CopyFrom(omdog);
+				this[group.NoEntite].CopyFrom(group);
 			}
 		}
 
@@ -408,7 +408,7 @@ namespace Objectif
 			return 0;
 		}
 
-		public void CalCulJour(ContexteMetier ContexteMetier, long no_magasin, List<DateTime> Liste, decimal[] j0, decimal? Montant = null)
+		public void CalculJour(ContexteMetier ContexteMetier, long no_magasin, List<DateTime> Liste, decimal[] pourcentages, decimal? Montant = null)
 		{
 			DateTime min = DateTime.MaxValue;
 			DateTime max = DateTime.MinValue;
@@ -436,7 +436,7 @@ namespace Objectif
 
 			foreach (DateTime j in Liste)
 			{
-				objectives.ModifierObjectif(no_magasin.ToString(), j, jours[(int)j.DayOfWeek] == 0 ? 0M : Montant.Value * j0[(int)j.DayOfWeek] / 100M / jours[(int)j.DayOfWeek]);
+				objectives.ModifierObjectif(no_magasin.ToString(), j, jours[(int)j.DayOfWeek] == 0 ? 0M : Montant.Value * pourcentages[(int)j.DayOfWeek] / 100M / jours[(int)j.DayOfWeek]);
 			}
 			ContexteMetier.SendToReplicateur(objectives.Sauvegarde(ContexteMetier.ProgressTraitment, ContexteMetier.Pool), Constantes.RepPriorities.Urgent, Constantes.JobTypes.Application, new string[] { no_magasin.ToString() }, false);
 		}

@@ -192,7 +192,7 @@ namespace Objectif
                 if (tous)
                     no_magasins = ctx.SqlQueryListInt64("SELECT no_magasin FROM magasin WHERE quarantaine = 0");
                 foreach (long no_magasin in no_magasins)
-                    _CurrentObjectifs.CalCulJour(ctx, no_magasin, listeObjectif1.Liste, pourcentage, Montant);
+                    _CurrentObjectifs.CalculJour(ctx, no_magasin, listeObjectif1.Liste, pourcentage, Montant);
             }), t => LoadObjectifs(avDate.Date));
         }
 
