@@ -60,7 +60,7 @@ namespace Objectif
             vNmoins1 = new VNumericUpDown();
             vGroupBox1 = new VGroupBox();
             avDateObjCopieMag = new AvDate();
-            vLabel5 = new VLabel();
+            vLabelObjCopie = new VLabel();
             vLabel4 = new VLabel();
             avRechFileObjCopie = new AvRechFile();
             vRSelection = new VRadioButton();
@@ -478,7 +478,7 @@ namespace Objectif
             vGroupBox1.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
             vGroupBox1.BackColor = System.Drawing.SystemColors.Control;
             vGroupBox1.Controls.Add(avDateObjCopieMag);
-            vGroupBox1.Controls.Add(vLabel5);
+            vGroupBox1.Controls.Add(vLabelObjCopie);
             vGroupBox1.Controls.Add(vLabel4);
             vGroupBox1.Controls.Add(avRechFileObjCopie);
             vGroupBox1.Controls.Add(vRSelection);
@@ -504,18 +504,18 @@ namespace Objectif
             avDateObjCopieMag.TabIndex = 5;
             vToolTip.SetToolTip(avDateObjCopieMag, "Choisit la période à prendre en compte pour la recopie");
             // 
-            // vLabel5
+            // vLabelObjCopie
             // 
-            vLabel5.BackColor = System.Drawing.SystemColors.Control;
-            vLabel5.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
-            vLabel5.ForeColor = System.Drawing.SystemColors.WindowText;
-            vLabel5.Location = new System.Drawing.Point(122, 42);
-            vLabel5.Name = "vLabel5";
-            vLabel5.Size = new System.Drawing.Size(79, 21);
-            vLabel5.TabIndex = 2;
-            vLabel5.Text = "&Magasin";
-            vLabel5.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            vToolTip.SetToolTip(vLabel5, "");
+            vLabelObjCopie.BackColor = System.Drawing.SystemColors.Control;
+            vLabelObjCopie.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
+            vLabelObjCopie.ForeColor = System.Drawing.SystemColors.WindowText;
+            vLabelObjCopie.Location = new System.Drawing.Point(122, 42);
+            vLabelObjCopie.Name = "vLabelObjCopie";
+            vLabelObjCopie.Size = new System.Drawing.Size(79, 21);
+            vLabelObjCopie.TabIndex = 2;
+            vLabelObjCopie.Text = "&Magasin";
+            vLabelObjCopie.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            vToolTip.SetToolTip(vLabelObjCopie, "");
             // 
             // vLabel4
             // 

@@ -75,7 +75,7 @@ namespace Objectif
         private AvTextBox.AvSelectDays avSelectDays1;
         private VegaControl.VGroupBox vGroupBox1;
         private AvForm.AvDate avDateObjCopieMag;
-        private VegaControl.VLabel vLabel5;
+        private VegaControl.VLabel vLabelObjCopie;
         private VegaControl.VLabel vLabel4;
         private AvTextBox.AvRechFile avRechFileObjCopie;
         private VegaControl.VRadioButton vRSelection;
@@ -440,7 +440,7 @@ namespace Objectif
 
             this.Text = Titre();
             vTagLabel.Text = TagLabel();
-            vLabel5.Text = TagLabel5();
+            vLabelObjCopie.Text = TagLabelObjCopie();
 
 
             if (IsVendeur())
@@ -584,7 +584,7 @@ namespace Objectif
             return "";
         }
 
-        protected virtual string TagLabel5()
+        protected virtual string TagLabelObjCopie()
         {
             return "";
         }

@@ -24,7 +24,7 @@ namespace Objectif {
             return LoadResources.LoadPack.Translate("Magasin :");
         }
 
-        protected override string TagLabel5() {
+        protected override string TagLabelObjCopie() {
             return LoadResources.LoadPack.Translate("&Magasin");
         }
 

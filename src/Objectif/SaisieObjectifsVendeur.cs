@@ -26,7 +26,7 @@ namespace Objectif {
             return LoadResources.LoadPack.Translate("Vendeur :");
         }
 
-        protected override string TagLabel5() {
+        protected override string TagLabelObjCopie() {
             return LoadResources.LoadPack.Translate("&Vendeur");
         }
 
