@@ -467,9 +467,9 @@ namespace Objectif
         /// <summary>
         /// Calcul dune ligne
         /// </summary>
-        private decimal Variation(decimal Objectif, decimal Realiser, bool Variation)
+        private decimal Variation(decimal Objectif, decimal Realiser, bool Relatif)
         {
-            if (!Variation)
+            if (!Relatif)
             {
                 if (Objectif == decimal.Zero)
                     return decimal.Zero;
@@ -483,9 +483,9 @@ namespace Objectif
             return (Realiser / Objectif) - decimal.One;
         }
 
-        private decimal VariationAnn_1(decimal ObjectifAnn_1, decimal RealiserAnn_1, bool Variation)
+        private decimal VariationAnn_1(decimal ObjectifAnn_1, decimal RealiserAnn_1, bool Relatif)
         {
-            if (!Variation)
+            if (!Relatif)
             {
                 if (ObjectifAnn_1 == decimal.Zero)
                     return decimal.Zero;
