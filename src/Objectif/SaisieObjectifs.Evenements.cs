@@ -266,7 +266,6 @@ namespace Objectif
                 string copyNoEntite = avRechFileObjCopie.Choix;
                 DateTime copyDate = avDateObjCopieMag.Date.PremierJourDuMois();
                 bool copyObjectif = vRObjectif.Checked;
-                decimal taux = Taux;
 
                 Traitment t = new Traitment();
                 t.TraitmentProc += delegate(Traitment Source, ProgressStats Stats)
@@ -284,11 +283,11 @@ namespace Objectif
                         copyDate = copyDate.AddDays((d - dl).TotalDays);
                         if (copyObjectif)
                         {
-                            _CurrentObjectifs.ModifierObjectif(_NoEntite, d, mm[copyNoEntite, copyDate].ObjectifToDo * taux);
+                            _CurrentObjectifs.ModifierObjectif(_NoEntite, d, mm[copyNoEntite, copyDate].ObjectifToDo * Taux);
                         }
                         else
                         {
-                            _CurrentObjectifs.ModifierObjectif(_NoEntite, d, mm[copyNoEntite, copyDate].ObjectifDone * taux);
+                            _CurrentObjectifs.ModifierObjectif(_NoEntite, d, mm[copyNoEntite, copyDate].ObjectifDone * Taux);
                         }
                         dl = d;
                     }
@@ -310,7 +309,7 @@ namespace Objectif
             DateTime dateFin = avDate.Date.DernierJourDuMois();
             decimal perc = vVentilObjPerc.Value;
             InfosMagasin mag = GetCurrentMagasin();
-            string noMagasin = (object)mag == null ? "" : mag.NoMagasin;
+            string noMagasin = mag == null ? "" : mag.NoMagasin;
 
             Traitment t = new Traitment(LoadResources.LoadPack.Translate("Ventiler les objectifs magasins sur les vendeurs séléctionnés..."));
             t.TraitmentProc += delegate(Traitment Source, ProgressStats Stats)

@@ -21,7 +21,7 @@ namespace Objectif
         void ExceptionManager(Traitment Source, Exception Error, ref bool ExceptionHandled)
         {
             if (Error == null)
-                ((ListeAvecBouton)this.listeObjectif1).GeneListeNonThread();
+                this.listeObjectif1.GeneListeNonThread();
         }
     }
 }

@@ -356,9 +356,9 @@ namespace Objectif
                     decimal newObjec = Convert.ToDecimal(editValue);
 
                     if (_NoEntite != "TOUT")
-                        _CurrentObjectifs[_NoEntite, lignedate].ModifierObjectif(Convert.ToDecimal(newObjec));
+                        _CurrentObjectifs[_NoEntite, lignedate].ModifierObjectif(newObjec);
                     else
-                        _CurrentObjectifs["1", lignedate].ModifierObjectif(Convert.ToDecimal(newObjec));
+                        _CurrentObjectifs["1", lignedate].ModifierObjectif(newObjec);
                 }
             };
 

@@ -33,12 +33,12 @@ namespace Objectif {
         }
 
         protected override InfosReaders.InfosMagasin GetCurrentMagasin() {
-            return ((InfosReaders.InfosReaderCollection<InfosReaders.InfosMagasin>)LienSGBDM.SGBDM.Magasins).GetByNo(this._NoEntite);
+            return LienSGBDM.SGBDM.Magasins.GetByNo(this._NoEntite);
         }
 
         protected override void UpdateBrowseName() {
             InfosReaders.InfosMagasin m = this.avMagasin.SelectedMagasin;
-            if ((object)m != null) {
+            if (m != null) {
                 this.listeObjectif1.Text = LoadResources.LoadPack.StringFormat("Objectifs du magasin {0} pour {1}",
                     m.ToString(Parametre.CurrentUser.Params),
                     this.avDate.Date.ToString("y", LoadResources.LoadPack.CurrentCulture));

@@ -36,13 +36,13 @@ namespace Objectif {
 
         protected override InfosReaders.InfosMagasin GetCurrentMagasin() {
             InfosReaders.InfosVendeur v = this.avVendeur.SelectedVendeur;
-            if ((object)v == null) return null;
+            if (v == null) return null;
             return v.Magasin;
         }
 
         protected override void UpdateBrowseName() {
             InfosReaders.InfosVendeur v = this.avVendeur.SelectedVendeur;
-            if ((object)v != null) {
+            if (v != null) {
                 this.listeObjectif1.Text = LoadResources.LoadPack.StringFormat("Objectifs de {0} pour {1}",
                     (TemplateObjet.API.FormatString.StylePrenom(v.Prenom) + " " + v.Nom.ToUpper()).Trim(),
                     this.avDate.Date.ToString("y", LoadResources.LoadPack.CurrentCulture));
