@@ -273,16 +273,16 @@ namespace Objectif
                 }
                 else
                 {
-                    foreach (ManageObjectifsGroup builder in _CurrentObjectifs)
+                    foreach (ManageObjectifsGroup group in _CurrentObjectifs)
                     {
-                        Objectif += builder[date].ObjectifToDo;
-                        Realiser += builder[date].ObjectifDone;
+                        Objectif += group[date].ObjectifToDo;
+                        Realiser += group[date].ObjectifDone;
                     }
 
-                    foreach (ManageObjectifsGroup builder in _AN1Objectifs)
+                    foreach (ManageObjectifsGroup group in _AN1Objectifs)
                     {
-                        ObjectifA1 += builder[dateA1].ObjectifToDo;
-                        RealiserA1 += builder[dateA1].ObjectifDone;
+                        ObjectifA1 += group[dateA1].ObjectifToDo;
+                        RealiserA1 += group[dateA1].ObjectifDone;
                     }
                 }
 
