@@ -67,7 +67,7 @@ namespace Objectif
         private BStyle bSamedi;
         private BStyle bSeparateur;
         private VegaControl.AvComboBoxEnum vTrie;
-        private VegaControl.VRetractGroup2 vRetractGroup21;
+        private VegaControl.VRetractGroup2 vAideSaisie;
         private VegaControl.VGroupBox vGroupBoxNmoins1;
         private VegaControl.VLabel vLabel3;
         private VegaControl.VRadioButton vRObjectif;
@@ -75,7 +75,7 @@ namespace Objectif
         private AvTextBox.AvSelectDays avSelectDays1;
         private VegaControl.VGroupBox vGroupBox1;
         private AvForm.AvDate avDateObjCopieMag;
-        private VegaControl.VLabel vLabel5;
+        private VegaControl.VLabel vLabelObjCopie;
         private VegaControl.VLabel vLabel4;
         private AvTextBox.AvRechFile avRechFileObjCopie;
         private VegaControl.VRadioButton vRSelection;
@@ -273,16 +273,16 @@ namespace Objectif
                 }
                 else
                 {
-                    foreach (ManageObjectifsGroup builder in _CurrentObjectifs)
+                    foreach (ManageObjectifsGroup group in _CurrentObjectifs)
                     {
-                        Objectif += builder[date].ObjectifToDo;
-                        Realiser += builder[date].ObjectifDone;
+                        Objectif += group[date].ObjectifToDo;
+                        Realiser += group[date].ObjectifDone;
                     }
 
-                    foreach (ManageObjectifsGroup builder in _AN1Objectifs)
+                    foreach (ManageObjectifsGroup group in _AN1Objectifs)
                     {
-                        ObjectifA1 += builder[dateA1].ObjectifToDo;
-                        RealiserA1 += builder[dateA1].ObjectifDone;
+                        ObjectifA1 += group[dateA1].ObjectifToDo;
+                        RealiserA1 += group[dateA1].ObjectifDone;
                     }
                 }
 
@@ -356,9 +356,9 @@ namespace Objectif
                     decimal newObjec = Convert.ToDecimal(editValue);
 
                     if (_NoEntite != "TOUT")
-                        _CurrentObjectifs[_NoEntite, lignedate].ModifierObjectif(Convert.ToDecimal(newObjec));
+                        _CurrentObjectifs[_NoEntite, lignedate].ModifierObjectif(newObjec);
                     else
-                        _CurrentObjectifs["1", lignedate].ModifierObjectif(Convert.ToDecimal(newObjec));
+                        _CurrentObjectifs["1", lignedate].ModifierObjectif(newObjec);
                 }
             };
 
@@ -420,7 +420,7 @@ namespace Objectif
             bJour2C.procStyle = _Transform;
             vTrie.Enumeration = typeof(TrieRapide).FullName;
 
-            vRetractGroup21.IsCollapsed = true;
+            vAideSaisie.IsCollapsed = true;
 
             listeObjectif1.ControlSaisies.Add(new AvRControlMonetaire());
             if (!LienSGBDM.SGBDM.Replicateur.CurrentRights[IOLicence.CSTRights.ModifierObjectifs])
@@ -440,7 +440,7 @@ namespace Objectif
 
             this.Text = Titre();
             vTagLabel.Text = TagLabel();
-            vLabel5.Text = TagLabel5();
+            vLabelObjCopie.Text = TagLabelObjCopie();
 
 
             if (IsVendeur())
@@ -467,9 +467,9 @@ namespace Objectif
         /// <summary>
         /// Calcul dune ligne
         /// </summary>
-        private decimal Variation(decimal Objectif, decimal Realiser, bool Variation)
+        private decimal Variation(decimal Objectif, decimal Realiser, bool Relatif)
         {
-            if (!Variation)
+            if (!Relatif)
             {
                 if (Objectif == decimal.Zero)
                     return decimal.Zero;
@@ -483,9 +483,9 @@ namespace Objectif
             return (Realiser / Objectif) - decimal.One;
         }
 
-        private decimal VariationAnn_1(decimal ObjectifAnn_1, decimal RealiserAnn_1, bool Variation)
+        private decimal VariationAnn_1(decimal ObjectifAnn_1, decimal RealiserAnn_1, bool Relatif)
         {
-            if (!Variation)
+            if (!Relatif)
             {
                 if (ObjectifAnn_1 == decimal.Zero)
                     return decimal.Zero;
@@ -584,7 +584,7 @@ namespace Objectif
             return "";
         }
 
-        protected virtual string TagLabel5()
+        protected virtual string TagLabelObjCopie()
         {
             return "";
         }
@@ -641,10 +641,10 @@ namespace Objectif
                     {
                         AutoFormat.AddCol(listeObjectif1);
                         listeObjectif1.GererColonnes();
-                        if (!vRetractGroup21.IsCollapsed) vRetractGroup21.Collapse();
+                        if (!vAideSaisie.IsCollapsed) vAideSaisie.Collapse();
                         return;
                     }
-                    if (vRetractGroup21.IsCollapsed) vRetractGroup21.Expand();
+                    if (vAideSaisie.IsCollapsed) vAideSaisie.Expand();
 
                     DateTime[] liste;
                     if(IsVendeur())
@@ -734,17 +734,17 @@ namespace Objectif
             finally { listeObjectif1.EndUpdate(); }
         }
 
-        private void vRetractGroup21_Collapsed(object sender, EventArgs e)
+        private void vAideSaisie_Collapsed(object sender, EventArgs e)
         {
             vSplitContainer1.FixedPanel = FixedPanel.None;
-            vSplitContainer1.SplitterDistance = vRetractGroup21.CollapseSize.Height;
+            vSplitContainer1.SplitterDistance = vAideSaisie.CollapseSize.Height;
             vSplitContainer1.FixedPanel = FixedPanel.Panel1;
         }
 
-        private void vRetractGroup21_Expanded(object sender, EventArgs e)
+        private void vAideSaisie_Expanded(object sender, EventArgs e)
         {
             vSplitContainer1.FixedPanel = FixedPanel.None;
-            vSplitContainer1.SplitterDistance = vRetractGroup21.ExpandSize.Height;
+            vSplitContainer1.SplitterDistance = vAideSaisie.ExpandSize.Height;
             vSplitContainer1.FixedPanel = FixedPanel.Panel1;
         }
 
