@@ -56,8 +56,8 @@ namespace Ventes.GestionVente
 
         private System.ComponentModel.IContainer components;
         private AvTextBox.AvListEnum avAction;
-        private VegaControl.VLabel vLabel1;
-        private VegaControl.VLabel vLabel2;
+        private VegaControl.VLabel vLabelAction;
+        private VegaControl.VLabel vLabelCode;
         private VegaControl.Templates.VButtonTemplate vAnnule;
         private VegaControl.Templates.VButtonTemplate vOk;
         private VegaControl.VGroupBox vGroupBox1;
@@ -74,9 +74,9 @@ namespace Ventes.GestionVente
         private AvTextBox.AvRechFile avRechFilePays;
         private VegaControl.VTextBox vTextBoxNomClient;
         private System.Windows.Forms.Label labelPays;
-        private System.Windows.Forms.Label label4;
-        private System.Windows.Forms.Label label3;
-        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label labelAddr3;
+        private System.Windows.Forms.Label labelAddr2;
+        private System.Windows.Forms.Label labelAddr1;
         private System.Windows.Forms.Label labelCli;
         private System.Windows.Forms.Label labelAddrCli;
         private AvTextBox.AvRecherche avRechercheAddrCli;
@@ -93,13 +93,13 @@ namespace Ventes.GestionVente
         private Browse.BrowseColumnHeader browseColumnHeaderPays;
         private VegaControl.Templates.VButtonTemplate vButtonTemplateModifyFact;
         private VegaControl.VButton vButtonCancelFact;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label labelRaisonSociale;
         private VegaControl.VTextBox vRaisonSociale;
-        private System.Windows.Forms.Label label7;
+        private System.Windows.Forms.Label labelTVA;
         private VegaControl.VTextBox vTextBoxTVA;
-        private System.Windows.Forms.Label label6;
+        private System.Windows.Forms.Label labelSiret;
         private VegaControl.VTextBox vTextBoxSiret;
-        private System.Windows.Forms.Label label5;
+        private System.Windows.Forms.Label labelNAF;
         private VegaControl.VTextBox vTextBoxNAF;
 
         public UtilitaireCaisseNF525()
@@ -972,18 +972,18 @@ namespace Ventes.GestionVente
                 this.FixedAdresse(no_membre);
 
                 //on recup les infos perso du client
-                long no_adrresse = 0;
+                long no_adresse = 0;
                 MetierClient metierClient = null;
                 SGBDM.Action(this.FindForm(),
                     delegate (ContexteFrontEnd c)
                     {
-                        no_adrresse = (long)c.SQLReader(string.Format("SELECT no_adresses FROM familleclient LEFT JOIN membre USING(no_familleclient) WHERE no_membre = {0}", no_membre));
+                        no_adresse = (long)c.SQLReader(string.Format("SELECT no_adresses FROM familleclient LEFT JOIN membre USING(no_familleclient) WHERE no_membre = {0}", no_membre));
                         metierClient = MetierClient.LoadFromClient(c, no_membre);
                     },
                     delegate (DesignProgress.Traitment t)
                     {
                         avRechercheAddrCli.ResetObject();
-                        avRechercheAddrCli.ChoixNo = no_adrresse;
+                        avRechercheAddrCli.ChoixNo = no_adresse;
 
                         vTextBoxNAF.Text = metierClient.GetMembreNAF();
                         vTextBoxSiret.Text = metierClient.GetMembreSIRET();
@@ -1137,12 +1137,12 @@ namespace Ventes.GestionVente
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            this.vLabel1 = new VegaControl.VLabel();
-            this.vLabel2 = new VegaControl.VLabel();
+            this.vLabelAction = new VegaControl.VLabel();
+            this.vLabelCode = new VegaControl.VLabel();
             this.vAnnule = new VegaControl.Templates.VButtonTemplate();
             this.vOk = new VegaControl.Templates.VButtonTemplate();
             this.vGroupBox1 = new VegaControl.VGroupBox();
-            this.label1 = new System.Windows.Forms.Label();
+            this.labelRaisonSociale = new System.Windows.Forms.Label();
             this.vRaisonSociale = new VegaControl.VTextBox();
             this.labelVille = new System.Windows.Forms.Label();
             this.labelCodePostal = new System.Windows.Forms.Label();
@@ -1158,9 +1158,9 @@ namespace Ventes.GestionVente
             this.browseColumnHeaderVille = new Browse.BrowseColumnHeader();
             this.browseColumnHeaderPays = new Browse.BrowseColumnHeader();
             this.labelPays = new System.Windows.Forms.Label();
-            this.label4 = new System.Windows.Forms.Label();
-            this.label3 = new System.Windows.Forms.Label();
-            this.label2 = new System.Windows.Forms.Label();
+            this.labelAddr3 = new System.Windows.Forms.Label();
+            this.labelAddr2 = new System.Windows.Forms.Label();
+            this.labelAddr1 = new System.Windows.Forms.Label();
             this.labelCli = new System.Windows.Forms.Label();
             this.avRechFilePays = new AvTextBox.AvRechFile();
             this.vTextBoxNomClient = new VegaControl.VTextBox();
@@ -1177,38 +1177,38 @@ namespace Ventes.GestionVente
             this.vFamilleClient = new LienSGBDM.UIs.FileSchema(this.components);
             this.vButtonTemplateModifyFact = new VegaControl.Templates.VButtonTemplate();
             this.vButtonCancelFact = new VegaControl.VButton();
-            this.label5 = new System.Windows.Forms.Label();
+            this.labelNAF = new System.Windows.Forms.Label();
             this.vTextBoxNAF = new VegaControl.VTextBox();
-            this.label6 = new System.Windows.Forms.Label();
+            this.labelSiret = new System.Windows.Forms.Label();
             this.vTextBoxSiret = new VegaControl.VTextBox();
-            this.label7 = new System.Windows.Forms.Label();
+            this.labelTVA = new System.Windows.Forms.Label();
             this.vTextBoxTVA = new VegaControl.VTextBox();
             this.vGroupBox1.SuspendLayout();
             this.SuspendLayout();
             // 
-            // vLabel1
+            // vLabelAction
             // 
-            this.vLabel1.AutoSize = true;
-            this.vLabel1.BackColor = System.Drawing.SystemColors.Control;
-            this.vLabel1.ForeColor = System.Drawing.SystemColors.WindowText;
-            this.vLabel1.Location = new System.Drawing.Point(10, 42);
-            this.vLabel1.Name = "vLabel1";
-            this.vLabel1.Size = new System.Drawing.Size(34, 13);
-            this.vLabel1.TabIndex = 3;
-            this.vLabel1.Text = "É&diter";
-            this.vToolTip.SetToolTip(this.vLabel1, "");
+            this.vLabelAction.AutoSize = true;
+            this.vLabelAction.BackColor = System.Drawing.SystemColors.Control;
+            this.vLabelAction.ForeColor = System.Drawing.SystemColors.WindowText;
+            this.vLabelAction.Location = new System.Drawing.Point(10, 42);
+            this.vLabelAction.Name = "vLabelAction";
+            this.vLabelAction.Size = new System.Drawing.Size(34, 13);
+            this.vLabelAction.TabIndex = 3;
+            this.vLabelAction.Text = "É&diter";
+            this.vToolTip.SetToolTip(this.vLabelAction, "");
             // 
-            // vLabel2
+            // vLabelCode
             // 
-            this.vLabel2.AutoSize = true;
-            this.vLabel2.BackColor = System.Drawing.SystemColors.Control;
-            this.vLabel2.ForeColor = System.Drawing.SystemColors.WindowText;
-            this.vLabel2.Location = new System.Drawing.Point(10, 16);
-            this.vLabel2.Name = "vLabel2";
-            this.vLabel2.Size = new System.Drawing.Size(73, 13);
-            this.vLabel2.TabIndex = 0;
-            this.vLabel2.Text = "C&ode du débit";
-            this.vToolTip.SetToolTip(this.vLabel2, "");
+            this.vLabelCode.AutoSize = true;
+            this.vLabelCode.BackColor = System.Drawing.SystemColors.Control;
+            this.vLabelCode.ForeColor = System.Drawing.SystemColors.WindowText;
+            this.vLabelCode.Location = new System.Drawing.Point(10, 16);
+            this.vLabelCode.Name = "vLabelCode";
+            this.vLabelCode.Size = new System.Drawing.Size(73, 13);
+            this.vLabelCode.TabIndex = 0;
+            this.vLabelCode.Text = "C&ode du débit";
+            this.vToolTip.SetToolTip(this.vLabelCode, "");
             // 
             // vAnnule
             // 
@@ -1236,13 +1236,13 @@ namespace Ventes.GestionVente
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.vGroupBox1.BackColor = System.Drawing.SystemColors.Control;
-            this.vGroupBox1.Controls.Add(this.label7);
+            this.vGroupBox1.Controls.Add(this.labelTVA);
             this.vGroupBox1.Controls.Add(this.vTextBoxTVA);
-            this.vGroupBox1.Controls.Add(this.label6);
+            this.vGroupBox1.Controls.Add(this.labelSiret);
             this.vGroupBox1.Controls.Add(this.vTextBoxSiret);
-            this.vGroupBox1.Controls.Add(this.label5);
+            this.vGroupBox1.Controls.Add(this.labelNAF);
             this.vGroupBox1.Controls.Add(this.vTextBoxNAF);
-            this.vGroupBox1.Controls.Add(this.label1);
+            this.vGroupBox1.Controls.Add(this.labelRaisonSociale);
             this.vGroupBox1.Controls.Add(this.vRaisonSociale);
             this.vGroupBox1.Controls.Add(this.labelVille);
             this.vGroupBox1.Controls.Add(this.labelCodePostal);
@@ -1251,9 +1251,9 @@ namespace Ventes.GestionVente
             this.vGroupBox1.Controls.Add(this.labelAddrCli);
             this.vGroupBox1.Controls.Add(this.avRechercheAddrCli);
             this.vGroupBox1.Controls.Add(this.labelPays);
-            this.vGroupBox1.Controls.Add(this.label4);
-            this.vGroupBox1.Controls.Add(this.label3);
-            this.vGroupBox1.Controls.Add(this.label2);
+            this.vGroupBox1.Controls.Add(this.labelAddr3);
+            this.vGroupBox1.Controls.Add(this.labelAddr2);
+            this.vGroupBox1.Controls.Add(this.labelAddr1);
             this.vGroupBox1.Controls.Add(this.labelCli);
             this.vGroupBox1.Controls.Add(this.avRechFilePays);
             this.vGroupBox1.Controls.Add(this.vTextBoxNomClient);
@@ -1263,9 +1263,9 @@ namespace Ventes.GestionVente
             this.vGroupBox1.Controls.Add(this.avRechMembreLabel);
             this.vGroupBox1.Controls.Add(this.vRechercheDebit);
             this.vGroupBox1.Controls.Add(this.vCode);
-            this.vGroupBox1.Controls.Add(this.vLabel1);
+            this.vGroupBox1.Controls.Add(this.vLabelAction);
             this.vGroupBox1.Controls.Add(this.avAction);
-            this.vGroupBox1.Controls.Add(this.vLabel2);
+            this.vGroupBox1.Controls.Add(this.vLabelCode);
             this.vGroupBox1.Controls.Add(this.vTextBoxAddr1);
             this.vGroupBox1.Location = new System.Drawing.Point(12, 12);
             this.vGroupBox1.Name = "vGroupBox1";
@@ -1274,15 +1274,15 @@ namespace Ventes.GestionVente
             this.vGroupBox1.TabStop = false;
             this.vToolTip.SetToolTip(this.vGroupBox1, "");
             // 
-            // label1
+            // labelRaisonSociale
             // 
-            this.label1.AutoSize = true;
-            this.label1.Location = new System.Drawing.Point(10, 302);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(78, 13);
-            this.label1.TabIndex = 11;
-            this.label1.Text = "Raison Sociale";
-            this.vToolTip.SetToolTip(this.label1, "");
+            this.labelRaisonSociale.AutoSize = true;
+            this.labelRaisonSociale.Location = new System.Drawing.Point(10, 302);
+            this.labelRaisonSociale.Name = "labelRaisonSociale";
+            this.labelRaisonSociale.Size = new System.Drawing.Size(78, 13);
+            this.labelRaisonSociale.TabIndex = 11;
+            this.labelRaisonSociale.Text = "Raison Sociale";
+            this.vToolTip.SetToolTip(this.labelRaisonSociale, "");
             // 
             // vRaisonSociale
             // 
@@ -1501,35 +1501,35 @@ namespace Ventes.GestionVente
             this.labelPays.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.vToolTip.SetToolTip(this.labelPays, "");
             // 
-            // label4
+            // labelAddr3
             // 
-            this.label4.AutoSize = true;
-            this.label4.Location = new System.Drawing.Point(10, 380);
-            this.label4.Name = "label4";
-            this.label4.Size = new System.Drawing.Size(54, 13);
-            this.label4.TabIndex = 17;
-            this.label4.Text = "Adresse 3";
-            this.vToolTip.SetToolTip(this.label4, "");
+            this.labelAddr3.AutoSize = true;
+            this.labelAddr3.Location = new System.Drawing.Point(10, 380);
+            this.labelAddr3.Name = "labelAddr3";
+            this.labelAddr3.Size = new System.Drawing.Size(54, 13);
+            this.labelAddr3.TabIndex = 17;
+            this.labelAddr3.Text = "Adresse 3";
+            this.vToolTip.SetToolTip(this.labelAddr3, "");
             // 
-            // label3
+            // labelAddr2
             // 
-            this.label3.AutoSize = true;
-            this.label3.Location = new System.Drawing.Point(10, 354);
-            this.label3.Name = "label3";
-            this.label3.Size = new System.Drawing.Size(54, 13);
-            this.label3.TabIndex = 15;
-            this.label3.Text = "Adresse 2";
-            this.vToolTip.SetToolTip(this.label3, "");
+            this.labelAddr2.AutoSize = true;
+            this.labelAddr2.Location = new System.Drawing.Point(10, 354);
+            this.labelAddr2.Name = "labelAddr2";
+            this.labelAddr2.Size = new System.Drawing.Size(54, 13);
+            this.labelAddr2.TabIndex = 15;
+            this.labelAddr2.Text = "Adresse 2";
+            this.vToolTip.SetToolTip(this.labelAddr2, "");
             // 
-            // label2
+            // labelAddr1
             // 
-            this.label2.AutoSize = true;
-            this.label2.Location = new System.Drawing.Point(10, 328);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(54, 13);
-            this.label2.TabIndex = 13;
-            this.label2.Text = "Adresse 1";
-            this.vToolTip.SetToolTip(this.label2, "");
+            this.labelAddr1.AutoSize = true;
+            this.labelAddr1.Location = new System.Drawing.Point(10, 328);
+            this.labelAddr1.Name = "labelAddr1";
+            this.labelAddr1.Size = new System.Drawing.Size(54, 13);
+            this.labelAddr1.TabIndex = 13;
+            this.labelAddr1.Text = "Adresse 1";
+            this.vToolTip.SetToolTip(this.labelAddr1, "");
             // 
             // labelCli
             // 
@@ -1740,15 +1740,15 @@ namespace Ventes.GestionVente
             this.vButtonCancelFact.UseVisualStyleBackColor = true;
             this.vButtonCancelFact.Click += new System.EventHandler(this.vButtonCancelFact_Click);
             // 
-            // label5
+            // labelNAF
             // 
-            this.label5.AutoSize = true;
-            this.label5.Location = new System.Drawing.Point(10, 487);
-            this.label5.Name = "label5";
-            this.label5.Size = new System.Drawing.Size(89, 13);
-            this.label5.TabIndex = 25;
-            this.label5.Text = "Code &NAF (APE):";
-            this.vToolTip.SetToolTip(this.label5, "");
+            this.labelNAF.AutoSize = true;
+            this.labelNAF.Location = new System.Drawing.Point(10, 487);
+            this.labelNAF.Name = "labelNAF";
+            this.labelNAF.Size = new System.Drawing.Size(89, 13);
+            this.labelNAF.TabIndex = 25;
+            this.labelNAF.Text = "Code &NAF (APE):";
+            this.vToolTip.SetToolTip(this.labelNAF, "");
             // 
             // vTextBoxNAF
             // 
@@ -1763,15 +1763,15 @@ namespace Ventes.GestionVente
             this.vTextBoxNAF.TextInterieur = "";
             this.vToolTip.SetToolTip(this.vTextBoxNAF, "");
             // 
-            // label6
+            // labelSiret
             // 
-            this.label6.AutoSize = true;
-            this.label6.Location = new System.Drawing.Point(10, 516);
-            this.label6.Name = "label6";
-            this.label6.Size = new System.Drawing.Size(39, 13);
-            this.label6.TabIndex = 27;
-            this.label6.Text = "SIRET";
-            this.vToolTip.SetToolTip(this.label6, "");
+            this.labelSiret.AutoSize = true;
+            this.labelSiret.Location = new System.Drawing.Point(10, 516);
+            this.labelSiret.Name = "labelSiret";
+            this.labelSiret.Size = new System.Drawing.Size(39, 13);
+            this.labelSiret.TabIndex = 27;
+            this.labelSiret.Text = "SIRET";
+            this.vToolTip.SetToolTip(this.labelSiret, "");
             // 
             // vTextBoxSiret
             // 
@@ -1786,15 +1786,15 @@ namespace Ventes.GestionVente
             this.vTextBoxSiret.TextInterieur = "";
             this.vToolTip.SetToolTip(this.vTextBoxSiret, "");
             // 
-            // label7
+            // labelTVA
             // 
-            this.label7.AutoSize = true;
-            this.label7.Location = new System.Drawing.Point(10, 543);
-            this.label7.Name = "label7";
-            this.label7.Size = new System.Drawing.Size(58, 13);
-            this.label7.TabIndex = 29;
-            this.label7.Text = "TVA Intra :";
-            this.vToolTip.SetToolTip(this.label7, "");
+            this.labelTVA.AutoSize = true;
+            this.labelTVA.Location = new System.Drawing.Point(10, 543);
+            this.labelTVA.Name = "labelTVA";
+            this.labelTVA.Size = new System.Drawing.Size(58, 13);
+            this.labelTVA.TabIndex = 29;
+            this.labelTVA.Text = "TVA Intra :";
+            this.vToolTip.SetToolTip(this.labelTVA, "");
             // 
             // vTextBoxTVA
             // 
