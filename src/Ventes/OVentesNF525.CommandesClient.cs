@@ -31,7 +31,7 @@ namespace Ventes
 		{
 			decimal d_total = _MetierDebit.LesRegs.SommeReelleTTC;
 			GenerationAcompteReservation gar = new GenerationAcompteReservation(d_total);
-			gar.Closed += (sender2, e2) =>
+			gar.Closed += (sender, e) =>
 			{
 				if (gar.DialogResult == DialogResult.OK)
 				{

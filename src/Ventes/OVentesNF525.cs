@@ -41,8 +41,8 @@ namespace Ventes {
 			MetierDebit metierdebit = this._MetierDebit;
 			MetierDebit metierdebitold = this._MetierDebit.Clone();
 			bool isclone = MetierDebit.MetierRetourDebit != null;
-			LienSGBDM.Impressions.VReporter.LaunchHandler del2 = null;
-			LienSGBDM.Impressions.VReporter.CallBackErrorHandler del3 = null;
+			LienSGBDM.Impressions.VReporter.LaunchHandler launchHandler = null;
+			LienSGBDM.Impressions.VReporter.CallBackErrorHandler errorHandler = null;
 			DesignProgress.WorkEvent work = new DesignProgress.WorkEvent(delegate(DesignProgress.Traitment t) {
 				object _MutexEdition = new object();
 				int ticket = this._FenetreVente.Ticket;
@@ -81,25 +81,25 @@ namespace Ventes {
 									}
 								}
 								else {
-									GestionVteBis.TicketService.ModifGestionService impressionservice2 = new GestionVteBis.TicketService.ModifGestionService();
-									VForm Window = impressionservice2.CreateRecordWindow(this._FenetreVente.GetForm());
+									GestionVteBis.TicketService.ModifGestionService modifgestionservice = new GestionVteBis.TicketService.ModifGestionService();
+									VForm Window = modifgestionservice.CreateRecordWindow(this._FenetreVente.GetForm());
 									Window.Owner = this._FenetreVente.GetForm();
 									long? noCarteClientNoMembre = null;
 									if (metierdebit.IsMembre()) {
 										noCarteClientNoMembre = metierdebit.MetierCarteClient.GetCarteClientNoMembre();
 									}
-									impressionservice2.SetBrowseContext(new long?[] {
+									modifgestionservice.SetBrowseContext(new long?[] {
 										metierticketservice.GetTicketServiceNoTSParams(),
 										this._MetierJourneeVente.GetEntVteNoMagasin(),
 										noCarteClientNoMembre,
 										Convert.ToInt64(Math.Truncate(detvteTicketService.PVTSaisie / (decimal)detvteTicketService.QT_Vte * 1000)),
 										detvteTicketService.GetNoDetVte()
 									});
-									impressionservice2.Init(metierticketservice);
-									impressionservice2.SetAgainFlag(false);
+									modifgestionservice.Init(metierticketservice);
+									modifgestionservice.SetAgainFlag(false);
 									Window.ApresParentReactive += new EventHandler(delegate(object sender, EventArgs e) {
 										if (Window.DialogResult == System.Windows.Forms.DialogResult.OK) {
-											MetierSuiviService metiersuiviservice = (MetierSuiviService)impressionservice2.Metier;
+											MetierSuiviService metiersuiviservice = (MetierSuiviService)modifgestionservice.Metier;
 											int nombredecopy = metierticketservice.InfoService.NombreDeCopy;
 											AutoResetEvent[] autoEvents = new AutoResetEvent[1];
 											autoEvents[0] = new AutoResetEvent(false);
@@ -115,7 +115,7 @@ namespace Ventes {
 											WaitHandle.WaitAll(_, 60000, true);
 										}
 									});
-									impressionservice2.LoadData("");
+									modifgestionservice.LoadData("");
 								}
 							}
 						}
@@ -262,8 +262,8 @@ namespace Ventes {
 							}
 						}
 						if (ticket == 2 && metierdebit.IsMembre()) {
-							if (del2 == null) {
-								del2 = new LienSGBDM.Impressions.VReporter.LaunchHandler(delegate(RepGestionBase.ContexteMetier ctx) {
+							if (launchHandler == null) {
+								launchHandler = new LienSGBDM.Impressions.VReporter.LaunchHandler(delegate(RepGestionBase.ContexteMetier ctx) {
 									CustomReports.CustomReportFormater liasse = null;
 									ManagedReports.Elements.EMElementLibrary lib = null;
 									MetierFacture facture = MetierFacture.CreateOrFacture(ctx, metierdebit.GetLigVteNoLigVte().Value.ToString(), true, null, null, null, null, null, null, null, null, null, null, null, null);
@@ -272,16 +272,16 @@ namespace Ventes {
 										CustomReport[] reps = MetierFacture.GetFacturesReports(ctx, new string[] { facture.GetFactureNoFacture().ToString() }, ref tiroir, lib);
 										if (reps != null && reps.Length > 0) {
 											liasse = new CustomReportFormater(ctx.IsolatedMode || ctx.ModeEcoleCaisse | tiroir, "SPECIMEN");
-											foreach (CustomReport rep2 in reps) {
-												rep2.RenderInto(ctx, liasse, null);
+											foreach (CustomReport rep in reps) {
+												rep.RenderInto(ctx, liasse, null);
 											}
 										}
 									}
 									return liasse;
 								});
 							}
-							if (del3 == null) {
-								del3 = new LienSGBDM.Impressions.VReporter.CallBackErrorHandler(delegate(System.Exception e) {
+							if (errorHandler == null) {
+								errorHandler = new LienSGBDM.Impressions.VReporter.CallBackErrorHandler(delegate(System.Exception e) {
 									UEG_Exception uex = e as UEG_Exception;
 									if (uex != null && uex.UError.IdErr == 16777378) { //Impossible de générer una facture sans article
 										MessageBox.Show(this._FenetreVente.GetForm(), LoadPack.Translate("Impossible de générer une facture pour une vente sans article !"), LoadPack.Translate("Erreur"));
@@ -290,7 +290,7 @@ namespace Ventes {
 									return false;
 								});
 							}
-							LienSGBDM.Impressions.VReporter.LoadPrintEnvAndLaunch(this._FenetreVente.GetForm(), del2, null, del3);
+							LienSGBDM.Impressions.VReporter.LoadPrintEnvAndLaunch(this._FenetreVente.GetForm(), launchHandler, null, errorHandler);
 						}
 						if (this.RenduMonnaies != 0 && _IsAfficheur()) {
 							GestionAfficheur.AfficheurEnCours.ModeVente = true;
