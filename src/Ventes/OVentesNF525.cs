@@ -75,8 +75,7 @@ namespace Ventes {
 													}
 												}
 											});
-											WaitHandle[] _0 = autoEvents;
-											WaitHandle.WaitAll(_0, 60000, true);
+											WaitHandle.WaitAll(autoEvents, 60000, true);
 										}
 									}
 								}
@@ -111,8 +110,7 @@ namespace Ventes {
 													}
 												}
 											});
-											WaitHandle[] _ = autoEvents;
-											WaitHandle.WaitAll(_, 60000, true);
+											WaitHandle.WaitAll(autoEvents, 60000, true);
 										}
 									});
 									modifgestionservice.LoadData("");
@@ -143,8 +141,7 @@ namespace Ventes {
 											ParamIDirect.OptionIDirect.PortCheque.PrintCheque(c, optionCheque);
 										}
 									}));
-									WaitHandle[] _ = autoEvents;
-									WaitHandle.WaitAll(_, 60000, true);
+									WaitHandle.WaitAll(autoEvents, 60000, true);
 								}
 							}
 							if ((modreg.ComportementReglement & ComportementReglement.CodePayement) == ComportementReglement.CodePayement && ParamIDirect.OptionIDirect.PortTicket.IsParametrage) { //BON COUPON
@@ -157,8 +154,7 @@ namespace Ventes {
 											ParamIDirect.OptionIDirect.PortTicket.PrintBonCD(c, modreg);
 										}
 									}));
-									WaitHandle[] _ = autoEvents2;
-									WaitHandle.WaitAll(_, 60000, true);
+									WaitHandle.WaitAll(autoEvents2, 60000, true);
 								}
 							}
 						}
@@ -242,8 +238,7 @@ namespace Ventes {
 								autoEvents3[0].Set();
 							}
 						}));
-						WaitHandle[] _3 = autoEvents3;
-						WaitHandle.WaitAll(_3, 60000, true);
+						WaitHandle.WaitAll(autoEvents3, 60000, true);
 						if (listCpCarte.Count > 0 && ParamIDirect.OptionIDirect.EditeTicketCP_Carte) {
 							if (MessageBox.Show(this._FenetreVente.GetForm(), LoadPack.StringFormat(this._MetierJourneeVente.GetNumberFormatInfo(), "Voulez-vous imprimer le ticket de carte prépayée?"), LoadPack.Translate("Demande d'impression"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes) {
 								AutoResetEvent[] autoEvents2 = new AutoResetEvent[1];
@@ -252,13 +247,12 @@ namespace Ventes {
 									lock (_MutexEdition) {
 										autoEvents2[0].Set();
 										foreach (long cpCarte in listCpCarte) {
-											MetierCPCarte metiercpcarte = MetierCPCarte.LoadFromCPCarte(c, Convert.ToInt64(cpCarte));
+											MetierCPCarte metiercpcarte = MetierCPCarte.LoadFromCPCarte(c, cpCarte);
 											ParamIDirect.OptionIDirect.PortTicket.TicketCartePrePayer(c, metiercpcarte, metierdebit);
 										}
 									}
 								}));
-								WaitHandle[] _ = autoEvents2;
-								WaitHandle.WaitAll(_, 60000, true);
+								WaitHandle.WaitAll(autoEvents2, 60000, true);
 							}
 						}
 						if (ticket == 2 && metierdebit.IsMembre()) {
@@ -368,7 +362,7 @@ namespace Ventes {
 								if (gar.DialogResult==DialogResult.OK)
 								{
 									this._FenetreVente.ControlRecherche.Focus();
-									LienSGBDM.SGBDM.Action((System.Windows.Forms.Form)this._FenetreVente.GetForm(), delegate(LienSGBDM.ContexteFrontEnd c)
+									LienSGBDM.SGBDM.Action(this._FenetreVente.GetForm(), delegate(LienSGBDM.ContexteFrontEnd c)
 									{
 										System.Collections.Generic.List<string> articles = MetierDebit.GetArticlesSaisiesDansReservation(c, gar.Ctx, gar.GetEntCdeCliNo());
 										if (articles != null)
