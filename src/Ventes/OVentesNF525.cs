@@ -41,8 +41,8 @@ namespace Ventes {
 			MetierDebit metierdebit = this._MetierDebit;
 			MetierDebit metierdebitold = this._MetierDebit.Clone();
 			bool isclone = MetierDebit.MetierRetourDebit != null;
-			LienSGBDM.Impressions.VReporter.LaunchHandler del2 = null;
-			LienSGBDM.Impressions.VReporter.CallBackErrorHandler del3 = null;
+			LienSGBDM.Impressions.VReporter.LaunchHandler launchHandler = null;
+			LienSGBDM.Impressions.VReporter.CallBackErrorHandler errorHandler = null;
 			DesignProgress.WorkEvent work = new DesignProgress.WorkEvent(delegate(DesignProgress.Traitment t) {
 				object _MutexEdition = new object();
 				int ticket = this._FenetreVente.Ticket;
@@ -75,31 +75,30 @@ namespace Ventes {
 													}
 												}
 											});
-											WaitHandle[] _0 = autoEvents;
-											WaitHandle.WaitAll(_0, 60000, true);
+											WaitHandle.WaitAll(autoEvents, 60000, true);
 										}
 									}
 								}
 								else {
-									GestionVteBis.TicketService.ModifGestionService impressionservice2 = new GestionVteBis.TicketService.ModifGestionService();
-									VForm Window = impressionservice2.CreateRecordWindow(this._FenetreVente.GetForm());
+									GestionVteBis.TicketService.ModifGestionService modifgestionservice = new GestionVteBis.TicketService.ModifGestionService();
+									VForm Window = modifgestionservice.CreateRecordWindow(this._FenetreVente.GetForm());
 									Window.Owner = this._FenetreVente.GetForm();
 									long? noCarteClientNoMembre = null;
 									if (metierdebit.IsMembre()) {
 										noCarteClientNoMembre = metierdebit.MetierCarteClient.GetCarteClientNoMembre();
 									}
-									impressionservice2.SetBrowseContext(new long?[] {
+									modifgestionservice.SetBrowseContext(new long?[] {
 										metierticketservice.GetTicketServiceNoTSParams(),
 										this._MetierJourneeVente.GetEntVteNoMagasin(),
 										noCarteClientNoMembre,
 										Convert.ToInt64(Math.Truncate(detvteTicketService.PVTSaisie / (decimal)detvteTicketService.QT_Vte * 1000)),
 										detvteTicketService.GetNoDetVte()
 									});
-									impressionservice2.Init(metierticketservice);
-									impressionservice2.SetAgainFlag(false);
+									modifgestionservice.Init(metierticketservice);
+									modifgestionservice.SetAgainFlag(false);
 									Window.ApresParentReactive += new EventHandler(delegate(object sender, EventArgs e) {
 										if (Window.DialogResult == System.Windows.Forms.DialogResult.OK) {
-											MetierSuiviService metiersuiviservice = (MetierSuiviService)impressionservice2.Metier;
+											MetierSuiviService metiersuiviservice = (MetierSuiviService)modifgestionservice.Metier;
 											int nombredecopy = metierticketservice.InfoService.NombreDeCopy;
 											AutoResetEvent[] autoEvents = new AutoResetEvent[1];
 											autoEvents[0] = new AutoResetEvent(false);
@@ -111,11 +110,10 @@ namespace Ventes {
 													}
 												}
 											});
-											WaitHandle[] _ = autoEvents;
-											WaitHandle.WaitAll(_, 60000, true);
+											WaitHandle.WaitAll(autoEvents, 60000, true);
 										}
 									});
-									impressionservice2.LoadData("");
+									modifgestionservice.LoadData("");
 								}
 							}
 						}
@@ -143,8 +141,7 @@ namespace Ventes {
 											ParamIDirect.OptionIDirect.PortCheque.PrintCheque(c, optionCheque);
 										}
 									}));
-									WaitHandle[] _ = autoEvents;
-									WaitHandle.WaitAll(_, 60000, true);
+									WaitHandle.WaitAll(autoEvents, 60000, true);
 								}
 							}
 							if ((modreg.ComportementReglement & ComportementReglement.CodePayement) == ComportementReglement.CodePayement && ParamIDirect.OptionIDirect.PortTicket.IsParametrage) { //BON COUPON
@@ -157,8 +154,7 @@ namespace Ventes {
 											ParamIDirect.OptionIDirect.PortTicket.PrintBonCD(c, modreg);
 										}
 									}));
-									WaitHandle[] _ = autoEvents2;
-									WaitHandle.WaitAll(_, 60000, true);
+									WaitHandle.WaitAll(autoEvents2, 60000, true);
 								}
 							}
 						}
@@ -242,8 +238,7 @@ namespace Ventes {
 								autoEvents3[0].Set();
 							}
 						}));
-						WaitHandle[] _3 = autoEvents3;
-						WaitHandle.WaitAll(_3, 60000, true);
+						WaitHandle.WaitAll(autoEvents3, 60000, true);
 						if (listCpCarte.Count > 0 && ParamIDirect.OptionIDirect.EditeTicketCP_Carte) {
 							if (MessageBox.Show(this._FenetreVente.GetForm(), LoadPack.StringFormat(this._MetierJourneeVente.GetNumberFormatInfo(), "Voulez-vous imprimer le ticket de carte prépayée?"), LoadPack.Translate("Demande d'impression"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes) {
 								AutoResetEvent[] autoEvents2 = new AutoResetEvent[1];
@@ -252,18 +247,17 @@ namespace Ventes {
 									lock (_MutexEdition) {
 										autoEvents2[0].Set();
 										foreach (long cpCarte in listCpCarte) {
-											MetierCPCarte metiercpcarte = MetierCPCarte.LoadFromCPCarte(c, Convert.ToInt64(cpCarte));
+											MetierCPCarte metiercpcarte = MetierCPCarte.LoadFromCPCarte(c, cpCarte);
 											ParamIDirect.OptionIDirect.PortTicket.TicketCartePrePayer(c, metiercpcarte, metierdebit);
 										}
 									}
 								}));
-								WaitHandle[] _ = autoEvents2;
-								WaitHandle.WaitAll(_, 60000, true);
+								WaitHandle.WaitAll(autoEvents2, 60000, true);
 							}
 						}
 						if (ticket == 2 && metierdebit.IsMembre()) {
-							if (del2 == null) {
-								del2 = new LienSGBDM.Impressions.VReporter.LaunchHandler(delegate(RepGestionBase.ContexteMetier ctx) {
+							if (launchHandler == null) {
+								launchHandler = new LienSGBDM.Impressions.VReporter.LaunchHandler(delegate(RepGestionBase.ContexteMetier ctx) {
 									CustomReports.CustomReportFormater liasse = null;
 									ManagedReports.Elements.EMElementLibrary lib = null;
 									MetierFacture facture = MetierFacture.CreateOrFacture(ctx, metierdebit.GetLigVteNoLigVte().Value.ToString(), true, null, null, null, null, null, null, null, null, null, null, null, null);
@@ -272,16 +266,16 @@ namespace Ventes {
 										CustomReport[] reps = MetierFacture.GetFacturesReports(ctx, new string[] { facture.GetFactureNoFacture().ToString() }, ref tiroir, lib);
 										if (reps != null && reps.Length > 0) {
 											liasse = new CustomReportFormater(ctx.IsolatedMode || ctx.ModeEcoleCaisse | tiroir, "SPECIMEN");
-											foreach (CustomReport rep2 in reps) {
-												rep2.RenderInto(ctx, liasse, null);
+											foreach (CustomReport rep in reps) {
+												rep.RenderInto(ctx, liasse, null);
 											}
 										}
 									}
 									return liasse;
 								});
 							}
-							if (del3 == null) {
-								del3 = new LienSGBDM.Impressions.VReporter.CallBackErrorHandler(delegate(System.Exception e) {
+							if (errorHandler == null) {
+								errorHandler = new LienSGBDM.Impressions.VReporter.CallBackErrorHandler(delegate(System.Exception e) {
 									UEG_Exception uex = e as UEG_Exception;
 									if (uex != null && uex.UError.IdErr == 16777378) { //Impossible de générer una facture sans article
 										MessageBox.Show(this._FenetreVente.GetForm(), LoadPack.Translate("Impossible de générer une facture pour une vente sans article !"), LoadPack.Translate("Erreur"));
@@ -290,7 +284,7 @@ namespace Ventes {
 									return false;
 								});
 							}
-							LienSGBDM.Impressions.VReporter.LoadPrintEnvAndLaunch(this._FenetreVente.GetForm(), del2, null, del3);
+							LienSGBDM.Impressions.VReporter.LoadPrintEnvAndLaunch(this._FenetreVente.GetForm(), launchHandler, null, errorHandler);
 						}
 						if (this.RenduMonnaies != 0 && _IsAfficheur()) {
 							GestionAfficheur.AfficheurEnCours.ModeVente = true;
@@ -368,7 +362,7 @@ namespace Ventes {
 								if (gar.DialogResult==DialogResult.OK)
 								{
 									this._FenetreVente.ControlRecherche.Focus();
-									LienSGBDM.SGBDM.Action((System.Windows.Forms.Form)this._FenetreVente.GetForm(), delegate(LienSGBDM.ContexteFrontEnd c)
+									LienSGBDM.SGBDM.Action(this._FenetreVente.GetForm(), delegate(LienSGBDM.ContexteFrontEnd c)
 									{
 										System.Collections.Generic.List<string> articles = MetierDebit.GetArticlesSaisiesDansReservation(c, gar.Ctx, gar.GetEntCdeCliNo());
 										if (articles != null)
