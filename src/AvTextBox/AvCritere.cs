@@ -42,7 +42,7 @@ namespace AvTextBox
         private VegaControl.VTextBox vTextBoxCrit;
         private VegaControl.VButton vSuivant;
         private VegaControl.VButton vPrecedent;
-        private VegaControl.VCheckBox vCheckBox1;
+        private VegaControl.VCheckBox vCheckBoxTousCriteres;
         private bool _bHideCheckBox;
         #endregion
 
@@ -72,9 +72,9 @@ namespace AvTextBox
         #region Redimensionnement
 
         /// <summary>
-        /// Calculer la taille des controls du composant en fonction de la taille du vCheckBox1
+        /// Calculer la taille des controls du composant en fonction de la taille du vCheckBoxTousCriteres
         /// </summary>
-        /// <param name="larg">largeur du vCheckBox1</param>
+        /// <param name="larg">largeur du vCheckBoxTousCriteres</param>
         private void _ResizeFromCheckBox(int larg)
         {
             int gauche;
@@ -97,7 +97,7 @@ namespace AvTextBox
                 int textWidth = this.Width - totaleLarg;
                 this.MinimumSize = new Size(totaleLarg, this.MinimumSize.Height);
 
-                vCheckBox1.Width = larg;
+                vCheckBoxTousCriteres.Width = larg;
 
                 gauche = this.Width;
                 gauche -= vSuivant.Width;
@@ -116,7 +116,7 @@ namespace AvTextBox
             try
             {
                 this.SuspendLayout();
-                bool mode = _bHideCheckBox || (!vCheckBox1.Checked);
+                bool mode = _bHideCheckBox || (!vCheckBoxTousCriteres.Checked);
                 vTextBoxCrit.Enabled = mode;
                 vPrecedent.Enabled = mode;
                 vButtonRech.Enabled = mode;
@@ -136,10 +136,10 @@ namespace AvTextBox
         #endregion
         #region Evenements
 
-        private void vCheckBox1_CheckedChanged(object sender, System.EventArgs e)
+        private void vCheckBoxTousCriteres_CheckedChanged(object sender, System.EventArgs e)
         {
             _UpdateUI();
-            if (vCheckBox1.Checked)
+            if (vCheckBoxTousCriteres.Checked)
             {
                 vTextBoxCrit.Text = FormatString.FiltreEtCommercial(this._DefaultValue);
             }
@@ -228,9 +228,9 @@ namespace AvTextBox
             this._DisplayCritere((sender as SelectCritere).NoIndex);
         }
 
-        private void vCheckBox1_SizeChanged(object sender, System.EventArgs e)
+        private void vCheckBoxTousCriteres_SizeChanged(object sender, System.EventArgs e)
         {
-            _ResizeFromCheckBox(vCheckBox1.Width);
+            _ResizeFromCheckBox(vCheckBoxTousCriteres.Width);
         }
         #endregion
 
@@ -239,7 +239,7 @@ namespace AvTextBox
         {
             //les touches de func ne marchent pas que dans un usercontrol il faut 
             //copier le code suivant
-            if (!vCheckBox1.Checked)
+            if (!vCheckBoxTousCriteres.Checked)
             {
                 switch (keyData)
                 {
@@ -272,14 +272,14 @@ namespace AvTextBox
         {
             get
             {
-                return this.vCheckBox1.Checked;
+                return this.vCheckBoxTousCriteres.Checked;
             }
             set
             {
-                if (this.vCheckBox1.Checked != value)
-                    this.vCheckBox1.Checked = value;
+                if (this.vCheckBoxTousCriteres.Checked != value)
+                    this.vCheckBoxTousCriteres.Checked = value;
                 else
-                    this.vCheckBox1_CheckedChanged(this.vCheckBox1, EventArgs.Empty);
+                    this.vCheckBoxTousCriteres_CheckedChanged(this.vCheckBoxTousCriteres, EventArgs.Empty);
             }
         }
         /// <summary>
@@ -290,7 +290,7 @@ namespace AvTextBox
         {
             get
             {
-                return this.vCheckBox1.Text;
+                return this.vCheckBoxTousCriteres.Text;
             }
             set
             {
@@ -302,8 +302,8 @@ namespace AvTextBox
                 {
                     this._DefaultValue = value;
                 }
-                this.vCheckBox1.Text = this._DefaultValue;
-                if (this.vCheckBox1.Checked)
+                this.vCheckBoxTousCriteres.Text = this._DefaultValue;
+                if (this.vCheckBoxTousCriteres.Checked)
                 {
                     this.vTextBoxCrit.Text = FormatString.FiltreEtCommercial(this._DefaultValue);
                 }
@@ -317,11 +317,11 @@ namespace AvTextBox
         {
             get
             {
-                return vCheckBox1.Width;
+                return vCheckBoxTousCriteres.Width;
             }
             set
             {
-                vCheckBox1.Width = value;
+                vCheckBoxTousCriteres.Width = value;
             }
         }
         /// <summary>
@@ -339,10 +339,10 @@ namespace AvTextBox
             {
                 _bHideCheckBox = value;
                 if (_bHideCheckBox)
-                    vCheckBox1.Hide();
+                    vCheckBoxTousCriteres.Hide();
                 else
-                    vCheckBox1.Show();
-                this._ResizeFromCheckBox(vCheckBox1.Width);
+                    vCheckBoxTousCriteres.Show();
+                this._ResizeFromCheckBox(vCheckBoxTousCriteres.Width);
                 this._UpdateUI();
             }
         }
@@ -374,7 +374,7 @@ namespace AvTextBox
             this.vTextBoxCrit = new VegaControl.VTextBox();
             this.vSuivant = new VegaControl.VButton();
             this.vPrecedent = new VegaControl.VButton();
-            this.vCheckBox1 = new VegaControl.VCheckBox();
+            this.vCheckBoxTousCriteres = new VegaControl.VCheckBox();
             this.SuspendLayout();
             // 
             // vButtonRech
@@ -435,20 +435,20 @@ namespace AvTextBox
             this.vPrecedent.TabStop = false;
             this.vPrecedent.Click += new System.EventHandler(this.vBPrecedent_Click);
             // 
-            // vCheckBox1
+            // vCheckBoxTousCriteres
             // 
-            this.vCheckBox1.BackColor = System.Drawing.SystemColors.Control;
-            this.vCheckBox1.Checked = true;
-            this.vCheckBox1.CheckState = System.Windows.Forms.CheckState.Checked;
-            this.vCheckBox1.ImageFromIconPack = null;
-            this.vCheckBox1.Location = new System.Drawing.Point(0, 0);
-            this.vCheckBox1.Name = "vCheckBox1";
-            this.vCheckBox1.Size = new System.Drawing.Size(124, 21);
-            this.vCheckBox1.TabIndex = 0;
-            this.vCheckBox1.Text = "Tous les critères";
-            this.vCheckBox1.UseVisualStyleBackColor = false;
-            this.vCheckBox1.CheckedChanged += new System.EventHandler(this.vCheckBox1_CheckedChanged);
-            this.vCheckBox1.SizeChanged += new System.EventHandler(this.vCheckBox1_SizeChanged);
+            this.vCheckBoxTousCriteres.BackColor = System.Drawing.SystemColors.Control;
+            this.vCheckBoxTousCriteres.Checked = true;
+            this.vCheckBoxTousCriteres.CheckState = System.Windows.Forms.CheckState.Checked;
+            this.vCheckBoxTousCriteres.ImageFromIconPack = null;
+            this.vCheckBoxTousCriteres.Location = new System.Drawing.Point(0, 0);
+            this.vCheckBoxTousCriteres.Name = "vCheckBoxTousCriteres";
+            this.vCheckBoxTousCriteres.Size = new System.Drawing.Size(124, 21);
+            this.vCheckBoxTousCriteres.TabIndex = 0;
+            this.vCheckBoxTousCriteres.Text = "Tous les critères";
+            this.vCheckBoxTousCriteres.UseVisualStyleBackColor = false;
+            this.vCheckBoxTousCriteres.CheckedChanged += new System.EventHandler(this.vCheckBoxTousCriteres_CheckedChanged);
+            this.vCheckBoxTousCriteres.SizeChanged += new System.EventHandler(this.vCheckBoxTousCriteres_SizeChanged);
             // 
             // AvCritere
             // 
@@ -459,7 +459,7 @@ namespace AvTextBox
             this.Controls.Add(this.vButtonRech);
             this.Controls.Add(this.vSuivant);
             this.Controls.Add(this.vPrecedent);
-            this.Controls.Add(this.vCheckBox1);
+            this.Controls.Add(this.vCheckBoxTousCriteres);
             this.Name = "AvCritere";
             this.Size = new System.Drawing.Size(273, 21);
             this.ResumeLayout(false);
