@@ -1,13 +1,12 @@
 using System;
 using System.Diagnostics;
 using TemplateObjet.ParamsControl;
-using TemplateObjet.SystemCaches;
 
 namespace Parametre
 {
     public class Params
     {
-        public readonly static ParamsSet Set = new ParamsSet((CacheBase)null);
+        public readonly static ParamsSet Set = new ParamsSet(null);
 
         private static bool _DesignMode = true;
         private static bool _Calcul = false;
