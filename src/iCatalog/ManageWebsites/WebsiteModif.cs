@@ -36,8 +36,6 @@ namespace iCatalog.ManageWebsites
                 if (MessageBox.Show("La conversion d'un site IPS en site Prestashop va dupliquer les informations de publication vers le site Prestashop quand elles n'existent pas. Souhaitez-vous continuer ?",
                     "Attention", MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation) == DialogResult.OK)
                 {
-                    string fichierResultat = null;
-
                     Traitment traitment = new Traitment("Conversion en cours");
                     traitment.TraitmentProc += delegate (Traitment sender1, TemplateObjet.ProgressStats e1)
                     {
