@@ -504,7 +504,7 @@ namespace LectureCodeBarres
                 else if (temp.Informations.Count == 1)
                 {
                     ((AvForm.VForm)FindForm()).ProcessTabKey();
-                    if (EvRechercheTerminee != null) EvRechercheTerminee(this, new EventArgsSelect((RetourRecherche)temp.Informations[0]));
+                    if (EvRechercheTerminee != null) EvRechercheTerminee(this, new EventArgsSelect(temp.Informations[0]));
                 }
                 else
                 {
