@@ -26,13 +26,13 @@ namespace solsaVex.ExternalApi
 		/// </summary>
 		public void Customers(string[] BonCodes)
 		{
-			HttpWebRequest Q = WebRequest.Create(_host + string.Format("customers?login={0}&password={1}",
+			HttpWebRequest request = WebRequest.Create(_host + string.Format("customers?login={0}&password={1}",
 				HttpUtility.UrlEncode(_login), HttpUtility.UrlEncode(_password))) as HttpWebRequest;
-			Q.Method = "POST";
-			Q.ContentType = "application/json";
-			using (Stream s = Q.GetRequestStream())
+			request.Method = "POST";
+			request.ContentType = "application/json";
+			using (Stream s = request.GetRequestStream())
 				new DataContractJsonSerializer(typeof(string[])).WriteObject(s, BonCodes);
-			using (WebResponse r = Q.GetResponse())
+			using (WebResponse r = request.GetResponse())
 			{
 			}
 		}

@@ -28,11 +28,11 @@ namespace solsaVex.ExternalApi
 
 		public string Authenticate()
 		{
-			HttpWebRequest Q = WebRequest.Create(_host + string.Format("authenticate?affiliate={0}&login={1}&password={2}", 
+			HttpWebRequest request = WebRequest.Create(_host + string.Format("authenticate?affiliate={0}&login={1}&password={2}", 
 				HttpUtility.UrlEncode(_affiliate), HttpUtility.UrlEncode(_login), HttpUtility.UrlEncode(_password))
 				) as HttpWebRequest;
-			Q.Method = "GET";
-			using (StreamReader reader = new StreamReader(Q.GetResponse().GetResponseStream()))
+			request.Method = "GET";
+			using (StreamReader reader = new StreamReader(request.GetResponse().GetResponseStream()))
 			{
 				object result = reader.ReadToEnd();
 				if (result is string)
@@ -132,8 +132,7 @@ namespace solsaVex.ExternalApi
 					{
 						foreach(Mode m in c.Modes ?? new List<Mode>())
 						{
-							ConditionMode cm = new ConditionMode(c, m);
-							lret.Add(cm);
+							lret.Add(new ConditionMode(c, m));
 						}
 					}
 				}
@@ -143,44 +142,43 @@ namespace solsaVex.ExternalApi
 
 		public POSSoftBeginRequestDetaxResult BeginRequestDetax(string token, POSSoftVenteTaxes POSSoftVenteTaxes)
 		{
-			HttpWebRequest Q = WebRequest.Create(_host + string.Format("beginrequestdetax?token={0}", HttpUtility.UrlEncode(token))) as HttpWebRequest;
-			Q.Method = "POST";
-			Q.ContentType = "application/json; charset=utf-8";
+			HttpWebRequest request = WebRequest.Create(_host + string.Format("beginrequestdetax?token={0}", HttpUtility.UrlEncode(token))) as HttpWebRequest;
+			request.Method = "POST";
+			request.ContentType = "application/json; charset=utf-8";
 
 			DataContractJsonSerializer jsonSerializer = new DataContractJsonSerializer(POSSoftVenteTaxes.GetType());
 			MemoryStream ms = new MemoryStream();
 			jsonSerializer.WriteObject(ms, POSSoftVenteTaxes);
 
 			string json = Encoding.UTF8.GetString(ms.ToArray());
-			StreamWriter writer = new StreamWriter(Q.GetRequestStream());
+			StreamWriter writer = new StreamWriter(request.GetRequestStream());
 			writer.Write(json);
 			writer.Close();
 
-			using (HttpWebResponse resp = Q.GetResponse() as HttpWebResponse)
+			using (HttpWebResponse resp = request.GetResponse() as HttpWebResponse)
 			{
 				DataContractJsonSerializer ser = new DataContractJsonSerializer(typeof(POSSoftBeginRequestDetaxResult));
-				var Value = ser.ReadObject(resp.GetResponseStream()) as POSSoftBeginRequestDetaxResult;
-				return (Value);
+				return ser.ReadObject(resp.GetResponseStream()) as POSSoftBeginRequestDetaxResult;
 			}
 		}
 
 		public string EndRequestDetax(string token, string conditionid, string modeid, POSSoftVenteTaxes POSSoftVenteTaxes)
 		{
-			HttpWebRequest Q = WebRequest.Create(_host + string.Format("endrequestdetax?token={0}&condition={1}&mode={2}",
+			HttpWebRequest request = WebRequest.Create(_host + string.Format("endrequestdetax?token={0}&condition={1}&mode={2}",
 				HttpUtility.UrlEncode(token), HttpUtility.UrlEncode(conditionid), HttpUtility.UrlEncode(modeid))) as HttpWebRequest;
-			Q.Method = "POST";
-			Q.ContentType = "application/json; charset=utf-8";
+			request.Method = "POST";
+			request.ContentType = "application/json; charset=utf-8";
 
 			DataContractJsonSerializer jsonSerializer = new DataContractJsonSerializer(POSSoftVenteTaxes.GetType());
 			MemoryStream ms = new MemoryStream();
 			jsonSerializer.WriteObject(ms, POSSoftVenteTaxes);
 
 			string json = Encoding.UTF8.GetString(ms.ToArray());
-			StreamWriter writer = new StreamWriter(Q.GetRequestStream());
+			StreamWriter writer = new StreamWriter(request.GetRequestStream());
 			writer.Write(json);
 			writer.Close();
 
-			using (HttpWebResponse resp = Q.GetResponse() as HttpWebResponse)
+			using (HttpWebResponse resp = request.GetResponse() as HttpWebResponse)
 			using (StreamReader reader = new StreamReader(resp.GetResponseStream()))
 			{
 				object result = reader.ReadToEnd();
@@ -192,10 +190,10 @@ namespace solsaVex.ExternalApi
 
 		public string GetOnLineUrl(string token, string detaxtoken)
 		{
-			HttpWebRequest Q = WebRequest.Create(_host + string.Format("getonlineurl?token={0}&detaxtoken={1}",
+			HttpWebRequest request = WebRequest.Create(_host + string.Format("getonlineurl?token={0}&detaxtoken={1}",
 				HttpUtility.UrlEncode(token), HttpUtility.UrlEncode(detaxtoken))) as HttpWebRequest;
-			Q.Method = "GET";
-			using (StreamReader reader = new StreamReader(Q.GetResponse().GetResponseStream()))
+			request.Method = "GET";
+			using (StreamReader reader = new StreamReader(request.GetResponse().GetResponseStream()))
 			{
 				object result = reader.ReadToEnd();
 				if (result is string)
@@ -240,10 +238,10 @@ namespace solsaVex.ExternalApi
 			SolPayApi SolPayApi = new SolPayApi(ContexteMetier.UserParams.GetString("ParamsSolPayAdresseServeur"), ContexteMetier.UserParams.GetString("ParamsolPayKeyMagasin"),
 				ContexteMetier.UserParams.GetString("ParamsolPayLogin"), ContexteMetier.UserParams.GetString("ParamsolPayPW"));
 			POSSoftVenteTaxes POSSoftVenteTaxes = GetPOSSoftVenteTaxes(MetierDebit);
-			string _DetaxToken = SolPayApi.EndRequestDetax(token, IdCondition, idMode, POSSoftVenteTaxes);
-			Modreg.TransacId = _DetaxToken;
+			string detaxToken = SolPayApi.EndRequestDetax(token, IdCondition, idMode, POSSoftVenteTaxes);
+			Modreg.TransacId = detaxToken;
 
-			return (SolPayApi.GetOnLineUrl(token, _DetaxToken));
+			return (SolPayApi.GetOnLineUrl(token, detaxToken));
 		}
 	}
 
