@@ -26,7 +26,7 @@ namespace PlugIn
             this.vCheckModif = new VegaControl.VCheckBox();
             this.vCheckSupp = new VegaControl.VCheckBox();
             this.vLabel3 = new VegaControl.VLabel();
-            this.vTextBox1 = new VegaControl.VTextBox();
+            this.vTextNom = new VegaControl.VTextBox();
             this.vNameFiles = new VegaControl.VTextBox();
             this.vLabel1 = new VegaControl.VLabel();
             this.fileEntcde = new LienSGBDM.UIs.FileSchema(this.components);
@@ -55,7 +55,7 @@ namespace PlugIn
             this.vPanel1.Controls.Add(this.vCheckModif);
             this.vPanel1.Controls.Add(this.vCheckSupp);
             this.vPanel1.Controls.Add(this.vLabel3);
-            this.vPanel1.Controls.Add(this.vTextBox1);
+            this.vPanel1.Controls.Add(this.vTextNom);
             this.vPanel1.Controls.Add(this.vNameFiles);
             this.vPanel1.Controls.Add(this.vLabel1);
             this.vPanel1.Controls.Add(this.ftpConfigurator1);
@@ -141,19 +141,19 @@ namespace PlugIn
             this.vLabel3.Text = "Structure du nom des photos";
             this.vTooltip1.SetToolTip(this.vLabel3, "");
             // 
-            // vTextBox1
+            // vTextNom
             // 
-            this.vTextBox1.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            this.vTextNom.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.vTextBox1.ForceColor = false;
-            this.vTextBox1.Location = new System.Drawing.Point(161, 33);
-            this.vTextBox1.Name = "vTextBox1";
-            this.vTextBox1.Size = new System.Drawing.Size(518, 20);
-            this.vTextBox1.SupportTransparency = false;
-            this.vTextBox1.TabIndex = 15;
-            this.vTextBox1.Text = "<Modele>-<Niveau1>-<Niveau2>-<Niveau3>-<Niveau4>*.jpg";
-            this.vTextBox1.TextInterieur = "";
-            this.vTooltip1.SetToolTip(this.vTextBox1, "Balise de formation de noms supportées : \"<Modele>\", \"<Niveau1>\",   \"<Niveau2>\", \"<Niveau3>\",  \"<Niveau4>\", \"<LibelleModele>\", \"<CodeBarre>\", \"<NoCritmod>\",  \"*\" et \"?\"");
+            this.vTextNom.ForceColor = false;
+            this.vTextNom.Location = new System.Drawing.Point(161, 33);
+            this.vTextNom.Name = "vTextNom";
+            this.vTextNom.Size = new System.Drawing.Size(518, 20);
+            this.vTextNom.SupportTransparency = false;
+            this.vTextNom.TabIndex = 15;
+            this.vTextNom.Text = "<Modele>-<Niveau1>-<Niveau2>-<Niveau3>-<Niveau4>*.jpg";
+            this.vTextNom.TextInterieur = "";
+            this.vTooltip1.SetToolTip(this.vTextNom, "Balise de formation de noms supportées : \"<Modele>\", \"<Niveau1>\",   \"<Niveau2>\", \"<Niveau3>\",  \"<Niveau4>\", \"<LibelleModele>\", \"<CodeBarre>\", \"<NoCritmod>\",  \"*\" et \"?\"");
             // 
             // vNameFiles
             // 
@@ -214,7 +214,7 @@ namespace PlugIn
         private VegaControl.VTooltip vTooltip1;
         private LienSGBDM.UIs.FileSchema fileEntcde;
         private VegaControl.VLabel vLabel3;
-        private VegaControl.VTextBox vTextBox1;
+        private VegaControl.VTextBox vTextNom;
         private VegaControl.VCheckBox vCheckModif;
         private VegaControl.VCheckBox vCheckSupp;
         private VegaControl.VLabel vLabel2;

@@ -34,7 +34,7 @@ namespace PlugIn
             this.ftpConfigurator1.URL = _OptionImport.URL;
             this.vCheckModif.Checked = _OptionImport.Modifier;
             this.vCheckSupp.Checked = _OptionImport.DeleteServeur;
-            this.vTextBox1.Text=  _OptionImport.FormeNom;
+            this.vTextNom.Text=  _OptionImport.FormeNom;
             this.vTextCode.Text=  _OptionImport.FormeCode;
             this.vCheckNT.Checked=  _OptionImport.NonReTelechargement;
         }
@@ -55,9 +55,9 @@ namespace PlugIn
     			_VCtrlHotSpot1 = new VCtrlHotSpot(vNameFiles, 150994945);
     			l_ret = true;
     		}
-    		if (vTextBox1.Text == "")
+    		if (vTextNom.Text == "")
     		{
-    			_VCtrlHotSpot1 = new VCtrlHotSpot(vTextBox1, 150994945);
+    			_VCtrlHotSpot1 = new VCtrlHotSpot(vTextNom, 150994945);
     			l_ret = true;
     		}
     		if (l_ret == true)
@@ -69,7 +69,7 @@ namespace PlugIn
             _OptionImport.URL=ftpConfigurator1.URL;
             _OptionImport.Modifier= this.vCheckModif.Checked ;
             _OptionImport.DeleteServeur= this.vCheckSupp.Checked;
-            _OptionImport.FormeNom = this.vTextBox1.Text;
+            _OptionImport.FormeNom = this.vTextNom.Text;
             _OptionImport.FormeCode = this.vTextCode.Text;
             _OptionImport.NonReTelechargement = this.vCheckNT.Checked;
             return _OptionImport.ToXml();
